@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// Row holding one string piece for random names.
+/// </summary>
+[System.Serializable]
+public class AutoName1Row
+{
+    public int id;
+    public string str;
+};

@@ -1,0 +1,7 @@
+/// <summary>
+/// The selected helper, carrying a full PC.
+/// </summary>
+public class MainSupport : SupportBase
+{
+	public PC pc;
+}

@@ -1,0 +1,58 @@
+/// <summary>
+/// Screen identifiers with explicit values; code that stores or compares them as integers depends
+/// on these numbers staying fixed.
+/// </summary>
+public enum eProcID
+{
+	/// <summary>
+	/// Zero is the default of an unset field, so None stands for no screen.
+	/// </summary>
+	None 				=  0,
+	Logo 				=  1,
+	Loading 			=  2,
+	WarningScreen 			=  3,
+    MsgBox			=  4,
+	PlayerInfo			=  5,
+	Return 				=  6,
+	Done 				=  7,
+	Waiting 			=  8,
+	MallGold			=  9,
+	Shortcut			= 10,
+	Addmoney			= 11,
+	PressInfo	        =  12,
+	DevGameMain			= 13,
+	Startup 			= 14,
+	Name 				= 15,
+	Home 				= 16,
+	Zone 				= 17,
+	InGame 				= 18,
+	HeroInfo 			= 19,
+	HeroListAll			= 20,
+	HeroListHalfByLevel = 21,
+	HeroListHalfByUpgrade = 22,
+	HeroListHalfByRevo	= 23,
+	HeroDoor			= 24,
+	Mail 				= 25,
+	EditTeam			= 26,	
+	Friend				= 27,
+	BagItem				= 28,
+	TrainMain			= 29,
+	SellHero			= 30,
+	PVP					= 31,
+	BOSS				= 32,
+	Achievement			= 33,
+	Ranking				= 34,
+	Opening				= 35,
+	SkillItemView		= 36,
+	SkillItemLearn		= 37,
+	PCBOOK				= 38,
+	Reward				= 39,
+	SecretShop			= 40,
+	Guild               = 41,
+    Arena               = 42,
+    Gift                = 43,
+    HeroEquip           = 44,
+    ChatRoom            = 45,
+    LegendCard          = 46,
+    War                 = 47,
+}
