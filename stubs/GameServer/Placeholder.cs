@@ -1,0 +1,2 @@
+// Stand-in for the game server: see README.
+namespace GameServer { }

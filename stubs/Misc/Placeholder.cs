@@ -1,0 +1,1 @@
+// Stand-ins for outside products: see README.
