@@ -7,6 +7,7 @@ using UnityEngine;
 /// </summary>
 public class ActiveSkillInfo
 {
+	public enum APTITUDE { TEAM = 0 }
 	private int id;
 	private int magicID;
 	private String iconName = String.Empty;

@@ -68,7 +68,7 @@ public class ActivityReply : Mars.NetReplyBase
 			
 		}
 			
-        SubjectNotify(eSubjectKind.activity, new ArrayList() { obj}); 
+        SubjectNotify(eSubjectKind.ON_ACTIVITY_REPLY, new ArrayList() { obj}); 
 	}
 
 }

@@ -22,6 +22,7 @@ public class ActivityType
     /// </summary>
     public const int WAR_ALL = 17;      //戰場排名：符咒 + 武器
     public const int WAR_DAILY = 18;    //戰場排名：一般排名
+    public const int TEAM_ACTIVITY = 19;
 }
 
 public class PointBonusID 

@@ -46,7 +46,7 @@ public class AddCardExpReply : Mars.NetReplyBase
 		int newLevel = (int)obj["3"];
 		int newExp = (int)obj["4"];
 		
-        SubjectNotify(eSubjectKind.addCardExp, new ArrayList() { oldLevel, oldExp, newLevel, newExp }); 
+        SubjectNotify(eSubjectKind.ON_ADD_CARD_EXP_REPLY, new ArrayList() { oldLevel, oldExp, newLevel, newExp }); 
 	}
 
 }

@@ -67,7 +67,7 @@ public class AddCardSkillExpReply : Mars.NetReplyBase
 		int newExp = (int)obj["4"];
 		int requireExp = (int)obj["5"];
 		
-        SubjectNotify(eSubjectKind.addCardSkillExp, new ArrayList() { newLevel, newExp, requireExp, skillID}); 
+        SubjectNotify(eSubjectKind.ON_ADD_SKILL_EXP_REPLY, new ArrayList() { newLevel, newExp, requireExp, skillID}); 
 	}
 
 }

@@ -47,7 +47,7 @@ public class AddDeckReply : Mars.NetReplyBase
 		
 		PlayerData.instance.deckMgr.AddDeck(deck);
 		
-        SubjectNotify(eSubjectKind.addDeck, new ArrayList() { obj}); 
+        SubjectNotify(eSubjectKind.ON_ADD_DECK_REPLY, new ArrayList() { obj}); 
 	}
 
 }

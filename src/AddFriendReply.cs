@@ -55,7 +55,7 @@ public class AddFriendReply : Mars.NetReplyBase
 		// Done after adding, so an accepted invite leaves the invite list.
 		PlayerData.instance.friendMgr.RemoveInvite(friend.pid);
 
-        SubjectNotify(eSubjectKind.addFriend, new ArrayList() { obj}); 
+        SubjectNotify(eSubjectKind.ON_ADD_FRIEND_REPLY, new ArrayList() { obj}); 
 	}
 
 }

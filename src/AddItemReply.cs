@@ -41,7 +41,7 @@ public class AddItemReply : Mars.NetReplyBase
 		int itemCount = NetDataFunc.getInt(data, 0);
 		PlayerData.instance.itemMgr.AddItem(itemID, itemCount);
 		
-        SubjectNotify(eSubjectKind.addItem, new ArrayList() { itemID, itemCount}); 
+        SubjectNotify(eSubjectKind.ON_ADD_ITEM_REPLY, new ArrayList() { itemID, itemCount}); 
 	}
 
 }

@@ -45,6 +45,6 @@ public class AddMallReply : Mars.NetReplyBase
 		
 		PlayerData.instance.mallMgr.addMall(mall);
 		
-        SubjectNotify(eSubjectKind.addMall, new ArrayList() { ID}); 
+        SubjectNotify(eSubjectKind.ON_ADD_MALL_REPLY, new ArrayList() { ID}); 
 	}
 }

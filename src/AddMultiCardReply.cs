@@ -46,7 +46,7 @@ public class AddMultiCardReply : Mars.NetReplyBase
 			PlayerData.instance.pcMgr.AddPC(tmp);
 		}
 		
-        SubjectNotify(eSubjectKind.addCard, new ArrayList() { obj}); 
+        SubjectNotify(eSubjectKind.ON_ADD_CARD_REPLY, new ArrayList() { obj}); 
 	}
 
 }

@@ -41,7 +41,7 @@ public class AddSkillItemReply : Mars.NetReplyBase
 		
 		PlayerData.instance.skillItemMgr.AddSkillItem(tmp);
 		
-        SubjectNotify(eSubjectKind.addSkillItem, new ArrayList() { tmp}); 
+        SubjectNotify(eSubjectKind.ON_ADD_SKILL_ITEM_REPLY, new ArrayList() { tmp}); 
 	}
 
 }

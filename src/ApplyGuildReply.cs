@@ -32,7 +32,7 @@ public class ApplyGuildReply : NetReplyBase
 		// 0 first, index 1 second.
 		bool boolean = NetDataFunc.getBoolean(obj, 0);
 		bool boolean2 = NetDataFunc.getBoolean(obj, 1);
-		eSubjectKind eSubjectKind = eSubjectKind.ON_DO_GUILD_APPLY_REPLY;
+		eSubjectKind eSubjectKind = eSubjectKind.ON_APPLY_GUILD_REPLY;
 		ArrayList arrayList = new ArrayList();
 		arrayList.Add(boolean);
 		arrayList.Add(boolean2);

@@ -63,7 +63,7 @@ public class AskBossRewardReply : NetReplyBase
 			boss.level3rd = NetDataFunc.getInt(jsonData, 16);
 			boss.point3rd = NetDataFunc.getInt(jsonData, 17);
 		}
-		eSubjectKind eSubjectKind = eSubjectKind.ON_ASK_BOSS_REWAREDREPLY;
+		eSubjectKind eSubjectKind = eSubjectKind.ON_ASK_BOSS_REWARD_REPLY;
 		ArrayList arrayList = new ArrayList();
 		arrayList.Add(bossUID);
 		base.SubjectNotify(eSubjectKind, arrayList);

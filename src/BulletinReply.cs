@@ -29,7 +29,7 @@ public class BulletinReply : NetReplyBase
 			}
 		}
 		JsonData jsonData = obj["0"];
-		eSubjectKind eSubjectKind = eSubjectKind.ON_UPDATE_BULLETIN;
+		eSubjectKind eSubjectKind = eSubjectKind.ON_UPDATE_BULLETIN_REPLY;
 		ArrayList arrayList = new ArrayList();
 		// Key "0" is passed on as it is, even when it is null.
 		arrayList.Add(jsonData);

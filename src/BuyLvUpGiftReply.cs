@@ -57,7 +57,7 @@ public class BuyLvUpGiftReply : NetReplyBase
 			num3 = (int)jsonData2[key2];
 			list2.Add(num3);
 		}
-		eSubjectKind eSubjectKind = eSubjectKind.ON_BUY_LVUP_GIFT_REPLY;
+		eSubjectKind eSubjectKind = eSubjectKind.ON_BUYLVUPGIFT_REPLY;
 		ArrayList arrayList = new ArrayList();
 		arrayList.Add(num);
 		arrayList.Add(list);

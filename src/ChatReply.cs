@@ -47,34 +47,34 @@ public class ChatReply : NetReplyBase
 		ArrayList arrayList = null;
 		ArrayList arrayList2 = null;
 		ArrayList arrayList3 = null;
-		if (obj.Contains("public") && obj["public"].Count > 0)
+		if (obj.ContainsKey("public") && obj["public"].Count > 0)
 		{
 			num++;
 			this.SettingPublicData(obj["public"], ref arrayList);
 		}
-		if (obj.Contains("guild") && obj["guild"].Count > 0)
+		if (obj.ContainsKey("guild") && obj["guild"].Count > 0)
 		{
 			num++;
 			this.SettingGuildData(obj["guild"], ref arrayList2);
 		}
-		if (obj.Contains("private") && obj["private"].Count > 0)
+		if (obj.ContainsKey("private") && obj["private"].Count > 0)
 		{
 			num++;
 			this.SettingPrivateData(obj["private"], ref arrayList3);
 		}
 		// Only the presence of the "kicked" key matters; its value is never read.
 		string text = string.Empty;
-		if (obj.Contains("kicked"))
+		if (obj.ContainsKey("kicked"))
 		{
 			text = "kicked";
 		}
 		// The first notification carries how many channels had messages, from 0 to 3. The second
 		// carries the three lists, each null if that channel was empty, plus the kick marker.
-		eSubjectKind eSubjectKind = eSubjectKind.ON_UPDATE_CHAT_DATA;
+		eSubjectKind eSubjectKind = eSubjectKind.ON_CHAT_HOME_REPLY;
 		ArrayList arrayList4 = new ArrayList();
 		arrayList4.Add(num);
 		base.SubjectNotify(eSubjectKind, arrayList4);
-		eSubjectKind = eSubjectKind.ON_UPDATE_CHAT_MESSAGE;
+		eSubjectKind = eSubjectKind.ON_CHAT_ROOM_REPLY;
 		arrayList4 = new ArrayList();
 		arrayList4.Add(arrayList);
 		arrayList4.Add(arrayList2);

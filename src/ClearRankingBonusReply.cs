@@ -63,7 +63,7 @@ public class ClearRankingBonusReply : NetReplyBase
 		// The ranking value is read before clearing, and listeners still get it from the object
 		// kept here.
 		PlayerData.instance.rankingMgr.clearRankingBonus(key);
-		eSubjectKind eSubjectKind = eSubjectKind.ON_CLEAR_RANKING_BONUS;
+		eSubjectKind eSubjectKind = eSubjectKind.ON_CLEAR_RANKING_BONUS_REPLY;
 		ArrayList arrayList = new ArrayList();
 		arrayList.Add(key);
 		arrayList.Add(rankingBonus.ranking);

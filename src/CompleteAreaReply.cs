@@ -34,7 +34,7 @@ public class CompleteAreaReply : NetReplyBase
 		// told.
 		PlayerData.instance.subZoneMgr.currSubZone = num;
 		PlayerData.instance.subZoneMgr.currArea = num2;
-		eSubjectKind eSubjectKind = eSubjectKind.ON_CHECK_COMPLETE_SUBZONE_REPLY;
+		eSubjectKind eSubjectKind = eSubjectKind.ON_COMPLETE_AREA_REPLY;
 		ArrayList arrayList = new ArrayList();
 		// Listeners receive the whole raw reply.
 		arrayList.Add(obj);

@@ -303,7 +303,7 @@ public class DALMEBEXAbFetcherMgr : MonoBehaviour {
     {
     	bHaveShowTryAgainMsgWindow = false;
   		//figure out proc id
-		if(EldaTor.MainBaseBehaviour.procMgr.getCurProcID() == eProcID.StartUp) { 	
+		if(EldaTor.MainBaseBehaviour.procMgr.getCurProcID() == eProcID.Startup) { 	
 			Main.Instance.StopCoroutineAll();
 			Main.Instance.ReleaseAllResources();
 			EldaTor.MainBaseBehaviour.procMgr.SetPreLoadNotFinish();

@@ -10,4 +10,5 @@ public class DeckType
 	public const int ZONE = 1;	// サブゾーン攻略デッキ
 	public const int BOSS = 2;	// ボスデッキ
 	public const int PVP = 3;	// PVPデッキ
+	public const int WAR = 4;
 }

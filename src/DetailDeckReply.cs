@@ -68,7 +68,7 @@ public class DetailDeckReply : NetReplyBase
 		// empty one.
 		PlayerData.instance.arenaMgr.GetDetailDeck(pid).dataFilled = true;
 
-		int subjectID = (int) eSubjectKind.ON_DETAILDECK_REPLY;
+		int subjectID = (int) eSubjectKind.ON_DETAIL_DECK_REPLY;
 		ArrayList args_Listener = new ArrayList();
 		// Listeners get the pid so a screen can ignore replies for players it is not showing.
 		args_Listener.Add(pid);

@@ -99,7 +99,7 @@ public class EnterArenaReply : NetReplyBase
 		// The point is only written once the target and its deck are in place.
 		arenaData.point = point;
 
-		int subjectID = (int) eSubjectKind.ON_ENTERARENA_REPLY;
+		int subjectID = (int) eSubjectKind.ON_ENTER_ARENA_REPLY;
 		ArrayList args_Listener = new ArrayList();
 		args_Listener.Add(obj);
 		SubjectNotify((eSubjectKind)subjectID, args_Listener);

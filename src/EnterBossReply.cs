@@ -46,7 +46,7 @@ public class EnterBossReply : NetReplyBase
 		PlayerData.instance.bossMgr.selectedFightType = (BOSSFightType)bossType;
 
 		// Listeners receive state id, pid and boss type in that order.
-		int subjectID = (int) eSubjectKind.BOSS_ADVENTURE_ON;
+		int subjectID = (int) eSubjectKind.ON_ENTER_BOSS_REPLY;
 		ArrayList args_Listener = new ArrayList();
 		args_Listener.Add(bossStateID);
 		args_Listener.Add(pid);

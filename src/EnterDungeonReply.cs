@@ -54,7 +54,7 @@ public class EnterDungeonReply : NetReplyBase
 		}
 		PlayerData.instance.dungeonMgr.randomEvents = randomEvents;
 
-		int subjectID = (int) eSubjectKind.DUNGEON_ON;
+		int subjectID = (int) eSubjectKind.ON_ENTER_DUNGEON_REPLY;
 		ArrayList args_Listener = new ArrayList();
 		args_Listener.Add(obj);
 		SubjectNotify((eSubjectKind)subjectID, args_Listener);

@@ -89,7 +89,7 @@ public class EnterPVPReply : NetReplyBase
 
 		arenaData.point = point;
 
-		int subjectID = (int) eSubjectKind.ON_ENTERPVP_REPLY;
+		int subjectID = (int) eSubjectKind.ON_ENTER_PVP_REPLY;
 		ArrayList args_Listener = new ArrayList();
 		args_Listener.Add(obj);
 		SubjectNotify((eSubjectKind)subjectID, args_Listener);

@@ -54,7 +54,7 @@ public class EnterSubZoneReply : NetReplyBase
 		}
 		PlayerData.instance.subZoneMgr.randomEvents = randomEvents;
 
-		int subjectID = (int) eSubjectKind.SUBZONE_ON;
+		int subjectID = (int) eSubjectKind.ON_ENTER_SUB_ZONE_REPLY;
 		ArrayList args_Listener = new ArrayList();
 		args_Listener.Add(obj);
 		SubjectNotify((eSubjectKind)subjectID, args_Listener);

@@ -98,7 +98,7 @@ public class EnterWarReply : NetReplyBase
 			{
 				Dictionary<int,int> dailyProperty = new Dictionary<int, int>();
 
-				if(obj.Contains("3"))
+				if(obj.ContainsKey("3"))
 				{
 					if(obj["3"].Count > 0)
 					{
@@ -112,7 +112,7 @@ public class EnterWarReply : NetReplyBase
 			}
 		}
 
-		int subjectID = (int) eSubjectKind.ON_ENTERWAR_REPLY;
+		int subjectID = (int) eSubjectKind.ON_ENTER_WAR_REPLY;
 		ArrayList args_Listener = new ArrayList();
 		args_Listener.Add(containPVPRaidArmy);
 		SubjectNotify((eSubjectKind)subjectID, args_Listener);

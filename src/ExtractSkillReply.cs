@@ -57,7 +57,7 @@ public class ExtractSkillReply : NetReplyBase
 			PlayerData.instance.pcMgr.RemovePC(id);
 		}
 
-		int subjectID = (int) eSubjectKind.EXTRACT_SKILL_REPLY;
+		int subjectID = (int) eSubjectKind.ON_EXTRACT_SKILL_REPLY;
 		ArrayList args_Listener = new ArrayList();
 		// Listeners get the card id whether it was updated or removed.
 		args_Listener.Add(id);

@@ -406,7 +406,7 @@ public class FacebookFunctions
         string strID = string.Empty;
         if (json != null)
         {
-            if (json.Contains("id"))
+            if (json.ContainsKey("id"))
             {
                 strID = (string)json["id"];
             }
@@ -447,7 +447,7 @@ public class FacebookFunctions
         string strLink = string.Empty;
         if (json != null)
         {
-            if (json.Contains("source"))
+            if (json.ContainsKey("source"))
             {
                 strLink = (string)json["source"];
             }

@@ -46,7 +46,7 @@ public class ForceResetArenaReply : NetReplyBase
 		// The success flag must be a JSON boolean or the cast throws.
 		bool isSuccess = (bool)obj["0"];
 
-		int subjectID = (int) eSubjectKind.ARENA_ONFORCERESET;
+		int subjectID = (int) eSubjectKind.ON_FORCE_RESET_ARENA_REPLY;
 		ArrayList args_Listener = new ArrayList();
 		args_Listener.Add(isSuccess);
 		SubjectNotify((eSubjectKind)subjectID, args_Listener);

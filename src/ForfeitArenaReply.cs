@@ -43,7 +43,7 @@ public class ForfeitArenaReply : NetReplyBase
 			break;
 		}
 
-		int subjectID = (int) eSubjectKind.ARENA_ONFORFEIT;
+		int subjectID = (int) eSubjectKind.ON_FORFEIT_ARENA_REPLY;
 		ArrayList args_Listener = new ArrayList();
 		args_Listener.Add(obj);
 		SubjectNotify((eSubjectKind)subjectID, args_Listener);

@@ -108,7 +108,7 @@ public class FriendListReply : Mars.NetReplyBase{
             string pid = ((string)sent_gift[key]);
             PlayerData.instance.friendMgr.addSentGift(pid);
         }
-        int key1 = (int)eSubjectKind.ON_FRIEND_LIST_REPLY;
+        int key1 = (int)eSubjectKind.ON_UPDATE_FRIEND_REPLY;
         ArrayList data1 = new ArrayList();
         // Listeners receive the raw reply, not the parsed managers.
         data1.Add(obj);

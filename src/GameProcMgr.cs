@@ -505,7 +505,7 @@ public class GameProcMgr : GameProcMgrBase
 
                 // A server-side "err" key is reported, but the chain still goes on to VERSION with
                 // the redirect paths unchanged.
-                if (jd.Contains("err"))
+                if (jd.ContainsKey("err"))
                 {
                     string err = (string)jd["err"]; //something wrong
 

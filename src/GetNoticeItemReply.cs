@@ -54,6 +54,6 @@ public class GetNoticeItemReply : Mars.NetReplyBase
         ArrayList parms = new ArrayList();
         parms.Add(itemDropList);
         parms.Add(reserveDropList);
-        SubjectNotify(eSubjectKind.ON_GETNOTICEITEM_REPLY, parms);
+        SubjectNotify(eSubjectKind.ON_GET_NOTICE_ITEM_REPLY, parms);
     }
 }

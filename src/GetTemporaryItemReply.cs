@@ -53,6 +53,6 @@ public class GetTemporaryItemReply : Mars.NetReplyBase
         ArrayList parms = new ArrayList();
         parms.Add(itemDropList);
         parms.Add(reserveDropList);
-        SubjectNotify(eSubjectKind.ON_GETTEMPORARYITEM_REPLY, parms);
+        SubjectNotify(eSubjectKind.ON_GET_TEMP_ITEM_REPLY, parms);
     }
 }

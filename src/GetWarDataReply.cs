@@ -103,6 +103,6 @@ public class GetWarDataReply : NetReplyBase
 			PlayerData.instance.warMgr.score = Convert.ToInt32(obj["8"].ToString());
 		}
 		
-		SubjectNotify( eSubjectKind.ON_UPDATE_WAR_DATA_REPLY, new ArrayList{ result } );
+		SubjectNotify( eSubjectKind.ON_GET_WAR_DATA_REPLY, new ArrayList{ result } );
 	}
 }

@@ -50,7 +50,7 @@ public class GetWarRivalReply : NetReplyBase
 			// holds nothing.
 			_rivalData.Clear();
 
-			if (obj.Contains("2"))
+			if (obj.ContainsKey("2"))
 			{
 				if (obj["2"].Count > 0)
 				{
@@ -92,7 +92,7 @@ public class GetWarRivalReply : NetReplyBase
 			// rather than keeping the old one.
 			Dictionary<int, int> dailyProperty = new Dictionary<int, int>();
 
-			if (obj.Contains("3"))
+			if (obj.ContainsKey("3"))
 			{
 				if (obj["3"].Count > 0)
 				{
@@ -106,6 +106,6 @@ public class GetWarRivalReply : NetReplyBase
 			PlayerData.instance.warMgr.dailyProperty = dailyProperty;
 		}
 		
-		SubjectNotify( eSubjectKind.ON_UPDATE_WAR_RIVAL_DATA_REPLY, new ArrayList{ result } );
+		SubjectNotify( eSubjectKind.ON_GET_WAR_RIVAL_REPLY, new ArrayList{ result } );
 	}
 }

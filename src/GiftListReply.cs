@@ -71,7 +71,7 @@ public class GiftListReply : NetReplyBase
 			PlayerData.instance.giftMgr.AddGift( gift );
 		}
 		
-		SubjectNotify( eSubjectKind.ON_LOAD_GIFT_LIST_REPLY,
+		SubjectNotify( eSubjectKind.ON_UPDATE_GIFT_REPLY,
 			new ArrayList{ obj } );
 	}
 }

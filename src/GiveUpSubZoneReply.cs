@@ -43,7 +43,7 @@ public class GiveUpSubZoneReply : NetReplyBase
 		PlayerData.instance.subZoneMgr.currArea = 0;
 		PlayerData.instance.subZoneMgr.randomEvents.Clear();
 		
-		SubjectNotify( eSubjectKind.ON_GIVE_UP_SUBZONE_REPLY,
+		SubjectNotify( eSubjectKind.ON_GIVE_UP_SUB_ZONE_REPLY,
 			new ArrayList{ obj } );
 	}
 }

@@ -80,7 +80,7 @@ public class InlayCardReply : NetReplyBase
 			break;
 		}
 		
-		SubjectNotify( eSubjectKind.JOB_CHANGED ,
+		SubjectNotify( eSubjectKind.ON_INLAY_RESULT_REPLY ,
 							new ArrayList{ uid , ns, nAdd} );
 
 	}		

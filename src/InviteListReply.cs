@@ -90,7 +90,7 @@ public class InviteListReply : NetReplyBase
 			PlayerData.instance.inviteMgr.AddInvite( invite );
 		}
 		
-		SubjectNotify( eSubjectKind.ON_LOAD_INVITE_LIST_REPLY,
+		SubjectNotify( eSubjectKind.ON_UPDATE_INVITE_REPLY,
 			new ArrayList{ obj } );
 	}
 }

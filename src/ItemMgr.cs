@@ -3,6 +3,7 @@ using System.Collections.Generic;
 
 public class ItemManager
 {
+    public enum eItemIncludeType { II_NONE = 0, II_NORMAL = (int)(ItemRow.Include.SEED | ItemRow.Include.BOX | ItemRow.Include.RESEARCHCOUNT | ItemRow.Include.EXERCISECOUNT | ItemRow.Include.MEDICINEBOTTLE | ItemRow.Include.GIVECARD) }
     bool bNeedSort = false;
     List<Item> _itemList = new List<Item>();
     //保存每个种类（type）下ItemID的List
@@ -138,7 +139,7 @@ public class ItemManager
     }
 
     /// <summary>
-    /// Gold and the Re type are read from the player's balances, not from the item list.
+    /// The GOLD and MONEY types are read from the player's balances, not from the item list.
     /// </summary>
     public int GetItemNum(int itemID)
     {
@@ -148,12 +149,12 @@ public class ItemManager
             return 0;
         }
 
-        if (row.type1 == (int)ItemType.Gold)
+        if (row.type1 == (int)ItemType.GOLD)
         {
             return PlayerData.instance.gold;
         }
 
-        if (row.type1 == (int)ItemType.Re)
+        if (row.type1 == (int)ItemType.MONEY)
         {
             return PlayerData.instance.money;
         }
@@ -204,9 +205,9 @@ public class ItemManager
     public int getAccessoryItemCount()
     {
         int iCount = 0;
-        if (_typeCntDict.ContainsKey((int)ItemType.Accessory))
+        if (_typeCntDict.ContainsKey((int)ItemType.ACCESSORY))
         {
-            iCount += _typeCntDict[(int)ItemType.Accessory].Count;
+            iCount += _typeCntDict[(int)ItemType.ACCESSORY].Count;
         }
 
         return iCount;
@@ -215,17 +216,17 @@ public class ItemManager
     public int getChipItemCount()
     {
         int iCount = 0;
-        if (_typeCntDict.ContainsKey((int)ItemType.DlgShardHigh))
+        if (_typeCntDict.ContainsKey((int)ItemType.CHIP_ITEM))
         {
-            iCount += _typeCntDict[(int)ItemType.DlgShardHigh].Count;
+            iCount += _typeCntDict[(int)ItemType.CHIP_ITEM].Count;
         }
-        if (_typeCntDict.ContainsKey((int)ItemType.DlgShardLow))
+        if (_typeCntDict.ContainsKey((int)ItemType.CHIP_HERO))
         {
-            iCount += _typeCntDict[(int)ItemType.DlgShardLow].Count;
+            iCount += _typeCntDict[(int)ItemType.CHIP_HERO].Count;
         }
-        if (_typeCntDict.ContainsKey((int)ItemType.DlgShardMid))
+        if (_typeCntDict.ContainsKey((int)ItemType.CHIP_SKILL))
         {
-            iCount += _typeCntDict[(int)ItemType.DlgShardMid].Count;
+            iCount += _typeCntDict[(int)ItemType.CHIP_SKILL].Count;
         }
 
         return iCount;

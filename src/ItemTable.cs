@@ -2,6 +2,7 @@ using System.Collections.Generic;
 
 public class ItemTable : StaticTable<ItemRow>
 {
+	public static class eBagMainKind { public const int EQUIP = ItemIncludeType.ALL_CHIP; }
 
 	private void dummy( )
 	{

@@ -34,4 +34,6 @@ public class ItemType
 	public const int SCROLL = 28;	// 巻物
 	public const int CHIP_EQUIPMENT = 29;	// チップ(装備)
 	public const int VIP = 30;	// VIP
+	// The general kinds ItemManager counts against the item limit (the bag's item and box tabs).
+	public const int Seed = 3, Food = 4, MedicineBottle = 6, GiveCard = 7, Box = 8, Other = 9;
 }

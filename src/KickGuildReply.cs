@@ -36,7 +36,7 @@ public class KickGuildReply : NetReplyBase
 		// Position 0 carries the success flag.
 		bool isOK = NetDataFunc.getBoolean( obj, 0 );
 		
-		SubjectNotify( eSubjectKind.ON_KICK_GUILD_REPLY,
+		SubjectNotify( eSubjectKind.ON_KICK_GUILD_MEMBER_REPLY,
 			new ArrayList{ isOK } );
 	}
 }

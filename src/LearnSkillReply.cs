@@ -65,7 +65,7 @@ public class LearnSkillReply : NetReplyBase
 		// Reload times are refreshed on both paths, including after a passive skill changes.
 		pc.UpdateActiveSkillReloadTimel();
 
-		SubjectNotify( eSubjectKind.PC_LEARN_SKILL,
+		SubjectNotify( eSubjectKind.ON_LEARN_SKILL_REPLY,
 			new ArrayList{ skillID, isActive, index } );
 	}
 }

@@ -42,7 +42,7 @@ public class LeaveSubZoneReply : NetReplyBase
 		PlayerData.instance.subZoneMgr.currArea = 0;
 		PlayerData.instance.subZoneMgr.randomEvents.Clear();
 		
-		SubjectNotify( eSubjectKind.ON_LEAVE_SUBZONE_REPLY,
+		SubjectNotify( eSubjectKind.ON_LEAVE_SUB_ZONE_REPLY,
 			new ArrayList{ obj } );
 	}
 }

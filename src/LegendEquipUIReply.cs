@@ -40,7 +40,7 @@ public class GetAchievementRewardReply : Mars.NetReplyBase
 
 		PlayerData.instance.achievementMgr.UpdateAchievement( id, achievement );
 
-        int subjectInt = (int)eSubjectKind.ON_GETACHIEVEMENTREWARD_REPLY;
+        int subjectInt = (int)eSubjectKind.ON_GET_ACHIEVEMENT_REWARD_REPLY;
         ArrayList parms = new ArrayList();
 		// Parameter order differs from the reply: cardID, then force, then gs.
 		parms.Add(cardID);
@@ -124,7 +124,7 @@ public class GetDetailByRankingReply : Mars.NetReplyBase
         {
             PlayerData.instance.rankingMgr.detailDeckCache[detailKey] = pcData;
         }
-        int subjectInt = (int)eSubjectKind.ON_GETDETAILBYRANKING_REPLY;
+        int subjectInt = (int)eSubjectKind.ON_GET_DETAIL_BY_RANKING_REPLY;
         ArrayList parms = new ArrayList();
 
         parms.Add(nickName);

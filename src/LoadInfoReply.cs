@@ -105,7 +105,7 @@ public class LoadInfoReply : NetReplyBase
         // The PLAYER bit is set before listeners are notified, so handlers see the player as
         // loaded.
         DefConst.loadState |= (int)eLoadState.PLAYER;
-        SubjectNotify(eSubjectKind.ON_LOAD_PLAYER_INFO_REPLY, 
+        SubjectNotify(eSubjectKind.ON_LOAD_INFO_REPLY, 
                       new ArrayList() { obj }
                      );
     }

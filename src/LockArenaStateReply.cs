@@ -37,7 +37,7 @@ public class LockArenaStateReply : NetReplyBase
         PlayerData.instance.arenaMgr.selectedPid = (string)(obj["1"]);
 
         /////////////////////////////////////////////////////////////////////////////////   
-        SubjectNotify(eSubjectKind.ON_GET_ARENA_LOCK_STATE_REPLY,
+        SubjectNotify(eSubjectKind.ON_LOCK_ARENA_REPLY,
                       new System.Collections.ArrayList() { obj }
                      );
     }

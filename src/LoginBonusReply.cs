@@ -37,7 +37,7 @@ public class LoginBonusReply : NetReplyBase
         PlayerData.instance.loginBonusMgr.addRecord(LBID);
         PlayerData.instance.loginBonusMgr.removeBonusByID(LBID);
 
-        SubjectNotify(eSubjectKind.ON_RECEIVE_LOGIN_BONUS,
+        SubjectNotify(eSubjectKind.ON_UPDATE_LOGIN_BONUS_REPLY,
                       new ArrayList() { LBID }
                      );
     }

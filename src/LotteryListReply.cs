@@ -61,7 +61,7 @@ public class LotteryListReply : NetReplyBase
             PlayerData.instance.lotteryMgr.addLottery(lottery);
         }
 
-        SubjectNotify(eSubjectKind.ON_GET_LOTTERY_UPDATED,
+        SubjectNotify(eSubjectKind.ON_LOTTERY_LIST_REPLY,
                       new ArrayList() { obj }
                       );
     }

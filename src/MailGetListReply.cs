@@ -71,11 +71,11 @@ public class MailGetListReply : NetReplyBase
                 if (ErrorCode.getMsg(ErrType, null).Length == 0)
                 {
                     // When ErrorCode has no text for the code, listeners get the raw code through
-                    // ON_MAIL_ERROR instead of a message box.
+                    // ON_ERROR_CODE_REPLY instead of a message box.
                     ArrayList msgList = new ArrayList();
                     msgList.Add(ErrType);
                     SubjectNotify(
-                        eSubjectKind.ON_MAIL_ERROR,
+                        eSubjectKind.ON_ERROR_CODE_REPLY,
                         msgList);
                 }
                 else

@@ -58,7 +58,7 @@ public class MallListReply : NetReplyBase
         }
         
          
-        SubjectNotify(eSubjectKind.ON_GET_MALL_UPDATED,
+        SubjectNotify(eSubjectKind.ON_MALL_LIST_REPLY,
                       new ArrayList() { obj }
                       );
     }

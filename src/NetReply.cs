@@ -197,7 +197,7 @@ public class CompleteSubZoneReply: NetReplyBase
         }
 
 		// 送訊息給本地端
-        eSubjectKind kind = eSubjectKind.ON_COMPLETE_ZONE_REPLY;
+        eSubjectKind kind = eSubjectKind.ON_COMPLETE_SUB_ZONE_REPLY;
 		System.Collections.ArrayList param = new System.Collections.ArrayList();
 		param.Add(obj);
 		this.SubjectNotify(kind, param);
@@ -691,7 +691,7 @@ public class DeleteCardReply: NetReplyBase
 		PlayerData.instance.pcMgr.RemovePC(pcID);
 
 		// 送訊息給本地端
-		eSubjectKind kind = eSubjectKind.ON_REMOVE_CARD_REPLY;
+		eSubjectKind kind = eSubjectKind.ON_DEL_CARD_REPLY;
 		System.Collections.ArrayList param = new System.Collections.ArrayList();
 		param.Add(obj);
 		this.SubjectNotify(kind, param);
@@ -817,7 +817,7 @@ public class DeleteMultiCardReply: NetReplyBase
         }
 
 		// 送訊息給本地端
-		eSubjectKind kind = eSubjectKind.ON_REMOVE_MULTI_CARD_REPLY;
+		eSubjectKind kind = eSubjectKind.ON_DEL_MULTI_CARD_REPLY;
 		System.Collections.ArrayList param = new System.Collections.ArrayList();
 		param.Add(obj);
 		this.SubjectNotify(kind, param);
@@ -873,7 +873,7 @@ public class DeleteTemporaryReply: NetReplyBase
         PlayerData.instance.temporaryMgr.RemoveTemporary((uint)sID);
 		
 		// 送訊息給本地端
-		eSubjectKind kind = eSubjectKind.ON_DELETE_TEMPORARY_REPLY;
+		eSubjectKind kind = eSubjectKind.ON_DELETE_TEMP_REPLY;
 		System.Collections.ArrayList param = new System.Collections.ArrayList();
 		param.Add(sID);
 		this.SubjectNotify(kind, param);
@@ -927,7 +927,7 @@ public class DemoteGuildReply: NetReplyBase
 		}
 		
 		// 送訊息給本地端
-		eSubjectKind kind = eSubjectKind.ON_DEMOTE_GUILD_REPLY;
+		eSubjectKind kind = eSubjectKind.ON_DEMOTE_GUILD_MEMBER_REPLY;
 		System.Collections.ArrayList param = new System.Collections.ArrayList();
 		param.Add(NetDataFunc.getBoolean(obj, 0));
 		this.SubjectNotify(kind, param);

@@ -76,7 +76,7 @@ public class NetRequest
         MainBaseBehaviour.netMgr.sendData(eNetCmd.NC_LOAD_INFO, jsonData, false);
     }
 
-    public void requestCommand(int type, int param, bool bBak = true)
+    public void requestCommand(int type, int param = 0, bool bBak = true)
     {
         if (!this.canRequest())
         {

@@ -96,7 +96,7 @@ public class NetResend : NetObserverLinker, IDisposable
 	{
 		if (!Main.Instance.IkContain("Tick_Resend"))
 		{
-			Main.Instance.IkRegInvoke(new NetLibBehaviour.RegInvokeData("Tick_Resend", 0.2f, new NetLibBehaviour.IK_Func(this.Tick_Resend)));
+			Main.Instance.IkRegInvoke(new Mars.NetLibBehaviour.RegInvokeData("Tick_Resend", 0.2f, new Mars.NetLibBehaviour.IK_Func(this.Tick_Resend)));
 		}
 	}
 
@@ -225,7 +225,7 @@ public class NetResend : NetObserverLinker, IDisposable
 		else if (!this._isEnable)
 		{
 		}
-		else if (MainBaseBehaviour.procMgr.curProcID == eProcID.Startup || MainBaseBehaviour.procMgr.curProcID == eProcID.NONE)
+		else if (MainBaseBehaviour.procMgr.curProcID == eProcID.Startup || MainBaseBehaviour.procMgr.curProcID == eProcID.None)
 		{
 		}
 		else if (this._wrongKey == 0)

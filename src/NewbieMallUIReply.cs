@@ -29,7 +29,7 @@ public class GetGiftItemReply : Mars.NetReplyBase
         // droplist
         JsonData itemDrops = obj["1"];
         JsonData reserveDrops = obj["2"];
-        // A missing drop object ends the handler silently, and ON_GETGIFTITEM_REPLY is not raised.
+        // A missing drop object ends the handler silently, and ON_GET_GIFT_ITEM_REPLY is not raised.
         if (itemDrops == null)
             return;
         if (reserveDrops == null)
@@ -56,7 +56,7 @@ public class GetGiftItemReply : Mars.NetReplyBase
         ArrayList parms = new ArrayList();
         parms.Add(itemDropList);
         parms.Add(reserveDropList);
-        SubjectNotify(eSubjectKind.ON_GETGIFTITEM_REPLY, parms);
+        SubjectNotify(eSubjectKind.ON_GET_GIFT_ITEM_REPLY, parms);
     }
 }
 /// <summary>

@@ -66,7 +66,7 @@ public class NoticeListReply : NetReplyBase
             PlayerData.instance.noticeMgr.AddNotice(notice);
         }
 
-        SubjectNotify(eSubjectKind.ON_GET_NOTICE_UPDATED,
+        SubjectNotify(eSubjectKind.ON_UPDATE_NOTICE_REPLY,
                       new ArrayList() { obj }
                       );
     }

@@ -14,6 +14,7 @@ public class NotificationOption {
 	public const uint CALL_BOSS = 1 << 4;   // 大型ボス挑戦可能時間になった際のアラート
 	public const uint ONE_DAY = 1 << 5;   // ローカル通知（１日毎）
 	public const uint IP_FULL = 1 << 6;   // 才能ポイント上限に達した際のアラート
+	public enum NotificationType : uint { EP = EP_FULL, BP = BP_FULL, ADDEP = DAILY_EP, FREEDOORCARD = FREE_LOTTERY, CALLBOSS = CALL_BOSS, DAILYSIGN = ONE_DAY, UPGRADEPOINT = IP_FULL };
 	
 	/// <summary>
 	/// By default only the daily EP alert is enabled.

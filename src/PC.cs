@@ -7,6 +7,7 @@ using System.Collections.Generic;
 /// </summary>
 public class PC
 {
+	public enum FORCE { STR = 1, DEX = 2, MAN = 3 }
 	public uint UID = 0;
 	public int ID;
 	public int level;

@@ -76,7 +76,7 @@ public class ProcAddmoney : ProcBase
 				{
 					// The wait indicator stays until the buy reply arrives and
 					// V_onNetReplySubjectNotify hides it.
-					NetRequest.instance.requestCommand( eNetCmd.NC_BUY_MONEY_REQUEST ,0, true);
+					NetRequest.instance.requestCommand( CommandType.BUY_MONEY ,0, true);
 					MainBaseBehaviour.procMgr.showWaiting( true);
 				}
 			}

@@ -213,7 +213,7 @@ public class ProcBOSS : ProcBase
 
 			MainBaseBehaviour.procMgr.showWaiting(false);
 
-			MainBaseBehaviour.procMgr.switchToProc(eProcID.RankingUI, new ArrayList(){procID});
+			MainBaseBehaviour.procMgr.switchToProc(eProcID.Ranking, new ArrayList(){procID});
 
 			break;
 
@@ -456,14 +456,14 @@ public class ProcBOSS : ProcBase
 			_listHero.Add(pan.Find("Team/Hero3").gameObject);
 			_listHero.Add(pan.Find("Team/Hero4").gameObject);
 
-			this.SetTeam(PlayerData.instance.deckMgr.GetCurrDeckID(DCKCategory.BOSS));
+			this.SetTeam(PlayerData.instance.deckMgr.GetCurrDeckID(DeckType.BOSS));
 
 			_procBOSS = proc as ProcBOSS;
 		}
 
 		protected override void V_Create_End()
 		{
-			NetRequest.instance.requestCommand((int)eNetCmd.NC_BOSS_POINT_RANKING_REQUEST, (int)DefTable.RankingType.BOSS_POINT, true);
+			NetRequest.instance.requestCommand((int)CommandType.RETRIEVE_POINT, (int)RankingType.BOSS_POINT, true);
 		}
 		
 		protected override void V_postVisible(bool isVisible)
@@ -501,7 +501,7 @@ public class ProcBOSS : ProcBase
 				}
 			}
 
-			int iOrder = PlayerData.instance.rankingMgr.getMyOrder((int)DefTable.RankingType.BOSS_POINT);
+			int iOrder = PlayerData.instance.rankingMgr.getMyOrder((int)RankingType.BOSS_POINT);
 
 			// An order of 0 or below means the player has no rank yet.
 			if(iOrder <= 0)
@@ -558,11 +558,11 @@ public class ProcBOSS : ProcBase
 						// While a ranking bonus is pending, the Join button claims it first
 						// instead of opening the fight window. updateJoinBtn switches the label to
 						// match.
-						BossRankingBonusData bonusData = PlayerData.instance.rankingMgr.getRankingBonus((int)DefTable.RankingType.BOSS_POINT) as BossRankingBonusData;
+						BossRankingBonusData bonusData = PlayerData.instance.rankingMgr.getRankingBonus((int)RankingType.BOSS_POINT) as BossRankingBonusData;
 
 						if(bonusData != null)
 						{
-							NetRequest.instance.requestCommand((int)eNetCmd.NC_CLAER_RANKING_BONUS_REQUEST, (int)DefTable.RankingType.BOSS_POINT, true);
+							NetRequest.instance.requestCommand((int)CommandType.AWARD_RANKING_BONUS, (int)RankingType.BOSS_POINT, true);
 							MainBaseBehaviour.procMgr.showWaiting(true);
 						}
 						else
@@ -584,21 +584,21 @@ public class ProcBOSS : ProcBase
 					}
 					else if(e.fromGameObj.Equals(_btnRank))
 					{
-						PlayerData.instance.rankingMgr.currType = (int)DefTable.RankingType.BOSS_POINT;
+						PlayerData.instance.rankingMgr.currType = (int)RankingType.BOSS_POINT;
 	
 						// The ranking is fetched again only when flagged stale. The reply switches
 						// to RankingUI in ON_UPDATE_RANKING_REPLY; otherwise it switches straight
 						// away.
-						if(PlayerData.instance.rankingMgr.getUpdateFlag( (int)DefTable.RankingType.BOSS_POINT))
+						if(PlayerData.instance.rankingMgr.getUpdateFlag( (int)RankingType.BOSS_POINT))
 						{
 							MainBaseBehaviour.procMgr.showWaiting(true);
 
 							NetRequest.instance.requestUpdateBossPointRanking();
-							PlayerData.instance.rankingMgr.setUpdateFlag( (int)DefTable.RankingType.BOSS_POINT, false);
+							PlayerData.instance.rankingMgr.setUpdateFlag( (int)RankingType.BOSS_POINT, false);
 						}
 						else
 						{
-							MainBaseBehaviour.procMgr.switchToProc(eProcID.RankingUI, new ArrayList(){proc.procID});
+							MainBaseBehaviour.procMgr.switchToProc(eProcID.Ranking, new ArrayList(){proc.procID});
 						}
 					}
 					else if(e.fromGameObj.Equals(_btnReward))
@@ -623,7 +623,7 @@ public class ProcBOSS : ProcBase
 
 		public void updateJoinBtn()
 		{
-			BossRankingBonusData bonusData = PlayerData.instance.rankingMgr.getRankingBonus((int)DefTable.RankingType.BOSS_POINT) as BossRankingBonusData;
+			BossRankingBonusData bonusData = PlayerData.instance.rankingMgr.getRankingBonus((int)RankingType.BOSS_POINT) as BossRankingBonusData;
 
 			if(bonusData != null)
 			{
@@ -639,9 +639,9 @@ public class ProcBOSS : ProcBase
 		{
 			// The index may go below 0 or past the last deck. GetValidDeck returns the deck
 			// actually used, and its ID becomes the stored index.
-			Deck aDeck = PlayerData.instance.deckMgr.GetValidDeck(iTeamIdx, DCKCategory.BOSS);
+			Deck aDeck = PlayerData.instance.deckMgr.GetValidDeck(iTeamIdx, DeckType.BOSS);
 
-			PlayerData.instance.deckMgr.SetCurrDeckID(aDeck.ID, DCKCategory.BOSS);
+			PlayerData.instance.deckMgr.SetCurrDeckID(aDeck.ID, DeckType.BOSS);
 
 			this._iTeamIdx = aDeck.ID;
 
@@ -765,7 +765,7 @@ public class ProcBOSS : ProcBase
 				{
 					if (e.fromGameObj.Equals(_panelGameObj))
 					{
-						BossRankingBonusData bonusData = PlayerData.instance.rankingMgr.getRankingBonus((int)DefTable.RankingType.BOSS_POINT) as BossRankingBonusData;
+						BossRankingBonusData bonusData = PlayerData.instance.rankingMgr.getRankingBonus((int)RankingType.BOSS_POINT) as BossRankingBonusData;
 						
 						if(bonusData == null)
 						{
@@ -794,7 +794,7 @@ public class ProcBOSS : ProcBase
 		private void onOKCB(ArrayList args)
 		{
 			// Sent without the waiting flag, unlike the Join button's claim.
-			NetRequest.instance.requestCommand((int)eNetCmd.NC_CLAER_RANKING_BONUS_REQUEST, (int)DefTable.RankingType.BOSS_POINT);
+			NetRequest.instance.requestCommand((int)CommandType.AWARD_RANKING_BONUS, (int)RankingType.BOSS_POINT);
 		}
 	}
 
@@ -1174,7 +1174,7 @@ public class ProcBOSS : ProcBase
 				return false;
 			}
 
-			if (item.type1 != (int)DefTable.ItemType.AP)
+			if (item.type1 != (int)ItemType.AP)
 			{
 				MainBaseBehaviour.procMgr.showMsgBox(string.Empty, string.Concat(itemID, " item type is not ap"));
 
@@ -1741,7 +1741,7 @@ public class ProcBOSS : ProcBase
 						}
 						else if (PlayerData.instance.bossMgr.canFight)
 						{
-							NetRequest.instance.requestEnterBoss(PlayerData.instance.bossMgr.selectedBossUID, (int)DefTable.eBossOption.NORMAL);
+							NetRequest.instance.requestEnterBoss(PlayerData.instance.bossMgr.selectedBossUID, (int)BOSSFightType.HALF);
 							MainBaseBehaviour.procMgr.showWaiting(true);
 							PlayerData.instance.bossMgr.canFight = false;
 						}
@@ -1754,7 +1754,7 @@ public class ProcBOSS : ProcBase
 						}
 						else if (PlayerData.instance.bossMgr.canFight)
 						{
-							NetRequest.instance.requestEnterBoss(PlayerData.instance.bossMgr.selectedBossUID, (int)DefTable.eBossOption.ALLIN);
+							NetRequest.instance.requestEnterBoss(PlayerData.instance.bossMgr.selectedBossUID, (int)BOSSFightType.FULL);
 							MainBaseBehaviour.procMgr.showWaiting(true);
 							PlayerData.instance.bossMgr.canFight = false;
 						}
@@ -2001,7 +2001,7 @@ public class ProcBOSS : ProcBase
 		void removeCDTimeCB(ArrayList arg)
 		{
 			MainBaseBehaviour.procMgr.showWaiting(true);
-			NetRequest.instance.requestCommand((int)eNetCmd.NC_REFRESH_BOSS_CREATE_REQUEST);
+			NetRequest.instance.requestCommand((int)CommandType.REMOVE_BOSS_CD);
 		}
 
 		/// <summary>
@@ -2105,7 +2105,7 @@ public class ProcBOSS : ProcBase
 			{
 				// Every time the list is shown, it asks the server for the list, passing the
 				// current boss count, and opens the loading indicator.
-				NetRequest.instance.requestCommand((int)eNetCmd.NC_UPDATE_BOSS_LIST_REQUEST,
+				NetRequest.instance.requestCommand((int)CommandType.GET_BOSS_LIST,
 				                                  PlayerData.instance.bossMgr.TotalBossCount);
 				MainBaseBehaviour.procMgr.showLoading(true);
 			}

@@ -733,7 +733,7 @@ public class ProcBagItem : ProcBase
 					    FormulaRow data = TableManager.GetItem<FormulaTable,FormulaRow>(301);
 					    if ( data == null )
 						    break;
-					    int max = data.param1;
+					    int max = (int)data.param1;
 					    // Bag expansions are capped by param1 of formula 301, and each costs
 					    // param3 gold for param2 slots, the values shown in the confirm text.
 					    if ( PlayerData.instance.buyItemLimitCount >= max )
@@ -2025,7 +2025,7 @@ public class ProcBagItem : ProcBase
 
             // The button reads "select all" until every eligible card is selected, then switches
             // to its clear text.
-            SetUILabel("Btn_Selectall/Label", TableManager.GetString(_selectList.Count >= _proc.GetWndClass<UIExHeroList>(DefWndNameID.UI_SELL_HERO).CardListWithoutTeamAndLock.Count ? 766 : 765));
+            SetUILabel("Btn_Selectall/Label", TableManager.GetString(_selectList.Count >= _proc.GetWndClass<UIExHeroList>(DefWndNameID.UI_SELL_HERO).CardListWithoutTeamAndLock.Count ? 766u : 765u));
         }
 
         public void SortedList( int iType )

@@ -96,7 +96,7 @@ public class ProcFriend : ProcBase
 		if( PlayerData.instance.friendMgr.updateFlag == true )
 		{
 			PlayerData.instance.friendMgr.updateFlag = false;
-			NetRequest.instance.requestCommand(eNetCmd.CS_UPDATE_DATA, 0, true);	//好友名單
+			NetRequest.instance.requestCommand(CommandType.GET_FRIEND_LIST, 0, true);	//好友名單
 			MainBaseBehaviour.procMgr.showWaiting(true);
 		}
 	}
@@ -372,7 +372,7 @@ public class ProcFriend : ProcBase
 						if( PlayerData.instance.friendMgr.updateFlag == true )
 						{
 							PlayerData.instance.friendMgr.updateFlag = false;
-							NetRequest.instance.requestCommand(eNetCmd.CS_UPDATE_DATA, 0, true);	//好友名單
+							NetRequest.instance.requestCommand(CommandType.GET_FRIEND_LIST, 0, true);	//好友名單
 							MainBaseBehaviour.procMgr.showWaiting(true);
 						}
 						else
@@ -393,7 +393,7 @@ public class ProcFriend : ProcBase
 						if( PlayerData.instance.friendMgr.updateFlag == true )
 						{
 							PlayerData.instance.friendMgr.updateFlag = false;
-							NetRequest.instance.requestCommand(eNetCmd.CS_INVITE_LIST, 0, true);	//邀請名單
+							NetRequest.instance.requestCommand(CommandType.GET_INVITE_LIST, 0, true);	//邀請名單
 							MainBaseBehaviour.procMgr.showWaiting(true);
 						}
 						else
@@ -918,7 +918,7 @@ public class ProcFriend : ProcBase
 							else if(PlayerData.instance.friendMgr.isFriend(inviteData.sendPid) == true)
 							{
 								//已經是對方的好友
-								NetRequest.instance.requestCommand(eNetCmd.CS_HOLD_INVITE, uid, true);	//送出拒絕指令
+								NetRequest.instance.requestCommand(CommandType.DELETE_INVITE, uid, true);	//送出拒絕指令
 								PlayerData.instance.inviteMgr.RemoveInvite(((uint)uid));
 								UpdateListAll();
 								MainBaseBehaviour.procMgr.showErrorMsgBox(-21, null);	//已經是對方好友的錯誤視窗
@@ -926,7 +926,7 @@ public class ProcFriend : ProcBase
 							}
 							else
 							{
-								NetRequest.instance.requestCommand(eNetCmd.CS_ACEEPT_FRIEND, uid, true);	//送出接受指令
+								NetRequest.instance.requestCommand(CommandType.READ_INVITE, uid, true);	//送出接受指令
 								MainBaseBehaviour.procMgr.showWaiting(true);
 								break;
 							}
@@ -1059,7 +1059,7 @@ public class ProcFriend : ProcBase
 			// The UID is boxed as an int in showMsgBox2 args, so it has to be unboxed as int
 			// before the cast to uint.
 			int UID = (int)args[0];
-			NetRequest.instance.requestCommand(eNetCmd.CS_HOLD_INVITE, UID, true);	//送出拒絕指令
+			NetRequest.instance.requestCommand(CommandType.DELETE_INVITE, UID, true);	//送出拒絕指令
 			PlayerData.instance.inviteMgr.RemoveInvite(((uint)UID));
 			//ScrollView 重整LIST
 			UpdateListAll();
@@ -1384,7 +1384,7 @@ public class ProcFriend : ProcBase
 			UISprite starBG = mainTra.Find("Sprite_star").GetComponent<UISprite>();
             starBG.spriteName = string.Empty;
 
-			bool isChip = itemData.IsChip(EQUIP_ATTR_MASK.ATTR_MASK_CHIP);
+			bool isChip = itemData.IsChip(ItemIncludeType.ALL_CHIP);
 			Transform temp = mainTra.Find("Puzzle");
 			if (temp != null)
 			{

@@ -213,7 +213,7 @@ public partial class ProcGift : ProcBase
             // args are pool gold, spins left, and deposit count, in that order. activityList is
             // set before activeRoulettePage because that call reads its count.
             case eSubjectKind.ON_UPDATE_ROULETTE_REPLY:
-                activityList = PlayerData.instance.activityMgr.getActivityListByType((int)GameActivityType.Roulette);
+                activityList = PlayerData.instance.activityMgr.getActivityListByType((int)ActivityType.ROULETTE);
                 _uiGiftRoulette.poolGold = (int)args[0];
                 _uiGiftRoulette.rouletteAccessableCount = (int)args[1];
                 _uiGiftRoulette.rouletteDepositCount = (int)args[2];

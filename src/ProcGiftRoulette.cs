@@ -306,7 +306,7 @@ public partial class ProcGift : ProcBase
         {
             _rewardList.Clear();
 
-            List<Activity> activityList = PlayerData.instance.activityMgr.getActivityListByType((int)GameActivityType.Roulette);
+            List<Activity> activityList = PlayerData.instance.activityMgr.getActivityListByType((int)ActivityType.ROULETTE);
             if (activityList.Count != 0)
             {
                 // Only the first roulette activity's end time is used. With no roulette activity

@@ -1851,7 +1851,7 @@ public class ProcGuild : ProcBase
                     }
                     else
                     {
-                        MainBaseBehaviour.procMgr.switchToProc(eProcID.Shop, new ArrayList() { ShopCurrencyType.SC_GUILDCOIN });
+                        MainBaseBehaviour.procMgr.switchToProc(eProcID.SecretShop, new ArrayList() { ShopCurrencyType.SC_GUILDCOIN });
                     }
                 }
                 else if (e.fromGameObj.Equals(_gridGuildFunc.transform.Find("Item2_Member").gameObject))

@@ -99,7 +99,7 @@ public class ProcHeroDoor : ProcBase
 		{
 			MainBaseBehaviour.procMgr.showLoading(true);
 			MainBaseBehaviour.procMgr.showWaiting(true);
-			NetRequest.instance.requestCommand(eNetCmd.NC_LOTTERY_LIST_REQ);
+			NetRequest.instance.requestCommand(CommandType.GET_LOTTERY_LIST);
 		}
     }
     protected override void V_Create_End()

@@ -195,7 +195,7 @@ public partial class ProcHeroInfo : ProcBase
 				clearScreen();
 				return;
 			}
-			EldaTor.MainBaseBehaviour.procMgr.SetPlayerInfoVisible(state: true);
+			EldaTor.MainBaseBehaviour.procMgr.SetPlayerInfoVisible(visible: true);
 			EldaTor.MainBaseBehaviour.procMgr.SetPlayerInfoTweenPlay(true);
 			EldaTor.MainBaseBehaviour.procMgr.showReturn(true);
 			// Enabling the four TweenPosition components starts the slide-in of the up, down, left

@@ -4,7 +4,6 @@ using System.Collections;
 using UnityEngine;
 using EldaTor;
 using Mars;
-using eSubjectKind = Mars.eSubjectKind;
 
 /// <summary>
 /// Screen listing every owned hero. It owns the sort menu, sort button, background, hero list and

@@ -410,19 +410,19 @@ public class ProcHome : ProcBase
                                     switch ((int)args[0])
                                     {
                                         case 1:
-                                            PlayerData.instance.rankingMgr.currType = (int)eNetCmd.NC_BOSS_RANKING;
+                                            PlayerData.instance.rankingMgr.currType = (int)RankingType.BOSS_POINT;
                                             break;
                                         case 2:
-                                            PlayerData.instance.rankingMgr.currType = (int)eNetCmd.NC_PVP_RANKING;
+                                            PlayerData.instance.rankingMgr.currType = (int)RankingType.PVP_POINT;
                                             break;
                                         default:
-                                            PlayerData.instance.rankingMgr.currType = (int)eNetCmd.NC_LEVEL_UP_RANKING;
+                                            PlayerData.instance.rankingMgr.currType = (int)RankingType.LEVEL;
                                             break;
                                     }
                                 }
                                 else
                                 {
-                                    PlayerData.instance.rankingMgr.currType = (int)eNetCmd.NC_LEVEL_UP_RANKING;
+                                    PlayerData.instance.rankingMgr.currType = (int)RankingType.LEVEL;
                                 }
                                 MainBaseBehaviour.procMgr.switchToProc(eProcID.Ranking);
                                 validToGo = false;
@@ -1181,7 +1181,7 @@ public class ProcHome : ProcBase
 
                             // The reward request is sent by mission ID. The reply handled in
                             // ProcHome removes the row and shows the reward window.
-                            NetRequest.instance.requestCommand((ushort)eNetCmd.NC_GET_DAILY_MISSION_REWARD, iKey);
+                            NetRequest.instance.requestCommand((ushort)CommandType.GET_DAILY_MISSION, iKey);
                             MainBaseBehaviour.procMgr.showWaiting(true);
 
                             return igonre;
@@ -1362,7 +1362,7 @@ public class ProcHome : ProcBase
             }
 
             List<int> listTeamMission = new List<int>();
-            List<Activity> activityList = PlayerData.instance.activityMgr.getActivityListByType((int)ActivityTvpe.TEAM_ACTIVITY);
+            List<Activity> activityList = PlayerData.instance.activityMgr.getActivityListByType((int)ActivityType.TEAM_ACTIVITY);
             ActivityRow activityRow = null;
             foreach (Activity item in activityList)
             {
@@ -1843,8 +1843,8 @@ public class ProcHome : ProcBase
 
         public void updateWarBonus()
         {
-            if ((PlayerData.instance.rankingMgr.getRankingBonus((int)eNetCmd.NC_PVP_RANKING) != null) ||
-                (PlayerData.instance.rankingMgr.getRankingBonus((int)eNetCmd.NC_BOSS_RANKING) != null))
+            if ((PlayerData.instance.rankingMgr.getRankingBonus((int)RankingType.PVP_POINT) != null) ||
+                (PlayerData.instance.rankingMgr.getRankingBonus((int)RankingType.BOSS_POINT) != null))
                 _warShowObj.SetActive(true);
             else
                 _warShowObj.SetActive(false);
@@ -2018,15 +2018,15 @@ public class ProcHome : ProcBase
                 ItemRow item = TableManager.GetItem<ItemTable, ItemRow>((uint)_itemID);
                 if (item != null)
                 {
-                    switch ((ItemType)item.type1)
+                    switch (item.type1)
                     {
-                        case ItemType.Character:
-                        case ItemType.Equipment:
+                        case ItemType.CHIP_HERO_OMNI:
+                        case ItemType.CHIP_EQUIPMENT:
                             _puzzleObj.SetActive(true);
                             _starObj.SetActive(false);
                             break;
 
-                        case ItemType.Gift:
+                        case ItemType.CHIP_HERO:
                             _puzzleObj.SetActive(true);
                             _starObj.SetActive(true);
                             _star.spriteName = string.Format("star{0}", item.iStarNumber);
@@ -2191,7 +2191,7 @@ public class ProcHome : ProcBase
                             }
 
                             // 送要領獎勵的ID
-                            NetRequest.instance.requestCommand((ushort)eNetCmd.NC_UPDATE_LOGIN_BONUS, bonusID);
+                            NetRequest.instance.requestCommand((ushort)CommandType.RECEIVE_LOGIN_BONUS, bonusID);
                             MainBaseBehaviour.procMgr.showWaiting(true);
                             return igonre;
                         }
@@ -2830,7 +2830,7 @@ public class ProcHome : ProcBase
             _uidLabel.text = "UID:" + PlayerData.instance.pid;
             // When the account is bound to Facebook or LINE, a bound-status string replaces the
             // password.
-            if (UjApplicationSetting.SocialPlatform == (int)eAccountBind.FB)
+            if (UjApplicationSetting.SocialPlatform == (int)SOCIAL_PLATFORM_TYPE.FACEBOOK)
             {
                 int val = PlayerPrefs.GetInt("PlatformFacebook", 0);
                 if (val == 1)
@@ -2839,7 +2839,7 @@ public class ProcHome : ProcBase
                     return;
                 }
             }
-            else if (UjApplicationSetting.SocialPlatform == (int)(eAccountBind.LINE))
+            else if (UjApplicationSetting.SocialPlatform == (int)(SOCIAL_PLATFORM_TYPE.LINE))
             {
                 int val = PlayerPrefs.GetInt("AccountBindLine", 0);
                 if (val == 1)
@@ -3422,11 +3422,11 @@ public class ProcHome : ProcBase
                 }
                 break;
 
-            case eSubjectKind.ON_BIND_PLATFORM_REPLY:
+            case eSubjectKind.third:
                 {
                     bool bUpdateResult = false;
 
-                    if (UjApplicationSetting.SocialPlatform == (int)eAccountBind.FB)
+                    if (UjApplicationSetting.SocialPlatform == (int)SOCIAL_PLATFORM_TYPE.FACEBOOK)
                     {
                         bUpdateResult = FacebookFunctions.Instance.onBindPlatformReply((int)args[0]);
                         if (bUpdateResult)
@@ -3434,7 +3434,7 @@ public class ProcHome : ProcBase
                             MainBaseBehaviour.procMgr.showMsgBox(string.Empty, TableManager.GetString(91));
                         }
                     }
-                    else if (UjApplicationSetting.SocialPlatform == (int)eAccountBind.LINE)
+                    else if (UjApplicationSetting.SocialPlatform == (int)SOCIAL_PLATFORM_TYPE.LINE)
                     {
                         bUpdateResult = LineFunctions.Instance.onBindPlatformReply((int)args[0]);
                     }

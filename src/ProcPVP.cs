@@ -287,7 +287,7 @@ public class ProcPVP : ProcBase
             {
                 _teamBubble[i] = _panelTransform.Find("Myinfo/TeamPoint/Team" + (i + 1) + "/Checkmark").GetComponent<UISprite>();
             }
-            _curTeam = PlayerData.instance.deckMgr.GetCurrDeckID((int)eAreaType.ARENA);
+            _curTeam = PlayerData.instance.deckMgr.GetCurrDeckID((int)DeckType.PVP);
             refreshMyData();
             updateMyTeam();
             updateBpInfo();
@@ -295,7 +295,7 @@ public class ProcPVP : ProcBase
 
         protected override void V_Create_End()
         {
-            NetRequest.instance.requestCommand((int)eNetCmd.NC_UPDATE_PVP_INFO_REQUEST, 6, true);
+            NetRequest.instance.requestCommand((int)CommandType.RETRIEVE_POINT, 6, true);
         }
 
         protected override void V_postVisible(bool isVisible)
@@ -330,7 +330,7 @@ public class ProcPVP : ProcBase
                     PVPRankingBonusData bonusInfo = PlayerData.instance.rankingMgr.getRankingBonus(6) as PVPRankingBonusData;
                     if (bonusInfo != null)
                     {
-                        NetRequest.instance.requestCommand((int)eNetCmd.NC_CLEAR_RANKING_BONUS_REQUEST, 6, true);
+                        NetRequest.instance.requestCommand((int)CommandType.AWARD_RANKING_BONUS, 6, true);
                         MainBaseBehaviour.procMgr.showWaiting(true);
                     }
                     else
@@ -371,14 +371,14 @@ public class ProcPVP : ProcBase
                 {
                     refreshTeamNum();
                     _curTeam = preTeam;
-                    PlayerData.instance.deckMgr.SetCurrDeckID(_curTeam, (int)eAreaType.ARENA);
+                    PlayerData.instance.deckMgr.SetCurrDeckID(_curTeam, (int)DeckType.PVP);
                     updateMyTeam();
                 }
                 else if (e.fromGameObj.Equals(_rightBtn))
                 {
                     refreshTeamNum();
                     _curTeam = nextTeam;
-                    PlayerData.instance.deckMgr.SetCurrDeckID(_curTeam, (int)eAreaType.ARENA);
+                    PlayerData.instance.deckMgr.SetCurrDeckID(_curTeam, (int)DeckType.PVP);
                     updateMyTeam();
                 }
                 else if (e.fromGameObj.Equals(_addBpBtn))
@@ -478,7 +478,7 @@ public class ProcPVP : ProcBase
             _rankLabel.text = string.Format(TableManager.GetString(445), PlayerData.instance.pvpMgr.winCount	, PlayerData.instance.pvpMgr.loseCount);
             // Uses the general team string even for teams 2 and up; updateMyTeam, called after
             // this on visibility, overwrites it with the per-team string.
-            _teamLabel.text = string.Format(TableManager.GetString(444), PlayerData.instance.deckMgr.GetCurrDeckID((int)eAreaType.ARENA) + 1); // 编队 {0}
+            _teamLabel.text = string.Format(TableManager.GetString(444), PlayerData.instance.deckMgr.GetCurrDeckID((int)DeckType.PVP) + 1); // 编队 {0}
             _titleLabel.text = _procPVP.getRankText(PlayerData.instance.rank);
             _pointLabel.text = string.Format(TableManager.GetString(451), PlayerData.instance.pvpMgr.point); // 目前积分
 
@@ -495,7 +495,7 @@ public class ProcPVP : ProcBase
             }
 
             // 下次改變
-            PointBonusRow pbr = TableManager.GetItem<PointBonusTable, PointBonusRow>((uint)Define.RedealPoolType.Pvp);
+            PointBonusRow pbr = TableManager.GetItem<PointBonusTable, PointBonusRow>((uint)PointBonusID.PVP);
             // Bonus thresholds are assumed ascending: the first threshold above the current points
             // is shown, e.g. 120 points against 100/200/300 shows 80 to go.
             for (int i = 0; i < pbr.pointBonusList.Count; i++)
@@ -611,7 +611,7 @@ public class ProcPVP : ProcBase
             // 银两不足
             if (PlayerData.instance.gold <= clearCdGold) return;
             MainBaseBehaviour.procMgr.showWaiting(true);
-            NetRequest.instance.requestCommand((int)eNetCmd.NC_RESET_PVP_CD_REQUSET, 0, true);
+            NetRequest.instance.requestCommand((int)CommandType.CLEAR_PVP_COOLDOWN, 0, true);
         }
 
         private void randNum()
@@ -953,7 +953,7 @@ public class ProcPVP : ProcBase
         }
         void onOKCB(ArrayList args)
         {
-            NetRequest.instance.requestCommand((int)eNetCmd.NC_CLEAR_RANKING_BONUS_REQUEST, 6, true);
+            NetRequest.instance.requestCommand((int)CommandType.AWARD_RANKING_BONUS, 6, true);
         }
     }
     #endregion

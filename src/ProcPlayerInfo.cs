@@ -14,6 +14,7 @@ public class ProcPlayerInfo : ProcBase
     public const int ADD_TYPE_BP = 2;
     public const int ADD_TYPE_AP = 3;
     public const int ADD_TYPE_CP = 4;
+    public enum propertyIndex { ENERGY = ADD_TYPE_BP, POWER = ADD_TYPE_AP, SKILL = ADD_TYPE_CP }
 
     UIPlayerInfo _uiPlayerInfo = null;
     UIPlayerAdd _uiPlayerAdd = null;
@@ -871,11 +872,11 @@ public class ProcPlayerInfo : ProcBase
             string tempStr = string.Empty;
             // Only EP and BP items have a description format; for AP or CP items tempStr stays
             // empty and the label is left blank.
-            if (row.type1 == (int)CHANGE_TYPE.EP)
+            if (row.type1 == (int)ItemType.EP)
             {
                 tempStr = TableManager.GetString(1035);
             }
-            else if (row.type1 == (int)CHANGE_TYPE.BP)
+            else if (row.type1 == (int)ItemType.BP)
             {
                 tempStr = TableManager.GetString(1036);
             }
@@ -914,11 +915,11 @@ public class ProcPlayerInfo : ProcBase
             if (row == null) { return; }
 
             string tempStr = string.Empty;
-            if (row.type1 == (int)CHANGE_TYPE.EP)
+            if (row.type1 == (int)ItemType.EP)
             {
                 tempStr = TableManager.GetString(1035);
             }
-            else if (row.type1 == (int)CHANGE_TYPE.BP)
+            else if (row.type1 == (int)ItemType.BP)
             {
                 tempStr = TableManager.GetString(1036);
             }
@@ -955,11 +956,11 @@ public class ProcPlayerInfo : ProcBase
             if (row == null) { return; }
 
             string tempStr = string.Empty;
-            if (row.type1 == (int)CHANGE_TYPE.EP)
+            if (row.type1 == (int)ItemType.EP)
             {
                 tempStr = TableManager.GetString(1035);
             }
-            else if (row.type1 == (int)CHANGE_TYPE.BP)
+            else if (row.type1 == (int)ItemType.BP)
             {
                 tempStr = TableManager.GetString(1036);
             }
@@ -1007,7 +1008,7 @@ public class ProcPlayerInfo : ProcBase
 
             if (_currType == ADD_TYPE_EP)
             {
-                if (row.type1 != (int)CHANGE_TYPE.EP)
+                if (row.type1 != (int)ItemType.EP)
                 {
                     MainBaseBehaviour.procMgr.showMsgBox(string.Empty, itemID + " item type is not ep");
                     return null;
@@ -1015,7 +1016,7 @@ public class ProcPlayerInfo : ProcBase
             }
             else if (_currType == ADD_TYPE_BP)
             {
-                if (row.type1 != (int)CHANGE_TYPE.BP)
+                if (row.type1 != (int)ItemType.BP)
                 {
                     MainBaseBehaviour.procMgr.showMsgBox(string.Empty, itemID + " item type is not bp");
                     return null;
@@ -1023,7 +1024,7 @@ public class ProcPlayerInfo : ProcBase
             }
             else if (_currType == ADD_TYPE_AP)
             {
-                if (row.type1 != (int)CHANGE_TYPE.AP)
+                if (row.type1 != (int)ItemType.AP)
                 {
                     MainBaseBehaviour.procMgr.showMsgBox(string.Empty, itemID + " item type is not ap");
                     return null;
@@ -1031,7 +1032,7 @@ public class ProcPlayerInfo : ProcBase
             }
             else if (_currType == ADD_TYPE_CP)
             {
-                if (row.type1 != (int)CHANGE_TYPE.CP)
+                if (row.type1 != (int)ItemType.CP)
                 {
                     MainBaseBehaviour.procMgr.showMsgBox(string.Empty, itemID + " item type is not cp");
                     return null;
@@ -1064,7 +1065,7 @@ public class ProcPlayerInfo : ProcBase
 
             if (_currType == ADD_TYPE_EP)
             {
-                if (row.type1 != (int)CHANGE_TYPE.EP)
+                if (row.type1 != (int)ItemType.EP)
                 {
                     MainBaseBehaviour.procMgr.showMsgBox(string.Empty, itemID + " item type is not ep");
                     return false;
@@ -1095,7 +1096,7 @@ public class ProcPlayerInfo : ProcBase
             }
             else if (_currType == ADD_TYPE_BP)
             {
-                if (row.type1 != (int)CHANGE_TYPE.BP)
+                if (row.type1 != (int)ItemType.BP)
                 {
                     MainBaseBehaviour.procMgr.showMsgBox(string.Empty, itemID + " item type is not bp");
                     return false;
@@ -1111,7 +1112,7 @@ public class ProcPlayerInfo : ProcBase
             }
             else if (_currType == ADD_TYPE_AP)
             {
-                if (row.type1 != (int)CHANGE_TYPE.AP)
+                if (row.type1 != (int)ItemType.AP)
                 {
                     MainBaseBehaviour.procMgr.showMsgBox(string.Empty, itemID + " item type is not ap");
                     return false;
@@ -1127,7 +1128,7 @@ public class ProcPlayerInfo : ProcBase
             }
             else if (_currType == ADD_TYPE_CP)
             {
-                if (row.type1 != (int)CHANGE_TYPE.CP)
+                if (row.type1 != (int)ItemType.CP)
                 {
                     MainBaseBehaviour.procMgr.showMsgBox(string.Empty, itemID + " item type is not cp");
                     return false;

@@ -563,7 +563,7 @@ public class ProcRanking : ProcBase {
 			{
 				case RankingData.TYPE_BOSS_POINT:
 
-					activity = PlayerData.instance.activityMgr.getActivityListByType((int)ACTIVITY_TYPE.ACTIVITY_BOSS);
+					activity = PlayerData.instance.activityMgr.getActivityListByType((int)ActivityType.BOSS_RANK);
 					// When an event of this type is running, its first activity's param1 names the
 					// bonus row; with no activity a fixed row is used.
 					if(activity.Count > 0)
@@ -589,7 +589,7 @@ public class ProcRanking : ProcBase {
 					break;
 				case RankingData.TYPE_PVP_POINT:
 
-					activity = PlayerData.instance.activityMgr.getActivityListByType((int)ACTIVITY_TYPE.ACTIVITY_PVP);
+					activity = PlayerData.instance.activityMgr.getActivityListByType((int)ActivityType.PVP_RANK);
 					if(activity.Count > 0)
 					{
 						if(activityeTable.IsExistId((uint)activity[0].ID))
@@ -621,7 +621,7 @@ public class ProcRanking : ProcBase {
 					break;
 				case RankingData.TYPE_LEAGUE_POINT:
 
-					activity = PlayerData.instance.activityMgr.getActivityListByType((int)ACTIVITY_TYPE.ACTIVITY_LEAGUE);
+					activity = PlayerData.instance.activityMgr.getActivityListByType((int)ActivityType.ARENA_RANK);
 					if(activity.Count > 0)
 					{
 						if(activityeTable.IsExistId((uint)activity[0].ID))
@@ -743,7 +743,7 @@ public class ProcRanking : ProcBase {
 			{
 				case RankingData.TYPE_BOSS_POINT:
 
-					activity = PlayerData.instance.activityMgr.getActivityListByType((int)ACTIVITY_TYPE.ACTIVITY_BOSS);
+					activity = PlayerData.instance.activityMgr.getActivityListByType((int)ActivityType.BOSS_RANK);
 					if(activity.Count > 0)
 					{
 						if(activityeTable.IsExistId((uint)activity[0].ID))
@@ -766,7 +766,7 @@ public class ProcRanking : ProcBase {
 					break;
 				case RankingData.TYPE_PVP_POINT:
 
-					activity = PlayerData.instance.activityMgr.getActivityListByType((int)ACTIVITY_TYPE.ACTIVITY_PVP);
+					activity = PlayerData.instance.activityMgr.getActivityListByType((int)ActivityType.PVP_RANK);
 					if(activity.Count > 0)
 					{
 						if(activityeTable.IsExistId((uint)activity[0].ID))
@@ -798,7 +798,7 @@ public class ProcRanking : ProcBase {
 					break;
 				case RankingData.TYPE_LEAGUE_POINT:
 
-					activity = PlayerData.instance.activityMgr.getActivityListByType((int)ACTIVITY_TYPE.ACTIVITY_LEAGUE);
+					activity = PlayerData.instance.activityMgr.getActivityListByType((int)ActivityType.ARENA_RANK);
 					if(activity.Count > 0)
 					{
 						if(activityeTable.IsExistId((uint)activity[0].ID))

@@ -247,7 +247,7 @@ public class ProcSecretShop : EldaTor.ProcBase
                         // '_', so "101,5_202,1" gives ids {101,202} and counts {5,1}; an entry
                         // with fewer than two parts makes the index throw.
                         itemnum[i] = System.Convert.ToInt32(saryranditem[1]);
-                        itemtype = ItemManager.convertItemTypeToItemIncludeType(TableManager.GetItem<ItemTable, ItemRow>((uint)itemid[i]).type1);
+                        itemtype = (ItemManager.eItemIncludeType)ItemManager.convertItemTypeToItemIncludeType(TableManager.GetItem<ItemTable, ItemRow>((uint)itemid[i]).type1);
                         // Normal items count by quantity, but other kinds need one new slot only
                         // when the player owns none yet, so a second copy of an owned kind adds 0.
                         int itemCount = itemtype == ItemManager.eItemIncludeType.II_NORMAL ? itemnum[i] : (PlayerData.instance.itemMgr.GetItemNum(itemid[i]) == 0 ? 1 : 0);
@@ -268,7 +268,7 @@ public class ProcSecretShop : EldaTor.ProcBase
                     {
                         // One full kind marks the whole reward as full; the false argument differs
                         // from the purchase-time check, which passes true.
-                        bisfull |= PlayerData.instance.itemMgr.IsFull(item.Key, item.Value, false);
+                        bisfull |= PlayerData.instance.itemMgr.IsFull((int)item.Key, item.Value, false);
                     }
 
                     EldaTor.MainBaseBehaviour.procMgr.showRewardWnd(itemid, itemnum, bisfull, 0);
@@ -841,7 +841,7 @@ public class ProcSecretShop : EldaTor.ProcBase
                 saryranditem = ToolsHelp.StringToStrArry(saryranditemstring[i], ',');
                 itemid[i] = System.Convert.ToInt32(saryranditem[0]);
                 itemnum[i] = System.Convert.ToInt32(saryranditem[1]);
-                itemtype = ItemManager.convertItemTypeToItemIncludeType(TableManager.GetItem<ItemTable, ItemRow>((uint)itemid[i]).type1);
+                itemtype = (ItemManager.eItemIncludeType)ItemManager.convertItemTypeToItemIncludeType(TableManager.GetItem<ItemTable, ItemRow>((uint)itemid[i]).type1);
                 // Same bag-space rule as the reply handler: normal items need their quantity,
                 // other kinds need one slot only when none is owned.
                 int itemCount = itemtype == ItemManager.eItemIncludeType.II_NORMAL ? itemnum[i] : (PlayerData.instance.itemMgr.GetItemNum(itemid[i]) == 0 ? 1 : 0);
@@ -860,7 +860,7 @@ public class ProcSecretShop : EldaTor.ProcBase
             {
                 // true here may show the full-bag message text, which is read from strFullMsg just
                 // after.
-                bisfull |= PlayerData.instance.itemMgr.IsFull(item.Key, item.Value, true);
+                bisfull |= PlayerData.instance.itemMgr.IsFull((int)item.Key, item.Value, true);
             }
 
             string strFull = PlayerData.instance.itemMgr.strFullMsg;

@@ -415,7 +415,7 @@ public class ProcSelectZone : ProcBase
 						break;
 					}
 
-					if (activityRow.type == (int)eActivityType.PLAYER || activityRow.type == (int)eActivityType.SERVER)
+					if (activityRow.type == (int)ActivityType.DAILY || activityRow.type == (int)ActivityType.ZONE)
 					{
 						int zondID = activityRow.param1;
 						ZoneRow zoneRow = TableManager.GetItem<ZoneTable, ZoneRow>((uint)zondID);
@@ -425,7 +425,7 @@ public class ProcSelectZone : ProcBase
 							break;
 						}
 
-						if (activityRow.type == (int)eActivityType.PLAYER)
+						if (activityRow.type == (int)ActivityType.DAILY)
 						{
 
 							// For player activities, param2 is the daily entry limit and count is
@@ -598,7 +598,7 @@ public class ProcSelectZone : ProcBase
 			return;
 		}
 
-		if (activityRow.type == (int)eActivityType.PLAYER || activityRow.type == (int)eActivityType.SERVER)
+		if (activityRow.type == (int)ActivityType.DAILY || activityRow.type == (int)ActivityType.ZONE)
 		{
 			int zondID = activityRow.param1;
 			// Zones with one stage go straight back to the activity list, since openActivity
@@ -1061,8 +1061,8 @@ public class ProcSelectZone : ProcBase
 					continue;
 				}
 
-				if (activityRow.type == (int)eActivityType.PLAYER || 
-					activityRow.type == (int)eActivityType.SERVER)
+				if (activityRow.type == (int)ActivityType.DAILY || 
+					activityRow.type == (int)ActivityType.ZONE)
 				{
 					int zoneID = activityRow.param1;
 					if (TableManager.dictZone2SubZone.ContainsKey(zoneID))
@@ -1129,7 +1129,7 @@ public class ProcSelectZone : ProcBase
 			ruleLabel.text = TableManager.getActivityDescription((uint)ID);
 
 			UILabel remainLabel = tr.Find("Label_Help").GetComponent<UILabel>();
-			if (row.type == (int)eActivityType.PLAYER)
+			if (row.type == (int)ActivityType.DAILY)
 			{
 				// The remaining count is the daily limit minus today's uses.
 				remainLabel.text = string.Format(_remainStr, row.param2 - activityData.count);
@@ -1175,7 +1175,7 @@ public class ProcSelectZone : ProcBase
 
 			Transform tr = obj.transform;
 			UILabel endTimeLabel = tr.Find("Label_endTime").GetComponent<UILabel>();
-			if (row.type == (int)eActivityType.PLAYER)
+			if (row.type == (int)ActivityType.DAILY)
 			{
 				endTimeLabel.text = _timeStr + ToolsHelp.convertTimeToStr(TimeCounter.getServerTimeLeft(activityData.daily), false, true);
 			}

@@ -511,7 +511,7 @@ public class ProcShotcut : ProcBase
                             else
                             {
                                 MainBaseBehaviour.procMgr.showWaiting(true);
-                                NetRequest.instance.requestCommand((int)eNetCmd.NC_ACTIVITY, (int)eActivityModelReq.MODE_NORMAL_ACTIVITY, true);
+                                NetRequest.instance.requestCommand((int)CommandType.GET_ACTIVITY_LIST, (int)eActivityModelReq.MODE_NORMAL_ACTIVITY, true);
                                 _procShortcut.shrinkShortCut();
                             }
                         }
@@ -628,7 +628,7 @@ public class ProcShotcut : ProcBase
             string timeHint = string.Empty;
             // Only the first activity of each type is used. An empty list sets the ID to 0, which
             // the checks below treat as "none".
-            List<Activity> warList = PlayerData.instance.activityMgr.getActivityListByType((int)eActivityType.WAR);
+            List<Activity> warList = PlayerData.instance.activityMgr.getActivityListByType((int)ActivityType.WAR_ALL);
             if (warList.Count > 0)
             {
                 PlayerData.instance.warMgr.nowWarID = warList[0].ID;
@@ -638,7 +638,7 @@ public class ProcShotcut : ProcBase
                 PlayerData.instance.warMgr.nowWarID = 0;
             }
 
-            warList = PlayerData.instance.activityMgr.getActivityListByType((int)eActivityType.DAILYWAR);
+            warList = PlayerData.instance.activityMgr.getActivityListByType((int)ActivityType.WAR_DAILY);
             if (warList.Count > 0)
             {
                 PlayerData.instance.warMgr.nowDailyWarID = warList[0].ID;
@@ -721,7 +721,7 @@ public class ProcShotcut : ProcBase
 
             // A missing war activity takes priority over the level check, so below-level players
             // with no event see the no-event hint.
-            if (PlayerData.instance.activityMgr.getActivityListByType((int)eActivityType.WAR).Count <= 0)
+            if (PlayerData.instance.activityMgr.getActivityListByType((int)ActivityType.WAR_ALL).Count <= 0)
             {
                 _warHintStr.text = TableManager.GetString(2602);
                 _warMaskObj.SetActive(true);

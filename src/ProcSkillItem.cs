@@ -600,7 +600,7 @@ public class ProcSkillItem : EldaTor.ProcBase
         {
             // The reply comes back through ON_UPDATE_SKILL_LIMIT in localGameUpdater, which clears
             // this waiting indicator.
-            NetRequest.instance.requestCommand((int)eNetCmd.NC_ADD_SKILL_LIMIT);
+            NetRequest.instance.requestCommand((int)CommandType.BUY_SKILL_LIMIT);
             EldaTor.MainBaseBehaviour.procMgr.showWaiting(true);
         }
     }

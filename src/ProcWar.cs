@@ -461,7 +461,7 @@ public class ProcWar : ProcBase
                     // Team 1 is the left button. The ranking manager is set up before the request,
                     // and the ranking reply then switches to the Ranking screen. The ranking
                     // always opens at stage index 0.
-                    PlayerData.instance.rankingMgr.currType = (int)eRnakingType.WARTYPE;
+                    PlayerData.instance.rankingMgr.currType = (int)RankingType.WAR;
                     PlayerData.instance.rankingMgr.warTeamID = 1;
                     MainBaseBehaviour.procMgr.showWaiting(true);
                     PlayerData.instance.rankingMgr.warIndex = 0;
@@ -469,7 +469,7 @@ public class ProcWar : ProcBase
                     NetRequest.instance.requestUpdateWarRanking(tempWarId, 1);
                     // The update flag for the war ranking is cleared here, because the request has
                     // just been sent.
-                    PlayerData.instance.rankingMgr.setUpdateFlag((int)eRnakingType.WARTYPE, false);
+                    PlayerData.instance.rankingMgr.setUpdateFlag((int)RankingType.WAR, false);
                 }
                 else if (e.fromGameObj.Equals(_rightRanking))
                 {
@@ -479,13 +479,13 @@ public class ProcWar : ProcBase
                     {
                         MainBaseBehaviour.procMgr.showMsgBox(string.Empty, TableManager.GetString(2625), _parentProc.doReturn);
                     }
-                    PlayerData.instance.rankingMgr.currType = (int)eRnakingType.WARTYPE;
+                    PlayerData.instance.rankingMgr.currType = (int)RankingType.WAR;
                     PlayerData.instance.rankingMgr.warTeamID = 2;
                     MainBaseBehaviour.procMgr.showWaiting(true);
                     PlayerData.instance.rankingMgr.warIndex = 0;
                     int tempWarId = PlayerData.instance.warMgr.getDailyWarIDbyIndex(0);
                     NetRequest.instance.requestUpdateWarRanking(tempWarId, 2);
-                    PlayerData.instance.rankingMgr.setUpdateFlag((int)eRnakingType.WARTYPE, false);
+                    PlayerData.instance.rankingMgr.setUpdateFlag((int)RankingType.WAR, false);
                 }
                 else if (e.fromGameObj.Equals(_help))
                 {

@@ -33,7 +33,7 @@ public class PromoteGuildReply : NetReplyBase
 		}
 
 		//0: bSuccess
-		eSubjectKind ekind = eSubjectKind.ON_PROMOTE_GUILD_REPLY;
+		eSubjectKind ekind = eSubjectKind.ON_PROMOTE_GUILD_MEMBER_REPLY;
 		ArrayList param = new ArrayList();
 		param.Add(NetDataFunc.getBoolean(obj, 0));
 		SubjectNotify(ekind, param);

@@ -36,7 +36,7 @@ public class RemoveCardReply : NetReplyBase
 		uint pc_id = (uint)(long)obj["0"];
 		PlayerData.instance.pcMgr.RemovePC(pc_id);
 
-		eSubjectKind ekind = eSubjectKind.ON_REMOVE_PC_REPLY;
+		eSubjectKind ekind = eSubjectKind.ON_DEL_CARD_REPLY;
 		ArrayList param = new ArrayList();
 		param.Add(obj);
 		SubjectNotify(ekind, param);

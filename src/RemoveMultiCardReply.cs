@@ -40,7 +40,7 @@ public class RemoveMultiCardReply : NetReplyBase
 			PlayerData.instance.pcMgr.RemovePC(pc_id);
 		}
 
-		eSubjectKind ekind = eSubjectKind.ON_MULTI_REMOVE_PC_REPLY;
+		eSubjectKind ekind = eSubjectKind.ON_DEL_MULTI_CARD_REPLY;
 		ArrayList param = new ArrayList();
 		param.Add(obj);
 		SubjectNotify(ekind, param);

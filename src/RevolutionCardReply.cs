@@ -64,7 +64,7 @@ public class RevolutionCardReply : NetReplyBase
 		// Runs after either branch so reload timing matches the new skill data.
 		pc.UpdateActiveSkillReloadTimel();
 
-		eSubjectKind ekind = eSubjectKind.ON_REVOLUTION_SKILL_REPLY;
+		eSubjectKind ekind = eSubjectKind.ON_REVOLUTION_CARD_REPLY;
 		ArrayList param = new ArrayList();
 		param.Add(skill_id);
 		param.Add(bActive);

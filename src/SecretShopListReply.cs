@@ -59,7 +59,7 @@ public class SecretShopListReply : NetReplyBase
 			PlayerData.instance.mallMgr.addShop (shop,System.Convert.ToInt32(key));
 		}
 		
-		eSubjectKind ekind = eSubjectKind.ON_SECRET_SHOP_LIST_REPLY;
+		eSubjectKind ekind = eSubjectKind.ON_SHOP_LIST_REPLY;
 		ArrayList param = new ArrayList();
 		param.Add(obj);
 		SubjectNotify(ekind, param);

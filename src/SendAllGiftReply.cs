@@ -40,7 +40,7 @@ public class SendAllGiftReply : NetReplyBase
 			PlayerData.instance.friendMgr.addSentGift(pid);
 		}
 
-		eSubjectKind ekind = eSubjectKind.ON_SEND_ALL_FRIEND_GIFT_REPLY;
+		eSubjectKind ekind = eSubjectKind.ON_SEND_ALL_GIFT_REPLY;
 		ArrayList param = new ArrayList();
 		param.Add(obj);
 		SubjectNotify(ekind, param);

@@ -48,7 +48,7 @@ public class SetSacrificeReply : NetReplyBase
 		// A second reply for the same slot overwrites the earlier position.
 		PlayerData.instance.legendCardMgr.combineData[inputCardID][position] = cyclePosition;
 
-		eSubjectKind ekind = eSubjectKind.ON_SET_SACRIFICE_REPLY;
+		eSubjectKind ekind = eSubjectKind.ON_SETSACRIFICE_REPLY;
 		ArrayList param = new ArrayList ();
 		param.Add(inputCardID);
 		param.Add(position);

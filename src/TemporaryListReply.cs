@@ -66,6 +66,6 @@ public class TemporaryListReply : NetReplyBase
         }
 
         // Listeners get the raw reply as the single element of the argument list.
-        base.SubjectNotify(eSubjectKind.ON_TEMPORARYLIST_REPLY, new ArrayList { obj});
+        base.SubjectNotify(eSubjectKind.ON_UPDATE_TEMP_REPLY, new ArrayList { obj});
     }
 }

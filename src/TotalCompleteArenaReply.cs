@@ -40,6 +40,6 @@ public class TotalCompleteArenaReply : NetReplyBase
         // (1)(int)resultPoint
         PlayerData.instance.arenaMgr.resultPoint=(int)obj["1"];
         
-        base.SubjectNotify(eSubjectKind.ON_TOTALCOMPLETEARENA_REPLY, new ArrayList { obj});
+        base.SubjectNotify(eSubjectKind.ON_TOTAL_COMPLETE_ARENA_REPLY, new ArrayList { obj});
     }
 }

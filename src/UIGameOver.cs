@@ -92,7 +92,7 @@ public partial class ProcInGame : ProcBase
 						return true;
 					}
 
-					NetRequest.instance.requestCommand(eNetCmd.NC_CONTINUE_REQUEST,
+					NetRequest.instance.requestCommand(CommandType.REVIVAL,
 					                                   0,
 					                                   true);
 

@@ -39,10 +39,10 @@ public class UIInGameResultOption : SubUIBase
 		}
 		else if(inputObj == chipBtn)
 		{
-			// The chip screen is opened filtered to weapon chips.
+			// The chip screen is the bag opened on its chip tab.
 			ArrayList procParams = new ArrayList();
-			procParams.Add(ItemType.WEAPON_CHIP);
-			UIFacade.InGameUI.BackToProc(eProcID.UpgradeHeroChip, procParams);
+			procParams.Add(ItemIncludeType.ALL_CHIP);
+			UIFacade.InGameUI.BackToProc(eProcID.BagItem, procParams);
 			return true;
 		}
 		

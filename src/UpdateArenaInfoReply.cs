@@ -106,6 +106,6 @@ public class UpdateArenaInfoReply : NetReplyBase
         // Sorting runs after every opponent is added, so the order reflects the whole reply.
         PlayerData.instance.arenaMgr.sortDataByPoint();
 
-        base.SubjectNotify(eSubjectKind.ON_UPDATE_ARENAINFO_REPLY, new ArrayList { obj});
+        base.SubjectNotify(eSubjectKind.ON_UPDATE_ARENA_INFO_REPLY, new ArrayList { obj});
     }
 }

@@ -89,7 +89,7 @@ public class UpdateData2Reply : NetReplyBase
             PlayerData.instance.itemMgr.RemoveItem(param, item.num - param2);
         }
 
-        var kind = (int)eSubjectKind.ON_UPDATE_ITEM;
+        var kind = (int)eSubjectKind.ON_UPDATE_ITEM_REPLY;
         ArrayList info = new ArrayList();
         info.Add(param);
         info.Add(param2);
@@ -185,7 +185,7 @@ public class UpdateData2Reply : NetReplyBase
 
     private void updateExchangeOK(int param, int param2)
     {
-        var kind = (int)eSubjectKind.ON_EXCHANGEOK;
+        var kind = (int)eSubjectKind.ON_UPDATE_EXCHANGE_OK;
         ArrayList info = new ArrayList();
         info.Add( param );
         info.Add( param2 );
@@ -195,7 +195,7 @@ public class UpdateData2Reply : NetReplyBase
 
     private void updateExchangeOmni(int param1, int param2)
     {
-        var kind = (int)eSubjectKind.ON_EXCHANGEOMNI_RESONSE;
+        var kind = (int)eSubjectKind.ON_EXCHANGE_OMNI_REPLY;
         ArrayList info = new ArrayList();
         info.Add(param1);
         info.Add(param2);
@@ -217,7 +217,7 @@ public class UpdateData2Reply : NetReplyBase
             EldaTor.MainBaseBehaviour.procMgr.showWaiting(false);
         }
 
-        var kind = (int)eSubjectKind.ON_UPDATE_BONUSGOLD;
+        var kind = (int)eSubjectKind.ON_UPDATE_GOLD_REPLY;
         ArrayList info = new ArrayList();
         info.Add( param1 );
 
@@ -226,7 +226,7 @@ public class UpdateData2Reply : NetReplyBase
 
     private void updateData2MallGoldActivity(int param1, int param2)
     {
-        var kind = (int)eSubjectKind.ON_MALLGOLD_ACTIVITY2_REPLY;
+        var kind = (int)eSubjectKind.ON_MALL_GOLD_ACTIVITY_2_REPLY;
         ArrayList info = new ArrayList();
         info.Add( param1 );      //-- 是否有促銷活動
         info.Add( param2 );      //-- 因為是特惠活動，因此促銷參數1為指定的itemID

@@ -135,7 +135,7 @@ public class UpdateDataReply : NetReplyBase
 
         PlayerData.instance.money = param;
 
-        int kind = (int)eSubjectKind.ON_UPDATE_GOLD;
+        int kind = (int)eSubjectKind.ON_UPDATE_MONEY_REPLY;
         ArrayList info = new ArrayList();
         info.Add(b_up);
         info.Add(n_dirfTo); 
@@ -148,7 +148,7 @@ public class UpdateDataReply : NetReplyBase
     {
         PlayerData.instance.ep = param;
             
-        int kind = (int)eSubjectKind.ON_UPDATE_EP;
+        int kind = (int)eSubjectKind.ON_UPDATE_EP_REPLY;
         ArrayList info = new ArrayList();
         info.Add( param ); 
 
@@ -166,7 +166,7 @@ public class UpdateDataReply : NetReplyBase
     {
         PlayerData.instance.bp = param;
             
-        int kind = (int)eSubjectKind.ON_UPDATE_BP;
+        int kind = (int)eSubjectKind.ON_UPDATE_BP_REPLY;
         ArrayList info = new ArrayList();
         info.Add( param );
 
@@ -184,7 +184,7 @@ public class UpdateDataReply : NetReplyBase
     {
         PlayerData.instance.ip = param;
 
-        int kind = (int)eSubjectKind.ON_UPDATE_IP;
+        int kind = (int)eSubjectKind.ON_UPDATE_IP_REPLY;
         ArrayList info = new ArrayList();
         info.Add(param);
 
@@ -201,7 +201,7 @@ public class UpdateDataReply : NetReplyBase
     {
         PlayerData.instance.ap = param;
 
-        int kind = (int)eSubjectKind.ON_UPDATE_AP;
+        int kind = (int)eSubjectKind.ON_UPDATE_AP_REPLY;
         ArrayList info = new ArrayList();
         info.Add(param);
 
@@ -219,7 +219,7 @@ public class UpdateDataReply : NetReplyBase
     {
         PlayerData.instance.cp = param;
 
-        int kind = (int)eSubjectKind.ON_UPDATE_CP;
+        int kind = (int)eSubjectKind.ON_UPDATE_CP_REPLY;
         ArrayList info = new ArrayList();
         info.Add(param);
 
@@ -237,8 +237,8 @@ public class UpdateDataReply : NetReplyBase
     {
         PlayerData.instance.gold = param;
 
-        // Gold notifies under the bonus-gold subject, the same one UpdateData2Reply uses for gold.
-        int kind = (int)eSubjectKind.ON_UPDATE_BONUSGOLD;
+        // Gold notifies under the gold subject, the same one UpdateData2Reply uses for gold.
+        int kind = (int)eSubjectKind.ON_UPDATE_GOLD_REPLY;
         ArrayList info = new ArrayList();
         info.Add( param );
 
@@ -250,7 +250,7 @@ public class UpdateDataReply : NetReplyBase
     {
         PlayerData.instance.level = param;
 
-        int kind = (int)eSubjectKind.ON_UPDATE_LEVEL;
+        int kind = (int)eSubjectKind.ON_UPDATE_LEVEL_REPLY;
         ArrayList info = new ArrayList();
         info.Add( param );   
 
@@ -262,7 +262,7 @@ public class UpdateDataReply : NetReplyBase
     {
         PlayerData.instance.exp = param;
 
-        int kind = (int)eSubjectKind.ON_UPDATE_EXP;
+        int kind = (int)eSubjectKind.ON_UPDATE_EXP_REPLY;
         ArrayList info = new ArrayList();
         info.Add( param );
         
@@ -292,7 +292,7 @@ public class UpdateDataReply : NetReplyBase
     {
         PlayerData.instance.nickname = param;
 
-        int kind = (int)eSubjectKind.ON_UPDATE_NICKNAME;
+        int kind = (int)eSubjectKind.ON_UPDATE_NAME_REPLY;
         ArrayList info = new ArrayList();
         info.Add( param );
 
@@ -300,7 +300,7 @@ public class UpdateDataReply : NetReplyBase
     }
     private void updateDataMallGoldActivity(int param)
     {
-        int kind = (int)eSubjectKind.ON_MALLGOLD_ACTIVITY_REPLY;
+        int kind = (int)eSubjectKind.ON_MALL_GOLD_ACTIVITY_REPLY;
         ArrayList info = new ArrayList();
         info.Add( param );
 
@@ -316,7 +316,7 @@ public class UpdateDataReply : NetReplyBase
     //kind 116 revive time OK
     private void updateRevival(int param)
     {
-        int kind = (int)eSubjectKind.UPDATE_REVIVAL_COUNT;
+        int kind = (int)eSubjectKind.ON_UPDATE_REVIVAL;
         ArrayList info = new ArrayList();
         info.Add( param );
 
@@ -338,7 +338,7 @@ public class UpdateDataReply : NetReplyBase
     {
         PlayerData.instance.inviteMgr.SetInviteCount(param);
 
-        int kind = (int)eSubjectKind.ON_INVITE_REPLY;
+        int kind = (int)eSubjectKind.ON_INVITE_COUNT_REPLY;
         ArrayList info = new ArrayList();
         info.Add( param );
 
@@ -348,7 +348,7 @@ public class UpdateDataReply : NetReplyBase
     {
         PlayerData.instance.honor = param;
 
-        int kind = (int)eSubjectKind.ON_UPDATE_HONOR;
+        int kind = (int)eSubjectKind.ON_UPDATE_HONOR_REPLY;
         ArrayList info = new ArrayList();
         info.Add(param);
 
@@ -360,7 +360,7 @@ public class UpdateDataReply : NetReplyBase
     {
         PlayerData.instance.guildcoin = param;
 
-        int kind = (int)eSubjectKind.ON_UPDATE_GUILDCOIN;
+        int kind = (int)eSubjectKind.ON_UPDATE_GUILDCOIN_REPLY;
         ArrayList info = new ArrayList();
         info.Add(param);
         SubjectNotify((eSubjectKind)kind, info);
@@ -373,7 +373,7 @@ public class UpdateDataReply : NetReplyBase
     {
         PlayerData.instance.guildcoin = param;
 
-        int kind = (int)eSubjectKind.ON_UPDATE_EQUIPMENT_ROULETTE_COUNT;
+        int kind = (int)eSubjectKind.ON_UPDATE_ROULETTE_COUNT_REPLY;
         ArrayList info = new ArrayList();
         info.Add(param);
         SubjectNotify((eSubjectKind)kind, info);
@@ -384,7 +384,7 @@ public class UpdateDataReply : NetReplyBase
     {
         PlayerData.instance.presenteeCount = param;
 
-        int kind = (int)eSubjectKind.ON_PRESENTEE_REPLY;
+        int kind = (int)eSubjectKind.ON_PRESENTEE_COUNT_REPLY;
         ArrayList info = new ArrayList();
         info.Add(param);
 
@@ -415,7 +415,7 @@ public class UpdateDataReply : NetReplyBase
     /// <param name="param"></param>
     private void updateGetAllNoticeItem(int param)
     {
-        int kind = (int)eSubjectKind.ON_GETALL_NOTICE_REPLY;
+        int kind = (int)eSubjectKind.ON_GET_ALL_NOTICE_ITEM_REPLY;
         ArrayList info = new ArrayList();
         info.Add( param );
 
@@ -428,7 +428,7 @@ public class UpdateDataReply : NetReplyBase
     /// <param name="param"></param>
     private void updateGetAllTempItem(int param)
     {
-        int kind = (int)eSubjectKind.ON_GETALL_TEMP_REPLY;
+        int kind = (int)eSubjectKind.ON_GET_ALL_TEMP_ITEM_REPLY;
         ArrayList info = new ArrayList();
         info.Add( param );
 
@@ -441,7 +441,7 @@ public class UpdateDataReply : NetReplyBase
     /// <param name="param"></param>
     private void updateGetAllGiftItem(int param)
     {
-        int kind = (int)eSubjectKind.ON_GETALL_GIFT_REPLY;
+        int kind = (int)eSubjectKind.ON_GET_ALL_GIFT_ITEM_REPLY;
         ArrayList info = new ArrayList();
         info.Add( param );
 
@@ -454,7 +454,7 @@ public class UpdateDataReply : NetReplyBase
     /// <param name="param"></param>
     private void updateGetDailyMission(int param)
     {
-        int kind = (int)eSubjectKind.ON_GET_DAILYMISSION_REPLY;
+        int kind = (int)eSubjectKind.ON_GET_DAILY_MISSION_REPLY;
         ArrayList info = new ArrayList();
         info.Add( param );
 

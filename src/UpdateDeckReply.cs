@@ -49,7 +49,7 @@ public class UpdateDeckReply : NetReplyBase
             deck.SetMember(2, NetDataFunc.getInt(_deckData, 2)); //-- itemId
             deck.SetMember(3, NetDataFunc.getInt(_deckData, 3)); //-- skillID
             
-            int kind = (int)eSubjectKind.ON_UPDATEDECK_REPLY;
+            int kind = (int)eSubjectKind.ON_UPDATE_DECK_REPLY;
             ArrayList info = new ArrayList();
             // Listeners get the whole raw reply rather than the parsed deck.
             info.Add( obj );            //-- 這邊再直接Send一次JsonData，保留之前刷新方式

@@ -85,7 +85,7 @@ public class UpdateGuildListReply : NetReplyBase
 
 
                     //-- 強制Send公會列表更新
-                    int kind = (int)eSubjectKind.ON_SEARCHGUILD_REPLY;
+                    int kind = (int)eSubjectKind.ON_UPDATE_GUILD_LIST_REPLY;
                     ArrayList info = new ArrayList();
                     info.Add( true );
 
@@ -98,7 +98,7 @@ public class UpdateGuildListReply : NetReplyBase
 
                 //-- 強制Send公會列表更新 - 查詢失敗
                 {
-                    int kind = (int)eSubjectKind.ON_SEARCHGUILD_REPLY;
+                    int kind = (int)eSubjectKind.ON_UPDATE_GUILD_LIST_REPLY;
                     ArrayList info = new ArrayList();
                     info.Add( false );
 

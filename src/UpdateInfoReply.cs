@@ -68,7 +68,7 @@ public class UpdateInfoReply : NetReplyBase
         PlayerData.instance.itemLimit = NetDataFunc.getInt(_playerInfo, 16);
         PlayerData.instance.skillLimit = NetDataFunc.getInt(_playerInfo, 18);
         // force notify new
-        var kind = (int)eSubjectKind.ON_UPDATE_PLAYERINFO;
+        var kind = (int)eSubjectKind.ON_UPDATE_INFO_REPLY;
         ArrayList info = new ArrayList();
         // Listeners receive the raw reply so they can read fields not stored above.
         info.Add( obj );

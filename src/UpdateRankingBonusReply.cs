@@ -77,7 +77,7 @@ public class UpdateRankingBonusReply : NetReplyBase
         
         PlayerData.instance.rankingMgr.setRankingBonus(player_rankType, rankingBonusData);
 
-        int mesgID = (int)eSubjectKind.ON_UPDATE_RANKING_PC_REPLY;
+        int mesgID = (int)eSubjectKind.ON_UPDATE_RANKING_BONUS_REPLY;
 
         ArrayList al = new ArrayList();
         al.Add(player_rankType);

@@ -59,7 +59,7 @@ public class UpdateSecretShopReply : NetReplyBase
             shop.bHasBought = NetDataFunc.getBoolean(data, 1);
         }
 
-        int mesgID = (int)eSubjectKind.ON_UPDATE_SECRETSHOP_REPLY;
+        int mesgID = (int)eSubjectKind.ON_UPDATE_SHOP_REPLY;
 
         ArrayList al = new ArrayList();
         al.Add(shopIndex);

@@ -64,7 +64,7 @@ public class UpdateSkillItemReply :NetReplyBase
             }
         }
 
-        int mesgID = (int)eSubjectKind.ON_UPDATE_SKILLITEM_REPLY;
+        int mesgID = (int)eSubjectKind.ON_UPDATE_SKILL_ITEM_REPLY;
 
         ArrayList al = new ArrayList();
         al.Add(obj);

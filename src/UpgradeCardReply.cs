@@ -64,7 +64,7 @@ public class UpgradeCardReply : NetReplyBase
         // Listeners receive the uid, not the new character id.
         pcData.combine1 = (int)obj["2"];
 
-        int mesgID = (int)eSubjectKind.ON_UPDATE_UPGRADECARD_REPLY;
+        int mesgID = (int)eSubjectKind.ON_UPGRADE_RESULT_REPLY;
 
         ArrayList al = new ArrayList();
         al.Add(OriCardUID);

@@ -55,4 +55,5 @@ public enum eProcID
     ChatRoom            = 45,
     LegendCard          = 46,
     War                 = 47,
+    Link                = 48,
 }

@@ -9,6 +9,13 @@ public enum eSubjectKind
 	/// The numbering runs densely from 101 to 280 with no gaps, so inserting a member in the middle
 	/// with the next number would collide with an existing one.
 	/// </summary>
+	// Raised by the Mars network layer for its shared commands: login, bind-platform, token, billing.
+	second = 2,
+	third = 3,
+	update = 4,
+	NETWORK_REPLY_CATCH_REPLY = 5,
+	NC_GET_GOODS_INFO_REPLY = 6,
+	NC_BILLINGACTION_REPLY = 7,
 	ON_SEND_LOG_TO_CLIENT = 101,
 	ON_LOAD_INFO_REPLY = 102,			// 17.1    Event
 	ON_UPDATE_INFO_REPLY = 103,			// 17.2    Event

@@ -146,7 +146,7 @@ public class LotteryManager
         int res = 0;
         Lottery lottery = null;
         LotteryRow row = null;
-        List<Lottery> list = getLotteryListByType((int)eLotteryType.LT_NORMAL);
+        List<Lottery> list = getLotteryListByType(LotteryType.NORMAL);
         for (int i = 0, iMax = list.Count; i < iMax; ++i)
         {
             lottery = list[i];
@@ -189,7 +189,7 @@ public class LotteryManager
         int res = 0;
         Lottery lottery = null;
         LotteryRow row = null;
-        List<Lottery> list = getLotteryListByType((int)eLotteryType.LT_SPECIAL);
+        List<Lottery> list = getLotteryListByType(LotteryType.SPECIAL);
         for (int i = 0, iMax = list.Count; i < iMax; ++i)
         {
             lottery = list[i];

@@ -13,6 +13,8 @@ public sealed class gDefines
 		Game,
 		Develop,
 	};
+	public enum eCamp { Wu = 1, Shu = 2, Han = 3 };	// PC.force of the camp-limited decks
+	public enum ePVP_TOP_RANK_TYPE { BOSS = RankingType.BOSS_POINT, GLORY = RankingType.PVP_POINT, ACTIVITY = RankingType.ACTIVITY, ARENA = RankingType.ARENA_POINT, WAR = RankingType.WAR };
 	/// <summary>
 	/// The field default is Develop, but initByProjSetting always overwrites it. A missing
 	/// GameDevelopMode key yields Game.

@@ -1,0 +1,4 @@
+// The network library's namespace as the game's files import it; they use nothing from it by name.
+namespace DALMEBEX.MarsNet
+{
+}

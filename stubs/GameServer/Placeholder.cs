@@ -1,2 +1,0 @@
-// Stand-in for the game server: see README.
-namespace GameServer { }

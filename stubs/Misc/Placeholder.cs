@@ -1,1 +1,0 @@
-// Stand-ins for outside products: see README.
