@@ -3,7 +3,8 @@ using UnityEngine;
 public class AdManager
 {
 	public static bool loadedRewarded = false;
-	private GameDataUpdater _gameDataUpdater = new GameDataUpdater();
+	// ProcHome listens for ON_UPDATE_AD_TIME on PlayerData's updater, so the timer is raised there.
+	private GameDataUpdater _gameDataUpdater { get { return PlayerData.instance.gameDataUpdater; } }
 
 	private int _videoFreeCount = 0;
 	private uint _videoNextTime = 0;

@@ -6,6 +6,14 @@ using UnityEngine;
 [System.Serializable]
 public class FormulaRow
 {
+    /// <summary>
+    /// Ids of rows read by name. The recycle rows are consecutive, one per star tier.
+    /// </summary>
+    public enum ENUM_ID
+    {
+        Formula_ID_RecycleStar3 = 187,
+    }
+
     public int id;
     public float param1;
     public float param2;

@@ -53,7 +53,7 @@ public class GameProcMgr : GameProcMgrBase
 	{
 		ProcBase.DebugShowProcCreate = true;
 		WndBase.DebugShowWndCreate = true;
-        UjAb.DebugWWW = true;
+        UjAb.abFetcher.DebugWWW = true;
 	}
 
 	public void onAwakeGame()

@@ -6,6 +6,37 @@ using UnityEngine;
 [System.Serializable]
 public class ItemRow
 {
+    /// <summary>
+    /// type1 values, the same numbers as ItemType.
+    /// </summary>
+    public enum Type { SEED = ItemType.TOKEN }
+    public enum TYPE1 { ITEM_DROP = ItemType.DROP_ID }
+    /// <summary>
+    /// Masks for IsChip(uint): every chip type.
+    /// </summary>
+    public enum TYPE2 : uint { CHIP_BEGIN = ItemIncludeType.ALL_CHIP }
+    public static class ItemFlag { public const int PUZZLE = ItemIncludeType.ALL_CHIP; }
+
+    /// <summary>
+    /// One bit per type1 (1 &lt;&lt; type1). Each group that shares a bag limit covers one
+    /// ItemIncludeType mask: Card is ALL_CARD, the three chips ALL_CHIP, and the six general
+    /// kinds together ALL_OTHER.
+    /// </summary>
+    [System.Flags]
+    public enum Include
+    {
+        SEED = 1 << ItemType.TOKEN,
+        BOX = 1 << ItemType.MATERIAL,
+        MEDICINEBOTTLE = 1 << ItemType.EP,
+        GIVECARD = 1 << ItemType.BP,
+        RESEARCHCOUNT = (1 << ItemType.AP) | (1 << ItemType.CP),
+        EXERCISECOUNT = (1 << ItemType.GUILDCOIN) | (1 << ItemType.ACCESSORY),
+        Card = 1 << ItemType.CARD_ID,
+        CHIP = 1 << ItemType.CHIP_HERO,
+        CHIPHIGH = 1 << ItemType.CHIP_SKILL,
+        CHIPLOW = 1 << ItemType.CHIP_ITEM,
+    }
+
     public int id;
     public int nameStrID;
     public int helpStrID;
@@ -44,5 +75,10 @@ public class ItemRow
    public bool IsChip(int type = 57344)
     {
         return ((1 << type1) & type) != 0 || type1 == 29;
+    }
+
+    public bool IsChip(uint type)
+    {
+        return IsChip((int)type);
     }
 };

@@ -12,7 +12,7 @@ using EldaTor;
 public class Main : MainBaseBehaviour
 {
 	/// <summary>
-	/// The named timer under the name its callers use here.
+	/// Mars.NetLibBehaviour.RegInvokeData under the name some callers use (Main.RegInvokeData).
 	/// </summary>
 	public class RegInvokeData : Mars.NetLibBehaviour.RegInvokeData
 	{

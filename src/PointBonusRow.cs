@@ -7,6 +7,14 @@ using System.Collections.Generic;
 [Serializable]
 public class PointBonusRow
 {
+	/// <summary>
+	/// Ids of rows that are read by name rather than through an activity.
+	/// </summary>
+	public enum Type
+	{
+		LevelGift = 1,
+	}
+
 	public int id;
 	public string rankingBonus;
 	public string pointBonus;

@@ -835,7 +835,7 @@ public class ProcHome : ProcBase
             if (isVisible)
             {
                 // Each message is shown for one fade-tween duration before the next one.
-                Main.Instance.IkRegInvoke(new NetLibBehaviour.RegInvokeData("nextbulletin", _fTimer, NextBulletin));
+                Main.Instance.IkRegInvoke(new Mars.NetLibBehaviour.RegInvokeData("nextbulletin", _fTimer, NextBulletin));
                 NextBulletin();
             }
         }

@@ -358,7 +358,7 @@ public class ProcSelectZone : ProcBase
 					// The book is turned to the chosen zone by a repeating call every 0.25 s.
 					// RotateToBook stops that call once the zone is 0 or the rotation reports
 					// false.
-					Main.Instance.IkRegInvoke(new NetLibBehaviour.RegInvokeData("ProcSelectZone", 0.25f, RotateToBook));
+					Main.Instance.IkRegInvoke(new Mars.NetLibBehaviour.RegInvokeData("ProcSelectZone", 0.25f, RotateToBook));
 
 					result = true;
 
@@ -371,7 +371,7 @@ public class ProcSelectZone : ProcBase
 					closeBook();
 					// The activity list opens only after the book's close animation has ended;
 					// checkCloseBook polls every 0.1 s for that.
-					Main.Instance.IkRegInvoke(new NetLibBehaviour.RegInvokeData("checkCloseBook", 0.1f, checkCloseBook));
+					Main.Instance.IkRegInvoke(new Mars.NetLibBehaviour.RegInvokeData("checkCloseBook", 0.1f, checkCloseBook));
 					if (_currActivityMode == DUNGEON_UI_MODE_LIST)
 					{
 						_uiDugeonList.visible = false;
@@ -383,7 +383,7 @@ public class ProcSelectZone : ProcBase
 			case DUNGEON_UI_MODE_LIST:
 				{
 					closeBook();
-					Main.Instance.IkRegInvoke(new NetLibBehaviour.RegInvokeData("checkCloseBook2", 0.1f, checkCloseBook2));
+					Main.Instance.IkRegInvoke(new Mars.NetLibBehaviour.RegInvokeData("checkCloseBook2", 0.1f, checkCloseBook2));
 					if (_currActivityMode == ACTIVITY_UI_MODE_LIST || _currActivityMode == ACTIVITY_UI_MODE_SELECT)
 					{
 						closeActivity();

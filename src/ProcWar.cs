@@ -554,7 +554,7 @@ public class ProcWar : ProcBase
                     _processStr[dailyIndex].text = TableManager.GetString(2615);
                     _timeStr[dailyIndex].gameObject.SetActive(true);
                     if (!Main.Instance.IkContain("DailyWarTick"))
-                        Main.Instance.IkRegInvoke(new NetLibBehaviour.RegInvokeData("DailyWarTick", 1.0f, CheckDailyWarTime));
+                        Main.Instance.IkRegInvoke(new Mars.NetLibBehaviour.RegInvokeData("DailyWarTick", 1.0f, CheckDailyWarTime));
                 }
                 else
                 {

@@ -163,7 +163,7 @@ public class ProcWarningWnd : EldaTor.ProcBase
 
             _bt_OK = _panelTransform.Find("Panel_Windows/Tween_Message/Button_Ok").gameObject;
 
-            SetUILabel("Panel_Windows/Tween_Message/Button_Ok/Label", DefStringsMap.UI_COMMON_PHRASE_OK);
+            SetUILabel("Panel_Windows/Tween_Message/Button_Ok/Label", Main.GetDefString(DefStringsMap.UI_COMMON_PHRASE_OK));
 
             foreach ( var v in _panelGameObj.GetComponentsInChildren<UITweener>()) {
                 _tweenList.Add( v);

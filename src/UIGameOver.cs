@@ -62,7 +62,7 @@ public partial class ProcInGame : ProcBase
 
 		protected override bool V_OnNguiWndEvent(aNguiEvent e)
 		{
-			if(e.eventType != EldaTor.NguiEventType.onClick)
+			if(e.eventType != NguiEventType.onClick)
 			{
 				return false;
 			}

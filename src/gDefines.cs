@@ -287,7 +287,7 @@ public sealed class gDefines
         initAndriodByProjSetting("AndroidArguments");
         initIosByProjSetting("IosArguments");
 		//设置debug输出
-		UjAb.DebugWWW = true;
+		UjAb.abFetcher.DebugWWW = true;
 		EldaTor.ProcBase.DebugShowProcCreate = true;
 		EldaTor.WndBase.DebugShowWndCreate = true;		
 		

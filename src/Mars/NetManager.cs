@@ -24,6 +24,7 @@ namespace Mars
 		}
 
 		private static Host _host;
+
 		private class Cmd
 		{
 			public eNetCmd cmd;

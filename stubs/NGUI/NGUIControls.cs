@@ -72,8 +72,8 @@ public class UIToggle : UIWidgetContainer
 	public bool instantTween;
 	public bool optionCanBeNone;
 	public List<EventDelegate> onChange = new List<EventDelegate>();
-	bool mIsActive = true;
-	bool mStarted;
+	[System.NonSerialized] bool mIsActive = true;
+	[System.NonSerialized] bool mStarted;
 
 	public bool value
 	{

@@ -249,9 +249,9 @@ public class SpringPanel : MonoBehaviour
 	public Vector3 target = Vector3.zero;
 	public float strength = 10f;
 	public OnFinished onFinished;
-	UIPanel mPanel;
-	UIScrollView mDrag;
-	bool mBegun;
+	[System.NonSerialized] UIPanel mPanel;
+	[System.NonSerialized] UIScrollView mDrag;
+	[System.NonSerialized] bool mBegun;
 
 	protected virtual void Update()
 	{

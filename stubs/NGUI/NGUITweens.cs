@@ -28,11 +28,11 @@ public class UITweener : MonoBehaviour
 	public GameObject eventReceiver;
 	public string callWhenFinished;
 
-	bool mStarted;
-	float mStartTime;
-	float mDuration;
-	float mAmountPerDelta = 1000f;
-	float mFactor;
+	[NonSerialized] bool mStarted;
+	[NonSerialized] float mStartTime;
+	[NonSerialized] float mDuration;
+	[NonSerialized] float mAmountPerDelta = 1000f;
+	[NonSerialized] float mFactor;
 
 	public float amountPerDelta
 	{
@@ -285,7 +285,7 @@ public class UIPlayTween : MonoBehaviour
 	public bool resetIfDisabled;
 	public bool includeChildren;
 	public List<EventDelegate> onFinished = new List<EventDelegate>();
-	int mActive;
+	[NonSerialized] int mActive;
 
 	protected virtual void OnClick()
 	{

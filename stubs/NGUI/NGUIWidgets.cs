@@ -192,8 +192,22 @@ public class UISpriteData
 public class UIAtlas : MonoBehaviour
 {
 	List<UISpriteData> mSprites = new List<UISpriteData>();
+	Material mMat;
 
-	public Material spriteMaterial;
+	// An atlas from a blank placeholder gets a material with a blank texture, as its prefab would hold.
+	public Material spriteMaterial
+	{
+		get
+		{
+			if (mMat == null)
+			{
+				mMat = new Material(Shader.Find("Unlit/Transparent Colored"));
+				mMat.mainTexture = new Texture2D(2, 2) { name = name };
+			}
+			return mMat;
+		}
+		set { mMat = value; }
+	}
 	public List<UISpriteData> spriteList { get { return mSprites; } set { mSprites = value ?? new List<UISpriteData>(); } }
 	public Texture texture { get { return spriteMaterial != null ? spriteMaterial.mainTexture : null; } }
 

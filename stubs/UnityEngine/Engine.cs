@@ -37,6 +37,9 @@ namespace UnityEngine
 
         /// <summary>Live root objects of the scene, in creation order.</summary>
         public static List<GameObject> Roots { get { return roots.Where(g => !g.destroyed).ToList(); } }
+        /// <summary>A scene object that behaves as a placeholder: children looked up by name and components asked
+        /// for with GetComponent appear on first use.</summary>
+        public static GameObject CreatePlaceholder(string name) { return new GameObject(name) { placeholder = true }; }
         /// <summary>Set by Application.Quit.</summary>
         public static bool QuitRequested { get; internal set; }
 

@@ -125,13 +125,9 @@ namespace UnityEngine
         public static WWW LoadFromCacheOrDownload(string url, int version) { return LoadFromCacheOrDownload(url, version, 0); }
         public static WWW LoadFromCacheOrDownload(string url, int version, uint crc)
         {
-            var w = new WWW("file:///nonexistent");
-            w.url = url;
-            w.err = null;
-            w.body = new byte[0];
-            w.bundle = AssetBundle.FromPath(url);
-            return w;
+            return new WWW { url = url, body = new byte[0], bundle = AssetBundle.FromPath(url) };
         }
+        WWW() { task = Task.CompletedTask; startFrame = Time.frameCount; }
 
         public bool isDone { get { return task.IsCompleted && Time.frameCount > startFrame; } }
         public float progress { get { return isDone ? 1f : 0f; } }
@@ -144,7 +140,7 @@ namespace UnityEngine
         public Texture2D texture { get { var t = new Texture2D(2, 2); t.name = Path.GetFileNameWithoutExtension(url ?? ""); return t; } }
         public Texture2D textureNonReadable { get { return texture; } }
         public AudioClip audioClip { get { return new AudioClip { name = Path.GetFileNameWithoutExtension(url ?? "") }; } }
-        public AssetBundle assetBundle { get { return bundle; } }
+        public AssetBundle assetBundle { get { return bundle ?? (isDone && err == null ? bundle = AssetBundle.FromPath(url) : null); } }
         public ThreadPriority threadPriority { get; set; }
         public void LoadImageIntoTexture(Texture2D tex) { }
         public void Dispose() { }

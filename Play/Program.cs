@@ -1,0 +1,104 @@
+// The host's part (what the Unity player does): starts the game-server stand-in on a reply folder,
+// registers the scenes with the engine stand-in, loads the start scene, runs frames and reads the
+// typed commands click / press / type / wait / screen / quit from standard input.
+using System;
+using System.Globalization;
+using UnityEngine;
+
+static class Program
+{
+	const int SettleFrames = 15;
+
+	static int Main(string[] args)
+	{
+		if (args.Length < 1)
+		{
+			Console.Error.WriteLine("usage: Play <reply folder>");
+			return 2;
+		}
+		int port;
+		int.TryParse(Environment.GetEnvironmentVariable("GAME_SERVER_PORT"), out port);
+		var server = new GameServer.ReplyServer(args[0], port);
+		Environment.SetEnvironmentVariable("GAME_SERVER_PORT", server.Start().ToString());
+		Scenes.Register();
+		UnityEngine.Engine.LoadScene(Scenes.Start);
+		Frames(SettleFrames);
+		string line;
+		while (!UnityEngine.Engine.QuitRequested && (line = Console.ReadLine()) != null)
+		{
+			string[] word = line.Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+			if (word.Length == 0) continue;
+			if (word[0] == "quit") break;
+			try
+			{
+				Run(word);
+			}
+			catch (Exception e)
+			{
+				Console.Error.WriteLine(line + ": " + e.Message);
+			}
+			Console.Out.Flush();
+		}
+		server.Stop();
+		PlayerPrefs.Save();
+		return 0;
+	}
+
+	static void Run(string[] word)
+	{
+		switch (word[0])
+		{
+			case "wait":
+				Frames((int)Math.Ceiling(float.Parse(word[1], CultureInfo.InvariantCulture) * 30));
+				return;
+			case "screen":
+				Console.WriteLine("--- screen");
+				GameObject root = GameObject.Find(Scenes.UIRoot);
+				if (root != null) Print(root.transform, Scenes.UIRoot);
+				Console.WriteLine("---");
+				return;
+		}
+		GameObject go = GameObject.Find(word[1]);
+		if (go == null) throw new Exception("no object at " + word[1]);
+		switch (word[0])
+		{
+			case "click":
+				UICamera.Notify(go, "OnPress", true);
+				UICamera.Notify(go, "OnPress", false);
+				UICamera.Notify(go, "OnClick", null);
+				break;
+			case "press":
+				UICamera.Notify(go, "OnPress", true);
+				Frames((int)Math.Ceiling(float.Parse(word[2], CultureInfo.InvariantCulture) * 30));
+				UICamera.Notify(go, "OnPress", false);
+				break;
+			case "type":
+				UIInput input = go.GetComponent<UIInput>();
+				input.value = word.Length > 2 ? word[2] : string.Empty;
+				input.Submit();
+				break;
+			default:
+				throw new Exception("unknown command");
+		}
+		Frames(SettleFrames);
+	}
+
+	static void Frames(int count)
+	{
+		for (int i = 0; i < count && !UnityEngine.Engine.QuitRequested; i++)
+			UnityEngine.Engine.Step();
+	}
+
+	static void Print(Transform t, string path)
+	{
+		if (!t.gameObject.activeInHierarchy) return;
+		UILabel label = t.GetComponent<UILabel>();
+		if (label != null && label.enabled && !string.IsNullOrEmpty(label.text))
+			Console.WriteLine(path + " = " + label.text.Replace("\n", "\\n"));
+		UISprite sprite = t.GetComponent<UISprite>();
+		if (sprite != null && sprite.enabled && !string.IsNullOrEmpty(sprite.spriteName))
+			Console.WriteLine(path + " [" + sprite.spriteName + "]");
+		for (int i = 0; i < t.childCount; i++)
+			Print(t.GetChild(i), path + "/" + t.GetChild(i).name);
+	}
+}

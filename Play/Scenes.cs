@@ -1,0 +1,43 @@
+// The host's part: the scene table, the objects and behaviours that the game expects each scene to hold
+// (no layout, no art).
+using UnityEngine;
+
+static class Scenes
+{
+	public const string Start = "_GameEntry";
+	public const string UIRoot = "_GameEntry/2dGUIRoot";
+
+	public static void Register()
+	{
+		SceneTable.Register(Start, BuildGameEntry);
+		SceneTable.Register("Game", () => { });
+		SceneTable.Register("GameLoad", () => { });
+		SceneTable.Register("FlippingBook", () => { });
+		SceneTable.Register("^GameEntry", () => { });
+	}
+
+	static void BuildGameEntry()
+	{
+		GameObject entry = new GameObject("_GameEntry");
+		GameObject root = new GameObject("2dGUIRoot");
+		root.transform.parent = entry.transform;
+		root.AddComponent<UIRoot>();
+		GameObject cam = new GameObject("2dGUI_Camera");
+		cam.transform.parent = root.transform;
+		cam.AddComponent<Camera>();
+		cam.AddComponent<UICamera>();
+		foreach (UIAnchor.Side side in System.Enum.GetValues(typeof(UIAnchor.Side)))
+		{
+			GameObject anchor = new GameObject("2dGUI_Anchor-" + side);
+			anchor.transform.parent = cam.transform;
+			anchor.AddComponent<UIAnchor>().side = side;
+		}
+		Add(entry, "Main");
+	}
+
+	// A scene holds its behaviours by class name, as a Unity scene file does.
+	static void Add(GameObject go, string behaviour)
+	{
+		go.AddComponent(System.Type.GetType(behaviour + ", Game", true));
+	}
+}
