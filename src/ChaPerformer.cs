@@ -496,7 +496,7 @@ public class ChaPerformer : MonoBehaviour, IChaPerformer
     public void getEnablePerformID()
     {
         EnablePerformIDList.Clear();
-        for (int i = 0; i < (int)ModelAnim.MaxType; i++)
+        for (int i = 0; i < (int)ModelAnim.count; i++)
         {
             if (_chaAnimPlayer.Containt((ModelAnim)i))
             {

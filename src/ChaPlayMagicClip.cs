@@ -43,7 +43,7 @@ public class ChaPlayMagicClip : GameEventClip {
             if (cha == null || cha.IsDead) {
                 continue;
             }
-            if (chaEffectDataList[i].effectType == EffectType.Magic) {
+            if (chaEffectDataList[i].effectType == EffectType.MagicEffect) {
                 cha.MyMagicPlayer.PlayMagic(chaEffectDataList[i].magicID);
             }
             else if (chaEffectDataList[i].effectType == EffectType.Sweating) {

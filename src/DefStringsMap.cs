@@ -4,5 +4,5 @@
 public class DefStringsMap
 {
 	public const int UI_COMMON_PHRASE_OK = 1001;
-	public const int UI_COMMON_PHRASE_FOR_RESTART = 10023;
+	public const int UI_COMMON_PHRASE_FOR_RESTART = 10024;
 }

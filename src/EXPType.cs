@@ -7,6 +7,7 @@ public enum EXPType
 	/// <summary>
 	/// Order matches the comment above: player, five type exps, then five skill exps.
 	/// </summary>
+	NoneExp = -1 ,
 	playerExp = 0 ,
 	type1Exp , 
 	type2Exp , 

@@ -48,7 +48,7 @@ public class ExpResultStep : ResultStep
 			UIAudio.Instance.StopLoopSound();
 	}
 	
-	public void SetData(int startLevel, float startExp, float targetExp, int maxLevel)
+	public void SetData(int startLevel, float startExp, float targetExp, int maxLevel = 0)
 	{
 		curLevel = startLevel;
 		if(curLevel < 1)

@@ -478,7 +478,7 @@ public class UFXClipInternal
         {
             // Any other delete method skips object cleanup; only the audio stop and the field
             // resets below run.
-            if (deleteMethod == DeleteMethod.ActionInChildren) ClearObjectMethodA();
+            if (deleteMethod == DeleteMethod.DeparentParticlesAndDeleteOthers) ClearObjectMethodA();
             else if (deleteMethod == DeleteMethod.DeleteImmediate) ClearObjectMethodB();
             else if (deleteMethod == DeleteMethod.DeleteByMaxLifeTimeInChildren) ClearObjectMethodC();
 
@@ -496,7 +496,7 @@ public class UFXClipInternal
 
         public void ClearAsDeleted()
         {
-            if (deleteMethod == DeleteMethod.ActionInChildren) ClearAsDeletedMethodA();
+            if (deleteMethod == DeleteMethod.DeparentParticlesAndDeleteOthers) ClearAsDeletedMethodA();
             else if (deleteMethod == DeleteMethod.DeleteImmediate) ClearAsDeletedMethodB();
             else if (deleteMethod == DeleteMethod.DeleteByMaxLifeTimeInChildren) ClearAsDeletedMethodC();
 

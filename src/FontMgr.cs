@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Mars;
 using System.IO;
-using com.ootii.Messages;
 using UjAb;
 
 public class FontMgr

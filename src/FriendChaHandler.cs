@@ -368,9 +368,9 @@ public class FriendChaHandler : MonoBehaviour
 	
 	void InviteFirendEvent(bool enableInvite)
 	{
-		// No request is sent until the tutorial has passed the KillGhost section. Client testing
+		// No request is sent until the tutorial has passed the FirstExplore section. Client testing
 		// also skips the network request.
-		if (UITutorialMgr.CurTutorialSection <= TutorialSection.KillGhost)
+		if (UITutorialMgr.CurTutorialSection <= TutorialSection.FirstExplore)
 		{
 			return;
 		}

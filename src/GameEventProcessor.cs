@@ -320,7 +320,7 @@ public class GameEventProcessor : MonoBehaviour
         UIFacade.InGameUI.HideAllUI();
         UIFacade.Instance.ClearNextUIMode();
 		// fail to the next event or result
-		if (_clipMgr != null && _clipMgr.FinalBattleResult != BattleResult.None)
+		if (_clipMgr != null && _clipMgr.FinalBattleResult != BattleResult.Win)
 		{
 			UIFacade.Instance.AddNextUIMode(ProcInGame.InGameUIMode.GameOver);
 			if (_clipMgr.FinalBattleResult == BattleResult.Deuce)
@@ -333,7 +333,7 @@ public class GameEventProcessor : MonoBehaviour
 
 		// normal battle or story episode
 		bool hasBattleResult = false;
-        if (_clipMgr != null && _clipMgr.eventType == GameEventType.NORMAL && _clipMgr.EventPara != null)
+        if (_clipMgr != null && _clipMgr.eventType == GameEventType.DEFAULT && _clipMgr.EventPara != null)
 		{
 			//战斗
 			NormalPara result = _clipMgr.EventPara as NormalPara;
@@ -381,7 +381,7 @@ public class GameEventProcessor : MonoBehaviour
             UIFacade.InGameUI.EnableAutoSkipDamageInfo(false);
             UIFacade.Instance.AddNextUIMode(ProcInGame.InGameUIMode.DamageInfo);
 
-            if (UITutorialMgr.CurTutorialSection > TutorialSection.FirstComposeHero
+            if (UITutorialMgr.CurTutorialSection > TutorialSection.UpgradeHero
                 && !FriendChaHandler.Instance.CheckFirendInvited())
             {
                 UIFacade.InGameUI.SetInviteFirendPara(FriendChaHandler.Instance.NickName, FriendChaHandler.Instance.IconName);

@@ -654,7 +654,7 @@ public class GameEventResource
 			chaControl.SetActiveSkill(i,pcData.GetActiveSkillInfo(i));
 		}
 	
-		chaControl.UpdateActiveSkillReloadTime();
+		chaControl.UpdateActiveSkillReloadTime(0.2f);
 		chaControl.SetAtkEffect();
 		
 		createdNPCDic.Add(uID,chaControl);
@@ -706,35 +706,35 @@ public class GameEventResource
 			//配置的固定技能 直接在NPCCreateEvent選的
 			if (goodGuyRow.passiveSkill1ID > 0)
 			{
-				chaControl.SetPassiveSkill(goodGuyRow.passiveSkill1ID);
+				chaControl.SetPassiveSkill(goodGuyRow.passiveSkill1ID, 1);
 			}
 			
 			if (goodGuyRow.passiveSkill2ID > 0)
 			{
-				chaControl.SetPassiveSkill(goodGuyRow.passiveSkill2ID);
+				chaControl.SetPassiveSkill(goodGuyRow.passiveSkill2ID, 1);
 			}
 		
 			if (goodGuyRow.passiveSkill3ID > 0)
 			{
-				chaControl.SetPassiveSkill(goodGuyRow.passiveSkill3ID);
+				chaControl.SetPassiveSkill(goodGuyRow.passiveSkill3ID, 1);
 			}
 		
 			if (goodGuyRow.activeSkill1ID > 0)
 			{
-				chaControl.SetActiveSkill(0,goodGuyRow.activeSkill1ID);
+				chaControl.SetActiveSkill(0,goodGuyRow.activeSkill1ID, 1);
 			}
 		
 			if (goodGuyRow.activeSkill2ID > 0)
 			{
-				chaControl.SetActiveSkill(1,goodGuyRow.activeSkill2ID);
+				chaControl.SetActiveSkill(1,goodGuyRow.activeSkill2ID, 1);
 			}
 
 			if (goodGuyRow.activeSkill3ID > 0)
 			{
-				chaControl.SetActiveSkill(2,goodGuyRow.activeSkill3ID);
+				chaControl.SetActiveSkill(2,goodGuyRow.activeSkill3ID, 1);
 			}
 		
-			chaControl.UpdateActiveSkillReloadTime();
+			chaControl.UpdateActiveSkillReloadTime(0.2f);
 			chaControl.AiNPC.SetAIData(aiRow,false);
 		}
 		else if (aiRow != null)
@@ -742,7 +742,7 @@ public class GameEventResource
 			chaControl.AiNPC.SetAIData(aiRow,true);
 		}
 
-        chaControl.ResetReloadSkillTimer();
+        chaControl.ResetReloadSkillTimer(0.2f);
 		chaControl.SetAtkEffect();
 		
 		createdNPCDic.Add(uID,chaControl);

@@ -15,7 +15,7 @@ public static class GameInputHelper {
     /// <summary>
     /// Unlike IsTouchDown, this also counts a stationary finger as down.
     /// </summary>
-    public static bool IsTouchDownTweak(int num)
+    public static bool IsTouchDownTweak(int num = 0)
     {
         if (Input.touchCount > num)
         {
@@ -54,7 +54,7 @@ public static class GameInputHelper {
 	/// <summary>
 	/// Moved and Stationary both count, so a finger held still keeps the drag alive.
 	/// </summary>
-	public static bool IsKeepingTouch(int num){
+	public static bool IsKeepingTouch(int num = 0){
 		if (Input.touchCount > num) {
 			switch (Input.GetTouch(num).phase) {
 			case TouchPhase.Stationary:
@@ -69,7 +69,7 @@ public static class GameInputHelper {
 		return false;
 	}
 
-	public static bool IsTouchUp(int num){
+	public static bool IsTouchUp(int num = 0){
 		if (Input.touchCount > num) {
 			switch (Input.GetTouch(num).phase) {
 			case TouchPhase.Ended:
@@ -86,7 +86,7 @@ public static class GameInputHelper {
 	/// <summary>
 	/// No count check here; callers must make sure touch num exists.
 	/// </summary>
-	public static Vector3 GetScreenPosition(int num){
+	public static Vector3 GetScreenPosition(int num = 0){
 		return Input.GetTouch(num).position;
 	}
 }

@@ -558,7 +558,7 @@ public class GameProcMgr : GameProcMgrBase
 
     private string getContent(JsonData jd, string key)
     {
-        if (jd.Contains(key) == false)
+        if (jd.ContainsKey(key) == false)
         {
             return string.Empty;
         }
@@ -1866,7 +1866,7 @@ public class GameProcMgr : GameProcMgrBase
         _procReward.showRewardWnd2(itemID, itemCount, isFull, titleString);
 	}
 
-    public void showRewardWnd(int itemID, int itemCount, bool isFull, int titleStringID = 0)
+    public void showRewardWnd(int itemID, int itemCount, bool isFull = false, int titleStringID = 0)
     {
         _procReward.showRewardWnd(itemID, itemCount, isFull, titleStringID);
     }

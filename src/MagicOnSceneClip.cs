@@ -9,7 +9,7 @@ public class MagicOnSceneClip : GameEventClip
 	[System.Serializable]
 	public class MagicOnSceneData
 	{
-        public EffectType effectType = EffectType.Magic;
+        public EffectType effectType = EffectType.MagicEffect;
         public int magicID;
         public CommonEffectType comEffectType;
         public Vector3 pos = Vector3.zero;
@@ -73,7 +73,7 @@ public class MagicOnSceneClip : GameEventClip
 			sceneMagicPlayer.MyTrans.rotation = magicOnSceneDataList[i].rot;
 			magicPlayerChaList.Add(sceneMagicPlayer);
 
-            if (magicOnSceneDataList[i].effectType == EffectType.Magic) {
+            if (magicOnSceneDataList[i].effectType == EffectType.MagicEffect) {
                 sceneMagicPlayer.MyMagicPlayer.PlayMagic(magicOnSceneDataList[i].magicID);
             } else if (magicOnSceneDataList[i].effectType == EffectType.Sweating) {
                 sceneMagicPlayer.SweatingEffectTrans = CommonEffectMgr.Instance.GetSweatingEffect();

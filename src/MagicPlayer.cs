@@ -467,12 +467,12 @@ public class MagicPlayer : MonoBehaviour, IMagicPlayer
             return;
         }
         // Sound clips go to the audio loader and all other clips to the object loader. Nothing is
-        // registered when loading from Resources. PlayCurve clips are also queued for pre-play.
+        // registered when loading from Resources. Fx clips are also queued for pre-play.
         for (int i = 0; i < effectData.clips.Length; i++)
         {
             if (effectData.clips[i].type == ClipType.Sound)
             {
-                if (UFXResManager.LoadByState == UFXResManager.LoadBy.Resource)
+                if (UFXResManager.LoadByState == UFXResManager.LoadBy.ResourcesLoad)
                 {
                 }
                 else
@@ -482,14 +482,14 @@ public class MagicPlayer : MonoBehaviour, IMagicPlayer
             }
             else
             {
-                if (UFXResManager.LoadByState == UFXResManager.LoadBy.Resource)
+                if (UFXResManager.LoadByState == UFXResManager.LoadBy.ResourcesLoad)
                 {
                 }
                 else
                 {
                     UFXObjectLoader.Instance.register(effectData.clips[i].fileName);
                 }
-                if (effectData.clips[i].type == ClipType.PlayCurve)
+                if (effectData.clips[i].type == ClipType.Fx)
                 {
                     UFXObjectLoader.Instance.AddPrePlayUFX(effectData.clips[i].fileName);
                 }

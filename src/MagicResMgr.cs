@@ -274,7 +274,7 @@ public class MagicResMgr : MonoBehaviour, IMagicResMgr
             return ufxComposeDic[effectName];
         }
         TextAsset ufxScript = null;
-        if (UFXResManager.LoadByState == UFXResManager.LoadBy.Resource)
+        if (UFXResManager.LoadByState == UFXResManager.LoadBy.ResourcesLoad)
         {
             return null;
         }

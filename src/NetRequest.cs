@@ -330,7 +330,7 @@ public class NetRequest
         MainBaseBehaviour.netMgr.sendData(eNetCmd.NC_INVITE_SOCIAL, jsonData2, false);
     }
 
-    public void requestUseItem(int itemID, int count)
+    public void requestUseItem(int itemID, int count = 1)
     {
         if (!this.canRequest())
         {
@@ -342,7 +342,7 @@ public class NetRequest
         MainBaseBehaviour.netMgr.sendData(eNetCmd.NC_USE_ITEM, jsonData, false);
     }
 
-    public void requestBuyMallItem(int mallID, bool isEvent)
+    public void requestBuyMallItem(int mallID, bool isEvent = false)
     {
         if (!this.canRequest())
         {
@@ -1472,7 +1472,7 @@ public class NetRequest
         JsonData jsonData = new JsonData();
         // Anything other than RESULT_WIN, including draws or aborts, is reported as 0. Only a win
         // sends 1.
-        jsonData["0"] = (int)((result != BattleResult.RESULT_WIN) ? 0 : 1);
+        jsonData["0"] = (int)((result != BattleResult.Win) ? 0 : 1);
         MainBaseBehaviour.netMgr.sendData(eNetCmd.NC_COMPLETE_WAR, jsonData, false);
     }
 

@@ -203,9 +203,9 @@ public class PassiveSkillMgr
     {
         isTriggeringSkill = true;
 
-        // Waits until the character is neither moving nor in an action at or above SkillLong
+        // Waits until the character is neither moving nor in an action at or above Skill
         // before starting the batch.
-        while ((int)cha.ActionNow >= (int)ChaAction.SkillLong || //角色 正在放大技能
+        while ((int)cha.ActionNow >= (int)ChaAction.Skill || //角色 正在放大技能
                         cha.ActionNow == ChaAction.Move)
         {
             yield return 0;
@@ -217,7 +217,7 @@ public class PassiveSkillMgr
         {
             // Rechecked before each skill, since the previous skill started here may still be
             // playing.
-            while ((int)cha.ActionNow >= (int)ChaAction.SkillLong || //角色 正在放大技能
+            while ((int)cha.ActionNow >= (int)ChaAction.Skill || //角色 正在放大技能
                         cha.ActionNow == ChaAction.Move || cha.IsWaitingTriggerSkill || UseSkillEffect.IsShowing)
             {
                 yield return 0;

@@ -1537,7 +1537,7 @@ public class ProcHeroDoor : ProcBase
 				KeyDataScript keyData = btnObj.GetComponent<KeyDataScript>();
 				if (keyData != null)
 				{
-					MainBaseBehaviour.procMgr.showPressInfo(StartGame.BuildFakePCData(keyData.key));
+					MainBaseBehaviour.procMgr.showPressInfo(StartGame.BuildFakePCData(keyData.key, 1, 0));
 					return true;
 				}
 			}

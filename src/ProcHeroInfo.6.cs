@@ -708,6 +708,248 @@ public partial class ProcHeroInfo : EldaTor.ProcBase
 			// The prefab is looked up by this name.
 			_prefabName = "UISkillLevelUp";
 			_pixelPerfect = false;
+			_procHeroInfo = proc as ProcHeroInfo;
+		}
+
+		//! Skill levels run 1..10, as the skill cost rows 112/113 count them.
+		const int MAX_SKILL_LEVEL = 10;
+		//! Formula rows read by nothing else: 110 the six skill-exp items (param1..6) and the exp
+		//! each gives (param7..12), 111 the money per exp point (param1).
+		const uint ITEM_DEF_FORMULA_ID = 110;
+		const uint COST_FORMULA_ID = 111;
+
+		protected override void V_Create()
+		{
+			_titleLabel = _panelTransform.Find("Main/Label_title").GetComponent<UILabel>();
+			_bgObj = _panelTransform.Find("Main/Sprite_bg_black").gameObject;
+			_cancelBtn = _panelTransform.Find("Main/Button_no").gameObject;
+			_confirmBtn = _panelTransform.Find("Main/Button_yes").gameObject;
+			_skillIcon = _panelTransform.Find("Main/Skill/SkillIcon").GetComponent<UITexture>();
+			_skillFrame1 = _panelTransform.Find("Main/Skill/Sprite_frame1").GetComponent<UISprite>();
+			_skillFrame2 = _panelTransform.Find("Main/Skill/Sprite_frame2").GetComponent<UISprite>();
+			_starGrid = _panelTransform.Find("Main/Skill/CenterGrid").GetComponent<UIHorizontalCenterGrid>();
+			for (int i = 0; i < 6; i++)
+			{
+				_starColorSprite[i] = _panelTransform.Find("Main/Skill/CenterGrid/Sprite_color_" + (i + 1)).GetComponent<UISprite>();
+
+				Transform item = _panelTransform.Find("Main/Item/Item_0" + (i + 1));
+				_addBtn[i] = item.Find("Button_add").gameObject;
+				_delBtn[i] = item.Find("Button_del").gameObject;
+				_itemUIDLabel[i] = item.Find("Label_UID").GetComponent<UILabel>();
+				_itemIcon[i] = item.Find("Head").GetComponent<UITexture>();
+				_itemCountLabel[i] = item.Find("Label_Count/Text").GetComponent<UILabel>();
+			}
+			_expSlider = _panelTransform.Find("Main/Exp/Progress Bar").GetComponent<UISlider>();
+			_expPercentage = _panelTransform.Find("Main/Exp/Label_percent").GetComponent<UILabel>();
+			_sliderTweenColor = _panelTransform.Find("Main/Exp/Progress Bar").GetComponent<TweenColor>();
+			_originalLvLabel = _panelTransform.Find("Main/Exp/Label_Lv").GetComponent<UILabel>();
+			_predictLvLabel = _panelTransform.Find("Main/Exp/Label_LvNext").GetComponent<UILabel>();
+			_maxLvLabel = _panelTransform.Find("Main/Exp/Label_LvMax").GetComponent<UILabel>();
+			_costLabel = _panelTransform.Find("Main/ShowMoney/ShowMoney_label").GetComponent<UILabel>();
+			_helpObj = _panelTransform.Find("Main/Label_help").gameObject;
+
+			activeSkillTable = TableManager.GetTable<ActiveSkillTable>();
+			passiveSkillTable = TableManager.GetTable<PassiveSkillTable>();
+			itemTable = TableManager.GetTable<ItemTable>();
+			levelTable = TableManager.GetTable<LevelTable>();
+		}
+
+		protected override void V_ProcessLabel()
+		{
+			SetUILabel("Main/Button_no/Label", TableManager.GetSysString(1027));
+			SetUILabel("Main/Button_yes/Label", TableManager.GetString(1001));
+			SetUILabel("Main/ShowMoney/ShowMoney_title", TableManager.GetString(132));
+		}
+
+		protected override bool V_OnNguiWndEvent(aNguiEvent e)
+		{
+			if (e.eventType == NguiEventType.onPress && e.fromGameObj.Equals(_bgObj))
+			{
+				visible = false;
+				return true;
+			}
+			if (e.eventType != NguiEventType.onClick)
+			{
+				return false;
+			}
+
+			if (e.fromGameObj.Equals(_cancelBtn))
+			{
+				visible = false;
+			}
+			else if (e.fromGameObj.Equals(_confirmBtn))
+			{
+				confirm();
+			}
+			else
+			{
+				for (int i = 0; i < 6; i++)
+				{
+					if (e.fromGameObj.Equals(_addBtn[i]))
+					{
+						// No more items once the predicted level is the last.
+						if (!overFeed && _itemList[i] > 0 && _itemCount[i] < PlayerData.instance.itemMgr.GetItemNum(_itemList[i]))
+						{
+							_itemCount[i]++;
+						}
+						updatePredict();
+					}
+					else if (e.fromGameObj.Equals(_delBtn[i]))
+					{
+						if (_itemCount[i] > 0)
+						{
+							_itemCount[i]--;
+						}
+						updatePredict();
+					}
+				}
+			}
+			return true;
+		}
+
+		/// <summary>
+		/// Fills the window for a skill of the hero in passID: skillType true is an active skill,
+		/// skillIndex its slot. The item counts start at 0.
+		/// </summary>
+		public void initInfo(int skillID, bool skillType, int skillIndex)
+		{
+			_targetSkill = skillID;
+			_targetSkillType = skillType;
+			_targetSkillIndex = skillIndex;
+
+			PC pc = PlayerData.instance.pcMgr.GetPC((uint)PlayerData.instance.passID);
+			_curSkillLevel = skillType ? pc.GetActiveSkillLevel(skillIndex) : pc.GetPassiveSkillLevel(skillIndex);
+
+			string iconID;
+			int starNum;
+			if (skillType)
+			{
+				ActiveSkillRow row = activeSkillTable.GetItem((uint)skillID);
+				iconID = row.iconIDStr;
+				starNum = row.starNum;
+			}
+			else
+			{
+				PassiveSkillRow row = passiveSkillTable.GetItem((uint)skillID);
+				iconID = row.iconIDStr;
+				starNum = row.starNum;
+			}
+			IconLoader.Instance.loadIcon(iconID, _skillIcon);
+			_skillFrame1.enabled = skillType;
+			_skillFrame2.enabled = !skillType;
+			_starGrid.Reposition(starNum);
+			_titleLabel.text = skillType ? TableManager.getActiveSkillName((uint)skillID) : TableManager.getPassiveSkillName((uint)skillID);
+
+			itemDefData = TableManager.GetItem<FormulaTable, FormulaRow>(ITEM_DEF_FORMULA_ID);
+			costFormula = TableManager.GetItem<FormulaTable, FormulaRow>(COST_FORMULA_ID);
+			float[] itemIDs = (itemDefData == null) ? new float[6] : new float[] { itemDefData.param1, itemDefData.param2, itemDefData.param3, itemDefData.param4, itemDefData.param5, itemDefData.param6 };
+			for (int i = 0; i < 6; i++)
+			{
+				_itemList[i] = (int)itemIDs[i];
+				_itemCount[i] = 0;
+				ItemRow itemRow = itemTable.GetItem((uint)_itemList[i]);
+				_addBtn[i].transform.parent.gameObject.SetActive(itemRow != null);
+				if (itemRow != null)
+				{
+					IconLoader.Instance.loadIcon(itemRow.iconID, _itemIcon[i]);
+					_itemUIDLabel[i].text = (gDefines.GameMode == gDefines.eGameMode.Develop) ? itemRow.id.ToString() : string.Empty;
+				}
+			}
+			_maxLvLabel.text = "Lv." + MAX_SKILL_LEVEL;
+			_originalLvLabel.text = "Lv." + _curSkillLevel;
+			updatePredict();
+		}
+
+		int getItemExp(int slot)
+		{
+			if (itemDefData == null)
+			{
+				return 0;
+			}
+			float[] exps = { itemDefData.param7, itemDefData.param8, itemDefData.param9, itemDefData.param10, itemDefData.param11, itemDefData.param12 };
+			return (int)exps[slot];
+		}
+
+		int getAddExp()
+		{
+			int exp = 0;
+			for (int i = 0; i < 6; i++)
+			{
+				exp += getItemExp(i) * _itemCount[i];
+			}
+			return exp;
+		}
+
+		int getCost()
+		{
+			return (costFormula == null) ? 0 : (int)(getAddExp() * costFormula.param1);
+		}
+
+		//! The exp a skill needs to have reached level; 0 when the level table has no such row.
+		int getLevelExp(int level)
+		{
+			LevelRow row = levelTable.GetItem((uint)level);
+			if (row == null)
+			{
+				return 0;
+			}
+			int expType = _targetSkillType ? activeSkillTable.GetItem((uint)_targetSkill).expType : passiveSkillTable.GetItem((uint)_targetSkill).expType;
+			switch (expType)
+			{
+				case 2: return row.skillExp2;
+				case 3: return row.skillExp3;
+				case 4: return row.skillExp4;
+				case 5: return row.skillExp5;
+				default: return row.skillExp1;
+			}
+		}
+
+		/// <summary>
+		/// The level the chosen items bring the skill to, its progress, the item counts and the
+		/// money; overFeed once the last level is reached.
+		/// </summary>
+		void updatePredict()
+		{
+			PC pc = PlayerData.instance.pcMgr.GetPC((uint)PlayerData.instance.passID);
+			int exp = (_targetSkillType ? pc.GetActiveSkillExp(_targetSkillIndex) : pc.GetPassiveSkillExp(_targetSkillIndex)) + getAddExp();
+
+			_predictSkillLevel = _curSkillLevel;
+			while (_predictSkillLevel < MAX_SKILL_LEVEL && getLevelExp(_predictSkillLevel + 1) > 0 && exp >= getLevelExp(_predictSkillLevel + 1))
+			{
+				_predictSkillLevel++;
+			}
+			overFeed = (_predictSkillLevel >= MAX_SKILL_LEVEL);
+
+			int thisLevelExp = getLevelExp(_predictSkillLevel);
+			int nextLevelExp = getLevelExp(_predictSkillLevel + 1);
+			float percent = (overFeed || nextLevelExp <= thisLevelExp) ? 100f : (exp - thisLevelExp) * 100f / (nextLevelExp - thisLevelExp);
+			_expSlider.value = percent / 100f;
+			_expPercentage.text = percent.ToString("F1") + "%";
+			_sliderTweenColor.enabled = overFeed;
+			_predictLvLabel.text = "Lv." + _predictSkillLevel;
+
+			for (int i = 0; i < 6; i++)
+			{
+				_itemCountLabel[i].text = _itemCount[i] + "/" + PlayerData.instance.itemMgr.GetItemNum(_itemList[i]);
+				_delBtn[i].SetActive(_itemCount[i] > 0);
+			}
+
+			int cost = getCost();
+			_costLabel.text = (cost > PlayerData.instance.money) ? "[D23636]" + cost + "[-]" : "[36B8D2]" + cost + "[-]";
+			_helpObj.SetActive(getAddExp() == 0);
+			_procHeroInfo.setBtnLock(_confirmBtn, getAddExp() == 0 || _curSkillLevel >= MAX_SKILL_LEVEL);
+		}
+
+		void confirm()
+		{
+			if (getCost() > PlayerData.instance.money)
+			{
+				MainBaseBehaviour.procMgr.showErrorMsgBox((int)NetEroStr.CODE.NET_ERO_MONEY_MIN);
+				return;
+			}
+			NetRequest.instance.requestAddCardSkillExp(PlayerData.instance.passID, _targetSkillType, _targetSkillIndex, _curSkillLevel, (int[])_itemList.Clone(), (int[])_itemCount.Clone());
+			MainBaseBehaviour.procMgr.showWaiting(true);
+			visible = false;
 		}
 	}
 }

@@ -982,7 +982,7 @@ public partial class ProcInGame : ProcBase
 		// During these events the player info stops its tween; boss and PVP events also hide the
 		// call-friend button.
 		if(gameEventType == GameEventType.BOSS
-		   || gameEventType == GameEventType.BATTLE
+		   || gameEventType == GameEventType.DEFAULT
 		   || gameEventType == GameEventType.PVP
 		   || gameEventType == GameEventType.INVITE_FRIEND)
 		{

@@ -45,9 +45,9 @@ public class ProcOP : ProcBase
 
 		public void EndOP()
 		{
-			// Only players with no current tutorial section get the OP section recorded and the
+			// Only players whose current tutorial section is the opening get it recorded and the
 			// first-chapter tutorial started; everyone else goes straight to Home.
-			if (UITutorialMgr.CurTutorialSection == TutorialSection.None)
+			if (UITutorialMgr.CurTutorialSection == TutorialSection.OP)
 			{
 				TutorialSectionRecorder.SetSectionFinished(TutorialSection.OP);
 				UITutorialMgr.Instance.TriggerFirstChaperTutorial();

@@ -1024,7 +1024,7 @@ public class ProcSelectZone : ProcBase
 					{
 						PlayerData.instance.rankingMgr.currType = (int)PlayerRankingManager.TYPE.ACTIVITY;
 						MainBaseBehaviour.procMgr.showWaiting(true);
-						NetRequest.instance.requestUpdateActivityRanking();
+						NetRequest.instance.requestUpdateActivityRanking(ID);
 					}
 				}
 				result = true;

@@ -141,7 +141,7 @@ public class ProcStartup : ProcBase
                 PlayerPrefs.DeleteKey("DoBinding");
 				if(this._btOneClickObj.Equals(e.fromGameObj)) {
 					if(string.IsNullOrEmpty(this._procStartup.getSelectServerUrl())) {
-						MainBaseBehaviour.procMgr.showMsgBox(string.Empty, "please select a server",null);
+						MainBaseBehaviour.procMgr.showMsgBox(string.Empty, "please select a server");
 						return true;
 					}
 					
@@ -186,7 +186,7 @@ public class ProcStartup : ProcBase
 					this._snsBlockObj.SetActive(false);
 					
 					if(string.IsNullOrEmpty(this._procStartup.getSelectServerUrl())) {
-						MainBaseBehaviour.procMgr.showMsgBox(string.Empty, "please select a server",null);
+						MainBaseBehaviour.procMgr.showMsgBox(string.Empty, "please select a server");
 						return false;
 					}
 					
@@ -208,9 +208,9 @@ public class ProcStartup : ProcBase
 					// Both patterns allow an empty string, so an empty UID or password passes
 					// these checks.
 					if(!Regex.IsMatch(this._uidLable.text, @"^[0-9]*$", RegexOptions.IgnoreCase))
-					    MainBaseBehaviour.procMgr.showMsgBox(string.Empty, "UID format error!!",null);
+					    MainBaseBehaviour.procMgr.showMsgBox(string.Empty, "UID format error!!");
 					else if(!Regex.IsMatch(this._pwLable.text, @"^[0-9a-zA-Z_]*$", RegexOptions.IgnoreCase))
-					    MainBaseBehaviour.procMgr.showMsgBox(string.Empty, "Password format error!!",null);
+					    MainBaseBehaviour.procMgr.showMsgBox(string.Empty, "Password format error!!");
 					else {
 						MainBaseBehaviour.procMgr.showWaiting(true);
 						this._passBlockObj.SetActive(false);
@@ -280,7 +280,7 @@ public class ProcStartup : ProcBase
 		{
 			if(string.IsNullOrEmpty(this._procStartup.getSelectServerUrl()))
 			{
-				MainBaseBehaviour.procMgr.showMsgBox(string.Empty, "please select a server",null);
+				MainBaseBehaviour.procMgr.showMsgBox(string.Empty, "please select a server");
 				return false;
 			}
 			
@@ -482,7 +482,7 @@ public class ProcStartup : ProcBase
 					string s = this._procStartup.getSelectServerUrl();
 					if(string.IsNullOrEmpty(s))
 					{
-						MainBaseBehaviour.procMgr.showMsgBox(string.Empty, "please select a server",null);
+						MainBaseBehaviour.procMgr.showMsgBox(string.Empty, "please select a server");
 						return true;
 					}
 					
@@ -497,7 +497,7 @@ public class ProcStartup : ProcBase
 					// This runs after the pattern check, so an empty account makes only this
 					// message show. An account with special characters is only logged.
 					if(string.IsNullOrEmpty(this._accountLabel.text)) {
-						MainBaseBehaviour.procMgr.showMsgBox(string.Empty, "username is error!!",null);
+						MainBaseBehaviour.procMgr.showMsgBox(string.Empty, "username is error!!");
 						bCheck = false;
 					}
 					
@@ -1070,7 +1070,7 @@ public class ProcStartup : ProcBase
         {
             UITutorialMgr.Init();
         }
-        if (UITutorialMgr.CurTutorialSection == TutorialSection.Overture)
+        if (UITutorialMgr.CurTutorialSection == TutorialSection.OP)
             MainBaseBehaviour.procMgr.switchToProc(eProcID.Opening);
         else if (UITutorialMgr.CurTutorialSection == TutorialSection.FirstChapter)
             UITutorialMgr.Instance.TriggerFirstChaperTutorial();

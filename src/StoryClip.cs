@@ -43,7 +43,7 @@ public class OpenSItemClip : GameEventClip
     public override void ProcessEventPara(EventParaBase eventPara)
     {
         //类型未设置时不处理
-        if (eventType == GameEventType.NONE)
+        if (eventType == GameEventType.DEFAULT)
         {
             return;
         }

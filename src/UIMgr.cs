@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using ProcessSpace;
-using JsonFx.Json;
 using Soma;
 using SomaGM;
 using UjAb;

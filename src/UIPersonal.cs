@@ -155,7 +155,7 @@ public class UIPersonal : SubUIBase
                 if (PlayerPrefs.GetInt("PlatformFacebook", 0) == 0 && Mars.LoginManager.HasInfoForLogin())
                 {
                     Debug.Log("DoBinding");
-                    EldaTor.MainBaseBehaviour.procMgr.showWaiting();
+                    EldaTor.MainBaseBehaviour.procMgr.showWaiting(true);
                     FacebookFunctions.Instance.BindFaceBook();
                 }
             }

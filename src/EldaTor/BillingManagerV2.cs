@@ -45,7 +45,7 @@ namespace EldaTor
 		public static void RequestGetStoreGoodsListFromServer(Action<List<GoogleSkuInfo>> cb)
 		{
 			_goodsInfoCb = cb;
-			_networkAgent.RequestGetStoreGoodsList(LoginManagerNetworkAgent.getOsCode());
+			_networkAgent.RequestGetStoreGoodsList(Mars.LoginManagerNetworkAgent.getOsCode());
 		}
 
 		public static void RequestQueryInventory()

@@ -312,7 +312,7 @@ namespace EldaTor
 			}			
 			if(panelInfo!=null)				
 			{	
-				_itemObj=panelInfo.Panelobj;	// useOldPanel						
+				_itemObj=panelInfo.Panelobj as GameObject;	// useOldPanel						
 			}
 			
 			if(_itemObj == null)

@@ -101,7 +101,7 @@ public class UIToggle : UIWidgetContainer
 		if (mStarted) return;
 		mIsActive = !startsActive;
 		mStarted = true;
-		Set(startsActive);
+		Set(startsActive, false);
 	}
 
 	protected virtual void OnClick()
@@ -109,7 +109,7 @@ public class UIToggle : UIWidgetContainer
 		if (enabled) value = !value;
 	}
 
-	void Set(bool state)
+	void Set(bool state, bool notify = true)
 	{
 		if (!mStarted)
 		{
@@ -129,7 +129,7 @@ public class UIToggle : UIWidgetContainer
 		mIsActive = state;
 		if (activeSprite != null) activeSprite.alpha = state ? 1f : 0f;
 
-		if (current == null)
+		if (notify && current == null)
 		{
 			current = this;
 			EventDelegate.Execute(onChange);
