@@ -25,19 +25,14 @@ static class Scenes
 		GameObject cam = new GameObject("2dGUI_Camera");
 		cam.transform.parent = root.transform;
 		cam.AddComponent<Camera>();
-		cam.AddComponent<UICamera>();
+		cam.AddComponent<UITopCamMgr>().uiCam = cam.AddComponent<UICamera>();
 		foreach (UIAnchor.Side side in System.Enum.GetValues(typeof(UIAnchor.Side)))
 		{
 			GameObject anchor = new GameObject("2dGUI_Anchor-" + side);
 			anchor.transform.parent = cam.transform;
 			anchor.AddComponent<UIAnchor>().side = side;
 		}
-		Add(entry, "Main");
-	}
-
-	// A scene holds its behaviours by class name, as a Unity scene file does.
-	static void Add(GameObject go, string behaviour)
-	{
-		go.AddComponent(System.Type.GetType(behaviour + ", Game", true));
+		entry.AddComponent<DebugConsole>();
+		entry.AddComponent<Main>();
 	}
 }

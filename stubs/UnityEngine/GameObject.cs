@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine: GameObject (active state, components, messages, Find, placeholders).
 using System;
+using System.Reflection;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -69,9 +70,34 @@ namespace UnityEngine
             var c = (Component)Activator.CreateInstance(componentType, true);
             c.go = this;
             components.Add(c);
+            if (placeholder) Wire(c);
             Engine.ComponentAdded(c);
             return c;
         }
+
+        // A prefab's behaviour has its object and component fields set in the prefab: on a placeholder, each one
+        // still empty points at a child named after the field (made on first use), and a list or array starts empty.
+        static int wiring;
+        void Wire(Component c)
+        {
+            if (wiring > 1 || c.GetType().Assembly.GetName().Name != "Game") return;
+            wiring++;
+            try { WireFields(c); } finally { wiring--; }
+        }
+        void WireFields(Component c)
+        {
+            for (Type t = c.GetType(); t != null && t.Assembly != typeof(GameObject).Assembly; t = t.BaseType)
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if ((!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) || f.IsNotSerialized || f.IsInitOnly || f.GetValue(c) != null) continue;
+                    Type ft = f.FieldType;
+                    if (ft == typeof(GameObject)) f.SetValue(c, Child(f.Name));
+                    else if (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract) f.SetValue(c, Child(f.Name).GetComponent(ft));
+                    else if (ft.IsArray && typeof(Object).IsAssignableFrom(ft.GetElementType())) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
+                    else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && typeof(Object).IsAssignableFrom(ft.GetGenericArguments()[0])) f.SetValue(c, Activator.CreateInstance(ft));
+                }
+        }
+        GameObject Child(string name) { return _transform.Find(name).gameObject; }
 
         internal Component Lookup(Type type, bool addOnPlaceholder)
         {
