@@ -74,6 +74,7 @@ namespace GameServer
                 name = name.Length == 0 ? "site" : name.Substring(name.LastIndexOf('/') + 1);
                 return ReadReplyFile(name) ?? string.Empty;
             }
+            Console.Error.WriteLine("request " + body);
             return "{\"key\":" + (key + 1) + ",\"replies\":" + (ReadReplyFile(cmd.ToString()) ?? "[]") + "}";
         }
 

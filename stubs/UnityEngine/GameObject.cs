@@ -61,7 +61,8 @@ namespace UnityEngine
 
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
         public Component AddComponent(string className) { Type t = Engine.FindType(className); return t == null ? null : AddComponent(t); }
-        public Component AddComponent(Type componentType)
+        public Component AddComponent(Type componentType) { return AddComponent(componentType, false); }
+        Component AddComponent(Type componentType, bool wire)
         {
             if (componentType == typeof(Transform)) return _transform;
             foreach (RequireComponent r in componentType.GetCustomAttributes(typeof(RequireComponent), true))
@@ -70,12 +71,12 @@ namespace UnityEngine
             var c = (Component)Activator.CreateInstance(componentType, true);
             c.go = this;
             components.Add(c);
-            if (placeholder) Wire(c);
+            if (wire) Wire(c);
             Engine.ComponentAdded(c);
             return c;
         }
 
-        // A prefab's behaviour has its object and component fields set in the prefab: on a placeholder, each one
+        // A prefab's behaviour (one found on a placeholder) has its object and component fields set in the prefab: each one
         // still empty points at a child named after the field (made on first use), and a list or array starts empty.
         static int wiring;
         void Wire(Component c)
@@ -103,7 +104,7 @@ namespace UnityEngine
         {
             foreach (Component c in components) if (!c.destroyed && type.IsInstanceOfType(c)) return c;
             if (addOnPlaceholder && placeholder && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !type.ContainsGenericParameters)
-                return AddComponent(type);
+                return AddComponent(type, true);
             return null;
         }
         public T GetComponent<T>() { return (T)(object)Lookup(typeof(T), true); }
