@@ -14,5 +14,17 @@ namespace Game.Tests
 			Assert.Equal("12345", run.Label("UIHomeInfo(Clone)/Money/MoneyLabel"));
 			Assert.Contains(run.Requests, r => r.StartsWith("{\"cmd\":700"));
 		}
+
+		[Fact]
+		public void AServerErrorAtLoginShowsItsMessageAndStaysOnTheStartPage()
+		{
+			PlayRun run = new PlayRun();
+			run.Replies["1"] = "[{\"cmd\": 108, \"data\": {\"0\": -28, \"1\": {}}}]";
+			run.Run(PlayRun.StartToHome + "screen");
+			Assert.Equal("This needs VIP.", run.Label("UI_MessageBox2(Clone)/UI/Main/Label_content"));
+			Assert.NotNull(run.Label("UIStartPage(Clone)/Label_Ver"));
+			Assert.Null(run.Label("UISubPlayerInfo(Clone)/NameLabel/Text_title"));
+			Assert.DoesNotContain(run.Requests, r => r.StartsWith("{\"cmd\":101"));
+		}
 	}
 }
