@@ -48,6 +48,7 @@ public class ErrorCode
 		_errorCodeDic.Add(ErrorCodeType.EC_SHOP_ITEM_BOUGHT, 634);
 		_errorCodeDic.Add(ErrorCodeType.EC_TEMPORARY_OVERTIME, 90);
 		_errorCodeDic.Add(ErrorCodeType.EC_NOTICE_OVERTIME, 90);
+		_errorCodeDic.Add(ErrorCodeType.EC_GIFT_OVERTIME, 90);
 		_errorCodeDic.Add(ErrorCodeType.EC_AP_NOT_ENOUGH, 1204);	 // AP不足
 		_errorCodeDic.Add(ErrorCodeType.EC_NEED_VIP, 92); // needVIP
 		_errorCodeDic.Add(ErrorCodeType.EC_HONOR_NOT_ENOUGH, 639); // 名誉不足

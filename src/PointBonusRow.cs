@@ -12,7 +12,7 @@ public class PointBonusRow
 	/// </summary>
 	public enum Type
 	{
-		LevelGift = 1,
+		LevelGift = 17,
 	}
 
 	public int id;

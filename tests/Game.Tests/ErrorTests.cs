@@ -1,0 +1,27 @@
+using Xunit;
+
+namespace Game.Tests
+{
+	public class ErrorTests
+	{
+		[Fact]
+		public void AMoneyShortageAnswerShowsItsMessageAndYesOpensAddMoney()
+		{
+			PlayRun run = new PlayRun();
+			run.Replies["700"] = "[{\"cmd\": 108, \"data\": {\"0\": -7, \"1\": {}}}]";
+			run.Run(PlayRun.StartToHome + "screen\nclick " + PlayRun.Center + "UI_MessageBox2(Clone)/Colliders/1btn_yes\nwait 1\nscreen");
+			Assert.Contains("UI_MessageBox2(Clone)/UI/Main/Label_content = Not enough coins. Get more?", run.Output);
+			Assert.Equal("Get coins", run.Label("UIAddmoney(Clone)/Main/Label_title"));
+			Assert.Null(run.Label("UI_MessageBox2(Clone)/UI/Main/Label_content"));
+		}
+
+		[Fact]
+		public void AnExpiredGiftAnswerShowsItsMessageAndAsksForTheGiftListAgain()
+		{
+			PlayRun run = new PlayRun();
+			run.Replies["700"] = "[{\"cmd\": 108, \"data\": {\"0\": -31, \"1\": {}}}]";
+			run.Run(PlayRun.StartToHome + "click " + PlayRun.Center + "UI_MessageBox2(Clone)/Colliders/1btn_yes\nwait 1");
+			Assert.Contains(run.Requests, r => r.StartsWith("{\"cmd\":106,") && r.Contains("\"data\":{\"0\":14,"));
+		}
+	}
+}
