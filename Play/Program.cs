@@ -26,7 +26,7 @@ static class Program
 		string line;
 		while (!UnityEngine.Engine.QuitRequested && (line = Console.ReadLine()) != null)
 		{
-			string[] word = line.Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+			string[] word = Words(line.Trim());
 			if (word.Length == 0) continue;
 			if (word[0] == "quit") break;
 			try
@@ -81,6 +81,15 @@ static class Program
 				throw new Exception("unknown command");
 		}
 		Frames(SettleFrames);
+	}
+
+	// A path may hold spaces: `click` takes the rest of the line, `press` all but its last word, `type` its first word.
+	static string[] Words(string line)
+	{
+		string[] word = line.Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
+		if (word.Length < 2 || word[0] == "click" || word[0] == "wait") return word;
+		int at = word[0] == "press" ? word[1].LastIndexOf(' ') : word[1].IndexOf(' ');
+		return at < 0 ? word : new[] { word[0], word[1].Substring(0, at), word[1].Substring(at + 1) };
 	}
 
 	static void Frames(int count)

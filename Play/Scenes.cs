@@ -12,8 +12,27 @@ static class Scenes
 		SceneTable.Register(Start, BuildGameEntry);
 		SceneTable.Register("Game", () => { });
 		SceneTable.Register("GameLoad", () => { });
-		SceneTable.Register("FlippingBook", () => { });
+		SceneTable.Register("FlippingBook", BuildFlippingBook);
 		SceneTable.Register("^GameEntry", () => { });
+	}
+
+	// The zone book: the ring's centre "Sphere", the "World" holding the books, and the book camera.
+	static void BuildFlippingBook()
+	{
+		new GameObject("Sphere");
+		GameObject world = new GameObject("World");
+		for (int i = 0; i < 8; i++)
+		{
+			GameObject book = new GameObject("Book" + i);
+			book.transform.parent = world.transform;
+			book.transform.position = new Vector3(0, 0, -5);
+			book.AddComponent<BoxCollider>().isTrigger = true;
+			book.AddComponent<Book>().bookIndex = i;
+		}
+		GameObject cam = new GameObject("BookCamera");
+		cam.transform.position = new Vector3(0, 0, -10);
+		cam.AddComponent<Camera>();
+		cam.AddComponent<ScrollController>();
 	}
 
 	static void BuildGameEntry()

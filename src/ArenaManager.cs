@@ -47,7 +47,7 @@ public class ArenaManager
 	{
 		for (int i = 0; i < 4; i++)
 		{
-			if (_detailDeck[i].pid == pid)
+			if (_detailDeck[i] != null && _detailDeck[i].pid == pid)
 			{
 				return _detailDeck[i];
 			}

@@ -51,6 +51,12 @@ public class Book : MonoBehaviour
         books.Add(this);
     }
 
+    void Start()
+    {
+        if (ScrollController.Instance != null)
+            ScrollController.Instance.AddGameObject(transform);
+    }
+
     void OnDestroy()
     {
         books.Remove(this);

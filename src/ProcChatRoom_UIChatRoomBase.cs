@@ -204,8 +204,8 @@ public partial class ProcChatRoom : ProcBase {
 			for(uint i=0;i<5;i++){
 				SetUILabel("ChatChannelList/Grid/Btn_Channel_" + (i + 1) + "/Label", TableManager.GetString(9412 + i));
 			}
-			SetUILabel("Main/ChatRoomInfo/Btn_SentPrivateChat/Label", TableManager.GetString(9403));
-			SetUILabel("Main/ChatRoomInfo/Btn_invite/Label", TableManager.GetString(9418));
+			SetUILabel("ChatRoomInfo/Btn_SentPrivateChat/Label", TableManager.GetString(9403));
+			SetUILabel("ChatRoomInfo/Btn_invite/Label", TableManager.GetString(9418));
 		}
 
 		protected override void V_postVisible(bool isVisible){

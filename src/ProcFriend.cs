@@ -1698,12 +1698,11 @@ public class ProcFriend : ProcBase
 							
 							// put into the buffer
 							AddImageToBuffer(curDownloadList[index].url, iconUITextureList[0].mainTexture);
-							
-							// remove from temp list
-							iconUITextureList.RemoveAt(0);
 						}
 						else
 							Debug.LogWarning("friend icon download failed url : " + curDownloadList[index].url);
+						// remove from temp list, on failure too, so the next picture lands on its own friend
+						iconUITextureList.RemoveAt(0);
 						// Each WWW is disposed whether it succeeded or failed, and the batch list
 						// is then cleared before more URLs are taken.
 						curDownloadList[index].Dispose();

@@ -1386,7 +1386,7 @@ public class ProcHeroDoor : ProcBase
 			bool isFull = false;
 			foreach(KeyValuePair<int, int> kvp in dict)
 			{
-				isFull |= ( PlayerData.instance.itemMgr.IsFull(kvp.Key, kvp.Value) );
+				isFull |= ( PlayerData.instance.itemMgr.IsFull(kvp.Key, kvp.Value, true) );
 			}
 			// strFullMsg is read after every IsFull call so the text reflects the checks just
 			// made.

@@ -788,6 +788,7 @@ public class ProcHome : ProcBase
 
         protected override void onNetReplySubjectNotify(Subject suject, eSubjectKind notifyKind, ArrayList args)
         {
+Debug.LogWarning("DBG bulletin " + notifyKind + " " + (_panelGameObj == null));
             if (_panelGameObj == null)
                 return;
 
@@ -1223,7 +1224,8 @@ public class ProcHome : ProcBase
                                     break;
 
                                 case DailyMissionType.EXCHANGE_COUNT:
-                                    MainBaseBehaviour.procMgr.switchToProc(eProcID.SecretShop, new System.Collections.ArrayList() { 57344 });
+                                    // Chips are exchanged in the bag; 57344 is its chip filter.
+                                    MainBaseBehaviour.procMgr.switchToProc(eProcID.BagItem, new System.Collections.ArrayList() { 57344 });
                                     break;
 
                                 case DailyMissionType.PVP_COUNT:
@@ -3067,7 +3069,7 @@ public class ProcHome : ProcBase
             LevelRow rowNext = TableManager.GetItem<LevelTable, LevelRow>((uint)(level + 1));
             if (rowNext == null)
             {
-                setLevel(curLevel);
+                levelLabel.text = string.Format("Lv.{0}", curLevel);
                 setExpPercent(1);
                 return;
             }

@@ -315,9 +315,10 @@ public class ProcMallGold:ProcBase {
         void showMallGold(bool show) {
             Debug.Log("ProcMallGold::showMallGold "+show);
             if (show) {
-                // The overlay stays up until loadInfos runs after the store reply arrives.
+                // The overlay stays up until loadInfos runs after the store reply arrives (or billing is not supported).
                 EldaTor.MainBaseBehaviour.procMgr.showWaiting(true);
                 if (!BillingManagerV2.IsPlatformBillingSupport) {
+                    EldaTor.MainBaseBehaviour.procMgr.showWaiting(false);
                     EldaTor.MainBaseBehaviour.procMgr.showMsgBox(string.Empty,"is not support billing!!");
                     return;
                 }

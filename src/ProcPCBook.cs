@@ -502,19 +502,19 @@ public class ProcPCBook : ProcBase {
 
             atran = _panelTransform.Find("Main/Skill/Active");
             if (atran != null) {
-                // The array length is taken from the child count of "Active", while each slot is
-                // looked up under "Skill/SkillIcon_0N". A missing path gives a SkillSlot with a
+                // The array length is taken from the child count of "Active/Skill", where each slot
+                // is looked up as "Skill/SkillIcon_0N". A missing path gives a SkillSlot with a
                 // null base transform, because its constructor returns early.
-                _objActiveSkill = System.Array.CreateInstance(typeof(SkillSlot), atran.childCount) as SkillSlot[];
-                for (int i2 = 0; i2 < atran.childCount; i2++) {
+                _objActiveSkill = System.Array.CreateInstance(typeof(SkillSlot), atran.Find("Skill").childCount) as SkillSlot[];
+                for (int i2 = 0; i2 < _objActiveSkill.Length; i2++) {
                     _objActiveSkill[i2] = new SkillSlot(atran.Find("Skill/SkillIcon_0" + (i2 + 1).ToString()));
                 }
             }
 
             atran = _panelTransform.Find("Main/Skill/Passive");
             if (atran != null) {
-                _objPassiveSkill = System.Array.CreateInstance(typeof(SkillSlot), atran.childCount) as SkillSlot[];
-                for (int i2 = 0; i2 < atran.childCount; i2++) {
+                _objPassiveSkill = System.Array.CreateInstance(typeof(SkillSlot), atran.Find("Skill").childCount) as SkillSlot[];
+                for (int i2 = 0; i2 < _objPassiveSkill.Length; i2++) {
                     _objPassiveSkill[i2] = new SkillSlot(atran.Find("Skill/SkillIcon_0" + (i2 + 1).ToString()));
                 }
             }

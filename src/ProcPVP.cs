@@ -738,9 +738,9 @@ public class ProcPVP : ProcBase
             }
 
             MainBaseBehaviour.procMgr.showWaiting(true);
-            // The selected pid is only replaced when the list holds more entries than the three
-            // picks; otherwise the previously selected pid is sent.
-            if (_enemyNum.Count < curPidList.Count)
+            // The selected pid is replaced when the picks fit in the list (three picks of three
+            // pids included).
+            if (_enemyNum.Count <= curPidList.Count)
             {
                 PlayerData.instance.pvpMgr.selectedPid = curPidList[_enemyNum[posIndex]];
             }

@@ -276,9 +276,8 @@ public class ProcSecretShop : EldaTor.ProcBase
                     {
                         GetWndClass<UISecretShop>(DefWndNameID.UI_SECRETSHOP).UpdateListAll(true);
                     }
-                    // This resets to 0, not -1, so a later shop update reply with no new purchase
-                    // still passes the check above and shows the reward for slot 0 again.
-                    _shopIndex = 0;
+                    // Back to -1, so a later shop update reply with no new purchase shows no reward.
+                    _shopIndex = -1;
                 }
                 break;
 

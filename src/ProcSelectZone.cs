@@ -276,6 +276,17 @@ public class ProcSelectZone : ProcBase
 		}
 	}
 
+	// The book of zone index + 1 was chosen; a negative index is a deselect.
+	private void onSelectBook(int index)
+	{
+		if (index < 0)
+		{
+			return;
+		}
+		_uiZoneTitle.SetZoneTitle(index + 1);
+		openBook(index + 1);
+	}
+
 	public void closeBook()
 	{
 		hideSubZone();
@@ -746,6 +757,11 @@ public class ProcSelectZone : ProcBase
 		}
 
 		yield return 0;
+
+		if (ScrollController.Instance != null)
+		{
+			ScrollController.Instance.selectScrollItemEvent += onSelectBook;
+		}
 
 		switchUI();
 

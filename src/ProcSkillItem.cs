@@ -351,9 +351,8 @@ public class ProcSkillItem : EldaTor.ProcBase
         if (passiveSkillData.coolDownTime != 0)
         {
             _result += TableManager.GetString(972) + " ";
-            if (passiveSkillData.coolDownTime > 0) _result += "+";
-            // The sign is flipped for display, while the "+" is chosen from the positive base
-            // value before the flip, so a positive cooldown can print as "+-0.5".
+            // The sign is flipped for display, so the "+" goes with a negative base value.
+            if (passiveSkillData.coolDownTime < 0) _result += "+";
             _result += ((passiveSkillData.coolDownTime + passiveSkillData.coolDownTimeUp) * -1).ToString("F1");
             _result += " " + TableManager.GetString(973) + "\n";
         }
@@ -565,7 +564,7 @@ public class ProcSkillItem : EldaTor.ProcBase
                 {
                     FormulaRow formulaInfo = TableManager.GetItem<FormulaTable, FormulaRow>((uint)eFormulaConstID.CARD_LIMIT_COST);
                     //判斷是否達到增加上限的次數
-                    if (PlayerData.instance.buyCardLimitCount >= formulaInfo.param1)
+                    if (PlayerData.instance.buySkillLimitCount >= formulaInfo.param1)
                     {
                         MainBaseBehaviour.procMgr.showMsgBox(string.Empty, TableManager.GetString(1052));
                     }

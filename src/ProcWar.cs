@@ -601,9 +601,8 @@ public class ProcWar : ProcBase
                     rightScore = PlayerData.instance.warMgr.dailyScore[PlayerData.instance.warMgr.nowDailyWarID][2];
                 _leftscore.text = leftScore.ToString();
                 _rightscore.text = rightScore.ToString();
-                // If both teams have 0 points, this is 0/0 = NaN. An entry that exists with no
-                // points in it is not caught by the check above.
-                float leftPer = (float)leftScore / (leftScore + rightScore);
+                // An entry with no points in it is split evenly too, as 0/0 would be NaN.
+                float leftPer = (leftScore + rightScore) > 0 ? (float)leftScore / (leftScore + rightScore) : 0.5f;
                 float rightPer = 1 - leftPer;
                 _leftprogress.value = leftPer;
                 _rightprogress.value = rightPer;

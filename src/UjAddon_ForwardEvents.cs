@@ -8,6 +8,8 @@ using UnityEngine;
 public class UjAddon_ForwardEvents : MonoBehaviour
 {
 	public GameObject panelGameobj;
+	// Set only from code (a clone names itself), so a prefab copy never carries another object's.
+	[System.NonSerialized]
 	public GameObject fromGameObj;
 
 	public bool onClick = true;

@@ -9,6 +9,14 @@ public class UjAddon_UIPanel : MonoBehaviour
 {
 	public WndBase wnd;
 
+	void LateUpdate()
+	{
+		if (wnd != null)
+		{
+			wnd.AddForwardEvents();
+		}
+	}
+
 	public void OnNguiEvent(aNguiEvent e)
 	{
 		if (wnd != null)

@@ -45,7 +45,7 @@ public class UpdateDataReply : NetReplyBase
                 { 20, new Action<int>(updatePresenteeCount) }, //-- API更新邀請碼資料
                 { 21, new Action<int>(updateDataIp) }, 
 
-                { 22, new Action<int>(updateDataBpLastUpdate) },
+                { 22, new Action<int>(updateDataIpLastUpdate) },
                 { 23, new Action<int>(updateVipTime) },
 
                 { 35, new Action<bool>(updateGmStatus) },
@@ -66,7 +66,7 @@ public class UpdateDataReply : NetReplyBase
                 { 34, new Action<int>(updateDataCpLastUpdate) },
 #endregion
                 { 36, new Action<int>(updateDataGuildCoin) },
-                { 37, new Action<int>(updateDataGuildCoin) },
+                { 37, new Action<int>(updateDataRouletteAccessableCount) },
                 { 38, new Action<string>(updateDataPassword) },
             };
         }
@@ -366,13 +366,8 @@ public class UpdateDataReply : NetReplyBase
         SubjectNotify((eSubjectKind)kind, info);
     }
 
-    /// <summary>
-    /// This is not registered in the dispatch table, and it writes to guildcoin.
-    /// </summary>
     private void updateDataRouletteAccessableCount(int param)
     {
-        PlayerData.instance.guildcoin = param;
-
         int kind = (int)eSubjectKind.ON_UPDATE_ROULETTE_COUNT_REPLY;
         ArrayList info = new ArrayList();
         info.Add(param);

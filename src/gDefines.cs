@@ -419,6 +419,10 @@ public sealed class gDefines
 			{
 				_enableBigHead = true;
 			}
+			else
+			{
+				_enableBigHead = bBigHead;
+			}
 		}
 	}
 	

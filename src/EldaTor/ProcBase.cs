@@ -210,7 +210,8 @@ namespace EldaTor
 		//==============================
 		public void AddWnd(string wndName, WndBase wnd)
 		{
-			if (!_bEnableAddWnd)
+			// After the creation has finished, a window may still be added later (opened on demand).
+			if (!_bEnableAddWnd && !_bCreateFinish)
 			{
 				Debug.LogError(string.Format("ProcBase::AddWnd: {0} added while bEnableAddWnd is false", wndName));
 				return;

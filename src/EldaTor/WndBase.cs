@@ -167,9 +167,10 @@ namespace EldaTor
 		/// <summary>
 		/// The prefab's objects carry no forwarders here (prefabs are not on disk), so every object
 		/// on the panel that has none gets one pointing at the panel, as the prefab's buttons would.
-		/// Run when the panel is made and each time it is shown, so objects found since are covered.
+		/// Run when the panel is made, each time it is shown and after each frame (UjAddon_UIPanel),
+		/// so objects found or made since (list rows) are covered.
 		/// </summary>
-		private void AddForwardEvents()
+		internal void AddForwardEvents()
 		{
 			foreach (Transform t in _panelGameObj.GetComponentsInChildren<Transform>(true))
 			{

@@ -75,7 +75,9 @@ namespace GameServer
                 return ReadReplyFile(name) ?? string.Empty;
             }
             Console.Error.WriteLine("request " + body);
-            return "{\"key\":" + (key + 1) + ",\"replies\":" + (ReadReplyFile(cmd.ToString()) ?? "[]") + "}";
+            string sub = SubCommand(body);
+            string replies = (sub == null ? null : ReadReplyFile(cmd + "_" + sub)) ?? ReadReplyFile(cmd.ToString()) ?? "[]";
+            return "{\"key\":" + (key + 1) + ",\"replies\":" + replies + "}";
         }
 
         private static bool ReadCommand(string body, out int cmd, out int key)
@@ -103,6 +105,22 @@ namespace GameServer
             catch (JsonException)
             {
                 return false;
+            }
+        }
+
+        // A command that carries a sub-command in its first data field (NetRequest.requestCommand's numbered
+        // commands all go out as one command) may have its own file, <cmd>_<first field>.json.
+        private static string SubCommand(string body)
+        {
+            using (JsonDocument doc = JsonDocument.Parse(body))
+            {
+                JsonElement data, first;
+                if (doc.RootElement.TryGetProperty("data", out data) && data.ValueKind == JsonValueKind.Object
+                    && data.TryGetProperty("0", out first) && first.ValueKind == JsonValueKind.Number)
+                {
+                    return first.GetRawText();
+                }
+                return null;
             }
         }
 

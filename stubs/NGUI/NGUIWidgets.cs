@@ -72,7 +72,8 @@ public class UISprite : UIBasicSprite
 	UIAtlas mAtlas;
 	string mSpriteName;
 
-	public UIAtlas atlas { get { return mAtlas; } set { mAtlas = value; } }
+	// A sprite of a blank placeholder holds the atlas its prefab would give it: a blank one.
+	public UIAtlas atlas { get { if (mAtlas == null) mAtlas = UIAtlas.Blank(); return mAtlas; } set { mAtlas = value; } }
 	public string spriteName { get { return mSpriteName; } set { mSpriteName = value; } }
 	public bool isValid { get { return GetAtlasSprite() != null; } }
 
@@ -211,10 +212,22 @@ public class UIAtlas : MonoBehaviour
 	public List<UISpriteData> spriteList { get { return mSprites; } set { mSprites = value ?? new List<UISpriteData>(); } }
 	public Texture texture { get { return spriteMaterial != null ? spriteMaterial.mainTexture : null; } }
 
+	bool mBlank;
+
+	// A blank atlas lists eight blank sprites, then each sprite the code names (made on first lookup).
+	internal static UIAtlas Blank()
+	{
+		UIAtlas a = new GameObject("BlankAtlas").AddComponent<UIAtlas>();
+		a.mBlank = true;
+		for (int i = 0; i < 8; i++) a.mSprites.Add(new UISpriteData { name = "blank" + i });
+		return a;
+	}
+
 	public UISpriteData GetSprite(string name)
 	{
 		if (string.IsNullOrEmpty(name)) return null;
 		foreach (UISpriteData s in mSprites) if (s.name == name) return s;
+		if (mBlank) { UISpriteData d = new UISpriteData { name = name }; mSprites.Add(d); return d; }
 		return null;
 	}
 

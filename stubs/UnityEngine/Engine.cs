@@ -366,6 +366,7 @@ namespace UnityEngine
             dst.tag = src.tag;
             dst.activeSelfFlag = src.activeSelfFlag;
             dst.placeholder = src.placeholder;
+            dst.lookedUp = src.lookedUp;
             Transform st = src.transform, dt = dst.transform;
             dt.lp = st.lp; dt.lr = st.lr; dt.ls = st.ls;
             if (parent != null) { dt.parentT = parent; parent.children.Add(dt); }

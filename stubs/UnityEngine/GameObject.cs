@@ -13,6 +13,7 @@ namespace UnityEngine
         internal bool dontDestroyOnLoad;
         internal bool placeholder;   // a prefab/asset not on disk: children and components appear on first use
         internal bool asset;         // loaded from Resources/AssetBundle: not in the scene, its behaviours do not run
+        internal bool lookedUp;      // a prefab's part made on its first lookup (Transform.Find through a placeholder)
         Transform _transform;
 
         public int layer { get; set; }
@@ -137,7 +138,9 @@ namespace UnityEngine
         public Component[] GetComponentsInChildren(Type type) { return GetComponentsInChildren(type, false); }
         public Component[] GetComponentsInChildren(Type type, bool includeInactive)
         {
-            return SelfAndDescendants(includeInactive).SelectMany(g => g.GetComponents(type)).ToArray();
+            Component[] found = SelfAndDescendants(includeInactive).SelectMany(g => g.GetComponents(type)).ToArray();
+            // A placeholder hands out one of a prefab's parts (a widget or behaviour, not an engine part), as GetComponentInChildren does.
+            return found.Length == 0 && placeholder && type.Assembly != typeof(GameObject).Assembly && Lookup(type, true) != null ? new[] { Lookup(type, true) } : found;
         }
         public T GetComponentInParent<T>() { return (T)(object)GetComponentInParent(typeof(T)); }
         public Component GetComponentInParent(Type type)

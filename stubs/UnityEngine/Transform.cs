@@ -86,7 +86,26 @@ namespace UnityEngine
             if (wasActive != go.activeInHierarchy) Engine.ActiveChanged(go, !wasActive);
         }
         public Transform root { get { Transform t = this; while (t.parentT != null) t = t.parentT; return t; } }
-        public int childCount { get { return children.Count; } }
+        // A prefab's part made on lookup, asked for its children before it holds any, holds eight blank inactive ones (a
+        // list's slots, as the blank atlas's sprites); these hold none themselves.
+        public int childCount
+        {
+            get
+            {
+                if (go.lookedUp && children.Count == 0)
+                {
+                    go.lookedUp = false;
+                    for (int i = 0; i < 8; i++)
+                    {
+                        var g = new GameObject("blank" + i, true) { asset = false, placeholder = true };
+                        g.activeSelfFlag = false;
+                        g.transform.parentT = this;
+                        children.Add(g.transform);
+                    }
+                }
+                return children.Count;
+            }
+        }
         public Transform GetChild(int index) { return children[index]; }
         public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
         public bool IsChildOf(Transform parent)
@@ -106,7 +125,18 @@ namespace UnityEngine
         public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
 
         // Under a placeholder a missing child is made on first look-up and kept.
-        public Transform Find(string name)
+        // As Unity, each child of a matching name is tried in turn for the rest of the path; under a placeholder a
+        // path that is nowhere is then made.
+        public Transform Find(string name) { return FindHeld(this, name.Split('/'), 0) ?? FindOrMake(name); }
+        static Transform FindHeld(Transform cur, string[] parts, int i)
+        {
+            while (i < parts.Length && parts[i].Length == 0) i++;
+            if (i == parts.Length) return cur;
+            foreach (Transform c in cur.children)
+                if (!c.destroyed && c.go.name == parts[i]) { Transform t = FindHeld(c, parts, i + 1); if (t != null) return t; }
+            return null;
+        }
+        Transform FindOrMake(string name)
         {
             Transform cur = this;
             foreach (string part in name.Split('/'))
@@ -114,10 +144,17 @@ namespace UnityEngine
                 if (part.Length == 0) continue;
                 Transform next = null;
                 foreach (Transform c in cur.children) if (!c.destroyed && c.go.name == part) { next = c; break; }
+                if (next == null && cur.go.placeholder)
+                {
+                    // A blank slot that childCount made is the part asked for by name.
+                    foreach (Transform c in cur.children)
+                        if (!c.destroyed && !c.go.activeSelfFlag && c.go.name.StartsWith("blank") && c.go.placeholder) { next = c; break; }
+                    if (next != null) { next.go.name = part; next.go.activeSelfFlag = true; }
+                }
                 if (next == null)
                 {
                     if (!cur.go.placeholder) return null;
-                    var g = new GameObject(part, true) { asset = false, placeholder = true };
+                    var g = new GameObject(part, true) { asset = false, placeholder = true, lookedUp = true };
                     g.layer = cur.go.layer;
                     next = g.transform;
                     next.parentT = cur;

@@ -15,6 +15,8 @@ namespace Game.Tests
 		public const string StartToHome = "wait 5\nclick " + Center + "UIStartPage(Clone)/Sprite_startpage\nwait 1\nclick " + Center + "dev_Panel_ServerList(Clone)/btLoginByOneClick\nwait 5\n";
 
 		public readonly Dictionary<string, string> Replies = new Dictionary<string, string>();
+		public string PrefsFolder;
+		public readonly Dictionary<string, string> Environment = new Dictionary<string, string>();
 		public string Output = "";
 		public string Errors = "";
 
@@ -38,8 +40,9 @@ namespace Game.Tests
 			{
 				WorkingDirectory = Root, RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false,
 			};
-			start.Environment["GAME_PREFS_DIR"] = Path.Combine(folder, "prefs");
+			start.Environment["GAME_PREFS_DIR"] = PrefsFolder ?? Path.Combine(folder, "prefs");
 			start.Environment.Remove("GAME_SERVER_PORT");
+			foreach (var e in Environment) start.Environment[e.Key] = e.Value;
 			using (Process p = Process.Start(start))
 			{
 				var err = p.StandardError.ReadToEndAsync();

@@ -1,0 +1,66 @@
+using System.Linq;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class HomeTests
+	{
+		const string Top = "_GameEntry/2dGUIRoot/2dGUI_Camera/2dGUI_Anchor-Top/";
+		const string Right = "_GameEntry/2dGUIRoot/2dGUI_Camera/2dGUI_Anchor-Right/";
+		// NC_LOGIN's answer: login bonus 1 taken, 2 to take; daily mission 1 done (3 of 3); 50 gold.
+		const string Login = "[{\"cmd\": 701, \"data\": {\"0\": {\"0\": 1}, \"1\": {}, \"2\": {\"0\": 1, \"1\": 2}, \"3\": {}, \"4\": {\"2\": 2}}},"
+			+ "{\"cmd\": 1050, \"data\": {\"0\": {\"1\": {\"0\": 3, \"1\": 0, \"2\": 0}}}},"
+			+ "{\"cmd\": 104, \"data\": {\"0\": 6, \"1\": 50, \"2\": 0}}]";
+
+		[Fact]
+		public void HomeShowsAnnouncementsDailyQuestsAndLoginBonus()
+		{
+			var run = new PlayRun();
+			run.Replies["700"] = Login;
+			run.Replies["101"] = run.Replies["101"].Replace("\"1\": 5, \"2\": 120,", "\"1\": 10, \"2\": 4500,");
+			run.Run(PlayRun.StartToHome + "screen\nclick " + PlayRun.Center + "UIAnnounce(Clone)/MainFrame/CloseBtn\nwait 1\n"
+				+ "click " + Top + "UIDailyQuestBtn(Clone)\nwait 1\nclick " + Top + "UIbonusBtn(Clone)\nwait 1\nscreen");
+			Assert.Contains(run.Output.Split('\n'), l => l.EndsWith("UIAnnounce(Clone)/SV_AnnounceList/svi00/Word/Label_infotitle = Welcome"));
+			Assert.Contains(run.Requests, r => r.StartsWith("{\"cmd\":700,"));
+			Assert.Equal("Lv.10", run.Label("Label_PlayerLevel"));
+			Assert.Equal("Clear 3 stages", run.Label("Label_itemName"));
+			Assert.Equal("3/3", run.Label("Label_itemshow"));
+			Assert.Equal("December login bonus", run.Label("UILoginReward_day(Clone)/MainFrame/Label_title"));
+			Assert.Equal("x5", run.Label("item_2/Label_Count"));
+		}
+
+		[Fact]
+		public void DailyClaimAndRenameSendTheirRequests()
+		{
+			string msg = PlayRun.Center + "UI_MessageBox2(Clone)/";
+			string name = PlayRun.Center + "UIName(Clone)/main/";
+			var run = new PlayRun();
+			run.Replies["700"] = Login;
+			run.Replies["106"] = "[{\"cmd\": 104, \"data\": {\"0\": 28, \"1\": 1, \"2\": 0}}]";
+			run.Replies["109"] = "[{\"cmd\": 104, \"data\": {\"0\": 12, \"1\": \"Bella\", \"2\": 0}}]";
+			run.Run(PlayRun.StartToHome + "click " + PlayRun.Center + "UIAnnounce(Clone)/MainFrame/CloseBtn\nwait 1\n"
+				+ "click " + Top + "UIDailyQuestBtn(Clone)\nwait 1\nclick " + Right + "UIEverydayQuest(Clone)/SV/Grid/Item_EverydayQuest111\nwait 2\nscreen\n"
+				+ "click " + Top + "UISubPlayerInfo(Clone)/NameLabel\nwait 1\nclick " + Right + "UISeeMyInfo-t(Clone)/Personal/changeNameBtn\nwait 1\n"
+				+ "click " + msg + "Colliders/2btn_yes\nwait 1\ntype " + name + "Input_search badword1\nclick " + name + "2btn/Button_ok\nwait 1\nscreen\n"
+				+ "click " + msg + "Colliders/1btn_yes\nwait 1\ntype " + name + "Input_search Bella\nclick " + name + "2btn/Button_ok\nwait 2\nscreen");
+			Assert.Contains(run.Requests, r => r.StartsWith("{\"cmd\":106,") && r.Contains("{\"0\":27,\"1\":1}"));
+			Assert.Contains(run.Output.Split('\n'), l => l.EndsWith("UIAchievementReward_1(Clone)/Main/rewardItem0/Label_Number = x500"));
+			Assert.Contains(run.Output.Split('\n'), l => l.EndsWith("UI_MessageBox2(Clone)/UI/Main/Label_content = This name cannot be used."));
+			Assert.Single(run.Requests, r => r.StartsWith("{\"cmd\":109,"));
+			Assert.Contains("\"Bella\"", run.Requests.First(r => r.StartsWith("{\"cmd\":109,")));
+			Assert.Equal("Bella", run.Label("NameLabel/Text_title"));
+		}
+
+		[Fact]
+		public void RewardedVideoSendsItsRequestAndHidesWhenNoViewIsLeft()
+		{
+			var run = new PlayRun();
+			run.Replies["700"] = "[{\"cmd\": 117, \"data\": {\"0\": {\"rewardVideoBtn\": true}}}, {\"cmd\": 105, \"data\": {\"0\": 18, \"1\": 3, \"2\": 0}}]";
+			run.Replies["106"] = "[{\"cmd\": 105, \"data\": {\"0\": 18, \"1\": 0, \"2\": 0}}]";
+			run.Run(PlayRun.StartToHome + "screen\nclick " + Top + "UIADBtn(Clone)\nwait 2\nscreen");
+			Assert.Contains(run.Output.Split('\n'), l => l.EndsWith("UIADBtn(Clone)/Dynamic/BTN/Label = FREE"));
+			Assert.Contains(run.Requests, r => r.StartsWith("{\"cmd\":106,") && r.Contains("\"0\":47"));
+			Assert.Null(run.Label("UIADBtn(Clone)/Dynamic/BTN/Label"));
+		}
+	}
+}

@@ -1,0 +1,41 @@
+using Xunit;
+
+namespace Game.Tests
+{
+	public class ShortcutTests
+	{
+		const string Ui = "_GameEntry/2dGUIRoot/2dGUI_Camera/";
+		const string Home = Ui + "2dGUI_Anchor-Bottom/UIHomeBtn(Clone)/Static/";
+		const string Bar = Ui + "2dGUI_Anchor-Right/UI_ShortCut(Clone)/Anchor/Menu/Buttons/";
+		const string War = Ui + "2dGUI_Anchor-Right/UI_WarPanel_test(Clone)/War/Grid/";
+		const string Back = Ui + "2dGUI_Anchor-TopLeft/UI_Btn_return(Clone)/Btn_return";
+		const string Start = PlayRun.StartToHome + "click " + PlayRun.Center + "UIAnnounce(Clone)/MainFrame/CloseBtn\nwait 1\n";
+
+		[Fact]
+		public void BarAndChallengePanelSwitchAndBackReturns()
+		{
+			var run = new PlayRun().Run(Start + "click " + Home + "PVPBtn\nwait 1\nclick " + War + "01_PVP\nwait 4\nscreen\n"
+				+ "click " + Bar + "Button_5\nwait 4\nscreen\nclick " + Bar + "Button_4\nwait 4\nscreen\nclick " + Bar + "Btn_return\nwait 4\nscreen\n"
+				+ "click " + Home + "CapsuleToyBtn\nwait 4\nclick " + Back + "\nwait 4\nscreen");
+			string[] screens = run.Output.Split("--- screen\n");
+			Assert.Contains("UIPVP_Index(Clone)/Title/Label = PVP Challenge", screens[1]);
+			Assert.Contains("UI_ShortCut(Clone)/Anchor/Menu/Buttons/Button_2/Label = Challenge", screens[1]);
+			Assert.Contains("UIHerodoor(Clone)/Title/Label_title = Hero Door", screens[2]);
+			Assert.Contains("UIBagList(Clone)/Title/Label_title = Chips", screens[3]);
+			Assert.Contains("UIDailyQuestBtn(Clone)", screens[4]);
+			Assert.Contains("UIDailyQuestBtn(Clone)", screens[5]);
+			Assert.DoesNotContain("UIHerodoor(Clone)", screens[5]);
+		}
+
+		[Fact]
+		public void LockedEntryStaysOnHomeWithItsMessage()
+		{
+			var run = new PlayRun();
+			run.Replies["101"] = run.Replies["101"].Replace("\"1\": 5, \"2\": 120,", "\"1\": 3, \"2\": 320,");
+			run.Run(Start + "click " + Home + "PVPBtn\nwait 1\nclick " + War + "01_PVP\nwait 4\nscreen");
+			Assert.Equal("Opens at Lv.5", run.Label("01_PVP/close/Label_close"));
+			Assert.Null(run.Label("UIPVP_Index(Clone)/Title/Label"));
+			Assert.NotNull(run.Label("UIDailyQuestBtn(Clone)/Static/DailyQuest/Label"));
+		}
+	}
+}

@@ -1,0 +1,25 @@
+using Xunit;
+
+namespace Game.Tests
+{
+	public class SkillItemTests
+	{
+		const string Right = "_GameEntry/2dGUIRoot/2dGUI_Camera/2dGUI_Anchor-Right/";
+
+		[Fact]
+		public void LearnModeListsTheSkillItemsAndSendsTheLearn()
+		{
+			var run = new PlayRun();
+			run.Replies["101"] = run.Replies["101"].Replace("\"cmd\": 400, \"data\": {\"0\": {}}", "\"cmd\": 400, \"data\": {\"0\": {\"1\": {\"0\": 10000100, \"1\": 1}}}")
+				.Replace("]", ", {\"cmd\": 1007, \"data\": {\"0\": {\"0\": {\"0\": 7, \"1\": 1002, \"2\": true, \"3\": 1, \"4\": 0}, \"1\": {\"0\": 8, \"1\": 2001, \"2\": false, \"3\": 1, \"4\": 0}}}}]");
+			run.Run(PlayRun.StartToHome + "click _GameEntry/2dGUIRoot/2dGUI_Camera/2dGUI_Anchor-Bottom/UIHomeBtn(Clone)/Static/StrengthBtn\nwait 2\nclick " + Right + "UITrain_Menu(Clone)/Btn_HeroList\nwait 2\n"
+				+ "click " + Right + "SV_HeroList_All(Clone)/svi00\nwait 3\nclick " + Right + "UIHeroInfo(Clone)/Right/Skill/Active/Skill/SkillIcon_02/SkillIcon\nwait 3\n"
+				+ "click " + Right + "SV_BagSkillView(Clone)/svi00\nwait 1\nscreen\n"
+				+ "click " + Right + "UIBagSkillViewInfo(Clone)/Main/Button_yes_learn\nwait 3");
+
+			Assert.Contains(Right + "UIBagSkillView(Clone)/CountLabel/Label = 2/100\n", run.Output);
+			Assert.Contains(Right + "UIBagSkillViewInfo(Clone)/Main/skillNameLabel = Whirlwind\n", run.Output);
+			Assert.Contains("{\"cmd\":1004,\"key\":3,\"data\":{\"0\":1,\"1\":true,\"2\":2,\"3\":7}}", run.Requests);
+		}
+	}
+}

@@ -1,0 +1,47 @@
+using Xunit;
+
+namespace Game.Tests
+{
+	public class WarTests
+	{
+		const string Center = PlayRun.Center;
+		const string Fight = PlayRun.StartToHome + "click _GameEntry/2dGUIRoot/2dGUI_Camera/2dGUI_Anchor-Bottom/UIHomeBtn(Clone)/Static/PVPBtn\nwait 1\nclick _GameEntry/2dGUIRoot/2dGUI_Camera/2dGUI_Anchor-Right/UI_WarPanel_test(Clone)/War/Grid/06_CriticalityWar\nwait 3\nscreen\nclick "
+			+ Center + "UI_CriticalityWarIndex(Clone)/Button_Join\nwait 3\nscreen\nclick " + Center + "UICriticalityWarFight(Clone)/Enemyinfo_1/Btn_Fight\nwait 3\nscreen";
+
+		// A player in war team 1 on the second of the stages 81, 82, 83 (team 2 won stage 81, stage 82 stands 0:0), with one rival.
+		static PlayRun War(string enterAnswer)
+		{
+			PlayRun run = new PlayRun();
+			run.Replies["101"] = run.Replies["101"].Replace("{\"cmd\": 450, \"data\": {\"0\": {}}}", "{\"cmd\": 450, \"data\": {\"0\": {\"1\": {}, \"2\": {}}}}").TrimEnd().TrimEnd(']')
+				+ ",{\"cmd\":117,\"data\":{\"0\":{\"war\":true}}},{\"cmd\":850,\"data\":{\"0\":1,\"1\":{\"80\":{\"0\":2000000000},\"82\":{\"0\":2000000000}}}}]";
+			run.Replies["1901"] = "[{\"cmd\":1902,\"data\":{\"0\":\"OK\",\"1\":80,\"2\":82,\"3\":2,\"4\":1,\"5\":{\"81\":{\"0\":2}},\"6\":{\"82\":{\"1\":0,\"2\":0}},\"7\":{},\"8\":0}}]";
+			run.Replies["1903"] = "[{\"cmd\":1904,\"data\":{\"0\":\"OK\",\"1\":82,\"2\":{\"4001\":{\"0\":\"Foe\",\"1\":10,\"4\":10000100,\"5\":10000200,\"6\":10000300,\"7\":10000400,\"12\":20}},\"3\":{\"1\":1,\"2\":2}}}]";
+			run.Replies["1905"] = enterAnswer;
+			return run.Run(Fight);
+		}
+
+		[Fact]
+		public void TheWarShowsItsStagesAndScoresAndFightsThePickedRival()
+		{
+			PlayRun run = War("[{\"cmd\":1906,\"data\":{\"0\":\"OK\",\"1\":82,\"2\":{},\"3\":{\"1\":1,\"2\":2},\"4\":900001,\"5\":0,\"6\":\"4001\"}}]");
+			string index = Center + "UI_CriticalityWarIndex(Clone)/";
+			Assert.Contains(index + "Fighting/1st/Label_process = 帝國界 won", run.Output);
+			Assert.Contains(index + "Fighting/2nd/Label_process = In progress", run.Output);
+			Assert.Contains(index + "Fighting/3rd/Label_process = ---", run.Output);
+			Assert.Contains(index + "ProgressBar/ProgressBar_left/Label_leftPercent = 50%", run.Output);
+			Assert.Contains(index + "ProgressBar/ProgressBar_right/Label_rightPercent = 50%", run.Output);
+			Assert.Contains(Center + "UICriticalityWarFight(Clone)/Enemyinfo_1/Label_Name = Foe", run.Output);
+			Assert.Contains(run.Requests, r => r.StartsWith("{\"cmd\":1905") && r.EndsWith("\"data\":{\"0\":900001,\"1\":\"4001\",\"2\":2}}"));
+			Assert.Equal("Loading....", run.Label("dev_Panel_LoadingScreen_bar(Clone)/UI/Static/Label_desc"));
+		}
+
+		[Fact]
+		public void AFailedEntryShowsItsMessageAndStartsNoFight()
+		{
+			PlayRun run = War("[{\"cmd\":1906,\"data\":{\"0\":\"NG\",\"1\":82}}]");
+			Assert.Equal("The war is not open now.", run.Label("UI_MessageBox2(Clone)/UI/Main/Label_content"));
+			Assert.Null(run.Label("dev_Panel_LoadingScreen_bar(Clone)/UI/Static/Label_desc"));
+			Assert.Equal("Foe", run.Label("UICriticalityWarFight(Clone)/Enemyinfo_1/Label_Name"));
+		}
+	}
+}
