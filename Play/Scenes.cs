@@ -11,9 +11,41 @@ static class Scenes
 	{
 		SceneTable.Register(Start, BuildGameEntry);
 		SceneTable.Register("Game", () => { });
-		SceneTable.Register("GameLoad", () => { });
+		SceneTable.Register("GameLoad", BuildGameLoad);
 		SceneTable.Register("FlippingBook", BuildFlippingBook);
 		SceneTable.Register("^GameEntry", () => { });
+	}
+
+	// The battle: the camera spot with the main camera, the loader and the state control, the stage root and the
+	// area root with its numbered areas.
+	static void BuildGameLoad()
+	{
+		GameObject spot = new GameObject("CameraSpot");
+		GameObject cam = new GameObject("Main Camera");
+		cam.transform.parent = spot.transform;
+		cam.tag = "MainCamera";
+		cam.AddComponent<Camera>();
+		cam.AddComponent<FingerControl>();
+		new GameObject("RootStage").tag = "RootStage";
+		GameObject areas = new GameObject("RootArea");
+		areas.tag = "RootArea";
+		for (int i = 1; i <= 3; i++)
+		{
+			GameObject area = new GameObject("Area" + i);
+			area.transform.parent = areas.transform;
+			area.AddComponent<AreaMovePath>();
+		}
+		// The battle's managers, each on its own object with the prefab fields the scene gives it.
+		Engine.CreatePlaceholder("GameFacade").GetComponent<GameFacade>();
+		Engine.CreatePlaceholder("UIFacade").GetComponent<UIFacade>();
+		Engine.CreatePlaceholder("GameEventMgr").GetComponent<GameEventMgr>();
+		Engine.CreatePlaceholder("FriendChaHandler").GetComponent<FriendChaHandler>();
+		Engine.CreatePlaceholder("HPBarMgr").GetComponent<HPBarMgr>();
+		Engine.CreatePlaceholder("HitValuePlayerMgr").GetComponent<HitValuePlayerMgr>();
+		Engine.CreatePlaceholder("PCPosOffset").GetComponent<PCPosOffset>();
+		Engine.CreatePlaceholder("ShadowMgr").GetComponent<ShadowMgr>();
+		new GameObject("StateControl").AddComponent<StateControl>();
+		new GameObject("StartGame").AddComponent<StartGame>();
 	}
 
 	// The zone book: the ring's centre "Sphere", the "World" holding the books, and the book camera.
@@ -52,6 +84,16 @@ static class Scenes
 			anchor.AddComponent<UIAnchor>().side = side;
 		}
 		entry.AddComponent<DebugConsole>();
+		// The console's text field: its OnGUI keyboard has no input here, so a line typed into this input
+		// reaches the console's EvalInputString as its Enter does.
+		UIInput consoleInput = new GameObject("DebugConsoleInput").AddComponent<UIInput>();
+		consoleInput.transform.parent = entry.transform;
+		consoleInput.eventReceiver = entry;
+		consoleInput.functionName = "EvalInputString";
+		// The CUDLR web console, on the port of GAME_CUDLR_PORT (present only when it is set).
+		string cudlrPort = System.Environment.GetEnvironmentVariable("GAME_CUDLR_PORT");
+		if (!string.IsNullOrEmpty(cudlrPort))
+			entry.AddComponent<CUDLR.Server>().Port = int.Parse(cudlrPort);
 		entry.AddComponent<Main>();
 	}
 }

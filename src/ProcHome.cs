@@ -788,7 +788,6 @@ public class ProcHome : ProcBase
 
         protected override void onNetReplySubjectNotify(Subject suject, eSubjectKind notifyKind, ArrayList args)
         {
-Debug.LogWarning("DBG bulletin " + notifyKind + " " + (_panelGameObj == null));
             if (_panelGameObj == null)
                 return;
 

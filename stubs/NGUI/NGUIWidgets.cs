@@ -74,7 +74,8 @@ public class UISprite : UIBasicSprite
 
 	// A sprite of a blank placeholder holds the atlas its prefab would give it: a blank one.
 	public UIAtlas atlas { get { if (mAtlas == null) mAtlas = UIAtlas.Blank(); return mAtlas; } set { mAtlas = value; } }
-	public string spriteName { get { return mSpriteName; } set { mSpriteName = value; } }
+	// A prefab's numbered sprite part (Sprite_1 …) shows a sprite from the start: the one named as the part.
+	public string spriteName { get { return mSpriteName ?? (gameObject.placeholder && System.Text.RegularExpressions.Regex.IsMatch(gameObject.name, "^Sprite_[0-9]+$") ? gameObject.name : null); } set { mSpriteName = value; } }
 	public bool isValid { get { return GetAtlasSprite() != null; } }
 
 	public UISpriteData GetAtlasSprite() { return mAtlas != null ? mAtlas.GetSprite(mSpriteName) : null; }
@@ -86,7 +87,8 @@ public class UITexture : UIBasicSprite
 	Material mMat;
 	Shader mShader;
 
-	public Texture mainTexture { get { return mTexture; } set { mTexture = value; } }
+	// A texture of a prefab's part shows the texture its prefab gives it: a blank one named as the part.
+	public Texture mainTexture { get { if (mTexture == null && gameObject.placeholder) mTexture = new Texture2D(2, 2) { name = gameObject.name }; return mTexture; } set { mTexture = value; } }
 	public Material material { get { return mMat; } set { mMat = value; } }
 	public Shader shader { get { return mShader; } set { mShader = value; } }
 	public Rect uvRect = new Rect(0f, 0f, 1f, 1f);

@@ -5,6 +5,9 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 
+// NGUI's stand-in tells a prefab's parts (placeholders) from the objects the code builds.
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("NGUI")]
+
 namespace UnityEngine
 {
     public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4, Color = 2 }

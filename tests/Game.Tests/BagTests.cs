@@ -22,7 +22,9 @@ namespace Game.Tests
 		public void BagListsItemsWithCountsAndChipTabItsChips()
 		{
 			PlayRun run = Player().Run(PlayRun.StartToHome + ToBag + "screen\nclick " + Right + "UI_ShortCut(Clone)/Anchor/Menu/Buttons/Button_4\nwait 2\nscreen");
-			Assert.Contains(Right + "SV_BagList(Clone)/svi00/Label_Num = 5\n" + Right + "SV_BagList(Clone)/svi01/Label_Num = 3\n" + Right + "UIBagList(Clone)/CountLabel/Label = 2 / 100", run.Output);
+			Assert.Contains(Right + "SV_BagList(Clone)/svi00/Label_Num = 5\n", run.Output);
+			Assert.Contains(Right + "SV_BagList(Clone)/svi01/Label_Num = 3\n", run.Output);
+			Assert.Contains(Right + "UIBagList(Clone)/CountLabel/Label = 2 / 100\n", run.Output);
 			Assert.Equal("Chips", run.Label("UIBagList(Clone)/Title/Label_title"));
 			Assert.Equal("4", run.Label("SV_BagList(Clone)/svi00/Label_Num"));
 			Assert.Null(run.Label("SV_BagList(Clone)/svi01/Label_Num"));

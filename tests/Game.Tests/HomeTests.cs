@@ -36,7 +36,7 @@ namespace Game.Tests
 			string name = PlayRun.Center + "UIName(Clone)/main/";
 			var run = new PlayRun();
 			run.Replies["700"] = Login;
-			run.Replies["106"] = "[{\"cmd\": 104, \"data\": {\"0\": 28, \"1\": 1, \"2\": 0}}]";
+			run.Replies["106_27"] = "[{\"cmd\": 104, \"data\": {\"0\": 28, \"1\": 1, \"2\": 0}}]";
 			run.Replies["109"] = "[{\"cmd\": 104, \"data\": {\"0\": 12, \"1\": \"Bella\", \"2\": 0}}]";
 			run.Run(PlayRun.StartToHome + "click " + PlayRun.Center + "UIAnnounce(Clone)/MainFrame/CloseBtn\nwait 1\n"
 				+ "click " + Top + "UIDailyQuestBtn(Clone)\nwait 1\nclick " + Right + "UIEverydayQuest(Clone)/SV/Grid/Item_EverydayQuest111\nwait 2\nscreen\n"
@@ -52,15 +52,17 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void RewardedVideoSendsItsRequestAndHidesWhenNoViewIsLeft()
+		public void TickerAndRewardedVideoFollowTheServer()
 		{
 			var run = new PlayRun();
-			run.Replies["700"] = "[{\"cmd\": 117, \"data\": {\"0\": {\"rewardVideoBtn\": true}}}, {\"cmd\": 105, \"data\": {\"0\": 18, \"1\": 3, \"2\": 0}}]";
-			run.Replies["106"] = "[{\"cmd\": 105, \"data\": {\"0\": 18, \"1\": 0, \"2\": 0}}]";
+			run.Replies["700"] = "[{\"cmd\": 117, \"data\": {\"0\": {\"rewardVideoBtn\": true}}}, {\"cmd\": 105, \"data\": {\"0\": 18, \"1\": 3, \"2\": 0}},"
+				+ "{\"cmd\": 1350, \"data\": {\"0\": {\"1\": {\"0\": 2000000000, \"1\": 100, \"2\": \"Maintenance at noon\"}}}}]";
+			run.Replies["106_47"] = "[{\"cmd\": 105, \"data\": {\"0\": 18, \"1\": 0, \"2\": 0}}]";
 			run.Run(PlayRun.StartToHome + "screen\nclick " + Top + "UIADBtn(Clone)\nwait 2\nscreen");
 			Assert.Contains(run.Output.Split('\n'), l => l.EndsWith("UIADBtn(Clone)/Dynamic/BTN/Label = FREE"));
 			Assert.Contains(run.Requests, r => r.StartsWith("{\"cmd\":106,") && r.Contains("\"0\":47"));
 			Assert.Null(run.Label("UIADBtn(Clone)/Dynamic/BTN/Label"));
+			Assert.Equal("Maintenance at noon", run.Label("UIBroadcast(Clone)/Label"));
 		}
 	}
 }

@@ -23,7 +23,7 @@ namespace Game.Tests
 			var run = Player();
 			run.Replies["301"] = "[{\"cmd\": 104, \"data\": {\"0\": 2, \"1\": 40, \"2\": 0}}, {\"cmd\": 105, \"data\": {\"0\": 1, \"1\": 522, \"2\": 1}},"
 				+ "{\"cmd\": 103, \"data\": {\"0\": \"1001\", \"1\": {\"1\": 6, \"2\": 1500, \"4\": 40, \"6\": 10, \"10\": 62, \"11\": 20, \"16\": 100}}}]";
-			run.Replies["106"] = "[{\"cmd\": 115, \"data\": {\"0\": 500, \"1\": 2, \"2\": 1}}, {\"cmd\": 104, \"data\": {\"0\": 1, \"1\": 12845, \"2\": 0}}]";
+			run.Replies["106_42"] = "[{\"cmd\": 115, \"data\": {\"0\": 500, \"1\": 2, \"2\": 1}}, {\"cmd\": 104, \"data\": {\"0\": 1, \"1\": 12845, \"2\": 0}}]";
 			run.Run(Start + "screen\nclick " + Bar + "EP/EP_Plus\nwait 1\nclick " + Ui + "UIAdd(Clone)/MainFrame/Item_1/Btn_use1\nwait 2\nscreen\n"
 				+ "click " + Ui + "UIAdd(Clone)/MainFrame/Btn_cancel\nwait 1\nclick " + Bar + "Money/Money_Plus\nwait 1\n"
 				+ "click " + Ui + "UIAddmoney(Clone)/Main/Btn_Change\nwait 3\nscreen");
