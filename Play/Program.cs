@@ -101,12 +101,13 @@ static class Program
 	static void Print(Transform t, string path)
 	{
 		if (!t.gameObject.activeInHierarchy) return;
-		UILabel label = t.GetComponent<UILabel>();
-		if (label != null && label.enabled && !string.IsNullOrEmpty(label.text))
-			Console.WriteLine(path + " = " + label.text.Replace("\n", "\\n"));
-		UISprite sprite = t.GetComponent<UISprite>();
-		if (sprite != null && sprite.enabled && !string.IsNullOrEmpty(sprite.spriteName))
-			Console.WriteLine(path + " [" + sprite.spriteName + "]");
+		// GetComponents, as GetComponent would add a part to a placeholder.
+		foreach (UILabel label in t.GetComponents<UILabel>())
+			if (label.enabled && !string.IsNullOrEmpty(label.text))
+				Console.WriteLine(path + " = " + label.text.Replace("\n", "\\n"));
+		foreach (UISprite sprite in t.GetComponents<UISprite>())
+			if (sprite.enabled && !string.IsNullOrEmpty(sprite.spriteName))
+				Console.WriteLine(path + " [" + sprite.spriteName + "]");
 		for (int i = 0; i < t.childCount; i++)
 			Print(t.GetChild(i), path + "/" + t.GetChild(i).name);
 	}

@@ -23,5 +23,15 @@ namespace Game.Tests
 			run.Run(PlayRun.StartToHome + "click " + PlayRun.Center + "UI_MessageBox2(Clone)/Colliders/1btn_yes\nwait 1");
 			Assert.Contains(run.Requests, r => r.StartsWith("{\"cmd\":106,") && r.Contains("\"data\":{\"0\":14,"));
 		}
+
+		[Fact]
+		public void ANewAssetVersionAnswerRestartsTheChainFromVersionOnYes()
+		{
+			PlayRun run = new PlayRun();
+			run.Replies["700"] = "[{\"cmd\": 112, \"data\": {\"0\": 2, \"1\": \"1.0.1\"}}]";
+			run.Run(PlayRun.StartToHome + "screen\nclick " + PlayRun.Center + "UI_MessageBox2(Clone)/Colliders/1btn_yes\nwait 5");
+			Assert.Contains("UI_MessageBox2(Clone)/UI/Main/Label_content = The game data has been updated. Please log in again.", run.Output);
+			Assert.Equal(2, run.Errors.Split("LoadingDesign complete").Length - 1);
+		}
 	}
 }
