@@ -148,12 +148,12 @@ public class DeckManager
 	}
 
 	/// <summary>
-	/// True when another card of the same hero as the member already sits in that deck, so the two
-	/// cannot share it.
+	/// True when the member sits in that deck and is the card itself or a card of the same hero, so
+	/// the card cannot go into that deck again.
 	/// </summary>
 	public bool SameDeck(int cardUID, int memberUID, int deckID)
 	{
-		if (memberUID <= 0 || cardUID == memberUID)
+		if (memberUID <= 0)
 			return false;
 		Deck deck = GetDeck(deckID);
 		if (deck == null || !deck.HaveCard(memberUID))

@@ -1343,7 +1343,7 @@ public class ProcBOSS : ProcBase
 				subzones.Reverse();
 				// After the reverse, the subzone for a new boss is picked at random from the
 				// zone's list; nothing is requested if zone 100 has no entry.
-				this._iSubZoneID = subzones[Random.Range(0, subzones.Count - 1)];
+				this._iSubZoneID = subzones[Random.Range(0, subzones.Count)];
 			}
 		}
 	}

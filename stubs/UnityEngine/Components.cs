@@ -219,7 +219,7 @@ namespace UnityEngine
     {
         public Transform[] bones { get; set; } = new Transform[0];
         public Transform rootBone { get; set; }
-        public Mesh sharedMesh { get; set; }
+        public Mesh sharedMesh { get; set; } = new Mesh();
         public bool updateWhenOffscreen { get; set; }
     }
     public class LineRenderer : Renderer
@@ -555,12 +555,13 @@ namespace UnityEngine
         public float wetMix3 { get; set; } = 0.5f;
     }
 
-    // Plays nothing: a system is stopped at once.
     public class ParticleSystem : Component
     {
         public bool enableEmission { get; set; } = true;
-        public bool isPlaying { get { return false; } }
-        public bool isStopped { get { return true; } }
+        // An effect's particles play on awake in the frame they are made and have stopped by the next.
+        [System.NonSerialized] int playFrame = Time.frameCount;
+        public bool isPlaying { get { return Time.frameCount <= playFrame; } }
+        public bool isStopped { get { return !isPlaying; } }
         public bool isPaused { get { return false; } }
         public float startLifetime { get; set; } = 5f;
         public float startSpeed { get; set; } = 5f;

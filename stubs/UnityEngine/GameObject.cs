@@ -85,6 +85,9 @@ namespace UnityEngine
             if (wiring > 1 || c.GetType().Assembly.GetName().Name != "Game") return;
             wiring++;
             try { WireFields(c); } finally { wiring--; }
+            // The prefab's settings (sizes, counts, modes) come from Resources/prefab_values/<behaviour type>.json when it exists.
+            string file = Resources.FindFile("prefab_values/" + c.GetType().Name, ".json");
+            if (file != null) Resources.Fill(c, System.IO.File.ReadAllText(file), name);
         }
         void WireFields(Component c)
         {
@@ -139,8 +142,11 @@ namespace UnityEngine
         public Component[] GetComponentsInChildren(Type type, bool includeInactive)
         {
             Component[] found = SelfAndDescendants(includeInactive).SelectMany(g => g.GetComponents(type)).ToArray();
-            // A placeholder hands out one of a prefab's parts (a widget or behaviour, not an engine part), as GetComponentInChildren does.
-            return found.Length == 0 && placeholder && type.Assembly != typeof(GameObject).Assembly && Lookup(type, true) != null ? new[] { Lookup(type, true) } : found;
+            // A placeholder hands out a prefab's parts (widgets or behaviours, not engine parts but an effect's particles): one on each child the code
+            // named (a toggle group's tabs), or else one on itself, as GetComponentInChildren does.
+            if (found.Length > 0 || !placeholder || type.Assembly == typeof(GameObject).Assembly && type != typeof(ParticleSystem) || Lookup(type, false) == null && type.IsAbstract) return found;
+            GameObject[] named = _transform.children.Select(t => t.go).Where(g => g.placeholder && !g.name.StartsWith("blank") && (includeInactive || g.activeInHierarchy)).ToArray();
+            return (named.Length > 0 ? named : new[] { this }).Select(g => g.Lookup(type, true)).Where(c => c != null).ToArray();
         }
         public T GetComponentInParent<T>() { return (T)(object)GetComponentInParent(typeof(T)); }
         public Component GetComponentInParent(Type type)

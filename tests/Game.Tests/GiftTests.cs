@@ -29,5 +29,29 @@ namespace Game.Tests
 			Assert.Contains(run.Requests, r => r.StartsWith("{\"cmd\":1404,") && r.EndsWith("\"data\":{\"0\":1}}"));
 			Assert.Contains("rewardItem0/Label_Number = x2", screens[3]);
 		}
+
+		[Fact]
+		public void RouletteSpinShowsItemAndSpinsLeft_NoneLeftIsRefused()
+		{
+			var run = new PlayRun();
+			run.Replies["700"] = "[{\"cmd\":104,\"data\":{\"0\":13,\"1\":0,\"2\":0}}]";
+			run.Replies["852"] = "[{\"cmd\":853,\"data\":{\"0\":70,\"1\":0,\"2\":0,\"3\":0}}]";
+			run.Replies["1803"] = "[{\"cmd\":850,\"data\":{\"0\":1,\"1\":{\"90\":{}}}},{\"cmd\":1804,\"data\":{\"0\":5000,\"1\":1,\"2\":300}}]";
+			run.Replies["1801"] = "[{\"cmd\":1802,\"data\":{\"0\":true,\"1\":false,\"2\":1,\"3\":30,\"4\":0}}]";
+			string wheel = Right + "LuckyRotaryTable(Clone)/main/", packages = Right + "SV_LuckyRotaryTable(Clone)/";
+			run.Run(PlayRun.StartToHome +
+				"click _GameEntry/2dGUIRoot/2dGUI_Camera/2dGUI_Anchor-Top/UICrazymoneyBtn(Clone)\nwait 1\n" +
+				"click " + Right + "UIGiftToggle(Clone)/Grid/LuckyRotaryTable\nwait 1\nclick " + wheel + "Button_Chose\nwait 1\n" +
+				"click " + packages + "SV/svi00\nclick " + packages + "Main/Button_Chose\nwait 1\nscreen\n" +
+				"click " + wheel + "Button_Start\nwait 15\nscreen\nclick " + wheel + "Button_Start\nwait 1\nscreen");
+			string[] screens = run.Output.Split("--- screen\n");
+
+			Assert.Contains("main/Label_User = Spins left: 1", screens[1]);
+			Assert.Contains("Grid_Item/Item_BagView_11/Label_Num = x110", screens[1]);
+			Assert.Contains("rewardItem0/Label_Number = x30", screens[2]);
+			Assert.Contains("main/Label_User = Spins left: 0", screens[2]);
+			Assert.Single(run.Requests, r => r.StartsWith("{\"cmd\":1801,") && r.EndsWith("\"data\":{\"0\":60}}"));
+			Assert.Equal("No spins left.", run.Label("UI_MessageBox2(Clone)/UI/Main/Label_content"));
+		}
 	}
 }

@@ -31,5 +31,18 @@ namespace Game.Tests
 			Assert.Single(run.Requests, r => r.StartsWith("{\"cmd\":1453,") && r.Contains("\"Wolves\""));
 			Assert.Equal("Guild created.", run.Label("UI_MessageBox2(Clone)/UI/Main/Label_content"));
 		}
+
+		[Fact]
+		public void MemberSeesGuildPage()
+		{
+			var run = new PlayRun();
+			run.Replies["106_34"] = "[{\"cmd\": 1458, \"data\": {\"0\": {\"0\": \"G1\", \"1\": \"Lions\", \"3\": 20, \"10\": {\"1001\": {\"0\": \"Aria\", \"7\": 128}, \"2002\": {\"0\": \"Bob\", \"7\": 1}}}}}]";
+			run.Run(Open + "screen\nclick " + Right + "UIGuild_View(Clone)/SV/Grid/Item2_Member\nwait 1\nscreen");
+			string[] screens = run.Output.Split("--- screen\n");
+			Assert.Contains("UIGuild_View(Clone)/Main/Name/Label = Lions", screens[1]);
+			Assert.Contains("UIGuild_View(Clone)/Main/Info/Label_Number = Members 2/20", screens[1]);
+			Assert.DoesNotContain("UIGuild(Clone)/", screens[1]);
+			Assert.Equal("Members 2/20", run.Label("UIGuild_Member(Clone)/Main/Label_Number"));
+		}
 	}
 }

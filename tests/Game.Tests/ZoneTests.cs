@@ -47,9 +47,14 @@ namespace Game.Tests
 
 			var run = new PlayRun();
 			run.Replies["101"] = Player(30);
+			run.Replies["255"] = "[{\"cmd\":256,\"data\":{\"0\":\"2002\",\"1\":{\"0\":\"Bo\",\"1\":7},\"2\":{\"0\":10000200,\"1\":5}}}]";
+			run.Replies["150"] = "[{\"cmd\":151,\"data\":{\"0\":101,\"1\":0,\"2\":{}}}]";
 			run.Run(ToStage + Enter + "screen");
 			Assert.Contains(run.Requests, r => r.StartsWith("{\"cmd\":255,") && r.Contains("\"2002\""));
 			Assert.Contains(run.Requests, r => r.StartsWith("{\"cmd\":150,") && r.Contains("{\"0\":101}"));
+			// The answer leaves the zone screen for the battle's loading screen.
+			Assert.DoesNotContain(run.Screen, l => l.Contains("UISubZone"));
+			Assert.Equal("Loading....", run.Label("dev_Panel_LoadingScreen_bar(Clone)/UI/Static/Label_desc"));
 		}
 
 		[Fact]
