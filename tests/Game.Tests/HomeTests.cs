@@ -17,7 +17,7 @@ namespace Game.Tests
 		{
 			var run = new PlayRun();
 			run.Replies["700"] = Login;
-			run.Replies["101"] = run.Replies["101"].Replace("\"1\": 5, \"2\": 120,", "\"1\": 10, \"2\": 4500,");
+			run.Replies["101"] = run.Replies["101"].Replace("\"1\": 5, \"2\": 1200,", "\"1\": 10, \"2\": 4500,");
 			run.Run(PlayRun.StartToHome + "screen\nclick " + PlayRun.Center + "UIAnnounce(Clone)/MainFrame/CloseBtn\nwait 1\n"
 				+ "click " + Top + "UIDailyQuestBtn(Clone)\nwait 1\nclick " + Top + "UIbonusBtn(Clone)\nwait 1\nscreen");
 			Assert.Contains(run.Output.Split('\n'), l => l.EndsWith("UIAnnounce(Clone)/SV_AnnounceList/svi00/Word/Label_infotitle = Welcome"));

@@ -31,7 +31,7 @@ namespace Game.Tests
 		public void LockedEntryStaysOnHomeWithItsMessage()
 		{
 			var run = new PlayRun();
-			run.Replies["101"] = run.Replies["101"].Replace("\"1\": 5, \"2\": 120,", "\"1\": 3, \"2\": 320,");
+			run.Replies["101"] = run.Replies["101"].Replace("\"1\": 5, \"2\": 1200,", "\"1\": 3, \"2\": 320,");
 			run.Run(Start + "click " + Home + "PVPBtn\nwait 1\nclick " + War + "01_PVP\nwait 4\nscreen");
 			Assert.Equal("Opens at Lv.5", run.Label("01_PVP/close/Label_close"));
 			Assert.Null(run.Label("UIPVP_Index(Clone)/Title/Label"));

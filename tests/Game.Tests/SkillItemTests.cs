@@ -21,5 +21,34 @@ namespace Game.Tests
 			Assert.Contains(Right + "UIBagSkillViewInfo(Clone)/Main/skillNameLabel = Whirlwind\n", run.Output);
 			Assert.Contains("{\"cmd\":1004,\"key\":3,\"data\":{\"0\":1,\"1\":true,\"2\":2,\"3\":7}}", run.Requests);
 		}
+
+		[Fact]
+		public void LearnAnswerReturnsToHeroInfoWithTheSkill()
+		{
+			var run = new PlayRun();
+			run.Replies["101"] = run.Replies["101"].Replace("\"cmd\": 400, \"data\": {\"0\": {}}", "\"cmd\": 400, \"data\": {\"0\": {\"1\": {\"0\": 10000100, \"1\": 1}}}")
+				.Replace("]", ", {\"cmd\": 1007, \"data\": {\"0\": {\"0\": {\"0\": 7, \"1\": 1002, \"2\": true, \"3\": 1, \"4\": 0}}}}]");
+			run.Replies["1004"] = "[{\"cmd\": 1005, \"data\": {\"0\": 1, \"1\": 1002, \"2\": true, \"3\": 2, \"4\": 1, \"5\": 0}}]";
+			run.Run(PlayRun.StartToHome + "click _GameEntry/2dGUIRoot/2dGUI_Camera/2dGUI_Anchor-Bottom/UIHomeBtn(Clone)/Static/StrengthBtn\nwait 2\nclick " + Right + "UITrain_Menu(Clone)/Btn_HeroList\nwait 2\n"
+				+ "click " + Right + "SV_HeroList_All(Clone)/svi00\nwait 3\nclick " + Right + "UIHeroInfo(Clone)/Right/Skill/Active/Skill/SkillIcon_02/SkillIcon\nwait 3\n"
+				+ "click " + Right + "SV_BagSkillView(Clone)/svi00\nwait 1\nclick " + Right + "UIBagSkillViewInfo(Clone)/Main/Button_yes_learn\nwait 10\nscreen");
+
+			// The learn effects have played through: the shortcut bar is back over hero info.
+			Assert.Equal("Lv.1", run.Label("UIHeroInfo(Clone)/Right/Skill/Active/Skill/SkillIcon_03/Text"));
+			Assert.Equal("Team", run.Label("UI_ShortCut(Clone)/Anchor/Menu/Buttons/Button_3/Label"));
+		}
+
+		[Fact]
+		public void BuyingSlotsWithoutTheGoldShowsTheShortage()
+		{
+			var run = new PlayRun();
+			run.Replies["101"] = run.Replies["101"].Replace("\"cmd\": 400, \"data\": {\"0\": {}}", "\"cmd\": 400, \"data\": {\"0\": {\"1\": {\"0\": 10000100, \"1\": 1}}}");
+			run.Run(PlayRun.StartToHome + "click _GameEntry/2dGUIRoot/2dGUI_Camera/2dGUI_Anchor-Bottom/UIHomeBtn(Clone)/Static/StrengthBtn\nwait 2\nclick " + Right + "UITrain_Menu(Clone)/Btn_HeroList\nwait 2\n"
+				+ "click " + Right + "SV_HeroList_All(Clone)/svi00\nwait 3\nclick " + Right + "UIHeroInfo(Clone)/Right/Skill/Active/Skill/SkillIcon_02/SkillIcon\nwait 3\n"
+				+ "click " + Right + "UIBagSkillView(Clone)/CountLabel/Sprite (plus)\nwait 1\nscreen");
+
+			Assert.Equal("Not enough diamonds.", run.Label("UI_MessageBox2(Clone)/UI/Main/Label_content"));
+			Assert.DoesNotContain(run.Requests, r => r.StartsWith("{\"cmd\":106,"));
+		}
 	}
 }
