@@ -134,7 +134,9 @@ namespace UnityEngine
                 Component c = g.Lookup(type, false);
                 if (c != null) return c;
             }
-            return placeholder ? Lookup(type, true) : null;
+            if (!placeholder) return null;
+            Component[] parts = GetComponentsInChildren(type, includeInactive);
+            return parts.Length > 0 ? parts[0] : Lookup(type, true);
         }
         public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return GetComponentsInChildren(typeof(T), includeInactive).Cast<T>().ToArray(); }
@@ -143,8 +145,8 @@ namespace UnityEngine
         {
             Component[] found = SelfAndDescendants(includeInactive).SelectMany(g => g.GetComponents(type)).ToArray();
             // A placeholder hands out a prefab's parts (widgets or behaviours, not engine parts but an effect's particles): one on each child the code
-            // named (a toggle group's tabs), or else one on itself, as GetComponentInChildren does.
-            if (found.Length > 0 || !placeholder || type.Assembly == typeof(GameObject).Assembly && type != typeof(ParticleSystem) || Lookup(type, false) == null && type.IsAbstract) return found;
+            // named (a toggle group's tabs; GetComponentInChildren takes the first), or else one on itself; none while inactive.
+            if (found.Length > 0 || !placeholder || !includeInactive && !activeInHierarchy || type.Assembly == typeof(GameObject).Assembly && type != typeof(ParticleSystem) || Lookup(type, false) == null && type.IsAbstract) return found;
             GameObject[] named = _transform.children.Select(t => t.go).Where(g => g.placeholder && !g.name.StartsWith("blank") && (includeInactive || g.activeInHierarchy)).ToArray();
             return (named.Length > 0 ? named : new[] { this }).Select(g => g.Lookup(type, true)).Where(c => c != null).ToArray();
         }

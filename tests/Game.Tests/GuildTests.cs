@@ -44,5 +44,39 @@ namespace Game.Tests
 			Assert.DoesNotContain("UIGuild(Clone)/", screens[1]);
 			Assert.Equal("Members 2/20", run.Label("UIGuild_Member(Clone)/Main/Label_Number"));
 		}
+
+		[Fact]
+		public void LeaderPromotesAndKicks()
+		{
+			var run = new PlayRun();
+			string guild = "[{\"cmd\": 1458, \"data\": {\"0\": {\"0\": \"G1\", \"1\": \"Lions\", \"3\": 20, \"10\": {\"1001\": {\"0\": \"Aria\", \"7\": 128}BOB}}}}]";
+			run.Replies["106_34"] = guild.Replace("BOB", ", \"2002\": {\"0\": \"Bob\", \"7\": 1}");
+			run.Replies["1464"] = guild.Replace("BOB", ", \"2002\": {\"0\": \"Bob\", \"7\": 64}").Replace("[", "[{\"cmd\": 1465, \"data\": {\"0\": 1}}, ");
+			run.Replies["1468"] = guild.Replace("BOB", "").Replace("[", "[{\"cmd\": 1469, \"data\": {\"0\": 1}}, ");
+			string bob = PlayRun.Center + "UIGuild_Member(Clone)/SV_UIGuild_MList/svi01";
+			run.Run(Open + "click " + Right + "UIGuild_View(Clone)/SV/Grid/Item2_Member\nwait 1\nclick " + bob + "\nclick " + bob + "/Button_job/2Btn_chairman\nclick " + Msg
+				+ "Colliders/2btn_yes\nwait 2\nscreen\nclick " + Msg + "Colliders/1btn_yes\nclick " + bob + "\nclick " + bob + "/Button_job/4Btn_fire\nclick " + Msg + "Colliders/2btn_yes\nwait 2\nscreen");
+			string[] screens = run.Output.Split("--- screen\n");
+			Assert.Contains(run.Requests, r => r.StartsWith("{\"cmd\":1464,") && r.EndsWith("\"data\":{\"0\":\"2002\"}}"));
+			Assert.Contains("UI_MessageBox2(Clone)/UI/Main/Label_content = Member promoted.", screens[1]);
+			Assert.Contains("svi01/Sprite_playerTilteicon [Guild_002]", screens[1]);
+			Assert.Contains(run.Requests, r => r.StartsWith("{\"cmd\":1468,") && r.EndsWith("\"data\":{\"0\":\"2002\"}}"));
+			Assert.Equal("Member removed.", run.Label("UI_MessageBox2(Clone)/UI/Main/Label_content"));
+			Assert.Equal("Members 1/20", run.Label("UIGuild_Member(Clone)/Main/Label_Number"));
+			Assert.DoesNotContain(run.Screen, l => l.Contains("svi01/Label_playerName"));
+		}
+
+		[Fact]
+		public void MemberLeavesAndSeesTheGuildList()
+		{
+			var run = new PlayRun();
+			run.Replies["106_34"] = "[{\"cmd\": 1458, \"data\": {\"0\": {\"0\": \"G1\", \"1\": \"Lions\", \"3\": 20, \"10\": {\"1001\": {\"0\": \"Aria\", \"7\": 1}}}}}]";
+			run.Replies["1472"] = "[{\"cmd\": 1473, \"data\": {\"0\": 1}}, {\"cmd\": 1458, \"data\": {\"0\": {\"0\": \"\"}}}]";
+			run.Run(Open + "click " + Right + "UIGuild_View(Clone)/SV/Grid/Item5_Out\nwait 1\nclick " + Msg + "Colliders/2btn_yes\nwait 2\nscreen");
+			Assert.Contains(run.Requests, r => r.StartsWith("{\"cmd\":1472,"));
+			Assert.Equal("You left the guild. You can join a guild again after 1 day(s).", run.Label("UI_MessageBox2(Clone)/UI/Main/Label_content"));
+			Assert.Contains(run.Screen, l => l.Contains("UIGuild(Clone)/"));
+			Assert.DoesNotContain(run.Screen, l => l.Contains("UIGuild_View(Clone)/"));
+		}
 	}
 }
