@@ -13,7 +13,7 @@ static class Program
 	{
 		if (args.Length < 1)
 		{
-			Console.Error.WriteLine("usage: Play <reply folder>");
+			Console.Error.WriteLine("usage: Play <reply folder> [scene]");
 			return 2;
 		}
 		int port;
@@ -21,7 +21,8 @@ static class Program
 		var server = new GameServer.ReplyServer(args[0], port);
 		Environment.SetEnvironmentVariable("GAME_SERVER_PORT", server.Start().ToString());
 		Scenes.Register();
-		UnityEngine.Engine.LoadScene(Scenes.Start);
+		// A second argument starts in that scene, as the Unity editor opens a scene.
+		UnityEngine.Engine.LoadScene(args.Length > 1 ? args[1] : Scenes.Start);
 		Frames(SettleFrames);
 		string line;
 		while (!UnityEngine.Engine.QuitRequested && (line = Console.ReadLine()) != null)

@@ -14,27 +14,19 @@ static class Scenes
 		SceneTable.Register("GameLoad", BuildGameLoad);
 		SceneTable.Register("FlippingBook", BuildFlippingBook);
 		SceneTable.Register("^GameEntry", () => { });
+		// The stage scenes that the sub-zone table names.
+		foreach (string stage in new[] { "stage_101", "stage_102", "stage_103", "stage_201", "stage_501", "stage_boss1", "stage_boss2" })
+			SceneTable.Register(stage, BuildStage);
+		// The developer tools' scenes (opened in the editor, not loaded by the game).
+		SceneTable.Register("FXEditor", BuildFXEditor);
+		SceneTable.Register("FXLevel", () => { });
+		SceneTable.Register("MagicPreview", BuildMagicPreview);
 	}
 
-	// The battle: the camera spot with the main camera, the loader and the state control, the stage root and the
-	// area root with its numbered areas.
+	// The battle: the camera spot with the main camera, the loader and the state control.
 	static void BuildGameLoad()
 	{
-		GameObject spot = new GameObject("CameraSpot");
-		GameObject cam = new GameObject("Main Camera");
-		cam.transform.parent = spot.transform;
-		cam.tag = "MainCamera";
-		cam.AddComponent<Camera>();
-		cam.AddComponent<FingerControl>();
-		new GameObject("RootStage").tag = "RootStage";
-		GameObject areas = new GameObject("RootArea");
-		areas.tag = "RootArea";
-		for (int i = 1; i <= 3; i++)
-		{
-			GameObject area = new GameObject("Area" + i);
-			area.transform.parent = areas.transform;
-			area.AddComponent<AreaMovePath>();
-		}
+		BuildCameraSpot();
 		// The battle's managers, each on its own object with the prefab fields the scene gives it.
 		Engine.CreatePlaceholder("GameFacade").GetComponent<GameFacade>();
 		Engine.CreatePlaceholder("UIFacade").GetComponent<UIFacade>();
@@ -46,6 +38,29 @@ static class Scenes
 		Engine.CreatePlaceholder("ShadowMgr").GetComponent<ShadowMgr>();
 		new GameObject("StateControl").AddComponent<StateControl>();
 		new GameObject("StartGame").AddComponent<StartGame>();
+	}
+
+	// The battle camera: the camera spot with the tagged main camera and its finger control.
+	static void BuildCameraSpot()
+	{
+		GameObject spot = new GameObject("CameraSpot");
+		GameObject cam = new GameObject("Main Camera");
+		cam.transform.parent = spot.transform;
+		cam.tag = "MainCamera";
+		cam.AddComponent<Camera>();
+		cam.AddComponent<FingerControl>();
+	}
+
+	// A stage (loaded beside GameLoad): the stage root and the area root with its one area, its path and its event.
+	static void BuildStage()
+	{
+		new GameObject("RootStage").tag = "RootStage";
+		GameObject areas = new GameObject("RootArea");
+		areas.tag = "RootArea";
+		GameObject area = new GameObject("Area1");
+		area.transform.parent = areas.transform;
+		area.AddComponent<AreaMovePath>();
+		area.AddComponent<GameEventProcessor>().eventRoot = area.transform;
 	}
 
 	// The zone book: the ring's centre "Sphere", the "World" holding the books, and the book camera.
@@ -65,6 +80,45 @@ static class Scenes
 		cam.transform.position = new Vector3(0, 0, -10);
 		cam.AddComponent<Camera>();
 		cam.AddComponent<ScrollController>();
+	}
+
+	// The effect editor: its loaders and players, and the controlled character "Man" (its stage "FXLevel" is loaded
+	// additively by FXEditorStageBulider).
+	static void BuildFXEditor()
+	{
+		GameObject editor = new GameObject("FXEditor");
+		editor.AddComponent<FXEditorDesignLoader>();
+		editor.AddComponent<FXEditorStageBulider>();
+		editor.AddComponent<FXEditorAnimationPlayer>();
+		editor.AddComponent<UFXEditLoadMagic>();
+		editor.AddComponent<UFXEditPlayMagic>();
+		GameObject cha = new GameObject("Character");
+		cha.AddComponent<CharacterController>();
+		cha.AddComponent<UFXCharControl>().Man = new GameObject("Man");
+		cha.GetComponent<UFXCharControl>().Man.transform.parent = cha.transform;
+	}
+
+	// The magic preview: the battle's camera, state control and party offset, a stage and an area, MagicGameMgr and
+	// the character builders that wait for its tables (a player and an enemy, with a body and a base model).
+	static void BuildMagicPreview()
+	{
+		BuildCameraSpot();
+		new GameObject("StateControl").AddComponent<StateControl>();
+		new GameObject("PCPosOffset").AddComponent<PCPosOffset>();
+		BuildStage();
+		GameObject.FindGameObjectWithTag("RootStage").AddComponent<ColliderPathMgr>();
+		new GameObject("MagicGameMgr").AddComponent<MagicGameMgr>();
+		BuildCharacter(CharacterLegion.Player, 10000100);
+		BuildCharacter(CharacterLegion.Enemy, 9000001);
+	}
+
+	static void BuildCharacter(CharacterLegion legion, int dataID)
+	{
+		MyGameChaBuilder cha = new GameObject("MyGameChaBuilder" + dataID).AddComponent<MyGameChaBuilder>();
+		cha.legion = legion;
+		cha.dataID = dataID;
+		cha.baseCharacter = Resources.Load("baseCharacter") as GameObject;
+		cha.body = Resources.Load("cha_body") as GameObject;
 	}
 
 	static void BuildGameEntry()

@@ -787,7 +787,7 @@ public partial class ProcHeroInfo : ProcBase {
             if (passiveSkill.CoolDownTime != 0)
             {
                 detail += TableManager.GetString(972) + " ";
-                if (passiveSkill.CoolDownTime > 0)
+                if (passiveSkill.CoolDownTime < 0)
                     detail += "+";
                 detail += (passiveSkill.CoolDownTime * -1).ToString("F1");
                 detail += " " + TableManager.GetString(973) + "\n";

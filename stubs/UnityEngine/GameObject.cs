@@ -97,12 +97,19 @@ namespace UnityEngine
                     if ((!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) || f.IsNotSerialized || f.IsInitOnly || f.GetValue(c) != null) continue;
                     Type ft = f.FieldType;
                     if (ft == typeof(GameObject)) f.SetValue(c, Child(f.Name));
-                    else if (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract) f.SetValue(c, Child(f.Name).GetComponent(ft));
+                    // A field of the project's own behaviour type points at the one the prefab holds above it, if there is one.
+                    else if (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract) f.SetValue(c, (ft.Assembly == c.GetType().Assembly ? Above(ft) : null) ?? Child(f.Name).GetComponent(ft));
                     else if (ft.IsArray && typeof(Object).IsAssignableFrom(ft.GetElementType())) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
                     else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && typeof(Object).IsAssignableFrom(ft.GetGenericArguments()[0])) f.SetValue(c, Activator.CreateInstance(ft));
                 }
         }
         GameObject Child(string name) { return _transform.Find(name).gameObject; }
+        Component Above(Type type)
+        {
+            for (Transform t = _transform; t != null; t = t.parentT)
+                if (t.go.Lookup(type, false) is Component found) return found;
+            return null;
+        }
 
         internal Component Lookup(Type type, bool addOnPlaceholder)
         {

@@ -23,13 +23,13 @@ namespace Game.Tests
 		[Fact]
 		public void TheListShowsTheBossesWithTheirHPAndAFightStartsAfterTheAnswer()
 		{
-			PlayRun run = Boss(5).Run(Join + "click " + Right + "SV_BossList(Clone)/Grid/Item_bossList(Clone)\nwait 2\nscreen\nclick " + Fight + "FightBtn\nwait 3\nscreen");
+			PlayRun run = Boss(5).Run(Join + "click " + Right + "SV_BossList(Clone)/Grid/Item_bossList(Clone)\nwait 2\nscreen\nclick " + Fight + "FightBtn\nwait 0.5\nscreen");
 			string first = run.Output.Substring(run.Output.IndexOf("--- screen"));
 			string[] rows = first.Split('\n').Where(l => l.Contains("Item_bossList(Clone)/Label_whocall = ") || l.Contains("Item_bossList(Clone)/Progress Bar/Label = ")).Select(l => l.Substring(l.IndexOf(" = ") + 3)).Take(4).ToArray();
 			Assert.Equal(new[] { "Called by Cid", "80.0%", "Called by Bob", "25.0%" }, rows);
 			Assert.Contains(Fight + "Label_BossName = Fire Dragon", run.Output);
 			Assert.Contains(run.Requests, r => r.StartsWith("{\"cmd\":802") && r.EndsWith("\"data\":{\"0\":\"B2\",\"1\":0}}"));
-			Assert.Equal("Loading....", run.Label("dev_Panel_LoadingScreen_bar(Clone)/UI/Static/Label_desc"));
+			Assert.Contains("dev_Panel_LoadingScreen_bar(Clone)/UI/Static/Label_desc = Loading....", run.Output);
 		}
 
 		[Fact]

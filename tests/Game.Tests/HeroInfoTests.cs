@@ -66,5 +66,39 @@ namespace Game.Tests
 			Assert.Equal("Not enough coins. Get more?", run.Label("UI_MessageBox2(Clone)/UI/Main/Label_content"));
 			Assert.DoesNotContain(run.Requests, r => r.StartsWith("{\"cmd\":" + 409));
 		}
+			[Fact]
+		public void SkillRemovesWithItemsAndAwakensWithASacrifice()
+		{
+			// 11: active 1002 in slot 2; 12 (same hero) is the sacrifice.
+			string skill = Heroes.Right + "UISkillInfo(Clone)/Main/", awake = Heroes.Right + "UISkillAwake(Clone)/Main/";
+			var cards = "\"11\": {\"0\": 10000100, \"1\": 3, \"23\": 1001, \"24\": 1, \"26\": 1002, \"27\": 1, \"32\": 2001, \"33\": 1}, " + Heroes.Card(12, 10000100, 1, 0, 1001, 2001);
+			var run = Heroes.With(cards);
+			run.Replies["1002"] = "[{\"cmd\": 1003, \"data\": {\"0\": 11, \"1\": false, \"2\": {\"0\": 10000100, \"1\": 3, \"23\": 1001, \"24\": 1, \"32\": 2001, \"33\": 1}}}]";
+			run.Run(Open + "click " + Info + "Right/Skill/Active/Skill/SkillIcon_02/SkillIcon\nwait 1\nclick " + skill + "Info/2btn/Button_Remove\nwait 1\nscreen\n"
+				+ "click " + skill + "Remove/Button_money\nclick " + skill + "RemoveAdvance/Item_2/Btn_use\nwait 3\nscreen");
+			Assert.Contains(Heroes.Right + "UISkillInfo(Clone)/Main/Remove/ShowMoney/ShowMoney_label = [36B8D2]100[-]", run.Output);
+			Assert.Contains(run.Requests, r => r.StartsWith("{\"cmd\":1002,") && r.Contains("\"data\":{\"0\":11,\"1\":true,\"2\":2,\"3\":2}"));
+			Assert.Equal("The skill was removed.", run.Label("UI_MessageBox2(Clone)/UI/Main/Label_content"));
+
+			run = Heroes.With(cards);
+			run.Replies["415"] = "[{\"cmd\": 416, \"data\": {\"0\": 11, \"1\": true, \"2\": 1002, \"3\": 2, \"4\": 0}}]";
+			run.Run(Open + "click " + Info + "Right/Skill/Active/Skill/SkillIcon_01/SkillIcon\nwait 1\nclick " + skill + "Info/1btn/Button_Awake\nwait 1\n"
+				+ "click " + awake + "EatZone/Card/Item_HeroView\nwait 3\nclick " + Heroes.Right + "SV_HeroList_All(Clone)/svi01\nwait 5\nscreen\nclick " + awake + "Button_yes\nwait 3\nscreen");
+			Assert.Contains(awake + "ShowMoney/ShowMoney_label = [36B8D2]500[-]", run.Output);
+			Assert.Contains(run.Requests, r => r.StartsWith("{\"cmd\":415,") && r.Contains("\"data\":{\"0\":11,\"1\":12,\"2\":true}"));
+			Assert.Equal("Lv.2", run.Label("Right/Skill/Active/Skill/SkillIcon_01/Text"));
+		}
+
+		[Fact]
+		public void LongPressShowsInfoAndPassiveCooldown()
+		{
+			// Passive 2005 lowers the cooldown by 2.5.
+			var run = Heroes.With(Heroes.Card(11, 10000100, 3, 300, 1001, 2005));
+			run.Run(PlayRun.StartToHome + Heroes.ToList + "press " + Heroes.Right + "SV_HeroList_All(Clone)/svi00 1\nwait 1\n"
+				+ "click " + Heroes.Right + "UIHeroViewInfoPress(Clone)/Main/Skill/Passive/Skill/SkillIcon_01/SkillIcon\nwait 1\nscreen");
+			Assert.Equal("650", run.Label("UIHeroViewInfoPress(Clone)/Main/ability/item_1/Label"));
+			Assert.Equal("Toughness", run.Label("UISkillInfo_forPress(Clone)/Main/Skill/skillNameLabel"));
+			Assert.Contains(" -2.5 ", run.Label("UISkillInfo_forPress(Clone)/SV_label/svi00"));
+		}
 	}
 }

@@ -36,6 +36,25 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void MallListedAtLoginShowsItsTabsAndBuysAnEntry()
+		{
+			var run = ShopRun();
+			const string Mall = "{\"cmd\":303,\"data\":{\"0\":{\"1\":{\"0\":0,\"1\":-1},\"31\":{\"0\":0,\"1\":-1}}}}";
+			run.Replies["101"] = run.Replies["101"].TrimEnd().TrimEnd(']') + "," + Mall + ",{\"cmd\":104,\"data\":{\"0\":6,\"1\":100,\"2\":0}}]";
+			run.Replies["106_21"] = "[" + Mall + "]";
+			run.Replies["304"] = "[{\"cmd\":306,\"data\":{\"0\":31,\"1\":{\"0\":1,\"1\":-1}}}]";
+			const string Right = "_GameEntry/2dGUIRoot/2dGUI_Camera/2dGUI_Anchor-Right/", list = Right + "UIShoppingList(Clone)/Grid/";
+			run.Run(Open + "click " + Right + "UIShoppingsecret(Clone)/Main/ShoppingBtn\nwait 3\nscreen\nclick " + Right + "UIShopping(Clone)/Toggle_discount\nwait 1\nclick " + list
+				+ "Item_Shopping114\nwait 1\nclick " + PlayRun.Center + "UI_MessageBox2(Clone)/Colliders/2btn_yes\nwait 2\nscreen");
+			string normal = run.Output.Split("--- screen\n")[1];
+			Assert.Contains("Label_itemName = Used to buy and train.", normal);
+			Assert.DoesNotContain("Gold Pack", normal);
+			Assert.Contains(run.Screen, l => l.StartsWith(list) && l.EndsWith("Label_itemName = Gold Pack"));
+			Assert.Contains(run.Requests, r => r.StartsWith("{\"cmd\":304,") && r.Contains("\"data\":{\"0\":31,\"1\":0}"));
+			Assert.Equal("EP Potion", run.Label(Reward + "Main/rewardItem0/Label_title"));
+		}
+
+		[Fact]
 		public void BuyingWithoutTheCurrencyShowsTheShortage()
 		{
 			var run = ShopRun().Run(Open + "click " + Shop + "Item_Shoppingsecret2\nwait 1\nscreen");

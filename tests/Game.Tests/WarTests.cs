@@ -6,7 +6,7 @@ namespace Game.Tests
 	{
 		const string Center = PlayRun.Center;
 		const string Fight = PlayRun.StartToHome + "click _GameEntry/2dGUIRoot/2dGUI_Camera/2dGUI_Anchor-Bottom/UIHomeBtn(Clone)/Static/PVPBtn\nwait 1\nclick _GameEntry/2dGUIRoot/2dGUI_Camera/2dGUI_Anchor-Right/UI_WarPanel_test(Clone)/War/Grid/06_CriticalityWar\nwait 3\nscreen\nclick "
-			+ Center + "UI_CriticalityWarIndex(Clone)/Button_Join\nwait 3\nscreen\nclick " + Center + "UICriticalityWarFight(Clone)/Enemyinfo_1/Btn_Fight\nwait 3\nscreen";
+			+ Center + "UI_CriticalityWarIndex(Clone)/Button_Join\nwait 3\nscreen\nclick " + Center + "UICriticalityWarFight(Clone)/Enemyinfo_1/Btn_Fight\nwait 0.5\nscreen";
 
 		// A player in war team 1 on the second of the stages 81, 82, 83 (team 2 won stage 81, stage 82 stands 0:0), with one rival.
 		static PlayRun War(string enterAnswer)
@@ -32,7 +32,7 @@ namespace Game.Tests
 			Assert.Contains(index + "ProgressBar/ProgressBar_right/Label_rightPercent = 50%", run.Output);
 			Assert.Contains(Center + "UICriticalityWarFight(Clone)/Enemyinfo_1/Label_Name = Foe", run.Output);
 			Assert.Contains(run.Requests, r => r.StartsWith("{\"cmd\":1905") && r.EndsWith("\"data\":{\"0\":900001,\"1\":\"4001\",\"2\":2}}"));
-			Assert.Equal("Loading....", run.Label("dev_Panel_LoadingScreen_bar(Clone)/UI/Static/Label_desc"));
+			Assert.Contains("dev_Panel_LoadingScreen_bar(Clone)/UI/Static/Label_desc = Loading....", run.Output);
 		}
 
 		[Fact]

@@ -52,9 +52,9 @@ namespace Game.Tests
 			run.Run(ToStage + Enter + "screen");
 			Assert.Contains(run.Requests, r => r.StartsWith("{\"cmd\":255,") && r.Contains("\"2002\""));
 			Assert.Contains(run.Requests, r => r.StartsWith("{\"cmd\":150,") && r.Contains("{\"0\":101}"));
-			// The answer leaves the zone screen for the battle's loading screen.
+			// The answer leaves the zone screen for the battle.
 			Assert.DoesNotContain(run.Screen, l => l.Contains("UISubZone"));
-			Assert.Equal("Loading....", run.Label("dev_Panel_LoadingScreen_bar(Clone)/UI/Static/Label_desc"));
+			Assert.Equal("/1", run.Label("UIExplore(Clone)/Left/PauseBtn/progressRate/Label_Limit"));
 		}
 
 		[Fact]

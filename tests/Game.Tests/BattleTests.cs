@@ -1,0 +1,43 @@
+using Xunit;
+
+namespace Game.Tests
+{
+	public class BattleTests
+	{
+		const string Helper = "[{\"cmd\":256,\"data\":{\"0\":\"2002\",\"1\":{\"0\":\"Bo\",\"1\":7},\"2\":{\"0\":10000200,\"1\":5}}}]";
+		const string Explore = PlayRun.Center + "UIExplore(Clone)/";
+
+		// The stage's one area holds no event (no monster wave can be described for the placeholder event prefab): the area ends
+		// at once, the completion request goes out and the result shows the reward the enter answer brought.
+		[Fact]
+		public void A_cleared_stage_sends_the_completion_and_shows_its_reward()
+		{
+			var run = new PlayRun();
+			run.Replies["101"] = ZoneTests.Player(30);
+			run.Replies["150"] = "[{\"cmd\":151,\"data\":{\"0\":101,\"1\":0,\"2\":{\"0\":0}}},{\"cmd\":156,\"data\":{\"0\":0,\"1\":10,\"2\":100,\"3\":{\"0\":550},\"4\":{\"0\":2}}}]";
+			run.Replies["255"] = Helper;
+			run.Replies["157"] = "[{\"cmd\":158,\"data\":{\"0\":101,\"1\":1,\"2\":102}}]";
+			run.Run(ZoneTests.ToStage + ZoneTests.Enter + "wait 10\nscreen");
+			Assert.Contains(run.Requests, r => r.StartsWith("{\"cmd\":157,") && r.Contains("{\"0\":101,\"1\":3}"));
+			Assert.Equal("10", run.Label("UIAllClearResult(Clone)/GetPlayerExp/addedExpLabel"));
+			Assert.Equal("2", run.Label("UIAllClearResult(Clone)/getItem/itemSlotCenter/blank0/label"));
+		}
+
+		[Fact]
+		public void Entering_a_stage_loads_the_battle_and_giving_up_from_the_pause_window_leaves_it()
+		{
+			var run = new PlayRun();
+			run.Replies["101"] = ZoneTests.Player(30);
+			run.Replies["255"] = Helper;
+			run.Replies["150"] = "[{\"cmd\":151,\"data\":{\"0\":101,\"1\":0,\"2\":{\"0\":1001}}}]";
+			run.Run(ZoneTests.ToStage + ZoneTests.Enter + "wait 10\nscreen\nclick " + Explore + "Left/PauseBtn\nwait 1\nclick " + PlayRun.Center
+				+ "UIPause(Clone)/Buttons/Home/Collider\nwait 1\nclick " + PlayRun.Center + "UI_MessageBox2(Clone)/Colliders/2btn_yes\nwait 5\nscreen");
+			// The battle's HUD shows the stage's one area.
+			Assert.Contains(Explore + "Left/PauseBtn/progressRate/Label_Limit = /1\n", run.Output);
+			// Giving up (the pause window's Home) leaves the battle for Home without a completion request.
+			Assert.DoesNotContain(run.Screen, l => l.Contains("UIExplore"));
+			Assert.Equal("Explore", run.Label("UIHomeBtn(Clone)/Static/ExploreBtn/Label"));
+			Assert.DoesNotContain(run.Requests, r => r.StartsWith("{\"cmd\":157,"));
+		}
+	}
+}
