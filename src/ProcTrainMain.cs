@@ -46,6 +46,7 @@ public class ProcTrainMain : ProcBase
             { "Btn_Bag", eProcID.BagItem },
             { "Btn_PCBook", eProcID.PCBOOK },
             { "Btn_LegendCard", eProcID.LegendCard },
+            { "Btn_SkillItem", eProcID.SkillItemView },
         };
 
         private Dictionary<GameObject, eProcID> _btnProcs = new Dictionary<GameObject, eProcID>();

@@ -50,5 +50,19 @@ namespace Game.Tests
 			Assert.Equal("Not enough diamonds.", run.Label("UI_MessageBox2(Clone)/UI/Main/Label_content"));
 			Assert.DoesNotContain(run.Requests, r => r.StartsWith("{\"cmd\":106,"));
 		}
+
+		[Fact]
+		public void TheSkillBagSellsASkillAndItLeavesTheListAfterTheAnswer()
+		{
+			var run = new PlayRun();
+			run.Replies["101"] = run.Replies["101"].Replace("]", ", {\"cmd\": 1007, \"data\": {\"0\": {\"0\": {\"0\": 7, \"1\": 1002, \"2\": true, \"3\": 1, \"4\": 0}, \"1\": {\"0\": 8, \"1\": 2001, \"2\": false, \"3\": 1, \"4\": 0}}}}]");
+			run.Replies["1008"] = "[{\"cmd\": 1007, \"data\": {\"0\": {\"0\": {\"0\": 8, \"1\": 2001, \"2\": false, \"3\": 1, \"4\": 0}}}}]";
+			run.Run(PlayRun.StartToHome + "click _GameEntry/2dGUIRoot/2dGUI_Camera/2dGUI_Anchor-Bottom/UIHomeBtn(Clone)/Static/StrengthBtn\nwait 2\nclick " + Right + "UITrain_Menu(Clone)/Btn_SkillItem\nwait 2\nscreen\n"
+				+ "click " + Right + "SV_BagSkillView(Clone)/svi00\nwait 1\nclick " + Right + "UIBagSkillViewInfo(Clone)/Main/Button_yes_sell\nwait 1\nclick " + PlayRun.Center + "UI_MessageBox2(Clone)/Colliders/3btn_yes\nwait 2\nscreen");
+
+			Assert.Contains(Right + "UIBagSkillView(Clone)/CountLabel/Label = 2/100\n", run.Output);
+			Assert.Contains(run.Requests, r => r.StartsWith("{\"cmd\":1008,") && r.EndsWith("\"data\":{\"0\":7}}"));
+			Assert.Equal("1/100", run.Label("UIBagSkillView(Clone)/CountLabel/Label"));
+		}
 	}
 }
