@@ -8,6 +8,7 @@ using UnityEngine;
 static class Program
 {
 	const int SettleFrames = 15;
+	static GameServer.ReplyServer server;
 
 	static int Main(string[] args)
 	{
@@ -18,7 +19,7 @@ static class Program
 		}
 		int port;
 		int.TryParse(Environment.GetEnvironmentVariable("GAME_SERVER_PORT"), out port);
-		var server = new GameServer.ReplyServer(args[0], port);
+		server = new GameServer.ReplyServer(args[0], port);
 		Environment.SetEnvironmentVariable("GAME_SERVER_PORT", server.Start().ToString());
 		Scenes.Register();
 		// A second argument starts in that scene, as the Unity editor opens a scene.
@@ -51,6 +52,10 @@ static class Program
 		{
 			case "wait":
 				Frames((int)Math.Ceiling(float.Parse(word[1], CultureInfo.InvariantCulture) * 30));
+				return;
+			case "server":
+				// The game server going away and coming back, as a tester would stop and start it.
+				if (word[1] == "stop") server.Stop(); else server.Start();
 				return;
 			case "screen":
 				Console.WriteLine("--- screen");

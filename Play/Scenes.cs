@@ -15,7 +15,7 @@ static class Scenes
 		SceneTable.Register("FlippingBook", BuildFlippingBook);
 		SceneTable.Register("^GameEntry", () => { });
 		// The stage scenes that the sub-zone table names.
-		foreach (string stage in new[] { "stage_101", "stage_102", "stage_103", "stage_201", "stage_501", "stage_boss1", "stage_boss2" })
+		foreach (string stage in new[] { "stage_101", "stage_102", "stage_103", "stage_201", "stage_501", "stage_boss1", "stage_boss2", "FirstChapter" })
 			SceneTable.Register(stage, BuildStage);
 		// The developer tools' scenes (opened in the editor, not loaded by the game).
 		SceneTable.Register("FXEditor", BuildFXEditor);
@@ -51,7 +51,8 @@ static class Scenes
 		cam.AddComponent<FingerControl>();
 	}
 
-	// A stage (loaded beside GameLoad): the stage root and the area root with its one area, its path and its event.
+	// A stage (loaded beside GameLoad): the stage root and the area root with its one area, its path, its control and
+	// its event root.
 	static void BuildStage()
 	{
 		new GameObject("RootStage").tag = "RootStage";
@@ -60,7 +61,10 @@ static class Scenes
 		GameObject area = new GameObject("Area1");
 		area.transform.parent = areas.transform;
 		area.AddComponent<AreaMovePath>();
-		area.AddComponent<GameEventProcessor>().eventRoot = area.transform;
+		area.AddComponent<AreaControl>();
+		GameObject eventRoot = new GameObject(StageDefine.eventRootName);
+		eventRoot.transform.parent = area.transform;
+		area.AddComponent<GameEventProcessor>().eventRoot = eventRoot.transform;
 	}
 
 	// The zone book: the ring's centre "Sphere", the "World" holding the books, and the book camera.

@@ -210,11 +210,12 @@ public class ProcReturn : ProcBase
                 else if (_procReturn.parent2funcs.ContainsKey(MainBaseBehaviour.procMgr.curProcID))
                 {
                     CALL_FUNC func = _procReturn.parent2funcs[MainBaseBehaviour.procMgr.curProcID];
+                    // Removed before the call, so a callback that registers itself again stays.
+                    _procReturn.parent2funcs.Remove(MainBaseBehaviour.procMgr.curProcID);
                     if (func != null)
                     {
                         func(MainBaseBehaviour.procMgr.curProcID);
                     }
-                    _procReturn.parent2funcs.Remove(MainBaseBehaviour.procMgr.curProcID);
                 }
                 else
                 {

@@ -125,9 +125,9 @@ public class StartGame : MonoBehaviour
                 {                    
                     Support supportData = UITutorialMgr.CreateTutorialSupportFriendData();
                     firendData = new MainSupport();
-                    firendData.pc = BuildFakePCData(supportData.cardID, supportData.level, 0);
+                    firendData.pc = BuildFakePCData(supportData.cardID, supportData.cardLevel, 0);
                     firendData.nickname = supportData.nickname;
-                    firendData.level = supportData.cardLevel;
+                    firendData.level = supportData.level;
                     firendData.pid = supportData.pid;
                     firendData.rank = supportData.rank;
                 }

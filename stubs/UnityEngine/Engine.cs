@@ -413,6 +413,14 @@ namespace UnityEngine
                 foreach (object item in (IList)v) copy.Add(Remap(item, map));
                 return copy;
             }
+            // An instance of a [Serializable] class of the game is copied with its serialized fields.
+            if (vt.IsClass && vt.IsSerializable && !(v is Object) && !(v is Delegate) && vt.Assembly.GetName().Name == "Game")
+            {
+                object copy = Activator.CreateInstance(vt, true);
+                foreach (FieldInfo f in vt.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+                    if ((f.IsPublic || f.GetCustomAttribute<SerializeField>() != null) && !f.IsNotSerialized) f.SetValue(copy, Remap(f.GetValue(v), map));
+                return copy;
+            }
             return v;
         }
     }

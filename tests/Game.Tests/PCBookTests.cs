@@ -21,7 +21,7 @@ namespace Game.Tests
 			string[] screens = run.Output.Split("--- screen\n");
 			Assert.Contains("UIPCBOOKList(Clone)/CountLabel/Label = 1 / 1", screens[1]);
 			Assert.Contains("SV_PCBOOK(Clone)/svi00/Sprite_star [star1]", screens[1]);
-			Assert.Contains("UIPCBOOKList(Clone)/CountLabel/Label = 0 / 1", screens[2]);
+			Assert.Contains("UIPCBOOKList(Clone)/CountLabel/Label = 0 / 3", screens[2]);
 			Assert.Contains("SV_PCBOOK(Clone)/svi00/Sprite_star [star2]", screens[2]);
 			Assert.Contains("UIPCBOOKViewInfo(Clone)/Main/Label_title = Guardian", screens[3]);
 			Assert.Contains("Main/Skill/Active/Skill/SkillIcon_01/Text = Lv. 10", screens[3]);

@@ -44,13 +44,14 @@ namespace Game.Tests
 			var run = Heroes.With(Heroes.Card(11, 10000100, 3, 300, 1001, 2001) + ", " + Heroes.Card(12, 10000200, 5, 1000, 1002, 2002),
 				"\"0\": {\"0\": 11, \"1\": 0, \"2\": 0, \"3\": 0}, \"1\": {\"0\": 12, \"1\": 0, \"2\": 0, \"3\": 0}");
 			run.Run(Start + Heroes.ToTrain + "click " + Bar + "Button_3\nwait 5\nscreen\nclick " + Heroes.Right + "UITeam(Clone)/TeamTab_02\nwait 2\nscreen\n"
-				+ "click " + Back + "\nwait 4\nscreen");
+				+ "click " + Back + "\nwait 4\nscreen\nclick " + Bar + "Button_1\nwait 5\nscreen");
 			string[] screens = run.Output.Split("--- screen\n");
 			Assert.Contains("UITeam(Clone)/Char1/StarLevelShow/Label_Lv = Lv.3", screens[1]);
 			Assert.Contains("UITeam(Clone)/Char1/StarLevelShow/Label_Lv = Lv.5", screens[2]);
 			Assert.Contains("{\"cmd\":456,\"key\":3,\"data\":{\"0\":1}}", run.Requests);
 			Assert.DoesNotContain("UITeam(Clone)", screens[3]);
 			Assert.Contains("UI_ShortCut(Clone)/Anchor/Menu/Buttons/Button_3/Label = Team", screens[3]);
+			Assert.Contains("UI_Btn_MapMenu(Clone)/MapMenuBtn/Label = Event", screens[4]);
 		}
 	}
 }

@@ -70,5 +70,25 @@ namespace Game.Tests
 			Assert.Equal("100", run.Label("UISubZoneSweep(Clone)/getMoney/Label_money"));
 			Assert.Equal("1", run.Label("SV_SweepRewardList(Clone)/svi00/Label_Num"));
 		}
+
+		[Fact]
+		public void Event_lists_activities_with_levels_back_returns_to_the_book_and_Dungeon_lists_daily_runs()
+		{
+			const string Right = "_GameEntry/2dGUIRoot/2dGUI_Camera/2dGUI_Anchor-Right/";
+			const string Back = "click _GameEntry/2dGUIRoot/2dGUI_Camera/2dGUI_Anchor-TopLeft/UI_Btn_return(Clone)/Btn_return\nwait 2\n";
+			var run = new PlayRun();
+			run.Replies["101"] = Player(30).Replace("\"0\":{}}}]", "\"0\":{\"501\":{\"4\":1,\"5\":2}}}}]");
+			run.Replies["106_20"] = "[{\"cmd\":850,\"data\":{\"0\":1,\"1\":{\"100\":{\"0\":-1,\"1\":3600,\"2\":1,\"3\":0}}}}]";
+			run.Run(ToZone + "click " + Right + "UI_Btn_MapMenu(Clone)/MapMenuBtn\nwait 2\nscreen\nclick " + Right + "SV_ActivityChoose(Clone)/Grid/Item_ActivityChoose111\nwait 1\nscreen\n"
+				+ Back + Back + "screen\nclick " + Right + "UI_Btn_MapMenu(Clone)/DungeonMenuBtn\nwait 2\nscreen");
+			string[] screens = run.Output.Split("--- screen\n");
+			Assert.Contains(run.Requests, r => r.StartsWith("{\"cmd\":106,") && r.Contains("{\"0\":20,"));
+			Assert.Contains("Item_ActivityChoose111/Label_title1 = Daily Trial", screens[1]);
+			Assert.Contains("Item_ActivityChoose111/Label_Help = Runs left: 2", screens[1]);
+			Assert.Contains("UIActivityLevel(Clone)/main/Child/Item3/icon/energy/Label = 1", screens[2]);
+			Assert.Contains("001/Label_stageName_main = 1 - 1", screens[3]);
+			Assert.Equal("Plains Cave", run.Label("UIDungeon(Clone)/SV/svi00/Label_ChapterTitle"));
+			Assert.Equal("Runs left: 3/5", run.Label("UIDungeon(Clone)/SV/svi00/Label_Counter"));
+		}
 	}
 }

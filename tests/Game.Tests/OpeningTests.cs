@@ -1,0 +1,39 @@
+using Xunit;
+
+namespace Game.Tests
+{
+	public class OpeningTests
+	{
+		const string Opening = "_GameEntry/2dGUIRoot/2dGUI_Camera/2dGUI_Anchor-Right/UIOpening(Clone)/Sprite";
+		const string Save = "{\"cmd\":113,\"key\":2,\"data\":{\"0\":1}}";
+
+		// A new account: no tutorial section done yet.
+		static PlayRun NewAccount()
+		{
+			var run = new PlayRun();
+			run.Replies["101"] = run.Replies["101"].Replace("\"27\": 4194303, \"28\": 4194303", "\"27\": 0, \"28\": 0");
+			return run;
+		}
+
+		// The opening comes instead of Home; a tap on it ends it: the opening section is saved and the first chapter starts.
+		[Fact]
+		public void A_new_account_gets_the_opening_and_a_tap_skips_it()
+		{
+			PlayRun run = NewAccount().Run(PlayRun.StartToHome + "screen\nclick " + Opening + "\nwait 2");
+			Assert.DoesNotContain("no object at", run.Errors);
+			Assert.DoesNotContain("UIHomeBtn", run.Output);
+			Assert.Contains(Save, run.Requests);
+		}
+
+		// Untouched, the opening ends by itself after its 50 seconds, and not before.
+		[Fact]
+		public void The_opening_ends_by_itself_after_its_timer()
+		{
+			PlayRun run = NewAccount().Run(PlayRun.StartToHome + "wait 40");
+			Assert.DoesNotContain(Save, run.Requests);
+			run = NewAccount().Run(PlayRun.StartToHome + "wait 50\nscreen");
+			Assert.Contains(Save, run.Requests);
+			Assert.DoesNotContain("UIHomeBtn", run.Output);
+		}
+	}
+}
