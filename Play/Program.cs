@@ -1,6 +1,6 @@
 // The host's part (what the Unity player does): starts the game-server stand-in on a reply folder,
 // registers the scenes with the engine stand-in, loads the start scene, runs frames and reads the
-// typed commands click / press / type / wait / screen / quit from standard input.
+// typed commands click / press / type / wait / server / screen / quit from standard input.
 using System;
 using System.Globalization;
 using UnityEngine;
