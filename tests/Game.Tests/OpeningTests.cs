@@ -35,5 +35,19 @@ namespace Game.Tests
 			Assert.Contains(Save, run.Requests);
 			Assert.DoesNotContain("UIHomeBtn", run.Output);
 		}
+
+		// Opening and first chapter done: at Home the next section's script shows its dialog; a tap turns its page,
+		// the next tap ends the step and the section (bit 4) is saved.
+		[Fact]
+		public void At_home_the_first_tutorial_dialog_is_tapped_through_and_saved()
+		{
+			const string Dialog = PlayRun.Center + "UITutorial(Clone)/Dialog";
+			var run = new PlayRun();
+			run.Replies["101"] = run.Replies["101"].Replace("\"27\": 4194303", "\"27\": 3");
+			run.Run(PlayRun.StartToHome + "wait 1\nscreen\nclick " + Dialog + "\nwait 1\nscreen\nclick " + Dialog + "\nwait 1");
+			Assert.Contains("Dialog/textWriter/mLabel = Welcome home, commander!", run.Output);
+			Assert.Equal("Every team needs a name. Give yours one.", run.Label("Dialog/textWriter/mLabel"));
+			Assert.Contains("{\"cmd\":113,\"key\":3,\"data\":{\"0\":4}}", run.Requests);
+		}
 	}
 }
