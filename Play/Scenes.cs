@@ -40,7 +40,7 @@ static class Scenes
 		new GameObject("StartGame").AddComponent<StartGame>();
 	}
 
-	// The battle camera: the camera spot with the tagged main camera and its finger control.
+	// The battle camera: the camera spot with the tagged main camera, its finger control and the area walls.
 	static void BuildCameraSpot()
 	{
 		GameObject spot = new GameObject("CameraSpot");
@@ -48,7 +48,17 @@ static class Scenes
 		cam.transform.parent = spot.transform;
 		cam.tag = "MainCamera";
 		cam.AddComponent<Camera>();
-		cam.AddComponent<FingerControl>();
+		cam.AddComponent<FingerControl>().selectLine = Engine.CreatePlaceholder("SelectLine").GetComponent<SelectLine>();
+		// The area's walls, which follow the camera.
+		GameObject wall = new GameObject("AreaWall");
+		wall.transform.parent = cam.transform;
+		Transform[] walls = new Transform[4];
+		for (int i = 0; i < 4; i++)
+		{
+			walls[i] = new GameObject("Wall" + i).transform;
+			walls[i].parent = wall.transform;
+		}
+		wall.AddComponent<AreaWall>().Walls = walls;
 	}
 
 	// A stage (loaded beside GameLoad): the stage root and the area root with its one area, its path, its control and

@@ -83,18 +83,20 @@ namespace UnityEngine
         void Wire(Component c)
         {
             if (wiring > 1 || c.GetType().Assembly.GetName().Name != "Game") return;
-            wiring++;
-            try { WireFields(c); } finally { wiring--; }
-            // The prefab's settings (sizes, counts, modes) come from Resources/prefab_values/<behaviour type>.json when it exists.
+            // The prefab's settings (sizes, counts, modes) come from Resources/prefab_values/<behaviour type>.json when it exists;
+            // a component field there is a path from the behaviour's own object (null: left empty in the prefab).
             string file = Resources.FindFile("prefab_values/" + c.GetType().Name, ".json");
-            if (file != null) Resources.Fill(c, System.IO.File.ReadAllText(file), name);
+            string values = file == null ? null : System.IO.File.ReadAllText(file);
+            wiring++;
+            try { WireFields(c, values); } finally { wiring--; }
+            if (values != null) Resources.Fill(c, values, name, _transform);
         }
-        void WireFields(Component c)
+        void WireFields(Component c, string values)
         {
             for (Type t = c.GetType(); t != null && t.Assembly != typeof(GameObject).Assembly; t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if ((!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) || f.IsNotSerialized || f.IsInitOnly || f.GetValue(c) != null) continue;
+                    if ((!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) || f.IsNotSerialized || f.IsInitOnly || f.GetValue(c) != null || values != null && values.Contains("\"" + f.Name + "\":")) continue;
                     Type ft = f.FieldType;
                     if (ft == typeof(GameObject)) f.SetValue(c, Child(f.Name));
                     // A field of the project's own behaviour type points at the one the prefab holds above it, if there is one.

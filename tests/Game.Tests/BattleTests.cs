@@ -23,6 +23,24 @@ namespace Game.Tests
 			Assert.Equal("2", run.Label("UIAllClearResult(Clone)/getItem/itemSlotCenter/blank0/label"));
 		}
 
+		// The stage's one area holds event 1101, one wave of one NPC 9000001: the team fights it, the attribute check and then
+		// the completion request go out, and the result shows the completion's reward.
+		[Fact]
+		public void A_stage_with_one_monster_is_fought_and_won()
+		{
+			var run = new PlayRun();
+			run.Replies["101"] = ZoneTests.Player(30);
+			run.Replies["150"] = "[{\"cmd\":151,\"data\":{\"0\":101,\"1\":0,\"2\":{\"0\":1101}}},{\"cmd\":156,\"data\":{\"0\":0,\"1\":10,\"2\":100,\"3\":{\"0\":550},\"4\":{\"0\":2}}}]";
+			run.Replies["255"] = Helper;
+			run.Replies["1551"] = "[{\"cmd\":1551,\"data\":{\"0\":true}}]";
+			run.Replies["157"] = "[{\"cmd\":158,\"data\":{\"0\":101,\"1\":1,\"2\":102}}]";
+			run.Run(ZoneTests.ToStage + ZoneTests.Enter + "wait 40\nscreen");
+			Assert.Contains(run.Requests, r => r.StartsWith("{\"cmd\":1551,") && r.Contains("\"3\":\"1,9000001@300,30,10X\""));
+			Assert.Contains(run.Requests, r => r.StartsWith("{\"cmd\":157,") && r.Contains("{\"0\":101,\"1\":3}"));
+			Assert.Equal("10", run.Label("UIAllClearResult(Clone)/GetPlayerExp/addedExpLabel"));
+			Assert.Equal("2", run.Label("UIAllClearResult(Clone)/getItem/itemSlotCenter/blank0/label"));
+		}
+
 		[Fact]
 		public void Entering_a_stage_loads_the_battle_and_giving_up_from_the_pause_window_leaves_it()
 		{
