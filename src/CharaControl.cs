@@ -1205,9 +1205,8 @@ public class CharaControl : MonoBehaviour, IChaControl
 	public void Rotate(float angle)
 	{
 		float tar = Mathf.SmoothDampAngle(trans.eulerAngles.y, angle, ref rotVelocity, 0.1f, 480f);
-		// This skips a heading of exactly 0. A comparison with float.NaN is always true for !=, so
-		// it never filters NaN.
-		if (tar != 0 && tar != float.NaN)
+		// This skips a heading of exactly 0, and one that is not a number.
+		if (tar != 0 && !float.IsNaN(tar))
 		{
 			trans.rotation = Quaternion.Euler(0, tar, 0);
 		}

@@ -81,8 +81,8 @@ public class GameFacade : MonoBehaviour {
             }
         }
 
-        // With no members at all, this returns null.
-        return pc;
+        // No member has that team index.
+        return null;
     }
 
     public float GetHpBarValue(int pcIndex)

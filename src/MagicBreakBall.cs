@@ -12,7 +12,7 @@ public class MagicBreakBall : MagicTypeHandler
 
     float colliderRadius = 0.9f;
 
-    List<IChaControl> allTargetsList;
+    List<IChaControl> allTargetsList = new List<IChaControl>();
 
     public MagicBreakBall(IChaControl cha)
         : base(cha)

@@ -244,6 +244,7 @@ public class PassiveSkillMgr
     {
         if (triggerActiveSkillRoutine != null)
             cha.StopCoroutine(triggerActiveSkillRoutine);
+        isTriggeringSkill = false;
 
         for (int i = 0; i < skillTriggerInfoList.Count; i++)
         {

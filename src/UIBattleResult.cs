@@ -106,10 +106,8 @@ public partial class ProcInGame : ProcBase
 				}
 				bFinishedShowAllResult = true;
 				
-				if(waitForAutoSkipRoutine != null)
-				{
-					Main.Instance.StartCoroutine(waitForAutoSkipRoutine);
-				}
+				waitForAutoSkipRoutine = WaitForAutoSkip();
+				Main.Instance.StartCoroutine(waitForAutoSkipRoutine);
 			}
 			else
 			{
