@@ -41,6 +41,28 @@ namespace Game.Tests
 			Assert.Equal("2", run.Label("UIAllClearResult(Clone)/getItem/itemSlotCenter/blank0/label"));
 		}
 
+		// Event 1102 is one wave of the strong NPC 9000003: the team loses; trying again (3 gold, formula row 303) sends the revival
+		// command 30 and the battle goes on until lost again; Home then leaves for Home without a completion request.
+		[Fact]
+		public void A_lost_fight_offers_the_revival_and_home()
+		{
+			const string Over = PlayRun.Center + "UIGameOver(Clone)/";
+			var run = new PlayRun();
+			run.Replies["101"] = ZoneTests.Player(30).TrimEnd(']') + ",{\"cmd\":104,\"data\":{\"0\":6,\"1\":10,\"2\":0}}]";
+			run.Replies["150"] = "[{\"cmd\":151,\"data\":{\"0\":101,\"1\":0,\"2\":{\"0\":1102}}}]";
+			run.Replies["255"] = Helper;
+			run.Replies["106_30"] = "[{\"cmd\":104,\"data\":{\"0\":17,\"1\":0,\"2\":0}}]";
+			run.Run(ZoneTests.ToStage + ZoneTests.Enter + "wait 40\nscreen\nclick " + Over + "Button_try\nwait 0.2\nscreen\nwait 40\nscreen\nclick " + Over
+				+ "Button_home\nwait 5\nscreen");
+			string[] screens = run.Output.Split("--- screen\n");
+			Assert.Contains(Over + "Button_try/Label_money = 3\n", screens[1]);
+			Assert.Contains(run.Requests, r => r.StartsWith("{\"cmd\":106,") && r.Contains("\"data\":{\"0\":30,"));
+			Assert.DoesNotContain("UIGameOver", screens[2]);
+			Assert.Contains(Over + "Button_try/Label_money = 3\n", screens[3]);
+			Assert.Equal("Explore", run.Label("UIHomeBtn(Clone)/Static/ExploreBtn/Label"));
+			Assert.DoesNotContain(run.Requests, r => r.StartsWith("{\"cmd\":157,"));
+		}
+
 		[Fact]
 		public void Entering_a_stage_loads_the_battle_and_giving_up_from_the_pause_window_leaves_it()
 		{
