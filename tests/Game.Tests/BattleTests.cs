@@ -21,6 +21,7 @@ namespace Game.Tests
 			Assert.Contains(run.Requests, r => r.StartsWith("{\"cmd\":157,") && r.Contains("{\"0\":101,\"1\":3}"));
 			Assert.Equal("10", run.Label("UIAllClearResult(Clone)/GetPlayerExp/addedExpLabel"));
 			Assert.Equal("2", run.Label("UIAllClearResult(Clone)/getItem/itemSlotCenter/blank0/label"));
+			Assert.Equal("100", run.Label("UIAllClearResult(Clone)/getMoney/Num"));
 		}
 
 		// The stage's one area holds event 1101, one wave of one NPC 9000001: the team fights it, the attribute check and then
@@ -39,6 +40,7 @@ namespace Game.Tests
 			Assert.Contains(run.Requests, r => r.StartsWith("{\"cmd\":157,") && r.Contains("{\"0\":101,\"1\":3}"));
 			Assert.Equal("10", run.Label("UIAllClearResult(Clone)/GetPlayerExp/addedExpLabel"));
 			Assert.Equal("2", run.Label("UIAllClearResult(Clone)/getItem/itemSlotCenter/blank0/label"));
+			Assert.Equal("100", run.Label("UIAllClearResult(Clone)/getMoney/Num"));
 		}
 
 		// Event 1102 is one wave of the strong NPC 9000003: the team loses; trying again (3 gold, formula row 303) sends the revival
