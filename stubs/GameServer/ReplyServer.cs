@@ -68,22 +68,25 @@ namespace GameServer
         private string Answer(string path, string body)
         {
             int cmd, key;
-            if (!ReadCommand(body, out cmd, out key))
+            string sub;
+            if (!ReadCommand(body, out cmd, out key, out sub))
             {
                 string name = path.Trim('/');
                 name = name.Length == 0 ? "site" : name.Substring(name.LastIndexOf('/') + 1);
                 return ReadReplyFile(name) ?? string.Empty;
             }
             Console.Error.WriteLine("request " + body);
-            string sub = SubCommand(body);
             string replies = (sub == null ? null : ReadReplyFile(cmd + "_" + sub)) ?? ReadReplyFile(cmd.ToString()) ?? "[]";
             return "{\"key\":" + (key + 1) + ",\"replies\":" + replies + "}";
         }
 
-        private static bool ReadCommand(string body, out int cmd, out int key)
+        // A command that carries a sub-command in its first data field (NetRequest.requestCommand's numbered
+        // commands all go out as one command) may have its own file, <cmd>_<first field>.json.
+        private static bool ReadCommand(string body, out int cmd, out int key, out string sub)
         {
             cmd = 0;
             key = 0;
+            sub = null;
             try
             {
                 using (JsonDocument doc = JsonDocument.Parse(body))
@@ -99,28 +102,18 @@ namespace GameServer
                     {
                         key = value.GetInt32();
                     }
+                    JsonElement first;
+                    if (root.TryGetProperty("data", out value) && value.ValueKind == JsonValueKind.Object
+                        && value.TryGetProperty("0", out first) && first.ValueKind == JsonValueKind.Number)
+                    {
+                        sub = first.GetRawText();
+                    }
                     return true;
                 }
             }
             catch (JsonException)
             {
                 return false;
-            }
-        }
-
-        // A command that carries a sub-command in its first data field (NetRequest.requestCommand's numbered
-        // commands all go out as one command) may have its own file, <cmd>_<first field>.json.
-        private static string SubCommand(string body)
-        {
-            using (JsonDocument doc = JsonDocument.Parse(body))
-            {
-                JsonElement data, first;
-                if (doc.RootElement.TryGetProperty("data", out data) && data.ValueKind == JsonValueKind.Object
-                    && data.TryGetProperty("0", out first) && first.ValueKind == JsonValueKind.Number)
-                {
-                    return first.GetRawText();
-                }
-                return null;
             }
         }
 

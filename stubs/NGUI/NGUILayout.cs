@@ -21,13 +21,7 @@ public class UIGrid : UIWidgetContainer
 
 	public List<Transform> GetChildList()
 	{
-		Transform myTrans = transform;
-		List<Transform> list = new List<Transform>();
-		for (int i = 0; i < myTrans.childCount; ++i)
-		{
-			Transform t = myTrans.GetChild(i);
-			if (!hideInactive || t.gameObject.activeSelf) list.Add(t);
-		}
+		List<Transform> list = NGUITools.ChildList(transform, hideInactive);
 		if (sorting == Sorting.Alphabetic) list.Sort((a, b) => string.CompareOrdinal(a.name, b.name));
 		else if (sorting == Sorting.Horizontal) list.Sort((a, b) => a.localPosition.x.CompareTo(b.localPosition.x));
 		else if (sorting == Sorting.Vertical) list.Sort((a, b) => b.localPosition.y.CompareTo(a.localPosition.y));
@@ -79,13 +73,7 @@ public class UITable : UIWidgetContainer
 
 	public List<Transform> GetChildList()
 	{
-		Transform myTrans = transform;
-		List<Transform> list = new List<Transform>();
-		for (int i = 0; i < myTrans.childCount; ++i)
-		{
-			Transform t = myTrans.GetChild(i);
-			if (!hideInactive || t.gameObject.activeSelf) list.Add(t);
-		}
+		List<Transform> list = NGUITools.ChildList(transform, hideInactive);
 		if (sorting == Sorting.Alphabetic) list.Sort((a, b) => string.CompareOrdinal(a.name, b.name));
 		return list;
 	}

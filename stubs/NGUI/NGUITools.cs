@@ -1,8 +1,21 @@
 // Stand-in for NGUI: NGUITools and NGUIMath helpers.
+using System.Collections.Generic;
 using UnityEngine;
 
 public static class NGUITools
 {
+	// The children a grid or table lays out, in their order (the active ones only when hideInactive).
+	internal static List<Transform> ChildList(Transform parent, bool hideInactive)
+	{
+		List<Transform> list = new List<Transform>();
+		for (int i = 0; i < parent.childCount; ++i)
+		{
+			Transform t = parent.GetChild(i);
+			if (!hideInactive || t.gameObject.activeSelf) list.Add(t);
+		}
+		return list;
+	}
+
 	public static GameObject AddChild(GameObject parent) { return AddChild(parent, (GameObject)null); }
 
 	public static GameObject AddChild(GameObject parent, GameObject prefab)
