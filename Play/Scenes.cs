@@ -112,7 +112,7 @@ static class Scenes
 		cha.GetComponent<UFXCharControl>().Man.transform.parent = cha.transform;
 	}
 
-	// The magic preview: the battle's camera, state control and party offset, a stage and an area, MagicGameMgr and
+	// The magic preview: the battle's camera, state control and party offset, a stage and its area list, MagicGameMgr and
 	// the character builders that wait for its tables (a player and an enemy, with a body and a base model).
 	static void BuildMagicPreview()
 	{
@@ -121,6 +121,8 @@ static class Scenes
 		new GameObject("PCPosOffset").AddComponent<PCPosOffset>();
 		BuildStage();
 		GameObject.FindGameObjectWithTag("RootStage").AddComponent<ColliderPathMgr>();
+		// The scene's area list, as a battle's StartGame.Load lists it from the stage it loads.
+		MapData.Areas = new Transform[] { GameObject.Find("Area1").transform };
 		new GameObject("MagicGameMgr").AddComponent<MagicGameMgr>();
 		BuildCharacter(CharacterLegion.Player, 10000100);
 		BuildCharacter(CharacterLegion.Enemy, 9000001);

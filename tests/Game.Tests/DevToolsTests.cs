@@ -16,6 +16,17 @@ namespace Game.Tests
 			Assert.Contains(run.Requests, r => r.StartsWith("{\"cmd\":14,") && r.EndsWith("\"data\":{\"cmdstr\":\"additem 1001 5\"}}"));
 		}
 
+		// A tool scene started from Play runs its behaviours on placeholder art: the magic preview's starting area and
+		// party, the effect editor's loaders.
+		[Theory]
+		[InlineData("MagicPreview")]
+		[InlineData("FXEditor")]
+		public void ToolSceneRunsWithoutAnException(string scene)
+		{
+			var run = new PlayRun { Scene = scene }.Run("wait 3");
+			Assert.DoesNotContain("Exception", run.Errors);
+		}
+
 		// The CUDLR server answers from the game's frames, so it is asked while the game runs.
 		[Fact]
 		public async Task CudlrListsTheRunningGamesObjects()

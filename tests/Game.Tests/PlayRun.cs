@@ -16,6 +16,8 @@ namespace Game.Tests
 
 		public readonly Dictionary<string, string> Replies = new Dictionary<string, string>();
 		public string PrefsFolder;
+		// The scene Play starts in; the start scene when null.
+		public string Scene;
 		public readonly Dictionary<string, string> Environment = new Dictionary<string, string>();
 		public string Output = "";
 		public string Errors = "";
@@ -36,7 +38,7 @@ namespace Game.Tests
 			string folder = Path.Combine(Path.GetTempPath(), "play-" + Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(folder);
 			foreach (var r in Replies) File.WriteAllText(Path.Combine(folder, r.Key + ".json"), r.Value);
-			var start = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Play.dll") + "\" \"" + folder + "\"")
+			var start = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Play.dll") + "\" \"" + folder + "\" " + Scene)
 			{
 				WorkingDirectory = Root, RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false,
 			};
