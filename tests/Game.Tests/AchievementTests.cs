@@ -5,7 +5,6 @@ namespace Game.Tests
 {
 	public class AchievementTests
 	{
-		const string Right = "_GameEntry/2dGUIRoot/2dGUI_Camera/2dGUI_Anchor-Right/";
 
 		[Fact]
 		public void ListShowsProgress_ClaimSendsRequest_CompletionsToastInTurn()
@@ -15,8 +14,8 @@ namespace Game.Tests
 			run.Replies["904"] = "[{\"cmd\":905,\"data\":{\"0\":100,\"1\":1,\"2\":1,\"3\":false}},{\"cmd\":903,\"data\":{\"0\":2}},{\"cmd\":903,\"data\":{\"0\":3}}]";
 			run.Run(PlayRun.StartToHome +
 				"click _GameEntry/2dGUIRoot/2dGUI_Camera/2dGUI_Anchor-Top/UIAchievementBtn(Clone)\nwait 1\n" +
-				"click " + Right + "UIAchievement(Clone)/Toggle_Personal\nwait 1\nscreen\n" +
-				"click " + Right + "UIAchievementList(Clone)/svi00\nwait 0.3\nscreen\nwait 1\nscreen\nwait 1\nscreen");
+				"click " + PlayRun.Right + "UIAchievement(Clone)/Toggle_Personal\nwait 1\nscreen\n" +
+				"click " + PlayRun.Right + "UIAchievementList(Clone)/svi00\nwait 0.3\nscreen\nwait 1\nscreen\nwait 1\nscreen");
 			string[] screens = run.Output.Split("--- screen\n");
 
 			Assert.Contains("svi00/Label_itemName = First Steps", screens[1]);

@@ -5,9 +5,8 @@ namespace Game.Tests
 {
 	public class BagTests
 	{
-		const string Right = "_GameEntry/2dGUIRoot/2dGUI_Camera/2dGUI_Anchor-Right/";
-		const string ToBag = "click _GameEntry/2dGUIRoot/2dGUI_Camera/2dGUI_Anchor-Bottom/UIHomeBtn(Clone)/Static/StrengthBtn\nwait 2\nclick " + Right + "UITrain_Menu(Clone)/Btn_Bag\nwait 2\n";
-		const string Info = Right + "UIBagItemInfo_all(Clone)/";
+		const string ToBag = "click " + PlayRun.Bottom + "UIHomeBtn(Clone)/Static/StrengthBtn\nwait 2\nclick " + PlayRun.Right + "UITrain_Menu(Clone)/Btn_Bag\nwait 2\n";
+		const string Info = PlayRun.Right + "UIBagItemInfo_all(Clone)/";
 
 		// EP Potion x5, Iron Ore x3 (its sources: Friends, PVP), Knight Chip x4.
 		static PlayRun Player(int level = 5)
@@ -21,10 +20,10 @@ namespace Game.Tests
 		[Fact]
 		public void BagListsItemsWithCountsAndChipTabItsChips()
 		{
-			PlayRun run = Player().Run(PlayRun.StartToHome + ToBag + "screen\nclick " + Right + "UI_ShortCut(Clone)/Anchor/Menu/Buttons/Button_4\nwait 2\nscreen");
-			Assert.Contains(Right + "SV_BagList(Clone)/svi00/Label_Num = 5\n", run.Output);
-			Assert.Contains(Right + "SV_BagList(Clone)/svi01/Label_Num = 3\n", run.Output);
-			Assert.Contains(Right + "UIBagList(Clone)/CountLabel/Label = 2 / 100\n", run.Output);
+			PlayRun run = Player().Run(PlayRun.StartToHome + ToBag + "screen\nclick " + PlayRun.Right + "UI_ShortCut(Clone)/Anchor/Menu/Buttons/Button_4\nwait 2\nscreen");
+			Assert.Contains(PlayRun.Right + "SV_BagList(Clone)/svi00/Label_Num = 5\n", run.Output);
+			Assert.Contains(PlayRun.Right + "SV_BagList(Clone)/svi01/Label_Num = 3\n", run.Output);
+			Assert.Contains(PlayRun.Right + "UIBagList(Clone)/CountLabel/Label = 2 / 100\n", run.Output);
 			Assert.Equal("Chips", run.Label("UIBagList(Clone)/Title/Label_title"));
 			Assert.Equal("4", run.Label("SV_BagList(Clone)/svi00/Label_Num"));
 			Assert.Null(run.Label("SV_BagList(Clone)/svi01/Label_Num"));
@@ -36,7 +35,7 @@ namespace Game.Tests
 			PlayRun run = Player();
 			run.Replies["308"] = "[{\"cmd\": 105, \"data\": {\"0\": 1, \"1\": 101, \"2\": 3}}, {\"cmd\": 104, \"data\": {\"0\": 1, \"1\": 12365, \"2\": 0}}]";
 			string stepper = Info + "Sell/Amount/Button_";
-			run.Run(PlayRun.StartToHome + ToBag + "click " + Right + "SV_BagList(Clone)/svi00\nwait 1\nclick " + stepper + "MAX\nclick " + stepper + "Plus\nwait 1\nscreen\n"
+			run.Run(PlayRun.StartToHome + ToBag + "click " + PlayRun.Right + "SV_BagList(Clone)/svi00\nwait 1\nclick " + stepper + "MAX\nclick " + stepper + "Plus\nwait 1\nscreen\n"
 				+ "click " + stepper + "Minus\nclick " + stepper + "Minus\nclick " + stepper + "Minus\nwait 1\nclick " + Info + "Sell/Button_sell\nwait 2\nscreen");
 			Assert.Contains(Info + "Sell/Amount/Label_Num = 5\n", run.Output);
 			Assert.DoesNotContain("Label_Num = 6", run.Output);
@@ -49,7 +48,7 @@ namespace Game.Tests
 		[Fact]
 		public void WhereToGetRefusesAScreenAboveTheLevelAndSwitchesToAListedOne()
 		{
-			string source = "click " + Right + "SV_BagList(Clone)/svi01\nwait 1\nclick " + Info + "Main/1btn/Button_info\nwait 1\nclick " + Right + "UIBagItemInfo_From(Clone)/Main/Go_Info/";
+			string source = "click " + PlayRun.Right + "SV_BagList(Clone)/svi01\nwait 1\nclick " + Info + "Main/1btn/Button_info\nwait 1\nclick " + PlayRun.Right + "UIBagItemInfo_From(Clone)/Main/Go_Info/";
 			PlayRun run = Player(3).Run(PlayRun.StartToHome + ToBag + source + "Go_Info2/Btn_Go2\nwait 1\nscreen\n" + source + "Go_Info1/Btn_Go1\nwait 3\nscreen");
 			Assert.Contains("UI_MessageBox2(Clone)/UI/Main/Label_content = Opens at level 5.\n", run.Output);
 			Assert.Equal("Friends", run.Label("UIFriends(Clone)/Title/Label"));

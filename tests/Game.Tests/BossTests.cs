@@ -5,10 +5,9 @@ namespace Game.Tests
 {
 	public class BossTests
 	{
-		const string Right = "_GameEntry/2dGUIRoot/2dGUI_Camera/2dGUI_Anchor-Right/";
-		const string Fight = Right + "UIBoss_Fight(Clone)/";
-		const string Join = PlayRun.StartToHome + "click _GameEntry/2dGUIRoot/2dGUI_Camera/2dGUI_Anchor-Bottom/UIHomeBtn(Clone)/Static/PVPBtn\nwait 1\nclick " + Right
-			+ "UI_WarPanel_test(Clone)/War/Grid/04_BOSS\nwait 3\nclick " + Right + "UIBossIndex(Clone)/Button_Join\nwait 3\nscreen\n";
+		const string Fight = PlayRun.Right + "UIBoss_Fight(Clone)/";
+		const string Join = PlayRun.StartToHome + "click " + PlayRun.Bottom + "UIHomeBtn(Clone)/Static/PVPBtn\nwait 1\nclick " + PlayRun.Right
+			+ "UI_WarPanel_test(Clone)/War/Grid/04_BOSS\nwait 3\nclick " + PlayRun.Right + "UIBossIndex(Clone)/Button_Join\nwait 3\nscreen\n";
 
 		// A player with five decks and the given AP; Bob's boss (250 of 1000 HP) and Cid's (800), Cid's going first.
 		static PlayRun Boss(int ap)
@@ -23,7 +22,7 @@ namespace Game.Tests
 		[Fact]
 		public void TheListShowsTheBossesWithTheirHPAndAFightStartsAfterTheAnswer()
 		{
-			PlayRun run = Boss(5).Run(Join + "click " + Right + "SV_BossList(Clone)/Grid/Item_bossList(Clone)\nwait 2\nscreen\nclick " + Fight + "FightBtn\nwait 0.5\nscreen");
+			PlayRun run = Boss(5).Run(Join + "click " + PlayRun.Right + "SV_BossList(Clone)/Grid/Item_bossList(Clone)\nwait 2\nscreen\nclick " + Fight + "FightBtn\nwait 0.5\nscreen");
 			string first = run.Output.Substring(run.Output.IndexOf("--- screen"));
 			string[] rows = first.Split('\n').Where(l => l.Contains("Item_bossList(Clone)/Label_whocall = ") || l.Contains("Item_bossList(Clone)/Progress Bar/Label = ")).Select(l => l.Substring(l.IndexOf(" = ") + 3)).Take(4).ToArray();
 			Assert.Equal(new[] { "Called by Cid", "80.0%", "Called by Bob", "25.0%" }, rows);
@@ -37,7 +36,7 @@ namespace Game.Tests
 		{
 			PlayRun run = Boss(5);
 			run.Replies["800"] = "[{\"cmd\":801,\"data\":{\"0\":\"B9\",\"1\":{\"0\":\"1001\",\"1\":\"Aria\",\"2\":1,\"3\":1,\"4\":1000,\"5\":7200,\"6\":7200,\"7\":0,\"8\":0}}}]";
-			run.Run(Join + "click " + Fight + "MyBossData/CallBOSS_OFF/Button_call\nwait 1\nclick " + Right + "UIBossChoose(Clone)/MAIN/easy\nwait 2\nscreen");
+			run.Run(Join + "click " + Fight + "MyBossData/CallBOSS_OFF/Button_call\nwait 1\nclick " + PlayRun.Right + "UIBossChoose(Clone)/MAIN/easy\nwait 2\nscreen");
 			Assert.Contains(run.Requests, r => r.StartsWith("{\"cmd\":800") && (r.EndsWith("\"data\":{\"0\":1001,\"1\":1,\"2\":0}}") || r.EndsWith("\"data\":{\"0\":1002,\"1\":1,\"2\":0}}")));
 			Assert.Equal("Called by Aria", run.Label("MyBossData/CallBOSS_ON/Label_whocall"));
 			Assert.Equal("100.0%", run.Label("MyBossData/CallBOSS_ON/Progress Bar/Label"));
@@ -46,7 +45,7 @@ namespace Game.Tests
 		[Fact]
 		public void AFightWithoutAPShowsTheRefillPanel()
 		{
-			PlayRun run = Boss(0).Run(Join + "click " + Right + "SV_BossList(Clone)/Grid/Item_bossList(Clone)\nwait 2\nclick " + Fight + "FightBtn\nwait 1\nscreen\nclick "
+			PlayRun run = Boss(0).Run(Join + "click " + PlayRun.Right + "SV_BossList(Clone)/Grid/Item_bossList(Clone)\nwait 2\nclick " + Fight + "FightBtn\nwait 1\nscreen\nclick "
 				+ PlayRun.Center + "UI_MessageBox2(Clone)/Colliders/1btn_yes\nwait 2\nscreen");
 			Assert.Contains("UI_MessageBox2(Clone)/UI/Main/Label_content = Not enough energy.", run.Output);
 			Assert.DoesNotContain(run.Requests, r => r.StartsWith("{\"cmd\":802"));

@@ -5,8 +5,8 @@ namespace Game.Tests
 {
 	public class ChatTests
 	{
-		const string Room = "_GameEntry/2dGUIRoot/2dGUI_Camera/2dGUI_Anchor-Right/UIChatRoom(Clone)/";
-		const string List = "_GameEntry/2dGUIRoot/2dGUI_Camera/2dGUI_Anchor-Right/UIChatRoomList(Clone)/";
+		const string Room = PlayRun.Right + "UIChatRoom(Clone)/";
+		const string List = PlayRun.Right + "UIChatRoomList(Clone)/";
 		// Opens the room from Home and lets its 20 s poll fetch the lines.
 		const string OpenRoom = "click _GameEntry/2dGUIRoot/2dGUI_Camera/2dGUI_Anchor-Left/UIChatRoomBtn(Clone)\nwait 21\n";
 		const string Lines = "{\"0\": {\"time\": 20, \"data\": \"100000001_Bob_12_1_10000100_7\", \"msg\": \"Hi all\"},"

@@ -39,7 +39,7 @@ namespace Game.Tests
 		{
 			PlayRun run = new PlayRun();
 			run.Replies["101"] = run.Replies["101"].TrimEnd().TrimEnd(']') + ", {\"cmd\": 117, \"data\": {\"0\": {\"useReconnect\": true}}}]";
-			run.Run(PlayRun.StartToHome + "server stop\nclick _GameEntry/2dGUIRoot/2dGUI_Camera/2dGUI_Anchor-Bottom/UIHomeBtn(Clone)/Static/FriendBtn\nwait 5\nscreen\n"
+			run.Run(PlayRun.StartToHome + "server stop\nclick " + PlayRun.Bottom + "UIHomeBtn(Clone)/Static/FriendBtn\nwait 5\nscreen\n"
 				+ "server start\nclick " + PlayRun.Center + "UI_MessageBox2(Clone)/Colliders/1btn_yes\nwait 3");
 			Assert.Contains("UI_MessageBox2(Clone)/UI/Main/Label_content = The connection timed out. Try again?", run.Output);
 			Assert.Equal("{\"cmd\":106,\"key\":4,\"data\":{\"0\":28,\"1\":0}}", run.Requests[run.Requests.Length - 1]);

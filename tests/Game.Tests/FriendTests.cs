@@ -4,8 +4,7 @@ namespace Game.Tests
 {
 	public class FriendTests
 	{
-		const string Right = "_GameEntry/2dGUIRoot/2dGUI_Camera/2dGUI_Anchor-Right/";
-		const string OpenFriends = "click _GameEntry/2dGUIRoot/2dGUI_Camera/2dGUI_Anchor-Bottom/UIHomeBtn(Clone)/Static/FriendBtn\nwait 2\n";
+		const string OpenFriends = "click " + PlayRun.Bottom + "UIHomeBtn(Clone)/Static/FriendBtn\nwait 2\n";
 
 		static PlayRun WithFriends()
 		{
@@ -21,7 +20,7 @@ namespace Game.Tests
 		{
 			PlayRun run = WithFriends();
 			run.Replies["261"] = "[{\"cmd\": 262, \"data\": {\"0\": \"100000001\"}}]";
-			run.Run(PlayRun.StartToHome + OpenFriends + "screen\nclick " + Right + "UIFriendsList(Clone)/svi00/Button_give\nwait 2\nscreen");
+			run.Run(PlayRun.StartToHome + OpenFriends + "screen\nclick " + PlayRun.Right + "UIFriendsList(Clone)/svi00/Button_give\nwait 2\nscreen");
 
 			Assert.Contains("UIFriendsList(Clone)/svi00/Label_playerName = Bob\n", run.Output);
 			Assert.Contains("UIFriendsList(Clone)/svi00/Label_teamLevel = Lv.12\n", run.Output);
@@ -37,8 +36,8 @@ namespace Game.Tests
 		{
 			PlayRun run = WithFriends();
 			run.Replies["258"] = "[{\"cmd\": 260, \"data\": {\"0\": 0}}]";
-			string search = Right + "UIFriends_search(Clone)/";
-			run.Run(PlayRun.StartToHome + OpenFriends + "click " + Right + "UIFriends(Clone)/Toggle_Search\nwait 1\n"
+			string search = PlayRun.Right + "UIFriends_search(Clone)/";
+			run.Run(PlayRun.StartToHome + OpenFriends + "click " + PlayRun.Right + "UIFriends(Clone)/Toggle_Search\nwait 1\n"
 				+ "type " + search + "Input_search 12345\nclick " + search + "Button_search\nwait 1\nscreen\n"
 				+ "type " + search + "Input_search 100000009\nclick " + search + "Button_search\nwait 2\nscreen");
 

@@ -4,7 +4,6 @@ namespace Game.Tests
 {
 	public class GiftTests
 	{
-		const string Right = "_GameEntry/2dGUIRoot/2dGUI_Camera/2dGUI_Anchor-Right/";
 
 		[Fact]
 		public void PagesShowMilestonesAndLevelGifts_ClaimSendsRequest()
@@ -15,8 +14,8 @@ namespace Game.Tests
 			run.Replies["1404"] = "[{\"cmd\":1405,\"data\":{\"0\":1,\"1\":{\"0\":101},\"2\":{\"0\":2}}}]";
 			run.Run(PlayRun.StartToHome +
 				"click _GameEntry/2dGUIRoot/2dGUI_Camera/2dGUI_Anchor-Top/UICrazymoneyBtn(Clone)\nwait 1\nscreen\n" +
-				"click " + Right + "UIGiftToggle(Clone)/Grid/LevelUp\nwait 1\nscreen\n" +
-				"click " + Right + "UILevelPackageList(Clone)/SV/svi00\nwait 1\nscreen");
+				"click " + PlayRun.Right + "UIGiftToggle(Clone)/Grid/LevelUp\nwait 1\nscreen\n" +
+				"click " + PlayRun.Right + "UILevelPackageList(Clone)/SV/svi00\nwait 1\nscreen");
 			string[] screens = run.Output.Split("--- screen\n");
 
 			Assert.Contains("UICrazymoneyList(Clone)/Main/Label_money = Topped up: 500", screens[1]);
@@ -38,10 +37,10 @@ namespace Game.Tests
 			run.Replies["852"] = "[{\"cmd\":853,\"data\":{\"0\":70,\"1\":0,\"2\":0,\"3\":0}}]";
 			run.Replies["1803"] = "[{\"cmd\":850,\"data\":{\"0\":1,\"1\":{\"90\":{}}}},{\"cmd\":1804,\"data\":{\"0\":5000,\"1\":1,\"2\":300}}]";
 			run.Replies["1801"] = "[{\"cmd\":1802,\"data\":{\"0\":true,\"1\":false,\"2\":1,\"3\":30,\"4\":0}}]";
-			string wheel = Right + "LuckyRotaryTable(Clone)/main/", packages = Right + "SV_LuckyRotaryTable(Clone)/";
+			string wheel = PlayRun.Right + "LuckyRotaryTable(Clone)/main/", packages = PlayRun.Right + "SV_LuckyRotaryTable(Clone)/";
 			run.Run(PlayRun.StartToHome +
 				"click _GameEntry/2dGUIRoot/2dGUI_Camera/2dGUI_Anchor-Top/UICrazymoneyBtn(Clone)\nwait 1\n" +
-				"click " + Right + "UIGiftToggle(Clone)/Grid/LuckyRotaryTable\nwait 1\nclick " + wheel + "Button_Chose\nwait 1\n" +
+				"click " + PlayRun.Right + "UIGiftToggle(Clone)/Grid/LuckyRotaryTable\nwait 1\nclick " + wheel + "Button_Chose\nwait 1\n" +
 				"click " + packages + "SV/svi00\nclick " + packages + "Main/Button_Chose\nwait 1\nscreen\n" +
 				"click " + wheel + "Button_Start\nwait 15\nscreen\nclick " + wheel + "Button_Start\nwait 1\nscreen");
 			string[] screens = run.Output.Split("--- screen\n");

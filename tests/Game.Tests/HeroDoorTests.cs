@@ -5,9 +5,8 @@ namespace Game.Tests
 {
 	public class HeroDoorTests
 	{
-		const string Right = "_GameEntry/2dGUIRoot/2dGUI_Camera/2dGUI_Anchor-Right/";
-		const string Open = PlayRun.StartToHome + "click _GameEntry/2dGUIRoot/2dGUI_Camera/2dGUI_Anchor-Bottom/UIHomeBtn(Clone)/Static/CapsuleToyBtn\nwait 3\n";
-		const string Draw = "click " + Right + "UIHerodoorList(Clone)/svi00\nwait 1\nclick " + Right + "UI_Herodoor_Msg(Clone)/Main/x1btn/Button_x1\nwait 1\n";
+		const string Open = PlayRun.StartToHome + "click " + PlayRun.Bottom + "UIHomeBtn(Clone)/Static/CapsuleToyBtn\nwait 3\n";
+		const string Draw = "click " + PlayRun.Right + "UIHerodoorList(Clone)/svi00\nwait 1\nclick " + PlayRun.Right + "UI_Herodoor_Msg(Clone)/Main/x1btn/Button_x1\nwait 1\n";
 
 		static PlayRun Door()
 		{
@@ -20,7 +19,7 @@ namespace Game.Tests
 		[Fact]
 		public void DoorListAndTwoDraws()
 		{
-			var run = Door().Run(Open + "screen\n" + Draw + "screen\nwait 5\nscreen\nclick " + Right + "UI_Herodoor_Gethero(Clone)/BGSprite\nwait 2\n" + Draw + "wait 5\nscreen");
+			var run = Door().Run(Open + "screen\n" + Draw + "screen\nwait 5\nscreen\nclick " + PlayRun.Right + "UI_Herodoor_Gethero(Clone)/BGSprite\nwait 2\n" + Draw + "wait 5\nscreen");
 			string first = run.Output.Split("--- screen\n")[1];
 			Assert.Contains("UIHerodoorList(Clone)/svi00/Label_itemName = Coin Summon", first);
 			Assert.Contains("UIHerodoorList(Clone)/svi00/price/Label_price = 100", first);

@@ -5,8 +5,8 @@ namespace Game.Tests
 {
 	public class HeroListTests
 	{
-		const string List = Heroes.Right + "SV_HeroList_All(Clone)/";
-		const string Sort = Heroes.Right + "UITrain_Sort_two(Clone)/";
+		const string List = PlayRun.Right + "SV_HeroList_All(Clone)/";
+		const string Sort = PlayRun.Right + "UITrain_Sort_two(Clone)/";
 
 		// 11: 1 star Lv5, 12: 2 stars Lv3, 13: 3 stars Lv1 (locked); 14: 1 star Lv1, 15: 1 star Lv2 as feed.
 		static readonly string Cards = Heroes.Card(11, 10000100, 5, 1000, 1001, 2001) + ", " + Heroes.Card(12, 10000200, 3, 300, 1002, 2002) + ", "
@@ -16,7 +16,7 @@ namespace Game.Tests
 		public void ListSortsByStarAndByLevel()
 		{
 			var run = Heroes.With(Cards);
-			run.Run(PlayRun.StartToHome + Heroes.ToList + "screen\nclick " + Heroes.Right + "UI_Btn_TrainMenu(Clone)/MenuBtn\nwait 1\n"
+			run.Run(PlayRun.StartToHome + Heroes.ToList + "screen\nclick " + PlayRun.Right + "UI_Btn_TrainMenu(Clone)/MenuBtn\nwait 1\n"
 				+ "click " + Sort + "Sequence/Grid/Btn3_Level\nclick " + Sort + "Btn_check\nwait 1\nscreen");
 
 			string byStar = run.Output.Substring(0, run.Output.IndexOf("---\n"));
@@ -30,9 +30,9 @@ namespace Game.Tests
 		{
 			// Hero 12 (first by star) is fed with 14 and 15, listed after it.
 			var run = Heroes.With(Heroes.Card(12, 10000200, 3, 300, 1002, 2002) + ", " + Heroes.Card(14, 10000400, 1, 0, 1004, 2004) + ", " + Heroes.Card(15, 10000100, 2, 100, 1001, 2001));
-			string half = Heroes.Right + "SV_HeroList_New(Clone)/";
-			run.Run(PlayRun.StartToHome + Heroes.ToList + "click " + List + "svi00\nwait 5\nclick " + Heroes.Right + "UIHeroInfo(Clone)/Down/Button_Lvup\nwait 3\n"
-				+ "click " + half + "svi01\nclick " + half + "svi02\nwait 1\nscreen\nclick " + Heroes.Right + "UIEatHeroInfo(Clone)/Button_yes\nwait 1");
+			string half = PlayRun.Right + "SV_HeroList_New(Clone)/";
+			run.Run(PlayRun.StartToHome + Heroes.ToList + "click " + List + "svi00\nwait 5\nclick " + PlayRun.Right + "UIHeroInfo(Clone)/Down/Button_Lvup\nwait 3\n"
+				+ "click " + half + "svi01\nclick " + half + "svi02\nwait 1\nscreen\nclick " + PlayRun.Right + "UIEatHeroInfo(Clone)/Button_yes\nwait 1");
 
 			// 14 gives 100 + 10 a level, 15 gives 100 + 20: 230 exp and 230 money on 300 of 600 to Lv4.
 			Assert.Equal("2 / 20", run.Label("Eat/Chose/Label_Chose_Num"));
@@ -44,11 +44,11 @@ namespace Game.Tests
 		public void SellingALockedHeroIsRefused()
 		{
 			var run = Heroes.With(Cards);
-			string sell = Heroes.Right + "SV_HeroList_New(Clone)/";
+			string sell = PlayRun.Right + "SV_HeroList_New(Clone)/";
 			// By star: 13 (locked) first, then 12.
-			run.Run(PlayRun.StartToHome + Heroes.ToTrain + "click " + Heroes.Right + "UITrain_Menu(Clone)/Btn_SellHero\nwait 3\nclick " + sell + "svi00\nwait 1\nscreen");
+			run.Run(PlayRun.StartToHome + Heroes.ToTrain + "click " + PlayRun.Right + "UITrain_Menu(Clone)/Btn_SellHero\nwait 3\nclick " + sell + "svi00\nwait 1\nscreen");
 			Assert.Equal("0", run.Label("Chose/Label_Chose_Num"));
-			run.Run(PlayRun.StartToHome + Heroes.ToTrain + "click " + Heroes.Right + "UITrain_Menu(Clone)/Btn_SellHero\nwait 3\nclick " + sell + "svi01\nwait 1\nscreen");
+			run.Run(PlayRun.StartToHome + Heroes.ToTrain + "click " + PlayRun.Right + "UITrain_Menu(Clone)/Btn_SellHero\nwait 3\nclick " + sell + "svi01\nwait 1\nscreen");
 			Assert.Equal("1", run.Label("Chose/Label_Chose_Num"));
 			Assert.Equal("100", run.Label("Price/Label_LevelUp_Num"));
 		}

@@ -6,7 +6,6 @@ namespace Game.Tests
 	public class HomeTests
 	{
 		const string Top = "_GameEntry/2dGUIRoot/2dGUI_Camera/2dGUI_Anchor-Top/";
-		const string Right = "_GameEntry/2dGUIRoot/2dGUI_Camera/2dGUI_Anchor-Right/";
 		// NC_LOGIN's answer: login bonus 1 taken, 2 to take; daily mission 1 done (3 of 3); 50 gold.
 		const string Login = "[{\"cmd\": 701, \"data\": {\"0\": {\"0\": 1}, \"1\": {}, \"2\": {\"0\": 1, \"1\": 2}, \"3\": {}, \"4\": {\"2\": 2}}},"
 			+ "{\"cmd\": 1050, \"data\": {\"0\": {\"1\": {\"0\": 3, \"1\": 0, \"2\": 0}}}},"
@@ -39,8 +38,8 @@ namespace Game.Tests
 			run.Replies["106_27"] = "[{\"cmd\": 104, \"data\": {\"0\": 28, \"1\": 1, \"2\": 0}}]";
 			run.Replies["109"] = "[{\"cmd\": 104, \"data\": {\"0\": 12, \"1\": \"Bella\", \"2\": 0}}]";
 			run.Run(PlayRun.StartToHome + "click " + PlayRun.Center + "UIAnnounce(Clone)/MainFrame/CloseBtn\nwait 1\n"
-				+ "click " + Top + "UIDailyQuestBtn(Clone)\nwait 1\nclick " + Right + "UIEverydayQuest(Clone)/SV/Grid/Item_EverydayQuest111\nwait 2\nscreen\n"
-				+ "click " + Top + "UISubPlayerInfo(Clone)/NameLabel\nwait 1\nclick " + Right + "UISeeMyInfo-t(Clone)/Personal/changeNameBtn\nwait 1\n"
+				+ "click " + Top + "UIDailyQuestBtn(Clone)\nwait 1\nclick " + PlayRun.Right + "UIEverydayQuest(Clone)/SV/Grid/Item_EverydayQuest111\nwait 2\nscreen\n"
+				+ "click " + Top + "UISubPlayerInfo(Clone)/NameLabel\nwait 1\nclick " + PlayRun.Right + "UISeeMyInfo-t(Clone)/Personal/changeNameBtn\nwait 1\n"
 				+ "click " + msg + "Colliders/2btn_yes\nwait 1\ntype " + name + "Input_search badword1\nclick " + name + "2btn/Button_ok\nwait 1\nscreen\n"
 				+ "click " + msg + "Colliders/1btn_yes\nwait 1\ntype " + name + "Input_search Bella\nclick " + name + "2btn/Button_ok\nwait 2\nscreen");
 			Assert.Contains(run.Requests, r => r.StartsWith("{\"cmd\":106,") && r.Contains("{\"0\":27,\"1\":1}"));

@@ -6,9 +6,9 @@ namespace Game.Tests
 	public class LegendCardTests
 	{
 		const string Main = PlayRun.Center + "UIHeroExchange_MAIN(Clone)/";
-		const string Choose = "_GameEntry/2dGUIRoot/2dGUI_Camera/2dGUI_Anchor-Right/UIHeroExchange_CHOOSE(Clone)/";
-		const string Open = PlayRun.StartToHome + "click _GameEntry/2dGUIRoot/2dGUI_Camera/2dGUI_Anchor-Bottom/UIHomeBtn(Clone)/Static/StrengthBtn\nwait 2\n"
-			+ "click _GameEntry/2dGUIRoot/2dGUI_Camera/2dGUI_Anchor-Right/UITrain_Menu(Clone)/Btn_LegendCard\nwait 2\n";
+		const string Choose = PlayRun.Right + "UIHeroExchange_CHOOSE(Clone)/";
+		const string Open = PlayRun.StartToHome + "click " + PlayRun.Bottom + "UIHomeBtn(Clone)/Static/StrengthBtn\nwait 2\n"
+			+ "click " + PlayRun.Right + "UITrain_Menu(Clone)/Btn_LegendCard\nwait 2\n";
 
 		[Fact]
 		public void SlotsTiersSacrificeAndAnUnreachedTier()

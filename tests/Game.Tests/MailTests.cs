@@ -5,7 +5,6 @@ namespace Game.Tests
 {
 	public class MailTests
 	{
-		const string Right = "_GameEntry/2dGUIRoot/2dGUI_Camera/2dGUI_Anchor-Right/";
 
 		[Fact]
 		public void TheNoticesAreListedAndAClaimFillsTheBagUntilItIsFull()
@@ -17,7 +16,7 @@ namespace Game.Tests
 				+ " \"1\": {\"0\": 13, \"1\": \"GM\", \"2\": 102, \"3\": 1, \"4\": \"Bonus\", \"5\": 2000000000}}}}]";
 			run.Replies["106"] = "[{\"cmd\": 603, \"data\": {\"0\": 0, \"1\": {\"0\": 101}, \"2\": {\"0\": 1}}}, {\"cmd\": 602, \"data\": {\"0\": 12}},"
 				+ " {\"cmd\": 302, \"data\": {\"0\": 101, \"1\": {\"0\": 1}}}]";
-			string claim = "click " + Right + "UIMailList(Clone)/svi00/Button\nwait 2\n";
+			string claim = "click " + PlayRun.Right + "UIMailList(Clone)/svi00/Button\nwait 2\n";
 			run.Run(PlayRun.StartToHome + "click _GameEntry/2dGUIRoot/2dGUI_Camera/2dGUI_Anchor-Top/UIMailBtn(Clone)\nwait 2\nscreen\n" + claim + claim + "screen");
 
 			Assert.Contains("UIMailList(Clone)/svi00/Label_mailTitle = Welcome\n", run.Output);

@@ -4,7 +4,7 @@ namespace Game.Tests
 {
 	public class OpeningTests
 	{
-		const string Opening = "_GameEntry/2dGUIRoot/2dGUI_Camera/2dGUI_Anchor-Right/UIOpening(Clone)/Sprite";
+		const string Opening = PlayRun.Right + "UIOpening(Clone)/Sprite";
 		const string Save = "{\"cmd\":113,\"key\":2,\"data\":{\"0\":1}}";
 
 		// A new account: no tutorial section done yet.

@@ -4,8 +4,7 @@ namespace Game.Tests
 {
 	public class PCBookTests
 	{
-		const string Right = "_GameEntry/2dGUIRoot/2dGUI_Camera/2dGUI_Anchor-Right/";
-		const string Info = Right + "UIPCBOOKViewInfo(Clone)/Main/";
+		const string Info = PlayRun.Right + "UIPCBOOKViewInfo(Clone)/Main/";
 
 		[Fact]
 		public void ClassFilterDetailSkillsAndVote()
@@ -14,9 +13,9 @@ namespace Game.Tests
 			run.Replies["1100"] = "[{\"cmd\":1101,\"data\":{\"0\":{\"0\":{\"0\":10000100,\"1\":0,\"2\":0}}}}]";
 			run.Replies["1108"] = "[{\"cmd\":1105,\"data\":{\"reply\":1105,\"0\":10000100,\"1\":3}},{\"cmd\":1107,\"data\":{\"reply\":1107,\"0\":10000100,\"1\":1}}]";
 			run.Replies["1104"] = "[{\"cmd\":1105,\"data\":{\"reply\":1105,\"0\":10000100,\"1\":4}}]";
-			run.Run(PlayRun.StartToHome + "click _GameEntry/2dGUIRoot/2dGUI_Camera/2dGUI_Anchor-Bottom/UIHomeBtn(Clone)/Static/StrengthBtn\nwait 2\n"
-				+ "click " + Right + "UITrain_Menu(Clone)/Btn_PCBook\nwait 3\nscreen\nclick " + Right + "UIPCBOOKList(Clone)/Sort/Toggle_job2\nwait 1\nscreen\n"
-				+ "click " + Right + "UIPCBOOKList(Clone)/Sort/Toggle_job1\nwait 1\nclick " + Right + "SV_PCBOOK(Clone)/svi00\nwait 3\nscreen\n"
+			run.Run(PlayRun.StartToHome + "click " + PlayRun.Bottom + "UIHomeBtn(Clone)/Static/StrengthBtn\nwait 2\n"
+				+ "click " + PlayRun.Right + "UITrain_Menu(Clone)/Btn_PCBook\nwait 3\nscreen\nclick " + PlayRun.Right + "UIPCBOOKList(Clone)/Sort/Toggle_job2\nwait 1\nscreen\n"
+				+ "click " + PlayRun.Right + "UIPCBOOKList(Clone)/Sort/Toggle_job1\nwait 1\nclick " + PlayRun.Right + "SV_PCBOOK(Clone)/svi00\nwait 3\nscreen\n"
 				+ "click " + Info + "Rating/Button_Good\nwait 1\nclick " + Info + "Skill/Active/Skill/SkillIcon_01\nwait 1\nscreen");
 			string[] screens = run.Output.Split("--- screen\n");
 			Assert.Contains("UIPCBOOKList(Clone)/CountLabel/Label = 1 / 1", screens[1]);

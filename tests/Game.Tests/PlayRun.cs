@@ -12,6 +12,8 @@ namespace Game.Tests
 	public class PlayRun
 	{
 		public const string Center = "_GameEntry/2dGUIRoot/2dGUI_Camera/2dGUI_Anchor-Center/";
+		public const string Right = "_GameEntry/2dGUIRoot/2dGUI_Camera/2dGUI_Anchor-Right/";
+		public const string Bottom = "_GameEntry/2dGUIRoot/2dGUI_Camera/2dGUI_Anchor-Bottom/";
 		public const string StartToHome = "wait 5\nclick " + Center + "UIStartPage(Clone)/Sprite_startpage\nwait 1\nclick " + Center + "dev_Panel_ServerList(Clone)/btLoginByOneClick\nwait 5\n";
 
 		public readonly Dictionary<string, string> Replies = new Dictionary<string, string>();

@@ -5,10 +5,9 @@ namespace Game.Tests
 {
 	public class PvpTests
 	{
-		const string Right = "_GameEntry/2dGUIRoot/2dGUI_Camera/2dGUI_Anchor-Right/";
-		const string WarPanel = "click _GameEntry/2dGUIRoot/2dGUI_Camera/2dGUI_Anchor-Bottom/UIHomeBtn(Clone)/Static/PVPBtn\nwait 1\nclick " + Right + "UI_WarPanel_test(Clone)/War/Grid/";
+		const string WarPanel = "click " + PlayRun.Bottom + "UIHomeBtn(Clone)/Static/PVPBtn\nwait 1\nclick " + PlayRun.Right + "UI_WarPanel_test(Clone)/War/Grid/";
 		const string Rivals = "[{\"cmd\":756,\"data\":{\"0\":{\"2001\":{\"0\":\"Ann\",\"1\":7,\"3\":150,\"4\":10000100,\"5\":6},\"2002\":{\"0\":\"Bob\",\"1\":8,\"3\":160,\"4\":10000200,\"5\":7},\"2003\":{\"0\":\"Cid\",\"1\":9,\"3\":170,\"4\":10000300,\"5\":8}}}}]";
-		const string Lobby = PlayRun.StartToHome + WarPanel + "01_PVP\nwait 3\nclick " + Right + "UIPVP_Index(Clone)/Button_Join\nwait 2\nscreen\nclick " + Right + "UIPVP_Fight(Clone)/Enemyinfo_2/PVPBtn\nwait 0.5\nscreen";
+		const string Lobby = PlayRun.StartToHome + WarPanel + "01_PVP\nwait 3\nclick " + PlayRun.Right + "UIPVP_Index(Clone)/Button_Join\nwait 2\nscreen\nclick " + PlayRun.Right + "UIPVP_Fight(Clone)/Enemyinfo_2/PVPBtn\nwait 0.5\nscreen";
 
 		[Fact]
 		public void TheLobbyShowsThreeRivalsAndChallengesTheTappedOne()
@@ -42,9 +41,9 @@ namespace Game.Tests
 			run.Replies["1307"] = "[{\"cmd\":1308,\"data\":{\"0\":{\"0\":3,\"1\":1,\"5\":120},\"1\":{\"3001\":{\"0\":\"Dan\",\"1\":7,\"3\":130,\"4\":10000100,\"5\":10000100},\"3002\":{\"0\":\"Eve\",\"1\":9,\"3\":150,\"4\":10000200,\"5\":10000200}}}}]";
 			run.Replies["1311"] = "[{\"cmd\":1312,\"data\":{\"0\":1,\"1\":\"3002\"}}]";
 			run.Replies["1303"] = "[{\"cmd\":1304,\"data\":{\"0\":900001,\"1\":0,\"2\":\"3002\",\"3\":150,\"4\":1,\"5\":{}}}]";
-			run.Run(PlayRun.StartToHome + WarPanel + "05_DestinyPVP\nwait 3\nscreen\nclick " + Right + "UIArena_Index(Clone)/Rival/Enemyinfo_2/Button_Challenge\nwait 2\nclick " + Right + "UIArena_Index(Clone)/Fight/Property_1/Button_Fight\nwait 0.5\nscreen");
-			Assert.Contains(Right + "UIArena_Index(Clone)/Rival/Enemyinfo_2/Label_Name = Eve[00CC00](Lv.9)[-]", run.Output);
-			Assert.Contains(Right + "UIArena_Index(Clone)/Point/Label_now = Current points: 120", run.Output);
+			run.Run(PlayRun.StartToHome + WarPanel + "05_DestinyPVP\nwait 3\nscreen\nclick " + PlayRun.Right + "UIArena_Index(Clone)/Rival/Enemyinfo_2/Button_Challenge\nwait 2\nclick " + PlayRun.Right + "UIArena_Index(Clone)/Fight/Property_1/Button_Fight\nwait 0.5\nscreen");
+			Assert.Contains(PlayRun.Right + "UIArena_Index(Clone)/Rival/Enemyinfo_2/Label_Name = Eve[00CC00](Lv.9)[-]", run.Output);
+			Assert.Contains(PlayRun.Right + "UIArena_Index(Clone)/Point/Label_now = Current points: 120", run.Output);
 			Assert.Contains(run.Requests, r => r.StartsWith("{\"cmd\":1311") && r.EndsWith("\"data\":{\"0\":1,\"1\":\"3002\"}}"));
 			Assert.Contains(run.Requests, r => r.StartsWith("{\"cmd\":1303") && r.Contains("\"1\":\"3002\",\"2\":1,\"3\":0"));
 			Assert.Contains("dev_Panel_LoadingScreen_bar(Clone)/UI/Static/Label_desc = Loading....", run.Output);

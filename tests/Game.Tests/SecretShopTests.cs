@@ -5,9 +5,9 @@ namespace Game.Tests
 {
 	public class SecretShopTests
 	{
-		const string Shop = "_GameEntry/2dGUIRoot/2dGUI_Camera/2dGUI_Anchor-Right/UIShoppingsecret(Clone)/Grid/";
-		const string Open = PlayRun.StartToHome + "click _GameEntry/2dGUIRoot/2dGUI_Camera/2dGUI_Anchor-Bottom/UIHomeBtn(Clone)/Static/ShopBtn\nwait 3\n";
-		const string Reward = "_GameEntry/2dGUIRoot/2dGUI_Camera/2dGUI_Anchor-Right/UIAchievementReward_1(Clone)/";
+		const string Shop = PlayRun.Right + "UIShoppingsecret(Clone)/Grid/";
+		const string Open = PlayRun.StartToHome + "click " + PlayRun.Bottom + "UIHomeBtn(Clone)/Static/ShopBtn\nwait 3\n";
+		const string Reward = PlayRun.Right + "UIAchievementReward_1(Clone)/";
 
 		static PlayRun ShopRun()
 		{
@@ -43,7 +43,7 @@ namespace Game.Tests
 			run.Replies["101"] = run.Replies["101"].TrimEnd().TrimEnd(']') + "," + Mall + ",{\"cmd\":104,\"data\":{\"0\":6,\"1\":100,\"2\":0}}]";
 			run.Replies["106_21"] = "[" + Mall + "]";
 			run.Replies["304"] = "[{\"cmd\":306,\"data\":{\"0\":31,\"1\":{\"0\":1,\"1\":-1}}}]";
-			const string Right = "_GameEntry/2dGUIRoot/2dGUI_Camera/2dGUI_Anchor-Right/", list = Right + "UIShoppingList(Clone)/Grid/";
+			const string Right = PlayRun.Right, list = Right + "UIShoppingList(Clone)/Grid/";
 			run.Run(Open + "click " + Right + "UIShoppingsecret(Clone)/Main/ShoppingBtn\nwait 3\nscreen\nclick " + Right + "UIShopping(Clone)/Toggle_discount\nwait 1\nclick " + list
 				+ "Item_Shopping114\nwait 1\nclick " + PlayRun.Center + "UI_MessageBox2(Clone)/Colliders/2btn_yes\nwait 2\nscreen");
 			string normal = run.Output.Split("--- screen\n")[1];

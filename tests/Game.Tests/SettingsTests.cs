@@ -9,8 +9,8 @@ namespace Game.Tests
 	{
 		const string Ui = "_GameEntry/2dGUIRoot/2dGUI_Camera/";
 		const string OpenSettings = "click " + Ui + "2dGUI_Anchor-Top/UISubPlayerInfo(Clone)/NameLabel\nwait 1\n"
-			+ "click " + Ui + "2dGUI_Anchor-Right/UISeeMyInfo-t(Clone)/Main/Toggle_Setting\nwait 1\n";
-		const string Setting = Ui + "2dGUI_Anchor-Right/UISeeMyInfo-t(Clone)/Setting_SV/Setting/";
+			+ "click " + PlayRun.Right + "UISeeMyInfo-t(Clone)/Main/Toggle_Setting\nwait 1\n";
+		const string Setting = PlayRun.Right + "UISeeMyInfo-t(Clone)/Setting_SV/Setting/";
 
 		[Fact]
 		public void TheLanguageSwitchesOnTheStartPageAndInTheSettings()

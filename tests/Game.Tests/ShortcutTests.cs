@@ -5,9 +5,9 @@ namespace Game.Tests
 	public class ShortcutTests
 	{
 		const string Ui = "_GameEntry/2dGUIRoot/2dGUI_Camera/";
-		const string Home = Ui + "2dGUI_Anchor-Bottom/UIHomeBtn(Clone)/Static/";
-		const string Bar = Ui + "2dGUI_Anchor-Right/UI_ShortCut(Clone)/Anchor/Menu/Buttons/";
-		const string War = Ui + "2dGUI_Anchor-Right/UI_WarPanel_test(Clone)/War/Grid/";
+		const string Home = PlayRun.Bottom + "UIHomeBtn(Clone)/Static/";
+		const string Bar = PlayRun.Right + "UI_ShortCut(Clone)/Anchor/Menu/Buttons/";
+		const string War = PlayRun.Right + "UI_WarPanel_test(Clone)/War/Grid/";
 		const string Back = Ui + "2dGUI_Anchor-TopLeft/UI_Btn_return(Clone)/Btn_return";
 		const string Start = PlayRun.StartToHome + "click " + PlayRun.Center + "UIAnnounce(Clone)/MainFrame/CloseBtn\nwait 1\n";
 
@@ -43,7 +43,7 @@ namespace Game.Tests
 		{
 			var run = Heroes.With(Heroes.Card(11, 10000100, 3, 300, 1001, 2001) + ", " + Heroes.Card(12, 10000200, 5, 1000, 1002, 2002),
 				"\"0\": {\"0\": 11, \"1\": 0, \"2\": 0, \"3\": 0}, \"1\": {\"0\": 12, \"1\": 0, \"2\": 0, \"3\": 0}");
-			run.Run(Start + Heroes.ToTrain + "click " + Bar + "Button_3\nwait 5\nscreen\nclick " + Heroes.Right + "UITeam(Clone)/TeamTab_02\nwait 2\nscreen\n"
+			run.Run(Start + Heroes.ToTrain + "click " + Bar + "Button_3\nwait 5\nscreen\nclick " + PlayRun.Right + "UITeam(Clone)/TeamTab_02\nwait 2\nscreen\n"
 				+ "click " + Back + "\nwait 4\nscreen\nclick " + Bar + "Button_1\nwait 5\nscreen");
 			string[] screens = run.Output.Split("--- screen\n");
 			Assert.Contains("UITeam(Clone)/Char1/StarLevelShow/Label_Lv = Lv.3", screens[1]);

@@ -60,7 +60,7 @@ namespace Game.Tests
 			run.Environment["GAME_SNS_USER"] = "fbuser";
 			run.Replies["6"] = "[{\"cmd\": 7, \"data\": {\"result\": 0}}]";
 			run.Run(PlayRun.StartToHome + "click _GameEntry/2dGUIRoot/2dGUI_Camera/2dGUI_Anchor-Top/UISubPlayerInfo(Clone)/NameLabel\nwait 1\n"
-				+ "click _GameEntry/2dGUIRoot/2dGUI_Camera/2dGUI_Anchor-Right/UISeeMyInfo-t(Clone)/Personal/idLockBtn\nwait 3\nscreen");
+				+ "click " + PlayRun.Right + "UISeeMyInfo-t(Clone)/Personal/idLockBtn\nwait 3\nscreen");
 
 			Assert.EndsWith("\"data\":{\"platform\":1,\"token\":\"fbuser\",\"option\":0,\"pid\":\"1001\"}}", Assert.Single(run.Requests, r => r.StartsWith("{\"cmd\":6,")));
 			Assert.Equal("Account bound", run.Label("UI_MessageBox2(Clone)/UI/Main/Label_content"));

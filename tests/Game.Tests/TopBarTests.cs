@@ -5,7 +5,7 @@ namespace Game.Tests
 {
 	public class TopBarTests
 	{
-		const string Ui = "_GameEntry/2dGUIRoot/2dGUI_Camera/2dGUI_Anchor-Right/";
+		const string Ui = PlayRun.Right;
 		const string Bar = Ui + "UIHomeInfo(Clone)/";
 		const string Start = PlayRun.StartToHome + "click " + PlayRun.Center + "UIAnnounce(Clone)/MainFrame/CloseBtn\nwait 1\n";
 

@@ -5,7 +5,7 @@ namespace Game.Tests
 	public class WarTests
 	{
 		const string Center = PlayRun.Center;
-		const string Fight = PlayRun.StartToHome + "click _GameEntry/2dGUIRoot/2dGUI_Camera/2dGUI_Anchor-Bottom/UIHomeBtn(Clone)/Static/PVPBtn\nwait 1\nclick _GameEntry/2dGUIRoot/2dGUI_Camera/2dGUI_Anchor-Right/UI_WarPanel_test(Clone)/War/Grid/06_CriticalityWar\nwait 3\nscreen\nclick "
+		const string Fight = PlayRun.StartToHome + "click " + PlayRun.Bottom + "UIHomeBtn(Clone)/Static/PVPBtn\nwait 1\nclick " + PlayRun.Right + "UI_WarPanel_test(Clone)/War/Grid/06_CriticalityWar\nwait 3\nscreen\nclick "
 			+ Center + "UI_CriticalityWarIndex(Clone)/Button_Join\nwait 3\nscreen\nclick " + Center + "UICriticalityWarFight(Clone)/Enemyinfo_1/Btn_Fight\nwait 0.5\nscreen";
 
 		// A player in war team 1 on the second of the stages 81, 82, 83 (team 2 won stage 81, stage 82 stands 0:0), with one rival.

@@ -7,7 +7,7 @@ namespace Game.Tests
 	{
 		const string Map = PlayRun.Center + "UISubZonePanel(Clone)/LevelNode(Clone)/";
 		const string Info = PlayRun.Center + "UISubZoneInfo(Clone)/";
-		public const string ToZone = PlayRun.StartToHome + "click _GameEntry/2dGUIRoot/2dGUI_Camera/2dGUI_Anchor-Bottom/UIHomeBtn(Clone)/Static/ExploreBtn\nwait 5\n";
+		public const string ToZone = PlayRun.StartToHome + "click " + PlayRun.Bottom + "UIHomeBtn(Clone)/Static/ExploreBtn\nwait 5\n";
 		public const string ToStage = ToZone + "click " + Map + "001\nwait 1\n";
 		public const string Enter = "click " + Info + "2btn/Button_yes\nwait 1\nclick " + PlayRun.Center + "UISubZoneFriend(Clone)/Button_yes\nwait 1\n";
 
@@ -74,13 +74,12 @@ namespace Game.Tests
 		[Fact]
 		public void Event_lists_activities_with_levels_back_returns_to_the_book_and_Dungeon_lists_daily_runs()
 		{
-			const string Right = "_GameEntry/2dGUIRoot/2dGUI_Camera/2dGUI_Anchor-Right/";
 			const string Back = "click _GameEntry/2dGUIRoot/2dGUI_Camera/2dGUI_Anchor-TopLeft/UI_Btn_return(Clone)/Btn_return\nwait 2\n";
 			var run = new PlayRun();
 			run.Replies["101"] = Player(30).Replace("\"0\":{}}}]", "\"0\":{\"501\":{\"4\":1,\"5\":2}}}}]");
 			run.Replies["106_20"] = "[{\"cmd\":850,\"data\":{\"0\":1,\"1\":{\"100\":{\"0\":-1,\"1\":3600,\"2\":1,\"3\":0}}}}]";
-			run.Run(ToZone + "click " + Right + "UI_Btn_MapMenu(Clone)/MapMenuBtn\nwait 2\nscreen\nclick " + Right + "SV_ActivityChoose(Clone)/Grid/Item_ActivityChoose111\nwait 1\nscreen\n"
-				+ Back + Back + "screen\nclick " + Right + "UI_Btn_MapMenu(Clone)/DungeonMenuBtn\nwait 2\nscreen");
+			run.Run(ToZone + "click " + PlayRun.Right + "UI_Btn_MapMenu(Clone)/MapMenuBtn\nwait 2\nscreen\nclick " + PlayRun.Right + "SV_ActivityChoose(Clone)/Grid/Item_ActivityChoose111\nwait 1\nscreen\n"
+				+ Back + Back + "screen\nclick " + PlayRun.Right + "UI_Btn_MapMenu(Clone)/DungeonMenuBtn\nwait 2\nscreen");
 			string[] screens = run.Output.Split("--- screen\n");
 			Assert.Contains(run.Requests, r => r.StartsWith("{\"cmd\":106,") && r.Contains("{\"0\":20,"));
 			Assert.Contains("Item_ActivityChoose111/Label_title1 = Daily Trial", screens[1]);
