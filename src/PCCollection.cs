@@ -161,10 +161,6 @@ public class PCCollection
                 pcList.RemoveAll(pc => (pc.chaData.starNumber != 5));
                 break;
 
-            case PCManager.StarSiftType.STAR_SIFT_6:
-                pcList.RemoveAll(pc => (pc.chaData.starNumber != 6));
-                break;
-
             default:
                 break;
         }

@@ -1623,11 +1623,6 @@ public class ProcRanking : ProcBase {
 
 
 			PCList = PlayerData.instance.rankingMgr.detailDeckCache[pid];
-			// An empty slot has no card to show.
-			if(PCList[deck, index] == null)
-			{
-				return;
-			}
 			MainBaseBehaviour.procMgr.showPressInfo(PCList[deck, index]);
 		}
 		#endregion

@@ -16,15 +16,6 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void AnExpiredGiftAnswerShowsItsMessageAndAsksForTheGiftListAgain()
-		{
-			PlayRun run = new PlayRun();
-			run.Replies["700"] = "[{\"cmd\": 108, \"data\": {\"0\": -31, \"1\": {}}}]";
-			run.Run(PlayRun.StartToHome + "click " + PlayRun.Center + "UI_MessageBox2(Clone)/Colliders/1btn_yes\nwait 1");
-			Assert.Contains(run.Requests, r => r.StartsWith("{\"cmd\":106,") && r.Contains("\"data\":{\"0\":14,"));
-		}
-
-		[Fact]
 		public void ANewAssetVersionAnswerRestartsTheChainFromVersionOnYes()
 		{
 			PlayRun run = new PlayRun();

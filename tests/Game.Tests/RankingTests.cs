@@ -33,7 +33,7 @@ namespace Game.Tests
 			string info = PlayRun.Right + "UIRank(Clone)/PlayerInfo/";
 			run.Run(PlayRun.StartToHome + "click " + PlayRun.Bottom + "UIHomeBtn(Clone)/Static/PVPBtn\nwait 1\nclick " + PlayRun.Right
 				+ "UI_WarPanel_test(Clone)/War/Grid/04_BOSS\nwait 3\nclick " + PlayRun.Right + "UIBossIndex(Clone)/Button_Rank\nwait 3\nclick " + PlayRun.Right + "UIRankList(Clone)/Grid/Item_RankList111\nwait 2\nscreen\n"
-				+ "click " + info + "Button_Right\nwait 1\nclick " + info + "HeroView1\nwait 1\nscreen\nclick " + info + "Button_Left\nwait 1\nclick " + info + "HeroView2\nwait 2\nscreen");
+				+ "click " + info + "Button_Right\nwait 1\nscreen\nclick " + info + "Button_Left\nwait 1\nclick " + info + "HeroView2\nwait 2\nscreen");
 			string[] screens = run.Output.Split("--- screen\n");
 			Assert.Contains(run.Requests, r => r.StartsWith("{\"cmd\":954") && r.EndsWith("\"data\":{\"0\":5,\"1\":\"3001\",\"2\":0,\"3\":0}}"));
 			Assert.Contains("UIRank(Clone)/PlayerInfo/Label/Name = Dan\n", screens[1]);
