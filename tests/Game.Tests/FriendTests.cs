@@ -24,7 +24,7 @@ namespace Game.Tests
 
 			Assert.Contains("UIFriendsList(Clone)/svi00/Label_playerName = Bob\n", run.Output);
 			Assert.Contains("UIFriendsList(Clone)/svi00/Label_teamLevel = Lv.12\n", run.Output);
-			Assert.Equal("2/30", run.Label("UIFriends(Clone)/CountLabel/Label"));
+			Assert.Equal("Friends: 2/30", run.Label("UIFriends(Clone)/CountLabel/Label"));
 			Assert.Contains(run.Requests, r => r.StartsWith("{\"cmd\":261") && r.EndsWith("\"data\":{\"0\":\"100000001\"}}"));
 			Assert.Equal("Cid", run.Label("UIFriendsList(Clone)/svi00/Label_playerName"));
 			Assert.Equal("Bob", run.Label("UIFriendsList(Clone)/svi01/Label_playerName"));
