@@ -51,6 +51,16 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void ProfileAboveLevelTenShowsTheExpOfTheLevel()
+		{
+			var run = new PlayRun();
+			run.Replies["101"] = run.Replies["101"].Replace("\"1\": 5, \"2\": 1200,", "\"1\": 12, \"2\": 7000,");
+			run.Run(PlayRun.StartToHome + "click " + PlayRun.Center + "UIAnnounce(Clone)/MainFrame/CloseBtn\nwait 1\nclick " + Top + "UISubPlayerInfo(Clone)/NameLabel\nwait 1\nscreen");
+			// Level 12 starts at 6600 exp, level 13 at 7800.
+			Assert.Equal("400 / 1200", run.Label("Personal/teamExpLabel"));
+		}
+
+		[Fact]
 		public void TickerAndRewardedVideoFollowTheServer()
 		{
 			var run = new PlayRun();
