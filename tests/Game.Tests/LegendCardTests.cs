@@ -30,5 +30,19 @@ namespace Game.Tests
 			Assert.Contains("{\"cmd\":1853,\"key\":4,\"data\":{\"0\":1,\"1\":0,\"2\":{\"0\":501}}}", run.Requests);
 			Assert.Equal("1/1", run.Label("Material/4Class/Item_1/On/Label_Num"));
 		}
+
+		[Fact]
+		public void TheGoalOpensTheExchangeForTheLegendHero()
+		{
+			var run = new PlayRun();
+			run.Replies["1851"] = "[{\"cmd\":1852,\"data\":{\"0\":{\"1\":{\"cooldown\":0,\"data\":{},\"reward\":{}}}}}]";
+			run.Run(Open + "click " + Main + "Goal/Item_BagView\nwait 1\nscreen");
+			const string Exchange = "UIHeroExchange_Money(Clone)/";
+			Assert.Equal("Exchange for Cleric", run.Label(Exchange + "title/Label"));
+			Assert.Equal("Lv.1 x1", run.Label(Exchange + "Sprite_bg_1/Label_1"));
+			Assert.Equal("x1000", run.Label(Exchange + "Button_Money/Label"));
+			Assert.Equal("x100", run.Label(Exchange + "Button_ShopMoney/Label"));
+			Assert.DoesNotContain("Exception", run.Errors);
+		}
 	}
 }
