@@ -1,6 +1,6 @@
 // The host's part (what the Unity player does): starts the game-server stand-in on a reply folder,
 // registers the scenes with the engine stand-in, loads the start scene, runs frames and reads the
-// typed commands click / press / type / wait / server / screen / quit from standard input.
+// typed commands click / press / type / key / wait / server / screen / quit from standard input.
 using System;
 using System.Globalization;
 using UnityEngine;
@@ -62,6 +62,11 @@ static class Program
 				GameObject root = GameObject.Find(Scenes.UIRoot);
 				if (root != null) Print(root.transform, Scenes.UIRoot);
 				Console.WriteLine("---");
+				return;
+			case "key":
+				// A device key (Android's back key is Escape), down for one frame.
+				UnityEngine.Engine.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), word[1]));
+				Frames(SettleFrames);
 				return;
 		}
 		GameObject go = GameObject.Find(word[1]);

@@ -80,6 +80,11 @@ public class Main : MainBaseBehaviour
 		DebugWatcherMgr.tick();
 		TickRegInvokes();
 		procMgr.perform_Update();
+		// The device's back key (Android's back button reaches Unity as Escape).
+		if (Input.GetKeyDown(KeyCode.Escape))
+		{
+			procMgr.HandleRetureInputFromAndroidButton();
+		}
 	}
 
 	void OnGUI()

@@ -220,11 +220,24 @@ public class UICamera : MonoBehaviour
 		}
 	}
 
-	// No geometry to cast against: nothing is hit.
+	// Nothing is drawn, but colliders keep their bounds: the hit is the enabled collider of an active object under
+	// the event camera that the screen point falls on, on the topmost panel (the highest depth; of equal ones, the later).
 	public static bool Raycast(Vector3 inPos)
 	{
 		hoveredObject = null;
-		return false;
+		UICamera cam = eventHandler;
+		if (cam == null || cam.cachedCamera == null) return false;
+		Vector3 p = cam.cachedCamera.ScreenToWorldPoint(inPos);
+		int top = int.MinValue;
+		foreach (Collider c in cam.GetComponentsInChildren<Collider>())
+		{
+			Bounds b = c.bounds;
+			if (!c.enabled || Mathf.Abs(p.x - b.center.x) > b.extents.x || Mathf.Abs(p.y - b.center.y) > b.extents.y) continue;
+			UIPanel panel = NGUITools.FindInParents<UIPanel>(c.gameObject);
+			int depth = panel != null ? panel.depth : 0;
+			if (depth >= top) { top = depth; hoveredObject = c.gameObject; }
+		}
+		return hoveredObject != null;
 	}
 
 	public static void Notify(GameObject go, string funcName, object obj)

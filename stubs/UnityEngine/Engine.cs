@@ -40,6 +40,8 @@ namespace UnityEngine
         /// <summary>A scene object that behaves as a placeholder: children looked up by name and components asked
         /// for with GetComponent appear on first use.</summary>
         public static GameObject CreatePlaceholder(string name) { return new GameObject(name) { placeholder = true }; }
+        /// <summary>A device key pressed by the host: Input reports it down in the next frame only.</summary>
+        public static void PressKey(KeyCode key) { Input.pressed = key; Input.pressedFrame = Time.frameCount + 1; }
         /// <summary>Set by Application.Quit.</summary>
         public static bool QuitRequested { get; internal set; }
 

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Input (no device input), immediate-mode GUI (draws nothing), Gizmos, Graphics,
+// Stand-in for the Unity engine: Input (the keys the host presses), immediate-mode GUI (draws nothing), Gizmos, Graphics,
 // Font and the Android Java bridge.
 using System;
 using System.Collections.Generic;
@@ -27,9 +27,12 @@ namespace UnityEngine
     }
     public enum DeviceOrientation { Unknown = 0, Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, FaceUp = 5, FaceDown = 6 }
 
-    // No keyboard, mouse or touch ever reaches the game here; taps come through the host.
+    // No keyboard, mouse or touch ever reaches the game here; taps come through the host, and a key that the host
+    // presses (Engine.PressKey) is down for one frame.
     public static class Input
     {
+        internal static KeyCode pressed;
+        internal static int pressedFrame = -1;
         public static Vector3 mousePosition { get { return Vector3.zero; } }
         public static int touchCount { get { return 0; } }
         public static Touch[] touches { get { return new Touch[0]; } }
@@ -42,9 +45,9 @@ namespace UnityEngine
         public static bool imeIsSelected { get { return false; } }
         public static string compositionString { get { return ""; } }
         public static Touch GetTouch(int index) { return default(Touch); }
-        public static bool GetKey(KeyCode key) { return false; }
+        public static bool GetKey(KeyCode key) { return GetKeyDown(key); }
         public static bool GetKey(string name) { return false; }
-        public static bool GetKeyDown(KeyCode key) { return false; }
+        public static bool GetKeyDown(KeyCode key) { return key == pressed && Time.frameCount == pressedFrame; }
         public static bool GetKeyDown(string name) { return false; }
         public static bool GetKeyUp(KeyCode key) { return false; }
         public static bool GetKeyUp(string name) { return false; }

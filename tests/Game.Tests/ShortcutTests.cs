@@ -27,6 +27,15 @@ namespace Game.Tests
 			Assert.DoesNotContain("UIHerodoor(Clone)", screens[5]);
 		}
 
+		// The device's back key (Escape) on a screen opened from Home goes back as the on-screen back button does.
+		[Fact]
+		public void BackKeyReturnsFromAScreenOpenedFromHome()
+		{
+			var run = new PlayRun().Run(Start + "click " + Home + "PVPBtn\nwait 1\nclick " + War + "01_PVP\nwait 4\nkey Escape\nwait 4\nscreen");
+			Assert.DoesNotContain(run.Screen, l => l.Contains("UIPVP_Index(Clone)"));
+			Assert.Equal("Challenge", run.Label("UIHomeBtn(Clone)/Static/PVPBtn/Label"));
+		}
+
 		[Fact]
 		public void LockedEntryStaysOnHomeWithItsMessage()
 		{
