@@ -77,11 +77,13 @@ namespace GameServer
             }
             Console.Error.WriteLine("request " + body);
             string replies = (sub == null ? null : ReadReplyFile(cmd + "_" + sub)) ?? ReadReplyFile(cmd.ToString()) ?? "[]";
-            return "{\"key\":" + (key + 1) + ",\"replies\":" + replies + "}";
+            // A file holding an object (a server error, {"err": …, "msg": …}) is the answer as it is.
+            return replies.TrimStart().StartsWith("{") ? replies : "{\"key\":" + (key + 1) + ",\"replies\":" + replies + "}";
         }
 
         // A command that carries a sub-command in its first data field (NetRequest.requestCommand's numbered
-        // commands all go out as one command) may have its own file, <cmd>_<first field>.json.
+        // commands all go out as one command) or in a field "action" (the billing actions) may have its own file,
+        // <cmd>_<that field>.json.
         private static bool ReadCommand(string body, out int cmd, out int key, out string sub)
         {
             cmd = 0;
@@ -104,7 +106,7 @@ namespace GameServer
                     }
                     JsonElement first;
                     if (root.TryGetProperty("data", out value) && value.ValueKind == JsonValueKind.Object
-                        && value.TryGetProperty("0", out first) && first.ValueKind == JsonValueKind.Number)
+                        && (value.TryGetProperty("0", out first) || value.TryGetProperty("action", out first)) && first.ValueKind == JsonValueKind.Number)
                     {
                         sub = first.GetRawText();
                     }

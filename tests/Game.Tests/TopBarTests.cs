@@ -44,13 +44,16 @@ namespace Game.Tests
 		{
 			var run = Player();
 			run.Replies["8"] = "[{\"cmd\": 9, \"data\": {\"status\": 0, \"goods\": {\"0\": {\"id\": 1, \"amount\": 100, \"icon\": \"gold1\", \"productId\": \"gold100\", \"itemId\": 2, \"itemAmount\": 100, \"itemParam1\": 0, \"itemParam2\": 0, \"price\": \"0.99\"}}}}]";
-			run.Replies["12"] = "[{\"cmd\": 13, \"data\": {\"status\": 0, \"action\": 1, \"productId\": \"gold100\", \"ujOrderId\": \"o1\"}}]";
-			run.Run(Start + "click " + Bar + "ShopMoney/ShopMoney_Plus\nwait 2\nscreen\nclick " + Ui + "UIBuyGold(Clone)/MainFrame_Android/Item_1\nwait 1\nscreen");
+			run.Replies["12_1"] = "[{\"cmd\": 13, \"data\": {\"status\": 0, \"action\": 1, \"productId\": \"gold100\", \"ujOrderId\": \"o1\"}}]";
+			// The server refuses the unpaid order's update: the shop shows its billing error once and buys no more.
+			run.Replies["12_3"] = "[{\"cmd\": 13, \"data\": {\"status\": 5, \"action\": 3}}]";
+			run.Run(Start + "click " + Bar + "ShopMoney/ShopMoney_Plus\nwait 2\nscreen\nclick " + Ui + "UIBuyGold(Clone)/MainFrame_Android/Item_1\nwait 3\nscreen");
 			Assert.Contains("MainFrame_Android/Item_1/Label = 100 Diamonds\n", run.Output.Split("--- screen\n")[1]);
-			Assert.Contains(run.Requests, r => r.StartsWith("{\"cmd\":12,") && r.Contains("\"action\":1") && r.Contains("\"itemId\":1"));
+			Assert.Single(run.Requests, r => r.StartsWith("{\"cmd\":12,") && r.Contains("\"action\":1") && r.Contains("\"itemId\":1"));
 			Assert.Contains(run.Requests, r => r.StartsWith("{\"cmd\":12,") && r.Contains("\"action\":3,\"statusMsg\":\"unpaid\""));
 			Assert.DoesNotContain(run.Requests, r => r.Contains("\"action\":2"));
 			Assert.Equal("50", run.Label("ShopMoney/ShopMoneyLabel"));
+			Assert.Equal("billing error:5", run.Label("UI_MessageBox2(Clone)/UI/Main/Label_content"));
 		}
 	}
 }
