@@ -105,6 +105,8 @@ public class LoadInfoReply : NetReplyBase
         // The PLAYER bit is set before listeners are notified, so handlers see the player as
         // loaded.
         DefConst.loadState |= (int)eLoadState.PLAYER;
+        // The one-second tick of the points and the managers runs from the player's load on.
+        new TimeCounter();
         SubjectNotify(eSubjectKind.ON_LOAD_INFO_REPLY, 
                       new ArrayList() { obj }
                      );

@@ -63,5 +63,23 @@ namespace Game.Tests
 			Assert.Null(run.Label("UIADBtn(Clone)/Dynamic/BTN/Label"));
 			Assert.Equal("Maintenance at noon", run.Label("UIBroadcast(Clone)/Label"));
 		}
+
+		// EP 30 of 60, its last point 280 seconds before the server's time (kind 29); a point comes every 300 seconds (formula row 400).
+		[Fact]
+		public void EpComesBackOverTime()
+		{
+			const string Ep = "UIHomeInfo(Clone)/EP/";
+			var run = new PlayRun();
+			run.Replies["101"] = run.Replies["101"].Replace("\"5\": 0,", "\"5\": 1699999720,").TrimEnd().TrimEnd(']')
+				+ ",{\"cmd\": 104, \"data\": {\"0\": 29, \"1\": 1700000000, \"2\": 0}}]";
+			run.Run(PlayRun.StartToHome + "screen\nwait 5\nscreen\nwait 12\nscreen");
+			string[] screens = run.Output.Split("--- screen\n");
+			int Left(string screen) => int.Parse(screen.Split('\n').First(l => l.Contains(Ep + "EPtimeLabel = ")).Split(" = ")[1].TrimEnd('s'));
+			// The timer counts down the five seconds waited, then the point comes and the next one is 300 seconds off.
+			Assert.Contains(Ep + "EPLabel = 30\n", screens[2]);
+			Assert.InRange(Left(screens[1]) - Left(screens[2]), 4, 6);
+			Assert.Equal("31", run.Label(Ep + "EPLabel"));
+			Assert.StartsWith("4m ", run.Label(Ep + "EPtimeLabel"));
+		}
 	}
 }
