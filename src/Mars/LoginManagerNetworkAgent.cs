@@ -1,4 +1,5 @@
 using System.Collections;
+using EldaTor;
 using LitJson;
 
 namespace Mars
@@ -81,6 +82,19 @@ namespace Mars
 		{
 			LoginManager.IsNewAccount = obj.ContainsKey("new") ? (int)obj["new"] : 0;
 			LoginManager.SetPlayer(obj["pid"].ToString(), obj["password"].ToString());
+		}
+
+		/// <summary>
+		/// A login that got no answer. NetResend leaves it to this layer on the start screen, which
+		/// shows it as its own connection check shows a broken connection and stays for another try.
+		/// </summary>
+		internal void onLoginFail()
+		{
+			if (MainBaseBehaviour.procMgr.curProcID == eProcID.Startup || MainBaseBehaviour.procMgr.curProcID == eProcID.None)
+			{
+				MainBaseBehaviour.procMgr.showWaiting(false);
+				MainBaseBehaviour.procMgr.showMsgBox(string.Empty, TableManager.GetString(10004));
+			}
 		}
 
 		internal void onHashedAccountIdReply(JsonData obj)

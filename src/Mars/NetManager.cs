@@ -238,6 +238,10 @@ namespace Mars
 			}
 			this._sending = null;
 			this.keep(c);
+			if (c.cmd == eNetCmd_Shared.Login)
+			{
+				LoginManager.network_agent.onLoginFail();
+			}
 			NetResend.instance.onNetworkError(NetManager.errorType(error), error);
 		}
 

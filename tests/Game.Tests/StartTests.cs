@@ -26,5 +26,15 @@ namespace Game.Tests
 			Assert.Null(run.Label("UISubPlayerInfo(Clone)/NameLabel/Text_title"));
 			Assert.DoesNotContain(run.Requests, r => r.StartsWith("{\"cmd\":101"));
 		}
+
+		[Fact]
+		public void ALoginThatCannotConnectSaysSoAndTryingAgainReachesHome()
+		{
+			const string QuickStart = "click " + PlayRun.Center + "dev_Panel_ServerList(Clone)/btLoginByOneClick\n";
+			PlayRun run = new PlayRun().Run("wait 5\nclick " + PlayRun.Center + "UIStartPage(Clone)/Sprite_startpage\nwait 1\nserver stop\n" + QuickStart
+				+ "wait 10\nscreen\nclick " + PlayRun.Center + "UI_MessageBox2(Clone)/Colliders/1btn_yes\nwait 1\nserver start\n" + QuickStart + "wait 5\nscreen");
+			Assert.Contains("UI_MessageBox2(Clone)/UI/Main/Label_content = The connection failed. Please try again later.\n", run.Output.Split("--- screen\n")[1]);
+			Assert.Equal("Aria", run.Label("UISubPlayerInfo(Clone)/NameLabel/Text_title"));
+		}
 	}
 }
