@@ -101,12 +101,12 @@ public class ProcHeroListHalf : ProcBase
 				_uiHeroListHalf.updateTrainCardList();
 				_uiTrainCardList.updateLabel();
 				break;
-			// The add-experience reply switches straight to the by-level screen. It carries the
-			// four reply values after a leading 0, and the waiting overlay opened by
-			// sendAddCardExp is closed here.
+			// The add-experience reply switches straight to the hero's info, whose leading 0 plays
+			// the level-experience effect from the four reply values, and the waiting overlay
+			// opened by sendAddCardExp is closed here.
 			case eSubjectKind.ON_ADD_CARD_EXP_REPLY:
 				PlayerData.instance.tweenResetState = true;
-				MainBaseBehaviour.procMgr.switchToProc(eProcID.HeroListHalfByLevel, new ArrayList() { 0, (int)args[0], (int)args[1], (int)args[2], (int)args[3] });
+				MainBaseBehaviour.procMgr.switchToProc(eProcID.HeroInfo, new ArrayList() { 0, (int)args[0], (int)args[1], (int)args[2], (int)args[3] });
 				MainBaseBehaviour.procMgr.showWaiting(false);
 				break;
 			case eSubjectKind.ON_UPDATE_MONEY_REPLY:
