@@ -138,6 +138,9 @@ public class StateControl : MonoBehaviour
         FriendChaHandler.Instance.Dispose();
 
         SceneChaMgr.ClearAllCharacters();
+        // The battle ends with its team, so the event clips that run on until the scene unloads do
+        // not take the cleared team for a lost fight.
+        BattleClip.IsInBattle = false;
 
         if (MapData.Areas != null)
         {
