@@ -48,5 +48,18 @@ namespace Game.Tests
 			Assert.Contains(run.Requests, r => r.StartsWith("{\"cmd\":1303") && r.Contains("\"1\":\"3002\",\"2\":1,\"3\":0"));
 			Assert.Contains("dev_Panel_LoadingScreen_bar(Clone)/UI/Static/Label_desc = Loading....", run.Output);
 		}
+
+		[Fact]
+		public void AnArenaFightShortOfCpSaysSoAndOkOpensTheCpRefill()
+		{
+			PlayRun run = new PlayRun();
+			run.Replies["1307"] = "[{\"cmd\":1308,\"data\":{\"0\":{\"0\":3,\"1\":1,\"5\":120},\"1\":{\"3002\":{\"0\":\"Eve\",\"1\":9,\"3\":150,\"4\":10000200,\"5\":10000200}}}}]";
+			run.Replies["1311"] = "[{\"cmd\":1312,\"data\":{\"0\":1,\"1\":\"3002\"}}]";
+			run.Replies["1303"] = "[{\"cmd\":108,\"data\":{\"0\":-29,\"1\":{}}}]";
+			run.Run(PlayRun.StartToHome + WarPanel + "05_DestinyPVP\nwait 3\nclick " + PlayRun.Right + "UIArena_Index(Clone)/Rival/Enemyinfo_1/Button_Challenge\nwait 2\nclick " + PlayRun.Right
+				+ "UIArena_Index(Clone)/Fight/Property_1/Button_Fight\nwait 1\nscreen\nclick " + PlayRun.Center + "UI_MessageBox2(Clone)/Colliders/1btn_yes\nwait 1\nscreen");
+			Assert.Contains("UI_MessageBox2(Clone)/UI/Main/Label_content = Not enough CP.", run.Output);
+			Assert.Equal("Refill CP", run.Label("UIAdd(Clone)/MainFrame/Label_title"));
+		}
 	}
 }
