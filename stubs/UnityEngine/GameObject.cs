@@ -63,7 +63,7 @@ namespace UnityEngine
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
         public Component AddComponent(string className) { Type t = Engine.FindType(className); return t == null ? null : AddComponent(t); }
         public Component AddComponent(Type componentType) { return AddComponent(componentType, false); }
-        Component AddComponent(Type componentType, bool wire)
+        internal Component AddComponent(Type componentType, bool wire)
         {
             if (componentType == typeof(Transform)) return _transform;
             foreach (RequireComponent r in componentType.GetCustomAttributes(typeof(RequireComponent), true))
@@ -113,10 +113,13 @@ namespace UnityEngine
             return null;
         }
 
+        // The game's marker behaviours: data that its code adds to an object to tell it apart (a list row's key). A prefab holds
+        // one only where its data says so; a lookup on a placeholder makes none.
+        static readonly string[] markers = { "KeyDataScript", "StringDataScript" };
         internal Component Lookup(Type type, bool addOnPlaceholder)
         {
             foreach (Component c in components) if (!c.destroyed && type.IsInstanceOfType(c)) return c;
-            if (addOnPlaceholder && placeholder && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !type.ContainsGenericParameters)
+            if (addOnPlaceholder && placeholder && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !type.ContainsGenericParameters && Array.IndexOf(markers, type.Name) < 0)
                 return AddComponent(type, true);
             return null;
         }

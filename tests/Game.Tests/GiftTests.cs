@@ -30,6 +30,24 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void LevelGiftBuyAsksFirstThenSendsThePurchase()
+		{
+			var run = new PlayRun();
+			// 100 diamonds; the Lv 3 gift (point 1) is claimed, not bought.
+			run.Replies["700"] = "[{\"cmd\":104,\"data\":{\"0\":13,\"1\":0,\"2\":0}},{\"cmd\":104,\"data\":{\"0\":6,\"1\":100,\"2\":0}}]";
+			run.Replies["852"] = "[{\"cmd\":1401,\"data\":{\"0\":{\"1\":1},\"1\":{}}},{\"cmd\":853,\"data\":{\"0\":70,\"1\":500,\"2\":0,\"3\":0}}]";
+			run.Replies["1406"] = "[{\"cmd\":1407,\"data\":{\"0\":1,\"1\":{\"0\":101},\"2\":{\"0\":3}}}]";
+			run.Run(PlayRun.StartToHome +
+				"click _GameEntry/2dGUIRoot/2dGUI_Camera/2dGUI_Anchor-Top/UICrazymoneyBtn(Clone)\nwait 1\nclick " + PlayRun.Right + "UIGiftToggle(Clone)/Grid/LevelUp\nwait 1\n" +
+				"click " + PlayRun.Right + "UILevelPackageList(Clone)/SV/svi00/BuyBtn\nwait 1\nscreen\nclick " + PlayRun.Center + "UI_MessageBox2(Clone)/Colliders/2btn_yes\nwait 2\nscreen");
+			string[] screens = run.Output.Split("--- screen\n");
+
+			Assert.Contains("UI_MessageBox2(Clone)/UI/Main/2btn/Button_yes/Label = OK", screens[1]);
+			Assert.Single(run.Requests, r => r.StartsWith("{\"cmd\":1406,") && r.EndsWith("\"data\":{\"0\":1}}"));
+			Assert.Contains("rewardItem0/Label_Number = x3", screens[2]);
+		}
+
+		[Fact]
 		public void RouletteSpinShowsItemAndSpinsLeft_NoneLeftIsRefused()
 		{
 			var run = new PlayRun();
