@@ -70,12 +70,11 @@ public class UIBasicSprite : UIWidget
 public class UISprite : UIBasicSprite
 {
 	UIAtlas mAtlas;
-	string mSpriteName;
+	[SerializeField] string mSpriteName;
 
 	// A sprite of a blank placeholder holds the atlas its prefab would give it: a blank one.
 	public UIAtlas atlas { get { if (mAtlas == null) mAtlas = UIAtlas.Blank(); return mAtlas; } set { mAtlas = value; } }
-	// A prefab's numbered sprite part (Sprite_1 …) shows a sprite from the start: the one named as the part.
-	public string spriteName { get { return mSpriteName ?? (gameObject.placeholder && System.Text.RegularExpressions.Regex.IsMatch(gameObject.name, "^Sprite_[0-9]+$") ? gameObject.name : null); } set { mSpriteName = value; } }
+	public string spriteName { get { return mSpriteName; } set { mSpriteName = value; } }
 	public bool isValid { get { return GetAtlasSprite() != null; } }
 
 	public UISpriteData GetAtlasSprite() { return mAtlas != null ? mAtlas.GetSprite(mSpriteName) : null; }
