@@ -66,6 +66,9 @@ static class Program
 		}
 		GameObject go = GameObject.Find(word[1]);
 		if (go == null) throw new Exception("no object at " + word[1]);
+		// A prefab's part that this lookup has only now made holds nothing yet: it is on screen for a frame, in which its
+		// window gives it what the window gives each of its parts (a forwarder), before the tap reaches it.
+		if (word[0] != "type" && go.GetComponents<Component>().Length == 1) Frames(1);
 		switch (word[0])
 		{
 			case "click":
