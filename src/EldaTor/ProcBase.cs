@@ -77,7 +77,8 @@ namespace EldaTor
 			set
 			{
 				_visible = value;
-				V_postVisible(value);
+				// A proc destroyed meanwhile (a callback that restarted the game) has no windows left to show or hide.
+				if (!_bDestroyed) V_postVisible(value);
 			}
 		}
 
