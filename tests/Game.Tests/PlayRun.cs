@@ -31,6 +31,21 @@ namespace Game.Tests
 				Replies[Path.GetFileNameWithoutExtension(f)] = File.ReadAllText(f);
 		}
 
+		// A rival's team of one level-1 card, as the enter answers of a PVP, arena or war fight give it, and the reward of the
+		// rival fight's event 2001 (300 money) that comes with the answer.
+		public const string RivalTeam = "{\"1\":{\"0\":7,\"1\":{\"0\":10000300,\"1\":1},\"2\":{}}}";
+		public const string RivalReward = "{\"cmd\":208,\"data\":{\"0\":2001,\"1\":0,\"2\":300,\"3\":{},\"4\":{}}}";
+
+		// The login's player gets two level-9 cards (uids 1 and 2) and the decks given (the deck list's JSON); the
+		// attribute check that a won fight asks for passes.
+		public PlayRun Team(string decks)
+		{
+			Replies["101"] = Replies["101"].Replace("{\"cmd\": 400, \"data\": {\"0\": {}}}", "{\"cmd\": 400, \"data\": {\"0\": {\"1\": {\"0\": 10000100, \"1\": 9}, \"2\": {\"0\": 10000200, \"1\": 9}}}}")
+				.Replace("{\"cmd\": 450, \"data\": {\"0\": {}}}", "{\"cmd\": 450, \"data\": {\"0\": " + decks + "}}");
+			Replies["1551"] = "[{\"cmd\":1551,\"data\":{\"0\":true}}]";
+			return this;
+		}
+
 		public static string Root { get { return Path.GetFullPath(Path.Combine(Here(), "../../..")); } }
 
 		static string Here([CallerFilePath] string path = "") { return path; }
