@@ -15,8 +15,10 @@ static class Scenes
 		SceneTable.Register("FlippingBook", BuildFlippingBook);
 		SceneTable.Register("^GameEntry", () => { });
 		// The stage scenes that the sub-zone table names.
-		foreach (string stage in new[] { "stage_101", "stage_102", "stage_103", "stage_201", "stage_501", "stage_boss1", "stage_boss2", "FirstChapter" })
-			SceneTable.Register(stage, BuildStage);
+		foreach (string stage in new[] { "stage_101", "stage_102", "stage_103", "stage_201", "stage_501", "stage_boss1", "stage_boss2" })
+			SceneTable.Register(stage, () => BuildStage());
+		// The tutorial's first chapter, whose area names its event itself (no server gives one).
+		SceneTable.Register("FirstChapter", () => BuildStage("1000"));
 		// The developer tools' scenes (opened in the editor, not loaded by the game).
 		SceneTable.Register("FXEditor", BuildFXEditor);
 		SceneTable.Register("FXLevel", () => { });
@@ -62,8 +64,8 @@ static class Scenes
 	}
 
 	// A stage (loaded beside GameLoad): the stage root and the area root with its one area, its path, its control and
-	// its event root.
-	static void BuildStage()
+	// its event root, and the event the area names.
+	static void BuildStage(string eventName = GameEventProcessor.noneEventName)
 	{
 		new GameObject("RootStage").tag = "RootStage";
 		GameObject areas = new GameObject("RootArea");
@@ -74,7 +76,9 @@ static class Scenes
 		area.AddComponent<AreaControl>();
 		GameObject eventRoot = new GameObject(StageDefine.eventRootName);
 		eventRoot.transform.parent = area.transform;
-		area.AddComponent<GameEventProcessor>().eventRoot = eventRoot.transform;
+		GameEventProcessor processor = area.AddComponent<GameEventProcessor>();
+		processor.eventRoot = eventRoot.transform;
+		processor.eventName = eventName;
 	}
 
 	// The zone book: the ring's centre "Sphere", the "World" holding the books, and the book camera.
