@@ -7,6 +7,7 @@ namespace Game.Tests
 	{
 		const string WarPanel = "click " + PlayRun.Bottom + "UIHomeBtn(Clone)/Static/PVPBtn\nwait 1\nclick " + PlayRun.Right + "UI_WarPanel_test(Clone)/War/Grid/";
 		const string Rivals = "[{\"cmd\":756,\"data\":{\"0\":{\"2001\":{\"0\":\"Ann\",\"1\":7,\"3\":150,\"4\":10000100,\"5\":6},\"2002\":{\"0\":\"Bob\",\"1\":8,\"3\":160,\"4\":10000200,\"5\":7},\"2003\":{\"0\":\"Cid\",\"1\":9,\"3\":170,\"4\":10000300,\"5\":8}}}}]";
+		const string ArenaLock = "[{\"cmd\":1312,\"data\":{\"0\":1,\"1\":\"3002\"}}]";
 		const string ArenaRivals = "[{\"cmd\":1308,\"data\":{\"0\":{\"0\":3,\"1\":1,\"5\":120},\"1\":{\"3001\":{\"0\":\"Dan\",\"1\":7,\"3\":130,\"4\":10000100,\"5\":10000100},\"3002\":{\"0\":\"Eve\",\"1\":9,\"3\":150,\"4\":10000200,\"5\":10000200}}}}]";
 		const string Arena = PlayRun.StartToHome + WarPanel + "05_DestinyPVP\nwait 3\nscreen\nclick " + PlayRun.Right + "UIArena_Index(Clone)/Rival/Enemyinfo_2/Button_Challenge\nwait 2\nclick " + PlayRun.Right + "UIArena_Index(Clone)/Fight/Property_1/Button_Fight\n";
 		const string Lobby = PlayRun.StartToHome + WarPanel + "01_PVP\nwait 3\nclick " + PlayRun.Right + "UIPVP_Index(Clone)/Button_Join\nwait 2\nscreen\nclick " + PlayRun.Right + "UIPVP_Fight(Clone)/Enemyinfo_2/PVPBtn\nwait 0.5\nscreen";
@@ -47,7 +48,7 @@ namespace Game.Tests
 		{
 			PlayRun run = new PlayRun().Team("{\"0\": {\"0\": 1, \"1\": 2}, \"1\": {\"0\": 1, \"1\": 2}, \"2\": {\"0\": 1, \"1\": 2}}");
 			run.Replies["1307"] = ArenaRivals;
-			run.Replies["1311"] = "[{\"cmd\":1312,\"data\":{\"0\":1,\"1\":\"3002\"}}]";
+			run.Replies["1311"] = ArenaLock;
 			run.Replies["1303"] = "[{\"cmd\":1304,\"data\":{\"0\":900001,\"1\":2001,\"2\":\"3002\",\"3\":150,\"4\":1,\"5\":" + PlayRun.RivalTeam + "}}," + PlayRun.RivalReward + "]";
 			run.Replies["1306"] = "[{\"cmd\":1317,\"data\":{}}]";
 			run.Run(Arena + "wait 60\nscreen");
@@ -72,7 +73,7 @@ namespace Game.Tests
 		{
 			PlayRun run = new PlayRun();
 			run.Replies["1307"] = ArenaRivals;
-			run.Replies["1311"] = "[{\"cmd\":1312,\"data\":{\"0\":1,\"1\":\"3002\"}}]";
+			run.Replies["1311"] = ArenaLock;
 			run.Replies["1303"] = "[{\"cmd\":1304,\"data\":{\"0\":900001,\"1\":0,\"2\":\"3002\",\"3\":150,\"4\":1,\"5\":{}}}]";
 			run.Run(Arena + "wait 0.5\nscreen");
 			Assert.Contains(PlayRun.Right + "UIArena_Index(Clone)/Rival/Enemyinfo_2/Label_Name = Eve[00CC00](Lv.9)[-]", run.Output);
@@ -86,11 +87,10 @@ namespace Game.Tests
 		public void AnArenaFightShortOfCpSaysSoAndOkOpensTheCpRefill()
 		{
 			PlayRun run = new PlayRun();
-			run.Replies["1307"] = "[{\"cmd\":1308,\"data\":{\"0\":{\"0\":3,\"1\":1,\"5\":120},\"1\":{\"3002\":{\"0\":\"Eve\",\"1\":9,\"3\":150,\"4\":10000200,\"5\":10000200}}}}]";
-			run.Replies["1311"] = "[{\"cmd\":1312,\"data\":{\"0\":1,\"1\":\"3002\"}}]";
+			run.Replies["1307"] = ArenaRivals;
+			run.Replies["1311"] = ArenaLock;
 			run.Replies["1303"] = "[{\"cmd\":108,\"data\":{\"0\":-29,\"1\":{}}}]";
-			run.Run(PlayRun.StartToHome + WarPanel + "05_DestinyPVP\nwait 3\nclick " + PlayRun.Right + "UIArena_Index(Clone)/Rival/Enemyinfo_1/Button_Challenge\nwait 2\nclick " + PlayRun.Right
-				+ "UIArena_Index(Clone)/Fight/Property_1/Button_Fight\nwait 1\nscreen\nclick " + PlayRun.Center + "UI_MessageBox2(Clone)/Colliders/1btn_yes\nwait 1\nscreen");
+			run.Run(Arena + "wait 1\nscreen\nclick " + PlayRun.Center + "UI_MessageBox2(Clone)/Colliders/1btn_yes\nwait 1\nscreen");
 			Assert.Contains("UI_MessageBox2(Clone)/UI/Main/Label_content = Not enough CP.", run.Output);
 			Assert.Equal("Refill CP", run.Label("UIAdd(Clone)/MainFrame/Label_title"));
 		}
