@@ -1,6 +1,6 @@
 // The host's part (what the Unity player does): starts the game-server stand-in on a reply folder,
 // registers the scenes with the engine stand-in, loads the start scene, runs frames and reads the
-// typed commands click / press / type / key / wait / server / screen / quit from standard input.
+// typed commands click / press / type / drag / key / wait / server / screen / quit from standard input.
 using System;
 using System.Globalization;
 using UnityEngine;
@@ -8,6 +8,7 @@ using UnityEngine;
 static class Program
 {
 	const int SettleFrames = 15;
+	const int DragFrames = 10;
 	static GameServer.ReplyServer server;
 
 	static int Main(string[] args)
@@ -86,6 +87,22 @@ static class Program
 				Frames((int)Math.Ceiling(float.Parse(word[2], CultureInfo.InvariantCulture) * 30));
 				UICamera.Notify(go, "OnPress", false);
 				break;
+			case "drag":
+				// A finger down on the first object's screen point, moved over frames to the second's and lifted there.
+				GameObject to = GameObject.Find(word[2]);
+				if (to == null) throw new Exception("no object at " + word[2]);
+				Vector3 from = Camera.main.WorldToScreenPoint(go.transform.position), end = Camera.main.WorldToScreenPoint(to.transform.position);
+				// The finger is on the world, on no widget: NGUI hovers nothing under it.
+				UICamera.hoveredObject = null;
+				UnityEngine.Engine.SetTouch(TouchPhase.Began, from);
+				for (int i = 1; i <= DragFrames; i++)
+				{
+					Frames(1);
+					UnityEngine.Engine.SetTouch(TouchPhase.Moved, Vector3.Lerp(from, end, i / (float)DragFrames));
+				}
+				Frames(1);
+				UnityEngine.Engine.SetTouch(TouchPhase.Ended, end);
+				break;
 			case "type":
 				UIInput input = go.GetComponent<UIInput>();
 				input.value = word.Length > 2 ? word[2] : string.Empty;
@@ -97,7 +114,7 @@ static class Program
 		Frames(SettleFrames);
 	}
 
-	// A path may hold spaces: `click` takes the rest of the line, `press` all but its last word, `type` its first word.
+	// A path may hold spaces: `click` takes the rest of the line, `press` all but its last word, `type` and `drag` their first word.
 	static string[] Words(string line)
 	{
 		string[] word = line.Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);

@@ -49,8 +49,10 @@ static class Scenes
 		GameObject cam = new GameObject("Main Camera");
 		cam.transform.parent = spot.transform;
 		cam.tag = "MainCamera";
-		cam.AddComponent<Camera>();
-		cam.AddComponent<FingerControl>().selectLine = Engine.CreatePlaceholder("SelectLine").GetComponent<SelectLine>();
+		Camera camera = cam.AddComponent<Camera>();
+		FingerControl finger = cam.AddComponent<FingerControl>();
+		finger.inputCamera = camera;
+		finger.selectLine = Engine.CreatePlaceholder("SelectLine").GetComponent<SelectLine>();
 		// The area's walls, which follow the camera.
 		GameObject wall = new GameObject("AreaWall");
 		wall.transform.parent = cam.transform;

@@ -169,19 +169,43 @@ namespace UnityEngine
         public const int DefaultRaycastLayers = -5;
         public const int AllLayers = -1;
         public const int IgnoreRaycastLayer = 4;
-        // Nothing is ever hit: no physics here.
-        public static bool Raycast(Ray ray) { return false; }
-        public static bool Raycast(Ray ray, float maxDistance) { return false; }
-        public static bool Raycast(Ray ray, float maxDistance, int layerMask) { return false; }
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo) { hitInfo = default(RaycastHit); return false; }
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { hitInfo = default(RaycastHit); return false; }
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask) { hitInfo = default(RaycastHit); return false; }
-        public static bool Raycast(Vector3 origin, Vector3 direction) { return false; }
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance) { return false; }
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask) { return false; }
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo) { hitInfo = default(RaycastHit); return false; }
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance) { hitInfo = default(RaycastHit); return false; }
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask) { hitInfo = default(RaycastHit); return false; }
+        // A ray hits the nearest enabled collider of an active object whose layer is in the mask, at the collider's bounds
+        // (no other physics here).
+        public static bool Raycast(Ray ray) { return Raycast(ray, Mathf.Infinity); }
+        public static bool Raycast(Ray ray, float maxDistance) { return Raycast(ray, maxDistance, DefaultRaycastLayers); }
+        public static bool Raycast(Ray ray, float maxDistance, int layerMask) { RaycastHit hit; return Raycast(ray, out hit, maxDistance, layerMask); }
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo) { return Raycast(ray, out hitInfo, Mathf.Infinity); }
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { return Raycast(ray, out hitInfo, maxDistance, DefaultRaycastLayers); }
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
+        {
+            hitInfo = default(RaycastHit);
+            float best = maxDistance;
+            foreach (Collider c in Object.FindObjectsOfType(typeof(Collider)))
+            {
+                if (!c.enabled || (layerMask & (1 << c.gameObject.layer)) == 0) continue;
+                // The distances along the ray between which it is inside the bounds, axis by axis.
+                Bounds b = c.bounds;
+                float near = 0f, far = best;
+                for (int i = 0; i < 3 && near <= far; i++)
+                {
+                    float o = ray.origin[i], d = ray.direction[i];
+                    if (d == 0f) { if (o < b.min[i] || o > b.max[i]) far = -1f; continue; }
+                    float t1 = (b.min[i] - o) / d, t2 = (b.max[i] - o) / d;
+                    near = Mathf.Max(near, Mathf.Min(t1, t2));
+                    far = Mathf.Min(far, Mathf.Max(t1, t2));
+                }
+                if (near > far || hitInfo.collider != null && near >= best) continue;
+                best = near;
+                hitInfo = new RaycastHit { collider = c, point = ray.GetPoint(near), distance = near };
+            }
+            return hitInfo.collider != null;
+        }
+        public static bool Raycast(Vector3 origin, Vector3 direction) { return Raycast(new Ray(origin, direction)); }
+        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance) { return Raycast(new Ray(origin, direction), maxDistance); }
+        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask) { return Raycast(new Ray(origin, direction), maxDistance, layerMask); }
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo) { return Raycast(new Ray(origin, direction), out hitInfo); }
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance) { return Raycast(new Ray(origin, direction), out hitInfo, maxDistance); }
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask) { return Raycast(new Ray(origin, direction), out hitInfo, maxDistance, layerMask); }
         public static RaycastHit[] RaycastAll(Ray ray) { return new RaycastHit[0]; }
         public static RaycastHit[] RaycastAll(Ray ray, float maxDistance) { return new RaycastHit[0]; }
         public static RaycastHit[] RaycastAll(Ray ray, float maxDistance, int layerMask) { return new RaycastHit[0]; }

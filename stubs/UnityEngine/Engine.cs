@@ -42,6 +42,13 @@ namespace UnityEngine
         public static GameObject CreatePlaceholder(string name) { return new GameObject(name) { placeholder = true }; }
         /// <summary>A device key pressed by the host: Input reports it down in the next frame only.</summary>
         public static void PressKey(KeyCode key) { Input.pressed = key; Input.pressedFrame = Time.frameCount + 1; }
+        /// <summary>A finger on the screen, set by the host: Input reports it, in that phase at that point, in the next frame only.</summary>
+        public static void SetTouch(TouchPhase phase, Vector2 position)
+        {
+            Vector2 delta = phase == TouchPhase.Began ? Vector2.zero : position - Input.touch.position;
+            Input.touch = new Touch { phase = phase, position = position, deltaPosition = delta, deltaTime = Time.deltaTime, tapCount = 1 };
+            Input.touchFrame = Time.frameCount + 1;
+        }
         /// <summary>Set by Application.Quit.</summary>
         public static bool QuitRequested { get; internal set; }
 

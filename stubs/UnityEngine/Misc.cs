@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Input (the keys the host presses), immediate-mode GUI (draws nothing), Gizmos, Graphics,
+// Stand-in for the Unity engine: Input (the keys and the touch the host presses), immediate-mode GUI (draws nothing), Gizmos, Graphics,
 // Font and the Android Java bridge.
 using System;
 using System.Collections.Generic;
@@ -27,15 +27,17 @@ namespace UnityEngine
     }
     public enum DeviceOrientation { Unknown = 0, Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, FaceUp = 5, FaceDown = 6 }
 
-    // No keyboard, mouse or touch ever reaches the game here; taps come through the host, and a key that the host
-    // presses (Engine.PressKey) is down for one frame.
+    // No keyboard or mouse ever reaches the game here; taps come through the host, a key that the host presses
+    // (Engine.PressKey) is down for one frame, and so is the touch it sets (Engine.SetTouch).
     public static class Input
     {
         internal static KeyCode pressed;
         internal static int pressedFrame = -1;
+        internal static Touch touch;
+        internal static int touchFrame = -1;
         public static Vector3 mousePosition { get { return Vector3.zero; } }
-        public static int touchCount { get { return 0; } }
-        public static Touch[] touches { get { return new Touch[0]; } }
+        public static int touchCount { get { return Time.frameCount == touchFrame ? 1 : 0; } }
+        public static Touch[] touches { get { return touchCount > 0 ? new[] { touch } : new Touch[0]; } }
         public static bool multiTouchEnabled { get; set; }
         public static bool anyKey { get { return false; } }
         public static bool anyKeyDown { get { return false; } }
@@ -44,7 +46,7 @@ namespace UnityEngine
         public static DeviceOrientation deviceOrientation { get { return DeviceOrientation.Unknown; } }
         public static bool imeIsSelected { get { return false; } }
         public static string compositionString { get { return ""; } }
-        public static Touch GetTouch(int index) { return default(Touch); }
+        public static Touch GetTouch(int index) { return index < touchCount ? touch : default(Touch); }
         public static bool GetKey(KeyCode key) { return GetKeyDown(key); }
         public static bool GetKey(string name) { return false; }
         public static bool GetKeyDown(KeyCode key) { return key == pressed && Time.frameCount == pressedFrame; }

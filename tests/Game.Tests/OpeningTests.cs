@@ -36,6 +36,19 @@ namespace Game.Tests
 			Assert.DoesNotContain("UIHomeBtn", run.Output);
 		}
 
+		// After the opening the first chapter runs its tutorial: the welcome dialog, the kill lesson taken by a drag from the
+		// hero to the monster, the chest that opens, the farewell dialog; then it is won and its section (2) is saved.
+		[Fact]
+		public void The_first_chapter_is_won_by_a_drag_from_the_hero_to_the_monster()
+		{
+			const string Dialog = PlayRun.Center + "UITutorial(Clone)/Dialog";
+			PlayRun run = NewAccount().Run(PlayRun.StartToHome + "click " + Opening + "\nwait 8\nclick " + Dialog + "\nwait 3\n"
+				+ "drag players/10000700 NPCs/cha\nwait 20\nscreen\nclick " + Dialog + "\nwait 8\nscreen");
+			Assert.Contains("Dialog/textWriter/mLabel = Well done! The road ahead is open.", run.Output);
+			Assert.Contains("{\"cmd\":113,\"key\":3,\"data\":{\"0\":2}}", run.Requests);
+			Assert.Contains(run.Screen, l => l.Contains("UIAllClearResult(Clone)/"));
+		}
+
 		// Opening and first chapter done: at Home the next section's script shows its dialog; a tap turns its page,
 		// the next tap ends the step and the section (bit 4) is saved.
 		[Fact]
