@@ -78,7 +78,10 @@ namespace EldaTor
 			{
 				_visible = value;
 				// A proc destroyed meanwhile (a callback that restarted the game) has no windows left to show or hide.
-				if (!_bDestroyed) V_postVisible(value);
+				if (!_bDestroyed)
+				{
+					V_postVisible(value);
+				}
 			}
 		}
 
