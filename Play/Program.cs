@@ -62,6 +62,9 @@ static class Program
 				Console.WriteLine("--- screen");
 				GameObject root = GameObject.Find(Scenes.UIRoot);
 				if (root != null) Print(root.transform, Scenes.UIRoot);
+				// And what the scene's other root objects show, as the opening's cutscene holds its own captions.
+				foreach (GameObject top in GameObject.FindObjectsOfType<GameObject>())
+					if (top.transform.parent == null && top.name != "_GameEntry") Print(top.transform, top.name);
 				Console.WriteLine("---");
 				return;
 			case "key":

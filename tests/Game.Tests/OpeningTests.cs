@@ -21,6 +21,7 @@ namespace Game.Tests
 		{
 			PlayRun run = NewAccount().Run(PlayRun.StartToHome + "screen\nclick " + Opening + "\nwait 2");
 			Assert.DoesNotContain("no object at", run.Errors);
+			Assert.Contains("UICamera/Text01/scale/seqLabel01 = Long ago, the kingdom lived in peace.\n", run.Output);
 			Assert.DoesNotContain("UIHomeBtn", run.Output);
 			Assert.Contains(Save, run.Requests);
 		}
