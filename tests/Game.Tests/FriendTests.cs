@@ -32,19 +32,25 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void ASearchNeedsNineDigitsAndShowsTheServersNotFound()
+		public void ASearchNeedsNineDigitsAndShowsTheServersAnswer()
 		{
 			PlayRun run = WithFriends();
 			run.Replies["258"] = "[{\"cmd\": 260, \"data\": {\"0\": 0}}]";
-			string search = PlayRun.Right + "UIFriends_search(Clone)/";
-			run.Run(PlayRun.StartToHome + OpenFriends + "click " + PlayRun.Right + "UIFriends(Clone)/Toggle_Search\nwait 1\n"
-				+ "type " + search + "Input_search 12345\nclick " + search + "Button_search\nwait 1\nscreen\n"
-				+ "type " + search + "Input_search 100000009\nclick " + search + "Button_search\nwait 2\nscreen");
+			string search = PlayRun.Right + "UIFriends_search(Clone)/", open = OpenFriends + "click " + PlayRun.Right + "UIFriends(Clone)/Toggle_Search\nwait 1\n",
+				find = "type " + search + "Input_search 100000009\nclick " + search + "Button_search\nwait 2\nscreen\n";
+			run.Run(PlayRun.StartToHome + open + "type " + search + "Input_search 12345\nclick " + search + "Button_search\nwait 1\nscreen\n" + find);
 
 			Assert.Contains("UI_MessageBox2(Clone)/UI/Main/Label_content = Enter a 9-digit player ID.\n", run.Output);
 			Assert.Single(run.Requests, r => r.StartsWith("{\"cmd\":258"));
 			Assert.Contains(run.Requests, r => r.EndsWith("\"data\":{\"0\":\"100000009\"}}"));
 			Assert.Equal("No data", run.Label("UIFriends_search_Msg(Clone)/Main/Label_content"));
+
+			// Found: the box names the player, and Yes invites them (251) and says the request was sent.
+			run.Replies["258"] = "[{\"cmd\": 259, \"data\": {\"0\": \"100000009\", \"1\": {\"0\": \"Dan\", \"1\": 8, \"3\": 10000100, \"4\": 3}}}]";
+			run.Run(PlayRun.StartToHome + open + find + "click " + PlayRun.Right + "UIFriends_search_Msg(Clone)/Main/Button_yes\nwait 1\nscreen");
+			Assert.Contains("UIFriends_search_Msg(Clone)/Main/Label_content = Player found: Dan\n", run.Output);
+			Assert.Contains(run.Requests, r => r.StartsWith("{\"cmd\":251") && r.EndsWith("\"data\":{\"0\":\"100000009\"}}"));
+			Assert.Equal("Friend request sent.", run.Label("UI_MessageBox2(Clone)/UI/Main/Label_content"));
 		}
 	}
 }

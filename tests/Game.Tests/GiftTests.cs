@@ -18,7 +18,7 @@ namespace Game.Tests
 				"click " + PlayRun.Right + "UILevelPackageList(Clone)/SV/svi00\nwait 1\nscreen");
 			string[] screens = run.Output.Split("--- screen\n");
 
-			Assert.Contains("UICrazymoneyList(Clone)/Main/Label_money = Topped up: 500", screens[1]);
+			Assert.Contains("UICrazymoneyList(Clone)/Main/Label_money = 500 diamonds", screens[1]);
 			Assert.Contains("SV/svi00/Label_itemName = Top up 1000", screens[1]);
 			Assert.Contains("SV/svi01/Label_itemName = Top up 100", screens[1]);
 
