@@ -10,7 +10,7 @@ public class AppLovinListener : MonoBehaviour
 		{	
 			char cSeparator = '|';
 			string[] strArr = ev.Split(cSeparator);
-			double amount = double.Parse(strArr[1]);
+			double amount = double.Parse(strArr[1], System.Globalization.CultureInfo.InvariantCulture);
 			string currencyName = strArr[2];
 			Debug.Log("onAppLovinEventReceived!! amount : " + amount + ", currencyName : " + currencyName);
 		
