@@ -246,9 +246,9 @@ public class AtlasFetcherMgr {
 	}
 	
 	public void DownLoadAtlas( string spriteName) {
-		// Unlike the sprite overload, this platform check does not include iPhone, so iPhone takes
-		// the editor-path branch.
-		if( UjApplicationSetting.isWebPlayer || UjApplicationSetting.IsLoadFromAssetBundle || UjApplicationSetting.isAndroid ) {
+		// Like the sprite overload, this platform check includes iPhone, so iPhone loads from
+		// bundles.
+		if( UjApplicationSetting.isWebPlayer || UjApplicationSetting.IsLoadFromAssetBundle || UjApplicationSetting.isAndroid || UjApplicationSetting.isIPHONE ) {
 			
 			if (!fetchingTex.ContainsKey(spriteName))
 			{				
@@ -382,6 +382,7 @@ public class AtlasFetcherMgr {
 		}
 		else if(!_AFdata.Value.fetcher.error.Equals(string.Empty))
 		{
+			_bDownloadNext	= true;
 			// Sprites are told to reply only if the not-found atlas is loaded; either way they are
 			// unregistered so later requests start clean.
 			foreach (var item in fetchingTex[_AFdata.Key].Sprite)
