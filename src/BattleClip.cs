@@ -78,7 +78,7 @@ public class BattleClip : GameEventClip {
         enabled = true;
         // A battle clip directly after another battle clip keeps the running timer and does not
         // set up the fight again.
-        if (beforeClip == null || beforeClip is BattleClip) {
+        if (beforeClip != null && beforeClip is BattleClip) {
             return;
         }
         battleTimeSpan = 0.0f;

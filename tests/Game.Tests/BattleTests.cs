@@ -81,5 +81,19 @@ namespace Game.Tests
 			Assert.Equal("Explore", run.Label("UIHomeBtn(Clone)/Static/ExploreBtn/Label"));
 			Assert.DoesNotContain(run.Requests, r => r.StartsWith("{\"cmd\":157,"));
 		}
+
+		// Event 1101's monster wave is the event's first clip: the fight is still set up, and as the stage's one area is its
+		// boss stage, the auto battle calls the friend, whose HP bar shows F.
+		[Fact]
+		public void A_fight_that_opens_its_event_is_set_up_and_calls_the_friend()
+		{
+			var run = new PlayRun();
+			run.Replies["101"] = ZoneTests.Player(30);
+			run.Replies["150"] = "[{\"cmd\":151,\"data\":{\"0\":101,\"1\":0,\"2\":{\"0\":1101}}}]";
+			run.Replies["255"] = Helper;
+			run.Run(ZoneTests.ToStage + ZoneTests.Enter + "wait 3\nscreen");
+			Assert.Contains("HPBarMgr/hpBarPrefab(Clone)/numObj = F", run.Screen);
+		}
+
 	}
 }
