@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 
 public class ChaAttriChecker
 {
@@ -209,9 +210,9 @@ public class NPCAttriCoder : AttriCoderBase
             chaSetting.TableID.ToString() + "@";
 
         newAttriStr +=
-            attri.Hp.ToString() + "," +
-            attri.Atk.ToString() + "," +
-            attri.Def.ToString();
+            attri.Hp.ToString(CultureInfo.InvariantCulture) + "," +
+            attri.Atk.ToString(CultureInfo.InvariantCulture) + "," +
+            attri.Def.ToString(CultureInfo.InvariantCulture);
 
         attriStringList.Add(newAttriStr);
         // The int casts truncate the stats before the units digit is removed.
@@ -229,9 +230,9 @@ public class NPCAttriCoder : AttriCoderBase
             chaSetting.TableID.ToString() + "," + bossDataID.ToString() + "@";
 
         newAttriStr +=
-            attri.MaxHp.ToString() + "," +
-            attri.Atk.ToString() + "," +
-            attri.Def.ToString();
+            attri.MaxHp.ToString(CultureInfo.InvariantCulture) + "," +
+            attri.Atk.ToString(CultureInfo.InvariantCulture) + "," +
+            attri.Def.ToString(CultureInfo.InvariantCulture);
 
         attriStringList.Add(newAttriStr);
         checkSumSource += RemoveLastNum((int)attri.MaxHp) + RemoveLastNum((int)attri.Atk) + RemoveLastNum((int)attri.Def);
@@ -249,13 +250,13 @@ public class NPCAttriCoder : AttriCoderBase
             chaSetting.TableID.ToString() + "," + otherPlayerPID + "@";
 
         newAttriStr +=
-            attri.Hp.ToString() + "," +
-            attri.Level.ToString() + "," +
-            attri.Atk.ToString() + "," +
-            attri.Def.ToString() + "," +
-            attri.Crit.ToString() + "," +
-            attri.CritDamage.ToString() + "," +
-            attri.Reg.ToString();
+            attri.Hp.ToString(CultureInfo.InvariantCulture) + "," +
+            attri.Level.ToString(CultureInfo.InvariantCulture) + "," +
+            attri.Atk.ToString(CultureInfo.InvariantCulture) + "," +
+            attri.Def.ToString(CultureInfo.InvariantCulture) + "," +
+            attri.Crit.ToString(CultureInfo.InvariantCulture) + "," +
+            attri.CritDamage.ToString(CultureInfo.InvariantCulture) + "," +
+            attri.Reg.ToString(CultureInfo.InvariantCulture);
 
         attriStringList.Add(newAttriStr);
         checkSumSource += RemoveLastNum((int)attri.Hp) + RemoveLastNum(attri.Level) + RemoveLastNum((int)attri.Atk) + RemoveLastNum((int)attri.Def) + RemoveLastNum((int)attri.Crit) + RemoveLastNum((int)attri.CritDamage) + RemoveLastNum((int)attri.Reg);

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 
 /// <summary>
 /// Collects party members one at a time through AddPC. GetAttriCode then emits one combined stat
@@ -61,13 +62,13 @@ public class PCAttriCoder : AttriCoderBase
         attriString = chaSetting.CardUID.ToString() + "," + 
             chaSetting.TableID.ToString() +                                
             '@';
-        attriString += chaAttri.MaxHp.ToString() + "," +
+        attriString += chaAttri.MaxHp.ToString(CultureInfo.InvariantCulture) + "," +
             chaAttri.Level.ToString() + "," +
-            chaAttri.Atk.ToString() + "," +
-            chaAttri.Def.ToString() + "," +
-            chaAttri.Crit.ToString() + "," +
-            chaAttri.CritDamage.ToString() + "," +
-            chaAttri.Reg.ToString();
+            chaAttri.Atk.ToString(CultureInfo.InvariantCulture) + "," +
+            chaAttri.Def.ToString(CultureInfo.InvariantCulture) + "," +
+            chaAttri.Crit.ToString(CultureInfo.InvariantCulture) + "," +
+            chaAttri.CritDamage.ToString(CultureInfo.InvariantCulture) + "," +
+            chaAttri.Reg.ToString(CultureInfo.InvariantCulture);
 
         // The (int) casts below drop the fraction. The checksum sees 152 where the string shows
         // 152.7.
@@ -93,7 +94,7 @@ public class PCAttriCoder : AttriCoderBase
             // slot qualifies, the result is empty.
             if(cha.MinSkillTriggerTimeInterval[i] < float.MaxValue)
                 minSkillTriggerTimeIntervalString += i.ToString() + ',' + 
-                cha.MinSkillTriggerTimeInterval[i].ToString() + '_';                
+                cha.MinSkillTriggerTimeInterval[i].ToString(CultureInfo.InvariantCulture) + '_';                
         }
 
         return minSkillTriggerTimeIntervalString;
