@@ -473,7 +473,7 @@ public class ChaPerformer : MonoBehaviour, IChaPerformer
         _chaAnimPlayer.SetWrapMode(modelAnim, WrapMode.Loop);
         if (_rideAnimPlayer != null)
         {
-            _chaAnimPlayer.SetWrapMode(modelAnim, WrapMode.Loop);
+            _rideAnimPlayer.SetWrapMode(modelAnim, WrapMode.Loop);
         }
 
         Perform(modelAnim);
@@ -484,7 +484,7 @@ public class ChaPerformer : MonoBehaviour, IChaPerformer
         _chaAnimPlayer.SetDefaultWrapMode(modelAnim);
         if (_rideAnimPlayer != null)
         {
-            _chaAnimPlayer.SetDefaultWrapMode(modelAnim);
+            _rideAnimPlayer.SetDefaultWrapMode(modelAnim);
         }
     }
 
@@ -588,7 +588,7 @@ public class ChaPerformer : MonoBehaviour, IChaPerformer
         }
         if (_chaControl.ModelHandler.rideHP != null && locationTransName == _chaControl.ModelHandler.rideHP.name)
         {
-            return _chaControl.ModelHandler.head;
+            return _chaControl.ModelHandler.rideHP;
         }
         if (_chaControl.ModelHandler.rideFeet != null)
         {
