@@ -1708,7 +1708,7 @@ public class CharaControl : MonoBehaviour, IChaControl
             if (!aiMgr.IsMyFriendLegion(attacker.Legion))
             {
                 // reset attacker hp
-                attacker.CurAttri.Hp += finalPower * curAttri.StealHPPCT;
+                attacker.CurAttri.Hp += finalPower * attacker.CurAttri.StealHPPCT;
                 attacker.AddHitValue(finalPower);
                 AddHurtValue(finalPower);
                 HitMatAni();
