@@ -356,7 +356,8 @@ public abstract class DALMEBEXAssetLoaderBase : MonoBehaviour
 					for (int i = 0; i < nextLoadList.Count; i ++)
 					{
 						// Entries whose names got cached while they waited are dropped here.
-						if (CheckNeedLoad(nextLoadList[i].bundleFileName) && CheckNeedLoad(nextLoadList[i].resourceFileName))
+						if ((string.IsNullOrEmpty(nextLoadList[i].bundleFileName) || CheckNeedLoad(nextLoadList[i].bundleFileName))
+							&& (string.IsNullOrEmpty(nextLoadList[i].resourceFileName) || CheckNeedLoad(nextLoadList[i].resourceFileName)))
 						{
 							curLoadList.Add(nextLoadList[i]);
 						}
