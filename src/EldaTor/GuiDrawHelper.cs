@@ -783,18 +783,19 @@ namespace EldaTor
 				        Texture  tex = imgStuff.texture;
 						if (tex != null)
 						{
-						    // The tag colour is written back into the shared descriptor, so later
-						    // draws see that colour and no longer take the default path.
+						    // The draw colour is chosen per call, so the shared descriptor keeps
+						    // its own colour.
+						    Color drawColor;
 						    if (compoundTextureName.color == Color.clear)
 						    {
-							imgStuff.CompoundColor = tag.color;
+							drawColor = tag.color;
 						    }
 						    else
 						    {
-							imgStuff.CompoundColor = compoundTextureName.color;
+							drawColor = compoundTextureName.color;
 						    }
 
-						    Graphics.DrawTexture(rcScreen, tex, tag.sourceRect, tag.leftBorder, tag.rightBorder, tag.topBorder, tag.bottomBorder, imgStuff.CompoundColor, tag.mat);
+						    Graphics.DrawTexture(rcScreen, tex, tag.sourceRect, tag.leftBorder, tag.rightBorder, tag.topBorder, tag.bottomBorder, drawColor, tag.mat);
 						}
 					    }
 					    else
@@ -845,16 +846,17 @@ namespace EldaTor
 
 						            if (tex != null)
 						            {
+						                Color drawColor;
 						                if (compoundTextureName.color == Color.clear)
 						                {
-						                    texanimStuff.CompoundColor = tag.color;
+						                    drawColor = tag.color;
 						                }
 						                else
 						                {
-						                    texanimStuff.CompoundColor = compoundTextureName.color;
+						                    drawColor = compoundTextureName.color;
 						                }
 
-						                Graphics.DrawTexture(rcScreen, tex, tag.sourceRect, tag.leftBorder, tag.rightBorder, tag.topBorder, tag.bottomBorder, texanimStuff.CompoundColor, tag.mat);
+						                Graphics.DrawTexture(rcScreen, tex, tag.sourceRect, tag.leftBorder, tag.rightBorder, tag.topBorder, tag.bottomBorder, drawColor, tag.mat);
 						            }
 						        }
 						        else
