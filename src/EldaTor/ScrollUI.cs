@@ -28,6 +28,8 @@ namespace EldaTor
 		private Dictionary<int, GameObject> _itemList = null;
 		// 準備済みのアイテム(isActive=falseのアイテム)
 		private List<GameObject> _standbyItems = null;
+		// 生成したアイテムとそのクローン元
+		private Dictionary<GameObject, GameObject> _itemBase = new Dictionary<GameObject, GameObject>();
 
 		// drag可能なアイテム
 		private int _dragableItemCount = 0; // アイテム数以下なら全部可能
@@ -58,6 +60,7 @@ namespace EldaTor
 				UnityEngine.Object.Destroy(item.Value);
 			}
 			_itemList.Clear();
+			_itemBase.Clear();
 
 		}
 
@@ -92,18 +95,24 @@ namespace EldaTor
 			GameObject target = null;
 
 			// 使い回し可能なアイテムがあったら再活用
-			if(_standbyItems.Count>0)
+			int standbyIndex = _standbyItems.FindLastIndex(delegate (GameObject obj)
 			{
-				// Reuses the most recently hidden item first; a reused item keeps the
+				GameObject src;
+				return _itemBase.TryGetValue(obj, out src) && src == baseObj;
+			});
+			if(standbyIndex >= 0)
+			{
+				// Reuses the most recently hidden item of the same template first; a reused item keeps the
 				// KeyDataScript it got when first cloned, so no new component is added here.
-				target = _standbyItems[_standbyItems.Count - 1];
-				_standbyItems.Remove(target);
+				target = _standbyItems[standbyIndex];
+				_standbyItems.RemoveAt(standbyIndex);
 				target.SetActive(true);
 			}
 			else
 			{
 				//アイテム生成
 				target = UnityEngine.Object.Instantiate(baseObj) as GameObject;
+				_itemBase[target] = baseObj;
 				// Every cloned item carries a KeyDataScript, which the key assignment below relies
 				// on; it is disabled because it only holds data.
 				KeyDataScript comp = target.AddComponent<KeyDataScript>();
@@ -273,7 +282,7 @@ namespace EldaTor
 			{
 				if(_uiGrid != null)
 				{
-					_uiGrid.sorting = UIGrid.Sorting.Alphabetic;				
+					_uiGrid.sorting = value;				
 
 				}
 			}
