@@ -313,8 +313,8 @@ namespace EldaTor
             // UIViewport
             _csUIViewPort = viewcameraObj.GetComponent<UIViewport>();
             _csUIViewPort.sourceCamera  = MainBaseBehaviour.procMgr.UICamera;
-            _csUIViewPort.topLeft       = rightBottomObj.transform;
-            _csUIViewPort.bottomRight   = leftTopObj.transform;
+            _csUIViewPort.topLeft       = leftTopObj.transform;
+            _csUIViewPort.bottomRight   = rightBottomObj.transform;
             // Half the vertical distance between the corner markers. Example: bottom-right y -100
             // and top-left y 100 give -100, so the camera moves up by 100.
             float cameraPosY = (rightBottomObj.transform.localPosition.y - leftTopObj.transform.localPosition.y) / 2;
