@@ -321,7 +321,7 @@ public class ExpResultStep : ResultStep
 		// 마지막 레벨, 풀 슬라이드
 		else
 		{
-			curLevel = index;			
+			curLevel = index - 1;
 			sliderBar.value = 1;
 		}
 		

@@ -95,5 +95,17 @@ namespace Game.Tests
 			Assert.Contains("HPBarMgr/hpBarPrefab(Clone)/numObj = F", run.Screen);
 		}
 
+		// A player at the table's last level (20, 19000 exp) clears a stage: the result keeps showing level 20.
+		[Fact]
+		public void A_player_at_the_last_level_keeps_that_level_in_the_result()
+		{
+			var run = new PlayRun();
+			run.Replies["101"] = ZoneTests.Player(30).Replace("\"1\":5,\"2\":120,", "\"1\":20,\"2\":19000,");
+			run.Replies["150"] = "[{\"cmd\":151,\"data\":{\"0\":101,\"1\":0,\"2\":{\"0\":0}}},{\"cmd\":156,\"data\":{\"0\":0,\"1\":10,\"2\":100,\"3\":{\"0\":550},\"4\":{\"0\":2}}}]";
+			run.Replies["255"] = Helper;
+			run.Replies["157"] = "[{\"cmd\":158,\"data\":{\"0\":101,\"1\":1,\"2\":102}}]";
+			run.Run(ZoneTests.ToStage + ZoneTests.Enter + "wait 10\nscreen");
+			Assert.Equal("20", run.Label("UIAllClearResult(Clone)/GetPlayerExp/levelLabel"));
+		}
 	}
 }
