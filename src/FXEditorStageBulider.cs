@@ -75,6 +75,8 @@ public class FXEditorStageBulider : MonoBehaviour
 
         private string _levelName = string.Empty;
 
+        private string _loadingLevel = string.Empty;
+
         public GenerateStage()
         {
         }
@@ -117,12 +119,14 @@ public class FXEditorStageBulider : MonoBehaviour
         public void buildStage(string level)
         {
             // _levelName is recorded only after a load completes. A request for the same level
-            // while it is still loading is not filtered here.
-            if (_levelName == level)
+            // while it is still loading is filtered through _loadingLevel.
+            if (_levelName == level || (_buzy && _loadingLevel == level))
                 return;
 
             string path = AssetbundlePath.scenePath + level;
 
+            _buzy = true;
+            _loadingLevel = level;
             FXEditorStageBulider.instance.StartCoroutine(CoLoadingScene(level, path));
         }
 
@@ -139,7 +143,7 @@ public class FXEditorStageBulider : MonoBehaviour
             }
 
 
-            // State changes only after the scene has fully loaded, so isBuilt turns true only
+            // Ready state changes only after the scene has fully loaded, so isBuilt turns true only
             // then.
             _levelName = level;
             _buzy = false;
