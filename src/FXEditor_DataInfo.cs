@@ -58,7 +58,8 @@ public class PoolManager : MonoBehaviour
             if (caches[i] != null)
                 caches[i].DestroyObjects();
         }
-        instance = null;
+        if (instance == this)
+            instance = null;
     }
 
     static public void AddToPool(GameObject _prefab, int _cacheSize)
