@@ -105,7 +105,7 @@ public class FacebookFunctions
     public void BindFaceBook()
     {
         // This flag sends the next session token to binding instead of login. onBindPlatformReply
-        // removes it.
+        // or a failed login removes it.
         PlayerPrefs.SetInt("DoBinding", 1);
         Prime31.FacebookManager.sessionOpenedEvent += RequestSessionOpenedSuccess;
         Prime31.FacebookManager.loginFailedEvent += RequestLoginFailed;
@@ -614,6 +614,7 @@ public class FacebookFunctions
         UnityEngine.Debug.LogError("LoginFailed: " + error);
         Prime31.FacebookManager.sessionOpenedEvent -= RequestSessionOpenedSuccess;
         Prime31.FacebookManager.loginFailedEvent -= RequestLoginFailed;
+        PlayerPrefs.DeleteKey("DoBinding");
 
         if (FBRequestComplete != null)
         {
