@@ -61,8 +61,9 @@ class FillInUIWnd: WndBase
 
 	override protected void V_postVisible(bool bVisible)
 	{
-		// Throws if V_Create never found the root.
-		_Root.SetActive(bVisible);
+		// Does nothing if V_Create never found the root.
+		if (_Root)
+			_Root.SetActive(bVisible);
 	}
 
 	override protected bool V_OnNguiWndEvent(aNguiEvent e)
