@@ -73,7 +73,9 @@ public class FontMgr
 				if(tmpTTF == null)
 				{
 					Debug.LogError(string.Format("Fail to Load {0}", "abVersionHolder") + " Font [" + LanguageMgr.instance.getLanguageFont(null) + "] is null!");
-					yield return 1;
+					cbFunc();
+					FetcherVerHolder.unload();
+					break;
 				}
 				else
 				{
