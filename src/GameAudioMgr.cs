@@ -35,6 +35,8 @@ public class GameAudioMgr : MonoBehaviour, IGameAudioMgr
     /// musicPlayer.volume alone, so a fade-in returns to the last value set through MusicVolume.
     /// </summary>
     private float musicVolume = 0.9f;
+    // Each fade takes a new id; an older fade ends once a newer one has started.
+    private int fadeId;
 
     // 提供外部設定SoundVolume服務
     public float SoundVolume
@@ -297,10 +299,11 @@ public class GameAudioMgr : MonoBehaviour, IGameAudioMgr
 
     IEnumerator FadeOutMusic()
     {
+        int id = ++fadeId;
         if(musicPlayer.clip != null && musicPlayer.isPlaying){
             // Volume drops by Time.deltaTime per frame, about one unit per second, so 0.9 reaches
             // 0 in roughly 0.9 s. Nothing happens if no clip is playing.
-            while(musicPlayer.volume > 0)
+            while(musicPlayer.volume > 0 && id == fadeId)
             {
                 musicPlayer.volume -= Time.deltaTime;
                 if(musicPlayer.volume < 0){
@@ -317,7 +320,8 @@ public class GameAudioMgr : MonoBehaviour, IGameAudioMgr
     {
         // Volume rises by Time.deltaTime per frame and is clamped to musicVolume. It ends at once
         // if the volume is already at or above the target.
-        while(musicPlayer.volume < musicVolume)
+        int id = ++fadeId;
+        while(musicPlayer.volume < musicVolume && id == fadeId)
         {
             musicPlayer.volume += Time.deltaTime;
             if(musicPlayer.volume > musicVolume)
