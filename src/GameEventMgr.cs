@@ -75,7 +75,7 @@ public class GameEventMgr : MonoBehaviour
 		{
 			return false;
 		}
-		return _eventProcessors[areaIndex].eventName == "None";
+		return _eventProcessors[areaIndex] != null && _eventProcessors[areaIndex].eventName == "None";
 	}
 
 	public void LoadAllEvents(int startIndex, Transform[] mapAreas)
