@@ -528,12 +528,19 @@ public class GameEventProcessor : MonoBehaviour
 					break;
 				}
 			}
+			if (bossClip != null)
+			{
 			DamageInfo[] damage = new DamageInfo[1];
 			damage[0].hitDamage = bossClip.BossCha.HitValue;
 			damage[0].hurtDamage = bossClip.BossCha.HurtValue;
             UIFacade.InGameUI.EnableAutoSkipDamageInfo(false);
             UIFacade.InGameUI.UpdateDamageInfo(damage);
             UIFacade.Instance.AddNextUIMode(ProcInGame.InGameUIMode.DamageInfo);
+			}
+			else
+			{
+				Debug.LogError("bossClip == null");
+			}
 		}
 		UIFacade.Instance.AddNextUIMode(ProcInGame.InGameUIMode.BackToProcBoss);
 		StartCoroutine(DelayShowResultUI(0f));
