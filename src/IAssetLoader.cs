@@ -153,12 +153,16 @@ public abstract class IAssetLoader<ValueType>
 			}
 		}
 		
-		// Called after this coroutine clears dataDownloaderDic, so the save step iterates an empty
-		// dictionary.
+		// Called before this coroutine clears dataDownloaderDic, so the save step sees every
+		// fetcher.
+		SaveAssetbundle(bSave);
+
 		dataDownloaderDic.Clear();
 		_isLoading = false;
 
-        SaveAssetbundle(bSave);
+		foreach (string nextName in dataNextLoadList)
+			AddDataToDownload(nextName);
+		dataNextLoadList.Clear();
 	}
 	
 	/// <summary>
