@@ -352,6 +352,19 @@ public class ItemManager
             return -1;
         }
 
+        if (former_row == null || latter_row == null)
+        {
+            if (former_row != null)
+            {
+                return -1;
+            }
+            if (latter_row != null)
+            {
+                return 1;
+            }
+            return former.itemID.CompareTo(latter.itemID);
+        }
+
         //先看是否是碎片
         iIncludeType = (int)ItemRow.Include.CHIP;
         if(!former_row.IsChip(iIncludeType) && latter_row.IsChip(iIncludeType))

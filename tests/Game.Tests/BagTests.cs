@@ -29,6 +29,18 @@ namespace Game.Tests
 			Assert.Null(run.Label("SV_BagList(Clone)/svi01/Label_Num"));
 		}
 
+		// An item the item table has no row for (999999) sorts after the known ones: the login still reaches Home and the bag
+		// lists the EP Potion.
+		[Fact]
+		public void AnItemWithoutATableRowLeavesTheLoginAndTheBagWorking()
+		{
+			var run = new PlayRun();
+			run.Replies["101"] = run.Replies["101"].Replace("\"cmd\": 300, \"data\": {\"0\": {}}", "\"cmd\": 300, \"data\": {\"0\": {\"101\": {\"0\": 5}, \"999999\": {\"0\": 2}}}");
+			run.Run(PlayRun.StartToHome + ToBag + "screen");
+			Assert.Equal("5", run.Label("SV_BagList(Clone)/svi00/Label_Num"));
+			Assert.Equal("1 / 100", run.Label("UIBagList(Clone)/CountLabel/Label"));
+		}
+
 		[Fact]
 		public void SellingTwoSendsTheSaleAndTheCountFollowsTheAnswer()
 		{
