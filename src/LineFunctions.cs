@@ -262,6 +262,7 @@ public class LineFunctions
 		{
 			MainBaseBehaviour.procMgr.showWaiting(false);
 			flagLineLogining = false;
+			PlayerPrefs.DeleteKey("DoBinding");
 			Debug.Log ("[LINE] Login Error , proc = " + MainBaseBehaviour.procMgr.getCurProcID().ToString());
 			if ( MainBaseBehaviour.procMgr.getCurProcID() == eProcID.Startup || MainBaseBehaviour.procMgr.getCurProcID() == eProcID.Link )
 			{
@@ -397,6 +398,11 @@ public class LineFunctions
                         }
                     });
                 });
+            }
+            else
+            {
+                Debug.Log("[Line] TestAuth() : LGCoreLiteAPI instance is null");
+                MainBaseBehaviour.procMgr.showWaiting(false);
             }
         }
         GC.Collect();
