@@ -62,8 +62,8 @@ public class LoadArenaListReply : NetReplyBase
             if (json[key]["revenge"].ToString() == "2")
                 PlayerData.instance.arenaMgr.revengeKey = System.Convert.ToInt32(key);
 
-            // If the key has no opponent entry, every field here becomes an empty string. The
-            // Convert.ToInt32 calls below then throw on those empty strings.
+            // If the key has no opponent entry, every field here becomes an empty string, and no
+            // revenge entry is built for that key.
             history[key][1]["nick"] = (restTargetJson[key] == null) ? string.Empty : restTargetJson[key]["nick"].ToString();
             history[key][1]["lv"] = (restTargetJson[key] == null) ? string.Empty : restTargetJson[key]["lv"].ToString();
             history[key][1]["rank"] = (restTargetJson[key] == null) ? string.Empty : restTargetJson[key]["rank"].ToString();
@@ -76,6 +76,8 @@ public class LoadArenaListReply : NetReplyBase
             history[key][1]["3lv"] = (restTargetJson[key] == null) ? string.Empty : restTargetJson[key]["3lv"].ToString();
             history[key][1]["4id"] = (restTargetJson[key] == null) ? string.Empty : restTargetJson[key]["4id"].ToString();
             history[key][1]["4lv"] = (restTargetJson[key] == null) ? string.Empty : restTargetJson[key]["4lv"].ToString();
+            if (restTargetJson[key] == null)
+                continue;
             revengeData = new ArenaData();
             // The opponent is whichever side is not the local player. If the player was the
             // attacker, the opponent is the defender, and the other way round.

@@ -83,6 +83,21 @@ namespace Game.Tests
 			Assert.Contains("dev_Panel_LoadingScreen_bar(Clone)/UI/Static/Label_desc = Loading....", run.Output);
 		}
 
+		// The arena's fight list (1302, sent with the rivals) holds a fight whose rival has no entry (null): the history still
+		// lists it and the fight after it.
+		[Fact]
+		public void TheHistoryListsEveryFightAlsoOneWithoutItsRival()
+		{
+			PlayRun run = new PlayRun();
+			run.Replies["1307"] = ArenaRivals.TrimEnd(']') + ",{\"cmd\":1302,\"data\":{\"0\":{\"20\":{\"type\":1,\"attacker\":\"3003\",\"defender\":\"1001\",\"winner\":\"3003\",\"score\":-10,\"revenge\":2},"
+				+ "\"10\":{\"type\":1,\"attacker\":\"1001\",\"defender\":\"3001\",\"winner\":\"1001\",\"score\":15,\"revenge\":0}},\"1\":{\"20\":null,"
+				+ "\"10\":{\"nick\":\"Dan\",\"lv\":7,\"rank\":3,\"pt\":130,\"1id\":10000100,\"1lv\":7,\"2id\":0,\"2lv\":0,\"3id\":0,\"3lv\":0,\"4id\":0,\"4lv\":0}}}}]";
+			run.Run(PlayRun.StartToHome + WarPanel + "05_DestinyPVP\nwait 3\nclick " + PlayRun.Right + "UIArena_Index(Clone)/Button_History\nwait 1\nscreen");
+			Assert.Equal("LOSE -10", run.Label("UIHistory(Clone)/SV_History/svi00/Label_Result"));
+			Assert.Equal("Dan[00CC00](Lv.7)[-]", run.Label("UIHistory(Clone)/SV_History/svi01/Label_Name"));
+			Assert.Equal("WIN 15", run.Label("UIHistory(Clone)/SV_History/svi01/Label_Result"));
+		}
+
 		[Fact]
 		public void AnArenaFightShortOfCpSaysSoAndOkOpensTheCpRefill()
 		{
