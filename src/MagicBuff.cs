@@ -300,7 +300,7 @@ public class MagicBuff
         int index = 0;
         while (isUpdatingBuff)
         {
-            isUpdatingBuff = false;
+            bool anyActive = false;
 
             index = 0;
             while( index < _buffSetterList.Count )
@@ -311,10 +311,16 @@ public class MagicBuff
                 if( !_buffSetterList[ index ].IsFinish )
                 {
                     _buffSetterList[ index ].UpdateBuff();
-                    isUpdatingBuff = true;
+                    anyActive = true;
                 }
 
                 index ++;
+            }
+
+            if (!anyActive)
+            {
+                isUpdatingBuff = false;
+                yield break;
             }
 
             yield return 0;
