@@ -8,6 +8,7 @@ using System.Collections;
 public class MagicGameMgr : MonoBehaviour {
 
     private bool isInitialized;
+    private bool isStartFinished;
     private int magicID;
 
     float btnHeight;
@@ -44,13 +45,14 @@ public class MagicGameMgr : MonoBehaviour {
         // Buttons scale with the screen: on 1920x1080 they are 192 wide and 162 high.
         btnHeight = Screen.height * 0.15f;
         btnWidth = Screen.width * 0.1f;
+        isStartFinished = true;
 	}
 
 
 	void Update () {
-        // Runs on the first Update only. Every player character gets the enemy NPC at index 3 as
-        // its attack target.
-        if (!isInitialized)
+        // Runs once, on the first Update after Start has finished. Every player character gets the
+        // enemy NPC at index 3 as its attack target.
+        if (!isInitialized && isStartFinished)
         {
             StateControl.Instance.finger.SetPCsControllable(false);
             for (int i = 0; i < SceneChaMgr.PcNum; i++)
