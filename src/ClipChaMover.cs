@@ -112,12 +112,12 @@ public class ClipChaMover {
     /// </summary>
     public void setToAreaWorld(Transform rootTrans) {
         pos = rootTrans.TransformPoint(pos.x, pos.y, pos.z);
-        rot *= rootTrans.rotation;
+        rot = rootTrans.rotation * rot;
     }
 
     public void setToAreaLocal(Transform rootTrans) {
         pos = rootTrans.InverseTransformPoint(pos);
-        rot *= Quaternion.Inverse(rootTrans.rotation);
+        rot = Quaternion.Inverse(rootTrans.rotation) * rot;
     }
 
     private bool checkCharacterAvailable() {

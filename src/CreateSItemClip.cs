@@ -21,13 +21,13 @@ public class CreateSItemClip : GameEventClip
             // Stored positions are area-local; this converts them to world space in place, so it
             // must run only once per setting.
             pos = rootTrans.TransformPoint(pos.x, pos.y, pos.z);
-            rot = rot * rootTrans.rotation;
+            rot = rootTrans.rotation * rot;
         }
 
         public void setToAreaLocal(Transform rootTrans)
         {
             pos = rootTrans.InverseTransformPoint(pos);
-            rot = rot * Quaternion.Inverse(rootTrans.rotation);
+            rot = Quaternion.Inverse(rootTrans.rotation) * rot;
         }
 	}
 

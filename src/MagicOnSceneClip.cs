@@ -18,13 +18,13 @@ public class MagicOnSceneClip : GameEventClip
         public void setToAreaWorld(Transform rootTrans)
         {
             pos = rootTrans.TransformPoint(pos.x, pos.y, pos.z);
-            rot = rot * rootTrans.rotation;
+            rot = rootTrans.rotation * rot;
         }
 
         public void setToAreaLocal(Transform rootTrans)
         {
             pos = rootTrans.InverseTransformPoint(pos);
-            rot = rot * Quaternion.Inverse(rootTrans.rotation);
+            rot = Quaternion.Inverse(rootTrans.rotation) * rot;
         }
 	}
 
