@@ -213,6 +213,12 @@ public class MagicPlayer : MonoBehaviour, IMagicPlayer
     {
         StopAllCoroutines();
 
+        if (coWaitForSkillReady != null)
+        {
+            coWaitForSkillReady = null;
+            chaControl.ShowWaitingTriggerSkillEffect(false);
+        }
+
         foreach (List<MagicTypeHandler> handlerList in magicTypeDic.Values)
         {
             for (int i = 0; i < handlerList.Count; i++)
