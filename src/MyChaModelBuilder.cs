@@ -55,7 +55,7 @@ public class MyChaModelBuilder : MonoBehaviour
 
             BuildRideModel();
 
-            if (this.modelHandler == null)
+            if (this.modelHandler == null || this.modelHandler.rideModelObj == null)
             {
                 return false;
             }
@@ -120,6 +120,8 @@ public class MyChaModelBuilder : MonoBehaviour
             if (bodySkinedMesh == null)
             {
                 ErrorReport("建立角色失敗", "從身體模型中找不到skinedMesh");
+                GameObject.Destroy(instanceBody);
+                return model;
             }
             // Only bone names are passed on, because the bones themselves belong to the temporary
             // instance destroyed below.
@@ -211,6 +213,8 @@ public class MyChaModelBuilder : MonoBehaviour
             if (rideSkinedMesh == null)
             {
                 ErrorReport("建立座騎失敗", "從身體模型中找不到skinedMesh");
+                GameObject.Destroy(instanceRide);
+                return model;
             }
             string[] rideBonesArray = new string[rideSkinedMesh.bones.Length];
             for (int m = 0; m < rideBonesArray.Length; m++)
