@@ -32,7 +32,11 @@ public class MyGameChaBuilder : MyChaModelBuilder
         while (!MagicResMgr.Instance.ReadyToUseUFX)
         { yield return 0; }
 
-        SetChaModel();
+        if (!SetChaModel())
+        {
+            Debug.LogWarning("SetChaModel failed " + dataID);
+            yield break;
+        }
 
         // The Player legion reads GoodGuyTable. Any other legion reads BadGuyTable and passes the
         // legion on to the NPC builder.
