@@ -77,6 +77,7 @@ public class MyTypeWriterEffect : MonoBehaviour
         // For empty or null text, the label stays empty and the effect stays disabled.
         if (string.IsNullOrEmpty(text))
         {
+            enabled = false;
             return;
         }
         mOffset = 0;
