@@ -210,6 +210,7 @@ public class NetResend : NetObserverLinker, IDisposable
 	public void onNetworkError(NetErrorType errorType, string msg)
 	{
 		UnityEngine.Debug.LogError(string.Format("NetResend::onNetworkError: {0},{1}", errorType, msg));
+		string rawMsg = msg;
 		if (msg != string.Empty)
 		{
 			msg = "onNetworkError::" + msg;
@@ -252,7 +253,7 @@ public class NetResend : NetObserverLinker, IDisposable
 				}
 				// Platform exception text is split on ':'. The part count picks the pattern, e.g.
 				// "ConnectException:a:b:ETIMEDOUT" has 4 parts.
-				string[] array = msg.Split(new char[]
+				string[] array = rawMsg.Split(new char[]
 				{
 					':'
 				});
