@@ -172,11 +172,10 @@ public class PC
 					hp += passiveSkillInfo[i].AddMaxHp;
 			}
 			
-			// Each real* getter reads chaData.id here without the null check used above, so a PC
-			// without chaData throws from every stat getter.
-			if(isPlayer)
+			// Each real* getter adds the equipment bonus only when chaData is set.
+			if(chaData != null && isPlayer)
 				hp += PlayerData.instance.equipMgr.getHpBonus(chaData.id, 0);
-			else
+			else if(chaData != null)
 				hp += PlayerData.instance.equipMgr.getEnemyHpBonus(chaData.id, equipLevel, equipment, 0);
 			
 			return hp;
@@ -198,9 +197,9 @@ public class PC
 					atk += passiveSkillInfo[i].AddAtk;
 			}
 			
-			if(isPlayer)
+			if(chaData != null && isPlayer)
 				atk += PlayerData.instance.equipMgr.getAtkBonus(chaData.id, 0);
-			else
+			else if(chaData != null)
 				atk += PlayerData.instance.equipMgr.getEnemyAtkBonus(chaData.id, equipLevel, equipment, 0);
 			
 			return atk;
@@ -222,9 +221,9 @@ public class PC
 					def += passiveSkillInfo[i].AddDef;
 			}
 			
-			if(isPlayer)
+			if(chaData != null && isPlayer)
 				def += PlayerData.instance.equipMgr.getDefBonus(chaData.id, 0);
-			else
+			else if(chaData != null)
 				def += PlayerData.instance.equipMgr.getEnemyDefBonus(chaData.id, equipLevel, equipment, 0);
 			
 			return def;
@@ -247,9 +246,9 @@ public class PC
 			}
 			
 			float bonusPCT = 0.0f;
-			if(isPlayer)
+			if(chaData != null && isPlayer)
 				bonusPCT = PlayerData.instance.equipMgr.getAtkSpeedBonus(chaData.id, 0) / 100.0f;
-			else
+			else if(chaData != null)
 				bonusPCT = PlayerData.instance.equipMgr.getEnemyAtkSpeedBonus(chaData.id, equipLevel, equipment, 0) / 100.0f;
 			
 			// Attack speed is an interval, so a bonus shortens it: 2.0 base with a 25 bonus gives
@@ -275,9 +274,9 @@ public class PC
 			}
 			
 			float bonusPCT = 0.0f;
-			if(isPlayer)
+			if(chaData != null && isPlayer)
 				bonusPCT = PlayerData.instance.equipMgr.getRangeBonus(chaData.id, 0) / 100.0f;
-			else
+			else if(chaData != null)
 				bonusPCT = PlayerData.instance.equipMgr.getEnemyRangeBonus(chaData.id, equipLevel, equipment, 0) / 100.0f;
 			
 			// Range grows with the bonus instead: 4.0 with a 25 bonus gives 4.0 * 1.25 = 5.0.
@@ -301,9 +300,9 @@ public class PC
 					value += passiveSkillInfo[i].AddMov;
 			}
 			
-			if(isPlayer)
+			if(chaData != null && isPlayer)
 				value += PlayerData.instance.equipMgr.getMoveSpeedBonus(chaData.id, 0);
-			else
+			else if(chaData != null)
 				value += PlayerData.instance.equipMgr.getEnemyMoveSpeedBonus(chaData.id, equipLevel, equipment, 0);
 			
 			return value;
@@ -327,9 +326,9 @@ public class PC
 			
 			// The equipment crit bonus is divided by 100 before adding, while the table and
 			// passive crit values are added as they are.
-			if(isPlayer)
+			if(chaData != null && isPlayer)
 				value += PlayerData.instance.equipMgr.getCriticalRateBonus(chaData.id, 0) / 100.0f;
-			else
+			else if(chaData != null)
 				value += PlayerData.instance.equipMgr.getEnemyCriticalRateBonus(chaData.id, equipLevel, equipment, 0) / 100.0f;
 			
 			return value;
@@ -351,9 +350,9 @@ public class PC
 					value += passiveSkillInfo[i].AddCritD;
 			}
 			
-			if(isPlayer)
+			if(chaData != null && isPlayer)
 				value += PlayerData.instance.equipMgr.getCriticalPowerBonus(chaData.id, 0);
-			else
+			else if(chaData != null)
 				value += PlayerData.instance.equipMgr.getEnemyCriticalPowerBonus(chaData.id, equipLevel, equipment, 0);
 			
 			return value;
@@ -375,9 +374,9 @@ public class PC
 					value += passiveSkillInfo[i].AddPow;
 			}
 			
-			if(isPlayer)
+			if(chaData != null && isPlayer)
 				value += PlayerData.instance.equipMgr.getKnockbackBonus(chaData.id, 0);
-			else
+			else if(chaData != null)
 				value += PlayerData.instance.equipMgr.getEnemyKnockbackBonus(chaData.id, equipLevel, equipment, 0);
 			
 			return value;
@@ -399,9 +398,9 @@ public class PC
 					value += passiveSkillInfo[i].AddWgt;
 			}
 			
-			if(isPlayer)
+			if(chaData != null && isPlayer)
 				value += PlayerData.instance.equipMgr.getAntiKnockbackBonus(chaData.id, 0);
-			else
+			else if(chaData != null)
 				value += PlayerData.instance.equipMgr.getEnemyAntiKnockbackBonus(chaData.id, equipLevel, equipment, 0);
 			
 			return value;
@@ -423,9 +422,9 @@ public class PC
 					value += passiveSkillInfo[i].AddReg;
 			}
 			
-			if(isPlayer)
+			if(chaData != null && isPlayer)
 				value += PlayerData.instance.equipMgr.getRestoreBonus(chaData.id, 0);
-			else
+			else if(chaData != null)
 				value += PlayerData.instance.equipMgr.getEnemyRestoreBonus(chaData.id, equipLevel, equipment, 0);
 			
 			return value;
