@@ -157,9 +157,9 @@ public class PCManager
 	// --------------------------------------------------------------------------------
 	public bool IsFull(int iCount = 0)
 	{
-		// Full when the cards held plus iCount would reach the card limit; IsFull(1) asks whether
-		// one more card still fits.
-		return (GetPCCount(0)+iCount) >= PlayerData.instance.cardLimit;
+		// Full when the cards held plus iCount would exceed the card limit (IsFull() means the limit is
+		// reached); IsFull(1) asks whether one more card still fits.
+		return (GetPCCount(0)+Math.Max(iCount, 1)) > PlayerData.instance.cardLimit;
 	}
 	// --------------------------------------------------------------------------------
 	#region 排序关系 函数名:getListByOrder
