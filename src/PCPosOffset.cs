@@ -59,14 +59,11 @@ public class PCPosOffset : MonoBehaviour {
         offsetRootTrans.localPosition = Vector3.zero;        
         offsetRootTrans.rotation = newEventRoot.rotation;
 
-        // The slot list is filled only once, in the first rotated area's local space. Later calls
-        // keep it and only clear the slot claims.
-        if (offsetPosList.Count == 0)
-        {
-            for (int i = 0; i < offsetRootTrans.childCount; i++) {
-                Vector3 localOffetPos = MapData.Areas[areaIndex].InverseTransformPoint(offsetRootTrans.GetChild(i).position);
-                offsetPosList.Add(localOffetPos);
-            }
+        // The slot list is rebuilt on each call as world-space offsets from the rotated root, and
+        // the slot claims are cleared.
+        offsetPosList.Clear();
+        for (int i = 0; i < offsetRootTrans.childCount; i++) {
+            offsetPosList.Add(offsetRootTrans.GetChild(i).position - offsetRootTrans.position);
         }
 
         ClearOffsetMap();
@@ -171,7 +168,11 @@ public class PCPosOffset : MonoBehaviour {
             for (int i = 0; i < SceneChaMgr.PcNum; i++)
             {
                 // Every PC looks at the next area's origin. On the last area nothing turns.
-                SceneChaMgr.GetPC(i).MyTrans.LookAt(MapData.Areas[curAreaIndex+1]);
+                PCControl pc = SceneChaMgr.GetPC(i);
+                if (pc != null)
+                {
+                    pc.MyTrans.LookAt(MapData.Areas[curAreaIndex+1]);
+                }
             }
         }
     }
