@@ -367,10 +367,10 @@ public class ProcAchievement : EldaTor.ProcBase
 					AchievementRow item = this.achievementTable.GetItem((uint)this._personalList[i].ID);
 					if (item.preAchievement != 0)
 					{
-						// Find returns null when the prerequisite is not in this tab's list, for
-						// example because it is above the player's level or has a different
-						// mainType; reading isCompleted on that null throws.
-						if (this._personalList.Find((Achievement x) => x.ID == item.preAchievement).isCompleted == 1)
+						// The prerequisite may be missing from this tab's list, for example
+						// because it is above the player's level or has a different mainType;
+						// such an entry is then not shown.
+						if (this._personalList.Exists((Achievement x) => x.ID == item.preAchievement && x.isCompleted == 1))
 						{
 							this._personalShowList.Add(this._personalList[i]);
 						}
@@ -391,7 +391,7 @@ public class ProcAchievement : EldaTor.ProcBase
 					AchievementRow item = this.achievementTable.GetItem((uint)this._heroList[j].ID);
 					if (item.preAchievement != 0)
 					{
-						if (this._heroList.Find((Achievement x) => x.ID == item.preAchievement).isCompleted == 1)
+						if (this._heroList.Exists((Achievement x) => x.ID == item.preAchievement && x.isCompleted == 1))
 						{
 							this._heroShowList.Add(this._heroList[j]);
 						}
@@ -410,7 +410,7 @@ public class ProcAchievement : EldaTor.ProcBase
 					AchievementRow item = this.achievementTable.GetItem((uint)this._activityList[k].ID);
 					if (item.preAchievement != 0)
 					{
-						if (this._activityList.Find((Achievement x) => x.ID == item.preAchievement).isCompleted == 1)
+						if (this._activityList.Exists((Achievement x) => x.ID == item.preAchievement && x.isCompleted == 1))
 						{
 							this._activityShowList.Add(this._activityList[k]);
 						}
@@ -429,7 +429,7 @@ public class ProcAchievement : EldaTor.ProcBase
 					AchievementRow item = this.achievementTable.GetItem((uint)this._specialList[l].ID);
 					if (item.preAchievement != 0)
 					{
-						if (this._specialList.Find((Achievement x) => x.ID == item.preAchievement).isCompleted == 1)
+						if (this._specialList.Exists((Achievement x) => x.ID == item.preAchievement && x.isCompleted == 1))
 						{
 							this._specialShowList.Add(this._specialList[l]);
 						}
