@@ -118,9 +118,9 @@ public partial class ProcChatRoom : EldaTor.ProcBase {
 			{
 				// Slots 0 to 2 hold world, guild and whisper lines and each may be null when there
 				// is nothing new; slot 3 is optional.
-				if(args == null) return;
 				// Clearing this lets CheckSendMessage below send the next queued message.
 				_waitResponse = false;
+				if(args == null) { CheckSendMessage(); return; }
 				if(args[0] != null) {
 					SettingPublicData(ref _worldMsgList, args[0] as ArrayList);
 					RemoveOverflowMsg(ref _worldMsgList);
