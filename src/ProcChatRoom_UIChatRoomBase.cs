@@ -144,8 +144,8 @@ public partial class ProcChatRoom : ProcBase {
 				}else if(e.fromGameObj.Equals(_closeWndBtn)){
 					_procChatRoom.CloseChatRoom();
 				}else if(e.fromGameObj.Equals(_wndCRInfo_Close)){
-					// Only closing and inviting clear the selected sender; Whisper keeps it so
-					// ShowChatWhisper can show the name.
+					// Only closing, blacklisting and inviting clear the selected sender; Whisper
+					// keeps it so ShowChatWhisper can show the name.
 					whisperData = null;
 					ShowInfoWnd(false, null);
 				}else if(e.fromGameObj.Equals(_wndCRInfo_Whisper)){
@@ -157,6 +157,7 @@ public partial class ProcChatRoom : ProcBase {
 					_procChatRoom.ChangePage(ProcChatRoom.TAB_TYPE_WHISPER);
 					_chatTarget.text = whisperData.Team;
 				}else if(e.fromGameObj.Equals(_wndCRInfo_Shit)){
+					whisperData = null;
 					ShowInfoWnd(false, null);
 				}else if(e.fromGameObj.Equals(_wndCRInfo_Invite)){
 					NetRequest.instance.requestInviteFriend(whisperData.PID);

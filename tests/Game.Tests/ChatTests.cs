@@ -36,6 +36,16 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AProfileClosedByTheBlacklistButtonIsNotTheWhisperTarget()
+		{
+			PlayRun run = WithLines("");
+			run.Run(PlayRun.StartToHome + OpenRoom + "click " + List + "svi00/HeroView\nwait 1\n"
+				+ "click " + Room + "ChatRoomInfo/Btn_SendBlackList\nwait 1\nclick " + Room + "Main/Toggle_PrivateChat\nwait 2\nscreen");
+
+			Assert.Equal("Pick a player", run.Label("UIChatRoom(Clone)/Main/ChatInput_1by1/Label_PlayerName"));
+		}
+
+		[Fact]
 		public void AnEmptyMessageIsNotSentAndASentOneShowsAfterTheAnswer()
 		{
 			PlayRun run = WithLines(", \"2\": {\"time\": 40, \"data\": \"1001_Aria_5_1_10000100_5\", \"msg\": \"Good day\"}");
