@@ -487,6 +487,7 @@ public partial class ProcGift : ProcBase
 
         private List<int> _packageList = new List<int>();
         public int chosenPackage;
+        private int _packageOnOpen;
 
         /// <summary>
         /// These field initializers run when the window object is built, so the tables must already
@@ -521,13 +522,14 @@ public partial class ProcGift : ProcBase
             {
                 if (e.fromGameObj.Equals(_cancelBtn))
                 {
+                    chosenPackage = _packageOnOpen;
                     visible = false;
                     return false;
                 }
                 else if (e.fromGameObj.Equals(_confirmBtn))
                 {
-                    // Confirm applies chosenPackage to the wheel. Cancel only closes, but a row
-                    // tapped before cancelling has already changed chosenPackage.
+                    // Confirm applies chosenPackage to the wheel. Cancel restores the package
+                    // that was chosen when the picker opened.
                     _procGift._uiGiftRoulette.initItemInfo(chosenPackage);  //rebuid ItemWnd.
                     visible = false;
                     return false;
@@ -567,6 +569,7 @@ public partial class ProcGift : ProcBase
         {
             FormulaTable formulaTable = TableManager.GetTable<FormulaTable>();
             FormulaRow formulaRecord = formulaTable.GetItem(445U);
+            _packageOnOpen = chosenPackage;
             _packageList.Clear();
             if (formulaRecord.param6 != 0.0f)
                 _packageList.Add((int)formulaRecord.param6);
