@@ -119,6 +119,7 @@ public class ProcGuild : ProcBase
                 }
                 break;
             case eSubjectKind.ON_UPDATE_GUILD_DETAIL_REPLY:
+                MainBaseBehaviour.procMgr.showWaiting(false);
                 // A non-empty member list means the player already belongs to a guild. The
                 // browse-list data is dropped and the guild view is shown. Otherwise the browse
                 // window opens. The background is shown in both cases.
