@@ -33,6 +33,7 @@ public class ProcHeroDoor : ProcBase
 	/// money.
 	/// </summary>
 	int _lostCostType = 0;
+	bool bPanelShifted = false;
 	#endregion
 	
     #region /* destroy	*/
@@ -209,6 +210,11 @@ public class ProcHeroDoor : ProcBase
 		if(bDoorOpened)
 		{
 			Main.Instance.StopCoroutineAll();
+			if(bPanelShifted)
+			{
+				heroResultWnd.GetPanelGameObj().transform.position -= Vector3.up * 5000;
+				bPanelShifted = false;
+			}
 			BackToHeroDoorUIEvent();
 		}
 		else
@@ -371,6 +377,7 @@ public class ProcHeroDoor : ProcBase
 	{
 		Transform panelTrans = heroResultWnd.GetPanelGameObj().transform;
 		panelTrans.position += Vector3.up * 5000;
+		bPanelShifted = true;
 		
 		heroResultWnd.visible = true;
 		heroResultWnd.startShow();
@@ -380,6 +387,7 @@ public class ProcHeroDoor : ProcBase
 		heroResultWnd.playTweenScale();
 		
 		panelTrans.position -= Vector3.up * 5000;
+		bPanelShifted = false;
 		
 		UITutorialWaitStep.FinishWait = true;
 		
@@ -1149,11 +1157,10 @@ public class ProcHeroDoor : ProcBase
 			if (_minTimes> 1 || lotteryRow.maxCount <= 0)
             {
 				_maxTimes = 0;
-				// Here tokens are used only when the player holds strictly more than _minTimes of
-				// them (or the row has no coin price); holding exactly _minTimes falls through to
-				// coin payment, unlike the two-button branch below, which accepts any positive
-				// count.
-				if( (costItemCnt > _minTimes) || lotteryRow.minCost <= 0)
+				// Here tokens are used only when the player holds at least _minTimes of them (or
+				// the row has no coin price), unlike the two-button branch below, which accepts any
+				// positive count.
+				if( (costItemCnt >= _minTimes) || lotteryRow.minCost <= 0)
 				{
 					isUseItem = true;
 				}
