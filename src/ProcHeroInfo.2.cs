@@ -438,7 +438,7 @@ public partial class ProcHeroInfo : ProcBase
 				_detailStr += TableManager.GetString(967) + " ";
 				_detailStr += curActiveSkillInfo.BuffAtkRangePCT.ToString("F2");
 				float _addValue = curActiveSkillInfo.BuffAtkRangePCT - predictActiveSkillInfo.BuffAtkRangePCT;
-				_detailStr += TableManager.GetString(976) + getAddValue(_addValue, (int)predictActiveSkillInfo.BuffAtkRangePCT, false);
+				_detailStr += TableManager.GetString(976) + getAddValue(_addValue, predictActiveSkillInfo.BuffAtkRangePCT, false, "F2");
 				_detailStr += " " + TableManager.GetString(976) + "\n";
 			}
 			if(curActiveSkillInfo.BuffHpRcv != 0)
@@ -709,7 +709,7 @@ public partial class ProcHeroInfo : ProcBase
 			_detailStr += TableManager.GetString(967) + " ";
 			_detailStr += curActiveSkillInfo.BuffAtkRangePCT.ToString("F2");
 			float _addValue = curActiveSkillInfo.BuffAtkRangePCT - predictActiveSkillInfo.BuffAtkRangePCT;
-			_detailStr += TableManager.GetString(976) + getAddValue(_addValue, (int)predictActiveSkillInfo.BuffAtkRangePCT, false);
+			_detailStr += TableManager.GetString(976) + getAddValue(_addValue, predictActiveSkillInfo.BuffAtkRangePCT, false, "F2");
 			_detailStr += " " + TableManager.GetString(976) + "\n";
 		}
 		if(curActiveSkillInfo.BuffHpRcv != 0)
