@@ -684,7 +684,7 @@ public partial class ProcHeroInfo : ProcBase
 
                 // A row with nameID 0 or less has no display name. The name and description are
                 // then blanked instead of being looked up.
-                if (_skillRow.nameID > 0)
+                if (_skillRow != null && _skillRow.nameID > 0)
                 {
                     _nameLabel.text = TableManager.getActiveSkillName((uint)_skillID);
                     // The constants 10 and 50 are passed to getDetail as they stand, and a fixed
@@ -701,7 +701,7 @@ public partial class ProcHeroInfo : ProcBase
             {
                 PassiveSkillRow _skillRow = passiveSkillTable.GetItem((uint)_skillID);
 
-                if (_skillRow.nameID > 0)
+                if (_skillRow != null && _skillRow.nameID > 0)
                 {
                     _nameLabel.text = TableManager.getPassiveSkillName((uint)_skillID);
                     item.GetComponent<UILabel>().text = getDetail(_isActive, (uint)_skillID, 10, 50) + "\n\n" + TableManager.GetString(207);
