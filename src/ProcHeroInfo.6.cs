@@ -375,6 +375,7 @@ public partial class ProcHeroInfo : EldaTor.ProcBase
 			if(isVisible)
 			{
 				_removeCtrlObj.SetActive(false);
+				_powerremoveCtrlObj.SetActive(false);
 				_infoCtrlObj.SetActive(true);
 				_skillCtrlObj.SetActive(true);
 				_scrollCtrlObj.SetActive(true);
