@@ -860,6 +860,7 @@ public class ProcHeroListHalf : ProcBase
 			_totalGetExpForTest = new int[3];
 			_totalGetExpTotalTest = new int[3];
 			_totalCost = 0;
+			_alertState = false;
 			// The list window's selection list is kept by reference, not copied. Later changes the
 			// list window makes to that list are seen here the next time this recomputes.
 			_selectList = tmpList;
@@ -872,7 +873,7 @@ public class ProcHeroListHalf : ProcBase
 
 			LevelTable levelTable = TableManager.GetTable<LevelTable>();
 
-			GoodGuyRow _goodGuyRow = goodGuyTable.GetItem((uint)trainUIDPC.ID);
+			GoodGuyRow _goodGuyRow = trainUIDPC == null ? null : goodGuyTable.GetItem((uint)trainUIDPC.ID);
 
 			// With nothing selected, the slider's colour tween is reset to white and stopped, so
 			// an earlier selection leaves no tint behind.
@@ -904,9 +905,8 @@ public class ProcHeroListHalf : ProcBase
 
 				_totalCost += PlayerData.instance.pcMgr.getAddExpCost((uint)_selectList[i]);
 
-				// _alertState is reassigned on every pass of the loop, so after the loop it
-				// reflects the last card in the selection order.
-				if (selectedPC.chaData.starNumber >= 3 || selectedPC.chaData.upgradeCount > 1)
+				// _alertState stays set once any card in the selection needs a warning.
+				if (_alertState || selectedPC.chaData.starNumber >= 3 || selectedPC.chaData.upgradeCount > 1)
 				{
 					_alertState = true;
 				}

@@ -41,6 +41,19 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void FeedingARareHeroBeforeAPlainOneWarnsFirst()
+		{
+			// Hero 13 is fed with 16 (3 stars) and then 14 (1 star), listed after it by star.
+			var run = Heroes.With(Heroes.Card(13, 10000300, 3, 300, 1003, 2003) + ", " + Heroes.Card(16, 10000300, 1, 0, 1003, 2003) + ", " + Heroes.Card(14, 10000400, 1, 0, 1004, 2004));
+			string half = PlayRun.Right + "SV_HeroList_New(Clone)/";
+			run.Run(PlayRun.StartToHome + Heroes.ToList + "click " + List + "svi00\nwait 5\nclick " + PlayRun.Right + "UIHeroInfo(Clone)/Down/Button_Lvup\nwait 3\n"
+				+ "click " + half + "svi01\nclick " + half + "svi02\nwait 1\nclick " + PlayRun.Right + "UIEatHeroInfo(Clone)/Button_yes\nwait 1\nscreen");
+
+			Assert.Equal("This includes a rare hero. Continue?", run.Label("UI_MessageBox2(Clone)/UI/Main/Label_content"));
+			Assert.DoesNotContain(run.Requests, r => r.StartsWith("{\"cmd\":407,"));
+		}
+
+		[Fact]
 		public void SellingALockedHeroIsRefused()
 		{
 			var run = Heroes.With(Cards);
