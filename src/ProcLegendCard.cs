@@ -1026,14 +1026,13 @@ public class ProcLegendCard : ProcBase {
 				Vector3 tpVec = new Vector3 ();
 				// When both cost types are present, the two offers sit at x = -110 and x = 110.
 				// When only one is present, it is centred at x = 0 and the other is hidden.
+				_panelTransform.Find ("Sprite_bg_1").gameObject.SetActive (true);
+				exchangeType1.SetActive (true);
+				_panelTransform.Find ("Goal1").gameObject.SetActive (true);
+				_panelTransform.Find ("Sprite_bg_2").gameObject.SetActive (true);
+				exchangeType2.SetActive (true);
+				_panelTransform.Find ("Goal2").gameObject.SetActive (true);
 				if (cardRow.costType1 > 0 && cardRow.costType2 > 0) {//both
-					_panelTransform.Find ("Sprite_bg_1").gameObject.SetActive (true);
-					exchangeType1.SetActive (true);
-					_panelTransform.Find ("Goal1").gameObject.SetActive (true);
-					_panelTransform.Find ("Sprite_bg_2").gameObject.SetActive (true);
-					exchangeType2.SetActive (true);
-					_panelTransform.Find ("Goal2").gameObject.SetActive (true);
-
 					tpVec = _panelTransform.Find ("Sprite_bg_1").gameObject.transform.localPosition;
 					tpVec.x = -110.0f;
 					_panelTransform.Find ("Sprite_bg_1").gameObject.transform.localPosition = tpVec;
