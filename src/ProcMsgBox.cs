@@ -141,6 +141,7 @@ public class ProcMsgBox:ProcBase {
         UITweener _tweener;
 
         int _currType;
+        int _showCount;
 
         public UIMsgBox(ProcBase proc) : base(proc) {
             _anchor=UIAnchor.Side.Center;
@@ -176,12 +177,13 @@ public class ProcMsgBox:ProcBase {
         }
 
         /// <summary>
-        /// Every click closes the dialog, even one that matched no button. Clicks on the type 3
-        /// "no" collider close it without calling anything.
+        /// Every click closes the dialog, even one that matched no button, unless a callback showed a
+        /// new message at once. Clicks on the type 3 "no" collider close it without calling anything.
         /// </summary>
         protected override bool V_OnNguiWndEvent(aNguiEvent e) {
             bool result=true;
             if (e.eventType==NguiEventType.onClick) {
+                int showCountBefore=_showCount;
                 switch (_currType) {
                     // Index 0 of funcs and args belongs to the yes button, and index 1 to the no
                     // or cancel button. A null or short array means no callback, or an empty
@@ -237,8 +239,11 @@ public class ProcMsgBox:ProcBase {
                     break;
                 }
                 // Callbacks run before this hide, so a message shown from inside a callback gets
-                // queued while recording is on, and it appears right after this close.
-                _procMsgBox.visible=false;
+                // queued while recording is on, and it appears right after this close. A message
+                // a callback showed at once stays open.
+                if (_showCount==showCountBefore) {
+                    _procMsgBox.visible=false;
+                }
             } else {
                 result=false;
             }
@@ -335,6 +340,7 @@ public class ProcMsgBox:ProcBase {
             // _currType is set only after a valid layout is chosen, so clicks are matched against
             // the buttons that are actually visible.
             _currType=type;
+            _showCount++;
             _procMsgBox.visible=true;
         }
 
