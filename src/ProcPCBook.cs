@@ -7,6 +7,7 @@ using Mars;
 
 public class ProcPCBook : ProcBase {
     private GameObject objModel;
+    private List<Coroutine> _loadModelCos = new List<Coroutine>();
 
     protected override void V_Proc_Create()
     {
@@ -62,9 +63,21 @@ public class ProcPCBook : ProcBase {
 
     protected override void V_Proc_Destroy()
     {
-        // Stops the model-loading wait, by name, before the model object it targets is destroyed.
-        Main.Instance.StopCoroutine("LoadModel");
+        // Stops the model-loading waits before the model object they target is destroyed.
+        StopLoadModel();
         UnityEngine.Object.Destroy(objModel);
+    }
+
+    private void StopLoadModel()
+    {
+        foreach (Coroutine co in _loadModelCos)
+        {
+            if (co != null)
+            {
+                Main.Instance.StopCoroutine(co);
+            }
+        }
+        _loadModelCos.Clear();
     }
 
     protected override void V_onNetReplySubjectNotify(Subject suject, eSubjectKind notifyKind, System.Collections.ArrayList args) {
@@ -590,7 +603,7 @@ public class ProcPCBook : ProcBase {
                 // models.
                 _data = null;
                 SetEva();
-                Main.Instance.StopCoroutine("LoadModel");
+                (_proc as ProcPCBook).StopLoadModel();
             }
         }
 
@@ -610,7 +623,7 @@ public class ProcPCBook : ProcBase {
             _data = _mr;
             if (_mr != null) {
                 forceVisible = true;
-                Main.Instance.StartCoroutine(LoadModel(_mr));
+                (_proc as ProcPCBook)._loadModelCos.Add(Main.Instance.StartCoroutine(LoadModel(_mr)));
 
                 // Each newly selected hero starts at its own rankID.
                 LookAt(_mr.rankID, true);
@@ -619,7 +632,7 @@ public class ProcPCBook : ProcBase {
 
                 NetRequest.instance.requestGetPCBookEva(uID);
             } else {
-                Main.Instance.StartCoroutine(LoadModel(null));
+                (_proc as ProcPCBook)._loadModelCos.Add(Main.Instance.StartCoroutine(LoadModel(null)));
             }
         }
 
