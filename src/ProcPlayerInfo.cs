@@ -1319,6 +1319,7 @@ public class ProcPlayerInfo : ProcBase
         #region public
         public void updateAllValue()
         {
+            setEpMax(PlayerData.instance.epLimit);
             setEp(PlayerData.instance.ep);
             setEpTime(PlayerData.instance.epCDTime);
             setMoney(PlayerData.instance.money);
@@ -1344,9 +1345,8 @@ public class ProcPlayerInfo : ProcBase
         }
 
         /// <summary>
-        /// Colours the value and shows the full text once EP reaches _maxEp. _maxEp starts at 0 and
-        /// updateAllValue never sets it, so until the first EP max update any EP value counts as
-        /// full.
+        /// Colours the value and shows the full text once EP reaches _maxEp. _maxEp is set by
+        /// setEpMax, which updateAllValue calls before setEp.
         /// </summary>
         public void setEp(int ep)
         {
