@@ -1592,6 +1592,7 @@ public class ProcRanking : ProcBase {
 			_nickname = string.Empty;
 			_level = 0;
 			_type = 0;
+			_curTeam = 0;
 
 			_detailPanel.SetActive(false);
 		}

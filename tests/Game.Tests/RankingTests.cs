@@ -44,5 +44,20 @@ namespace Game.Tests
 			Assert.DoesNotContain("Exception", run.Errors);
 			Assert.Equal("3", run.Label("UIHeroViewInfoPress(Clone)/Main/Item_HeroView/levelLabel"));
 		}
+
+		[Fact]
+		public void APlayerOpenedAfterClosingAnotherDeckStartsAtTheFirstDeck()
+		{
+			PlayRun run = new PlayRun();
+			run.Replies["101"] = run.Replies["101"].Replace("{\"cmd\": 450, \"data\": {\"0\": {}}}", "{\"cmd\": 450, \"data\": {\"0\": {\"0\": {}, \"1\": {}, \"2\": {}, \"3\": {}, \"4\": {}}}}");
+			run.Replies["950"] = "[{\"cmd\":951,\"data\":{\"0\":5,\"1\":0,\"2\":0,\"3\":{\"c\":{\"0\":\"Dan\",\"1\":9,\"2\":1,\"3\":1,\"4\":10000100,\"5\":300,\"6\":\"3001\"}},\"4\":0}}]";
+			run.Replies["954"] = "[{\"cmd\":955,\"data\":{\"0\":5,\"1\":\"3001\",\"2\":\"Dan\",\"3\":9,\"4\":[[{\"0\":10000100,\"1\":12}],[],[],[],[]]}}]";
+			string info = PlayRun.Right + "UIRank(Clone)/PlayerInfo/", dan = "click " + PlayRun.Right + "UIRankList(Clone)/Grid/Item_RankList111\nwait 2\n";
+			run.Run(PlayRun.StartToHome + "click " + PlayRun.Bottom + "UIHomeBtn(Clone)/Static/PVPBtn\nwait 1\nclick " + PlayRun.Right
+				+ "UI_WarPanel_test(Clone)/War/Grid/04_BOSS\nwait 3\nclick " + PlayRun.Right + "UIBossIndex(Clone)/Button_Rank\nwait 3\n" + dan
+				+ "click " + info + "Button_Right\nclick " + info + "Button_Right\nclick " + info + "Button_Right\nclick " + info + "Sprite (Information2)\nwait 1\n" + dan
+				+ "click " + info + "Button_Right\nwait 1\nscreen");
+			Assert.Equal("Team 2", run.Label("UIRank(Clone)/PlayerInfo/Label_Team"));
+		}
 	}
 }
