@@ -221,15 +221,16 @@ public class ProcReward : ProcBase
             if (e.eventType == NguiEventType.onClick && e.fromGameObj.Equals(_cancelBtn))
             {
                 // The data is cleared before the callback, so the callback cannot read the shown
-                // items. _closeUIEvent stays set and runs again on later closes unless it is
-                // replaced.
+                // items. _closeUIEvent is cleared before it runs, so it runs once per showing.
                 _procReward._annouceItemID = null;
                 _procReward._annouceItemCount = null;
                 _procReward._annouceFull = false;
                 visible = false;
                 if (_procReward._closeUIEvent != null)
                 {
-                    _procReward._closeUIEvent();
+                    CloseUIDelegate closeEvent = _procReward._closeUIEvent;
+                    _procReward._closeUIEvent = null;
+                    closeEvent();
                 }
             }
 
@@ -247,12 +248,17 @@ public class ProcReward : ProcBase
 
         /// <summary>
         /// Clones the hidden template once per item; the template is shown only while cloning, then
-        /// hidden again. The loop walks _listItem, so items left over from an earlier call without
-        /// a hide would shift the indexes.
+        /// hidden again. Items left over from an earlier call without a hide are destroyed first.
         /// </summary>
         public void updateAnnounceData()
         {
             _itemgb.SetActive(true);
+
+            for (int i = 0; i < _listItem.Count; i++)
+            {
+                UnityEngine.Object.Destroy(_listItem[i]);
+            }
+            _listItem.Clear();
 
             _listItem.AddRange(ToolsHelp.CloneGameObject(_itemgb, _procReward._annouceItemID.Length));
 
