@@ -761,6 +761,7 @@ public class ProcSecretShop : EldaTor.ProcBase
                         }
                     }
                     // The name and icon come from the first item in the list, also for bundles.
+                    saryranditem = saryranditem ?? ToolsHelp.StringToStrArry(saryranditemstring[0], ',');
                     strname = TableManager.getItemName(System.Convert.ToUInt32(saryranditem[0]));
                     iconName = TableManager.getItemIcon(System.Convert.ToUInt32(saryranditem[0]));
                 }
