@@ -1009,6 +1009,7 @@ public class ProcShotcut : ProcBase
                     // A zero result shows a message and returns without switching procs.
                     if ((int)args[0] == 0)
                     {
+                        MainBaseBehaviour.procMgr.showWaiting(false);
                         MainBaseBehaviour.procMgr.showMsgBox("", TableManager.GetString(2625));
                         return;
                     }
