@@ -158,8 +158,9 @@ public class ProcStartup : ProcBase
 					{
                         if (PackageConfig.operatorID == "tormevan")
                         {
-                            // Each click adds another handler with +=, so repeated clicks before
-                            // the dialog resolves will run the login several times.
+                            // The handler is removed before it is added, so repeated clicks keep
+                            // a single handler.
+                            _procStartup._uiLineCopyright.agreeCallback -= CB_TormevanCopyrightAgreeForOneClick;
                             _procStartup._uiLineCopyright.agreeCallback += CB_TormevanCopyrightAgreeForOneClick;
                             _procStartup._uiLineCopyright.visible = true;
                         }
@@ -269,10 +270,12 @@ public class ProcStartup : ProcBase
 
 		void CB_TormevanCopyrightAgreeForOneClick()
 		{
+			_procStartup._uiLineCopyright.agreeCallback -= CB_TormevanCopyrightAgreeForOneClick;
 			Main.Instance.StartCoroutine(_procStartup.checknet(new Action(LoginManager.LoginByOneClick)));
 		}
         void CB_TormevanCopyrightAgreeForFB()
         {
+            _procStartup._uiLineCopyright.agreeCallback -= CB_TormevanCopyrightAgreeForFB;
             this._snsBlockObj.SetActive(true);
         }
 
