@@ -556,8 +556,8 @@ public class ProcTeam : ProcBase
 		GameObject[] _charLockObjs = new GameObject[DeckSize];
 		GameObject uiEffectObj;
 		/// <summary>
-		/// This is captured once when the window is built and is not updated on tab switches,
-		/// unlike UITeam.curTeam.
+		/// This is read again from the deck manager each time updateCher runs, so it follows tab
+		/// switches like UITeam.curTeam.
 		/// </summary>
 		int curTeam = PlayerData.instance.deckMgr.GetCurrDeckID(DeckType.NORMAL);
 
@@ -687,6 +687,7 @@ public class ProcTeam : ProcBase
 		public void updateCher()
 		{
 			int cardID = -1;
+			curTeam = PlayerData.instance.deckMgr.GetCurrDeckID(DeckType.NORMAL);
 			for (int i = 0; i < DeckSize; ++i)
 			{
 				cardID = PlayerData.instance.deckMgr.GetDeckMember(curTeam, i);
