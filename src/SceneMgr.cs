@@ -101,6 +101,12 @@ public class SceneMgr
 			abFetcher.unload(false);
 		}
 
+		// A load overtaken by a later request for another stage leaves busy and the name to that load.
+		if (sLevelName != _buzyAtLevel)
+		{
+			yield break;
+		}
+
         _busy = false;
         _buzyAtLevel = string.Empty;
 		_levelName = sLevelName;
