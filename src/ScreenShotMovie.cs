@@ -87,6 +87,7 @@ public class ScreenShotMovie : MonoBehaviour
             {
                 RenderTexture.active = this.myRenderTexture;
             }
+            RenderTexture.active = this.myRenderTexture;
 
             this.tex2DArray[frameCount] = new Texture2D(Screen.width, Screen.height, TextureFormat.RGB24, false);
             this.tex2DArray[frameCount].ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);
@@ -126,13 +127,13 @@ public class ScreenShotMovie : MonoBehaviour
         realFolder = filename;
         int suffix = 1;
         // Picks an unused folder: "Capture", then "Capture_1", "Capture_2" and so on.
-        while (System.IO.Directory.Exists(realFolder))
+        while (System.IO.Directory.Exists(Application.dataPath + "/../" + realFolder))
         {
             realFolder = filename + "_" + suffix;
             suffix += 1;
         }
 
-        System.IO.Directory.CreateDirectory(realFolder);
+        System.IO.Directory.CreateDirectory(Application.dataPath + "/../" + realFolder);
 
         for (int i = 0; i < tex2DArray.Length; i++)
         {
