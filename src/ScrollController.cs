@@ -312,7 +312,7 @@ public class ScrollController : MonoBehaviour {
 		// without restarting it.
 		if(actionPercent < 1)
 		{
-			if( (clockwise == 1) != (iIndex < Book.CurrFrontIndex) )
+			if( (clockwise == 1) == (iIndex < Book.CurrFrontIndex) )
 			{
 				return true;
 			}
@@ -531,7 +531,6 @@ public class ScrollController : MonoBehaviour {
 				curTouchPos = deltaTouchPos;
 			}
 			clockwise = lastTouchPos.x == curTouchPos.x ? 0 : lastTouchPos.x < curTouchPos.x ? 1 : -1;
-			deltaTouchPos = curTouchPos;
 		}
 	}
 	
