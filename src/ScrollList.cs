@@ -616,7 +616,7 @@ public class ScrollList : MonoBehaviour
 
     void MoveHScroll(float dx)
     {
-        if (_nListLines <= _itemRows)
+        if (_nListLines <= _itemCols)
         {
             return;
         }
@@ -663,9 +663,9 @@ public class ScrollList : MonoBehaviour
                     if (Math.Round(fScrollX) > 0.0f)
                     {
                         _fBeginPos = 0.0f;
-                        // Adds the column width with the row gap _itemRowSpace subtracted, unlike
-                        // the vertical branch.
-                        _fEndPos = _itemSpaceX * _nListLines - _itemRowSpace;
+                        // Adds the column spacing per line with one column gap _itemColSpace
+                        // subtracted, mirroring the vertical branch.
+                        _fEndPos = _itemSpaceX * _nListLines - _itemColSpace;
                     }
                     else
                     {
@@ -717,7 +717,7 @@ public class ScrollList : MonoBehaviour
                     fScrollX = Math.Abs(_fEndPos - fEnd);
                     if (Math.Round(fScrollX) > 0.0f)
                     {
-                        _fBeginPos = fEnd - _itemSpaceX * _nListLines + _itemRowSpace;
+                        _fBeginPos = fEnd - _itemSpaceX * _nListLines + _itemColSpace;
                         _fEndPos = fEnd;
                     }
                     else
