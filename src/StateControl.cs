@@ -365,6 +365,7 @@ public class StateControl : MonoBehaviour
             // the switch happens without moving.
             if (Vector3.SqrMagnitude(tmpPos) < 1.0f)
             {
+                curAreaIndex++;
                 AlreadyInNextArea();
             }
             else
