@@ -40,6 +40,7 @@ public class DungeonListReply : NetReplyBase
 		JsonData jsonSubzone = null;
 		SubZone subzone = null;
 
+		if(jsonSubzones != null)
 		foreach(string key in jsonSubzones.Keys)
 		{
 			jsonSubzone = jsonSubzones[key];

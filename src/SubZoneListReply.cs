@@ -42,7 +42,8 @@ public class SubZoneListReply : NetReplyBase
 
 		JsonData subZoneData = null;
 		SubZone subZone = null;
-		// Field 0 is read without a null check.
+		// Field 0 may be null, e.g. when there are no sub zones yet.
+		if (subZoneListData != null)
 		foreach (string key in subZoneListData.Keys)
 		{
 			subZoneData = subZoneListData[key];

@@ -16,6 +16,15 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void APlayerWithNoSubZonesYetReachesHome()
+		{
+			PlayRun run = new PlayRun();
+			run.Replies["101"] = run.Replies["101"].Replace("{\"cmd\": 159, \"data\": {\"0\": {}}}", "{\"cmd\": 159, \"data\": {\"0\": null}}");
+			run.Run(PlayRun.StartToHome + "screen");
+			Assert.Equal("Aria", run.Label("UISubPlayerInfo(Clone)/NameLabel/Text_title"));
+		}
+
+		[Fact]
 		public void AServerErrorAtLoginShowsItsMessageAndStaysOnTheStartPage()
 		{
 			PlayRun run = new PlayRun();
