@@ -95,9 +95,8 @@ public class TimeCounter
 		if (PlayerData.instance.ip < PlayerData.instance.ipLimit)
 		{
 			PlayerData.instance.ipCDTime = getServerTimeLeft(PlayerData.instance.ipLastUpdate + addIpTime);
-			// Here the point is added only when the remaining time reads exactly 0; a tick that
-			// lands on a negative value adds nothing.
-			if (PlayerData.instance.ipCDTime >= 0 && PlayerData.instance.ipCDTime == 0 && PlayerData.instance.ip < PlayerData.instance.ipLimit)
+			// Here the point is added once the remaining time reads 0 or below, as for ep and bp.
+			if (PlayerData.instance.ipCDTime <= 0 && PlayerData.instance.ip < PlayerData.instance.ipLimit)
 			{
 				PlayerData.instance.ipLastUpdate += addIpTime;
 				PlayerData.instance.ip++;
@@ -110,7 +109,7 @@ public class TimeCounter
 		if (PlayerData.instance.ap < PlayerData.instance.apLimit)
 		{
 			PlayerData.instance.apCDTime = getServerTimeLeft(PlayerData.instance.apLastUpdate + addApTime);
-			if (PlayerData.instance.apCDTime >= 0 && PlayerData.instance.apCDTime == 0 && PlayerData.instance.ap < PlayerData.instance.apLimit)
+			if (PlayerData.instance.apCDTime <= 0 && PlayerData.instance.ap < PlayerData.instance.apLimit)
 			{
 				PlayerData.instance.apLastUpdate += addApTime;
 				PlayerData.instance.ap++;
@@ -123,7 +122,7 @@ public class TimeCounter
 		if (PlayerData.instance.cp < PlayerData.instance.cpLimit)
 		{
 			PlayerData.instance.cpCDTime = getServerTimeLeft(PlayerData.instance.cpLastUpdate + addCpTime);
-			if (PlayerData.instance.cpCDTime >= 0 && PlayerData.instance.cpCDTime == 0 && PlayerData.instance.cp < PlayerData.instance.cpLimit)
+			if (PlayerData.instance.cpCDTime <= 0 && PlayerData.instance.cp < PlayerData.instance.cpLimit)
 			{
 				PlayerData.instance.cpLastUpdate += addCpTime;
 				PlayerData.instance.cp++;

@@ -36,6 +36,17 @@ namespace Game.Tests
 			Assert.Equal("Challenge", run.Label("UIHomeBtn(Clone)/Static/PVPBtn/Label"));
 		}
 
+		// Back 1,000 s after the last AP point (one comes each 300 s), the player has the three points that came due meanwhile.
+		[Fact]
+		public void ApThatCameDueWhileAwayShowsOnThePanel()
+		{
+			var run = new PlayRun();
+			run.Replies["101"] = run.Replies["101"].Replace("[{\"cmd\": 102,", "[{\"cmd\": 104, \"data\": {\"0\": 29, \"1\": 1700000000, \"2\": 0}}, {\"cmd\": 102,")
+				.Replace("\"44\": 5,", "\"44\": 5, \"45\": 1699999000,");
+			run.Run(Start + "click " + Home + "PVPBtn\nwait 5\nscreen");
+			Assert.Equal("8", run.Label("04_BOSS/Showenergy/Label"));
+		}
+
 		[Fact]
 		public void LockedEntryStaysOnHomeWithItsMessage()
 		{
