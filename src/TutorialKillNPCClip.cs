@@ -128,7 +128,7 @@ public class TutorialKillNPCClip : GameEventClip
 		uiFinger.SetEnableTweenScale(true);
 		// SetClipEnded can run from startClip before the NPC is found, but pcCha is already
 		// non-null by then, except when the hero was missing.
-		pcCha.IsInvincible = false;
+		if (pcCha != null) pcCha.IsInvincible = false;
 
 		base.SetClipEnded();
 	}
