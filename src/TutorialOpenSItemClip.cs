@@ -31,7 +31,7 @@ public class TutorialOpenSItemClip : OpenSItemClip
 		base.startClip();
 		
 		// With no chests, the finger and tip are never set up.
-		if (sItems.Length == 0)
+		if (sItems == null || sItems.Length == 0)
 		{
 			return;
 		}
@@ -80,8 +80,11 @@ public class TutorialOpenSItemClip : OpenSItemClip
 
 	protected override void SetClipEnded()
 	{
-		uiFinger.SetActive(false);
-		uiTip.SetActive(false);
+		if (uiFinger != null)
+		{
+			uiFinger.SetActive(false);
+			uiTip.SetActive(false);
+		}
 
 		base.SetClipEnded();
 	}
