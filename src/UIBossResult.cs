@@ -24,8 +24,12 @@ public partial class ProcInGame : ProcBase
 
 		protected override void V_Destroy()
 		{
-			// Stops every coroutine on Main, not only this window's own.
-			Main.Instance.StopCoroutineAll();
+			// Stops only this window's own result coroutine on Main.
+			if(showResultStepRoutine != null)
+			{
+				Main.Instance.StopCoroutine(showResultStepRoutine);
+				showResultStepRoutine = null;
+			}
 		}
 
 		protected override void V_Create()
@@ -90,7 +94,8 @@ public partial class ProcInGame : ProcBase
 			{
 				UIAudio.Instance.StopMusic();
 
-				Main.Instance.StartCoroutine(ShowResultStep());
+				showResultStepRoutine = ShowResultStep();
+				Main.Instance.StartCoroutine(showResultStepRoutine);
 			}
 		}
 
@@ -183,6 +188,7 @@ public partial class ProcInGame : ProcBase
 
 		private bool bFinishedShowAllResult = false;
 		private BattleResult battleResult;
+		private IEnumerator showResultStepRoutine;
 
 		UILabel helpLable;
 
