@@ -60,9 +60,11 @@ public partial class ProcInGame : ProcBase
 			{
 				if(e.fromGameObj.Equals(swichModeBtnObj))
 				{
-					// Stops every coroutine on Main, which also cancels the auto-skip timer once
-					// the player switches views.
-					Main.Instance.StopCoroutineAll();
+					// Cancels the auto-skip timer once the player switches views.
+					if(showResultStepRoutine != null)
+					{
+						Main.Instance.StopCoroutine(showResultStepRoutine);
+					}
 
 					bIsHitDamageInfoShowing = !bIsHitDamageInfoShowing;
 					
