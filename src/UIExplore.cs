@@ -351,6 +351,7 @@ public partial class ProcInGame : ProcBase
 			{
 				autoBattleEffectObj.SetActive(false);
 				autoBattleOnUIObj.SetActive(false);
+				autoBattleOffUIObj.SetActive(true);
 				autoBattleBtnEventSender.onPress = false;
 				autoBattleUIPlayTween.enabled = true;
 			}
@@ -358,6 +359,7 @@ public partial class ProcInGame : ProcBase
 			{
 				autoBattleBtnEventSender.onPress = true;
 				autoBattleOffUIObj.SetActive(false);
+				autoBattleOnUIObj.SetActive(true);
 				autoBattleEffectObj.SetActive(bCurAutoBattleState);
 				autoBattleUIPlayTween.enabled = false;
 			}
