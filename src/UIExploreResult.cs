@@ -128,6 +128,7 @@ public partial class ProcInGame : ProcBase
 				UIAudio.Instance.StopMusic();
 
 				bFinishedShowAllResult = false;
+				bEnableSkipResult = false;
 				
 				showResultStepReoutine = ShowResultStep();
 				Main.Instance.StartCoroutine(showResultStepReoutine);
@@ -170,6 +171,8 @@ public partial class ProcInGame : ProcBase
 				Main.Instance.StartCoroutine(showStarNumRoutine);
 			}
 
+			bEnableSkipResult = true;
+
 			expResult.StartProcessResult();
 			while(!expResult.IsResultProcessFinished)
 			{
@@ -211,6 +214,11 @@ public partial class ProcInGame : ProcBase
 		{
 			if(!bFinishedShowAllResult)
 			{
+				if(!bEnableSkipResult)
+				{
+					return;
+				}
+
 				if(showResultStepReoutine != null)
 				{
 					Main.Instance.StopCoroutine(showResultStepReoutine);
@@ -363,6 +371,7 @@ public partial class ProcInGame : ProcBase
 		
 		private UILabel pointLabel;
 		private bool bFinishedShowAllResult = false;
+		private bool bEnableSkipResult = false;
 
 		private GameObject finishEffectObj;
 		

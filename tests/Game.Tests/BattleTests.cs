@@ -24,6 +24,20 @@ namespace Game.Tests
 			Assert.Equal("100", run.Label("UIAllClearResult(Clone)/getMoney/Num"));
 		}
 
+		// With no answer to the completion, the result waits for the server: the back key, twice, neither skips the result nor
+		// moves on to the damage info.
+		[Fact]
+		public void The_back_key_does_not_skip_a_result_the_server_has_not_allowed()
+		{
+			var run = new PlayRun();
+			run.Replies["101"] = ZoneTests.Player(30);
+			run.Replies["150"] = "[{\"cmd\":151,\"data\":{\"0\":101,\"1\":0,\"2\":{\"0\":0}}},{\"cmd\":156,\"data\":{\"0\":0,\"1\":10,\"2\":100,\"3\":{\"0\":550},\"4\":{\"0\":2}}}]";
+			run.Replies["255"] = Helper;
+			run.Run(ZoneTests.ToStage + ZoneTests.Enter + "wait 10\nkey Escape\nwait 1\nkey Escape\nwait 5\nscreen");
+			Assert.Contains(run.Requests, r => r.StartsWith("{\"cmd\":157,"));
+			Assert.DoesNotContain(run.Screen, l => l.Contains("UIDPSShow_new") || l.Contains("UIAllClearResult"));
+		}
+
 		// The stage's one area holds event 1101, one wave of one NPC 9000001: the team fights it, the attribute check and then
 		// the completion request go out, and the result shows the completion's reward.
 		[Fact]
