@@ -110,7 +110,17 @@ public class UIMgr {
 				if(go == null){
 					Debug.LogError("go is null!");
 					DLList[0].fetcher.unload();
+					if(DLList[0].WndClass != null)
+					{
+						DLList[0].WndClass.DoCreate_End(null, DLList[0].hide);
+					}
 					DLList.RemoveAt(0);
+					if(DLList.Count <= 0)
+					{
+						Main.Instance.IkUnRegInvoke("UIDownloading");
+						IsLoadingBlock	= false;
+						UjUtils.MemFree(UjUtils.eMemFree.DownloadFinish);
+					}
 					return;
 				}
 				NguiRequest		= null;
