@@ -133,7 +133,7 @@ public class UIModelSetter : MonoBehaviour
         }
         // Random.Range with ints leaves out the max, so only the ModelAnim values 0 and 1 are
         // chosen.
-        PlayAnim((ModelAnim)UnityEngine.Random.Range(0, 2));
+        PlayAnim((ModelAnim)UnityEngine.Random.Range(0, 2), iIndex);
         bFinishLoad = true;
     }
 
