@@ -238,6 +238,18 @@ public class UISortMenu : WndBase
                 revolutionSift = revolutionSift == PCManager.RevolutionSiftType.REV_SIFT_ENABLE ? PCManager.RevolutionSiftType.REV_SIFT_DISABLE : PCManager.RevolutionSiftType.REV_SIFT_ENABLE;
                 _revolutionFrame.enabled = revolutionSift == PCManager.RevolutionSiftType.REV_SIFT_ENABLE;
             }
+            else if (e.fromGameObj.Equals(_jobSiftBtn_none.gameObject))
+            {
+                jobSift = PCManager.JobSiftType.JOB_SIFT_NONE;
+            }
+            else if (e.fromGameObj.Equals(_starSiftBtn_none.gameObject))
+            {
+                starSift = PCManager.StarSiftType.STAR_SIFT_NONE;
+            }
+            else if (e.fromGameObj.Equals(_propSiftBtn_none.gameObject))
+            {
+                propertySift = PCManager.PropertySiftType.PROP_SIFT_NONE;
+            }
             else
             {
                 return ret;

@@ -26,6 +26,19 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void StarFilterSetToNoneListsEveryHeroAgain()
+		{
+			var run = Heroes.With(Cards);
+			string menu = "click " + PlayRun.Right + "UI_Btn_TrainMenu(Clone)/MenuBtn\nwait 1\n";
+			run.Run(PlayRun.StartToHome + Heroes.ToList + menu + "click " + Sort + "Filter/Sort_star/Toggle_star1\nclick " + Sort + "Btn_check\nwait 1\nscreen\n"
+				+ menu + "click " + Sort + "Filter/Sort_star/Toggle_star_none\nclick " + Sort + "Btn_check\nwait 1\nscreen");
+
+			string starOne = run.Output.Substring(0, run.Output.IndexOf("---\n"));
+			Assert.DoesNotContain(List + "svi01/levelLabel = ", starOne);
+			Assert.Equal(new[] { "1", "3", "5" }, new[] { "svi00", "svi01", "svi02" }.Select(i => run.Label(i + "/levelLabel")));
+		}
+
+		[Fact]
 		public void FeedingTwoHeroesShowsExpPreviewAndSends()
 		{
 			// Hero 12 (first by star) is fed with 14 and 15, listed after it.
