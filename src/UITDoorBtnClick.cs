@@ -50,10 +50,10 @@ public class UITDoorBtnClick : UITClickStep {
             // Hides the finger while the menu is still moving.
             UITutorialMgr.Instance.UIFinger.SetActive(false);
             //Step2 如果还没动画进行 先播放 然后等待门动画完毕
-            if (tweenPos.tweenFactor == 0)
+            if (tweenPos.tweenFactor < 1)
             {
-                // Starts the tween only when it is at the very start; a tween already part way
-                // keeps going and is simply waited on.
+                // Plays the tween forward whenever it has not reached the end; a tween already part
+                // way continues forward from where it is and is then waited on.
                 tweenPos.PlayForward();
             }
 
