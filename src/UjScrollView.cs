@@ -190,6 +190,7 @@ public class UjScrollView : UIScrollView
 			// Clamps so a full window of mRows rows still fits in the content.
 			if (mCurrentRow > mTotalRows-mRows) mCurrentRow = mTotalRows-mRows;
 			if (mCurrentRow < 0) mCurrentRow = 0;
+			mLastDraggedRow = mCurrentRow;
 			if (pos != mTrans.localPosition)
 				SpringPanel.Begin(mPanel.gameObject, pos, 13f);
 		}
@@ -205,7 +206,7 @@ public class UjScrollView : UIScrollView
 		UpdateContent();
 
 		base.UpdateScrollbars(false);
-		if (alignThreshold != 0) OnContentAligned();
+		if (alignThreshold != 0 && mItemCount > 0) OnContentAligned();
 
 		// Background is shrunk by the panel's offset from the origin; a zero or negative size
 		// hides it instead of sizing it.
