@@ -83,7 +83,7 @@ public class UpdateCardReply : NetReplyBase
         pc.modMove = NetDataFunc.getInt(pcData, 17);
         pc.modCombo = NetDataFunc.getFloat(pcData, 18);
         pc.modComboDmg = NetDataFunc.getInt(pcData, 19);
-        pc.modShock = NetDataFunc.getInt(pcData, 21);
+        pc.modShock = NetDataFunc.getInt(pcData, 20);
         pc.modAntishock = NetDataFunc.getInt(pcData, 21);
         pc.modRecover = NetDataFunc.getInt(pcData, 22);
         pc.SetActiveSkill(0, NetDataFunc.getInt(pcData, 23));
