@@ -38,9 +38,8 @@ public class UpdateRankingBonusReply : NetReplyBase
         int player_rankType = (int)obj[(string)("0")];
         JsonData data = (JsonData)obj[(string)("1")];
         
-        // Only BOSS, GLORY and ACTIVITY set this; any other type leaves it null and the
-        // assignments below throw.
-        RankingBonusData rankingBonusData = null;
+        // BOSS, GLORY and ACTIVITY get their own kind; any other type keeps the plain bonus.
+        RankingBonusData rankingBonusData = new RankingBonusData();
 
         switch (player_rankType)
         {
