@@ -403,7 +403,7 @@ public class ZoneDataController
 	    foreach (string hideStr in hideRow) 
         {
             tbHideSubZone = TableManager.GetItem<SubZoneTable,SubZoneRow>(Convert.ToUInt32(hideStr));
-            if (bfx && tbBook.type == 1 && External.CheckZoneTable(tbHideSubZone.zoneID - 1)) 
+            if (bfx && tbBook.type == 1 && tbHideSubZone != null && External.CheckZoneTable(tbHideSubZone.zoneID - 1)) 
             {
                 // For a type 1 sub zone, the booked sub zone moves forward to the highest of this
                 // id and the unlocked ids whose zone check passes.
