@@ -38,9 +38,9 @@ public class UpdateMallReply : NetReplyBase
 
         // The explicit int cast throws if field "0" is missing or not an integer, before the null
         // check on the payload runs.
-        int tabIndex = (int)obj[(string)("0")];
+        int tabIndex = (int)obj["0"];
 
-        JsonData data = (JsonData)obj[(string)("1")];
+        JsonData data = obj["1"];
         if (data == null)
         {
             return;

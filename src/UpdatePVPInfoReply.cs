@@ -36,7 +36,7 @@ public class UpdatePVPInfoReply : NetReplyBase
             }
         }
 
-        JsonData data = (JsonData)obj[(string)("0")];
+        JsonData data = obj["0"];
         if (data == null)
         {
             return;

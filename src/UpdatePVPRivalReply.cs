@@ -41,7 +41,7 @@ public class UpdatePVPRivalReply : NetReplyBase
 
         PVPData pvpData = null;
 
-        JsonData data = (JsonData)obj[(string)("0")];
+        JsonData data = obj["0"];
         if (data == null)
         {
             return;
@@ -53,7 +53,7 @@ public class UpdatePVPRivalReply : NetReplyBase
 
         foreach (string key in data.Keys)
         {
-            pvp = (JsonData)data[key];
+            pvp = data[key];
             if (pvp == null)
             {
                 continue;

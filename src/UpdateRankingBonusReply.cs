@@ -35,8 +35,8 @@ public class UpdateRankingBonusReply : NetReplyBase
             }
         }
 
-        int player_rankType = (int)obj[(string)("0")];
-        JsonData data = (JsonData)obj[(string)("1")];
+        int player_rankType = (int)obj["0"];
+        JsonData data = obj["1"];
         
         // BOSS, GLORY and ACTIVITY get their own kind; any other type keeps the plain bonus.
         RankingBonusData rankingBonusData = new RankingBonusData();

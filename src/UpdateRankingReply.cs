@@ -37,11 +37,11 @@ public class UpdateRankingReply : NetReplyBase
 
         // All five fields are cast before any check; a missing or non-integer field throws before
         // the board is cleared.
-        int player_rankType = (int)obj[(string)("0")];
-        int player_point = (int)obj[(string)("1")];
-        int player_rank = (int)obj[(string)("2")];
-        JsonData data = (JsonData)obj[(string)("3")];
-        int param = (int)obj[(string)("4")];
+        int player_rankType = (int)obj["0"];
+        int player_point = (int)obj["1"];
+        int player_rank = (int)obj["2"];
+        JsonData data = obj["3"];
+        int param = (int)obj["4"];
 
         // The board is cleared before the payload check, so a null payload leaves it empty without
         // setting the player's own score, order or param and without notifying.
@@ -60,7 +60,7 @@ public class UpdateRankingReply : NetReplyBase
 
         foreach (string key in data.Keys)
         {
-            ranking = (JsonData)data[key];
+            ranking = data[key];
             if (ranking == null)
             {
                 continue;

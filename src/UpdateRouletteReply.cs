@@ -35,9 +35,9 @@ public class UpdateRouletteReply : NetReplyBase
             }
         }
 
-        int param_0 = (int)obj[(string)("0")];
-        int param_1 = (int)obj[(string)("1")];
-        int param_2 = (int)obj[(string)("2")];
+        int param_0 = (int)obj["0"];
+        int param_1 = (int)obj["1"];
+        int param_2 = (int)obj["2"];
 
         int mesgID = (int)eSubjectKind.ON_UPDATE_ROULETTE_REPLY;
 

@@ -35,9 +35,9 @@ public class UpdateSecretShopReply : NetReplyBase
             }
         }
 
-        int shopIndex = (int)obj[(string)("0")];
+        int shopIndex = (int)obj["0"];
 
-        JsonData data = (JsonData)obj[(string)("1")];
+        JsonData data = obj["1"];
         if (data == null)
         {
             return;

@@ -36,7 +36,7 @@ public class UpdateSkillItemReply :NetReplyBase
             }
         }
 
-        JsonData data = (JsonData)obj["0"];
+        JsonData data = obj["0"];
         if (data == null)
         {
             return;

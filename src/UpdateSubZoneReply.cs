@@ -35,9 +35,9 @@ public class UpdateSubZoneReply : NetReplyBase
             }
         }
 
-        int subZoneID = (int)obj[(string)("0")];
+        int subZoneID = (int)obj["0"];
 
-        JsonData data = (JsonData)obj[(string)("1")];
+        JsonData data = obj["1"];
         if (data == null)
         {
             return;
