@@ -30,12 +30,12 @@ public class ApplyGuildReply : NetReplyBase
 		}
 		// Both flags are read before the notification, and listeners get them in this order: index
 		// 0 first, index 1 second.
-		bool boolean = NetDataFunc.getBoolean(obj, 0);
-		bool boolean2 = NetDataFunc.getBoolean(obj, 1);
+		bool success = NetDataFunc.getBoolean(obj, 0);
+		bool joined = NetDataFunc.getBoolean(obj, 1);
 		eSubjectKind eSubjectKind = eSubjectKind.ON_APPLY_GUILD_REPLY;
 		ArrayList arrayList = new ArrayList();
-		arrayList.Add(boolean);
-		arrayList.Add(boolean2);
+		arrayList.Add(success);
+		arrayList.Add(joined);
 		base.SubjectNotify(eSubjectKind, arrayList);
 	}
 }
