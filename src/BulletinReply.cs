@@ -28,11 +28,11 @@ public class BulletinReply : NetReplyBase
 				Debug.LogWarning("BulletinReply::OnNetReply Exception:" + ex);
 			}
 		}
-		JsonData jsonData = obj["0"];
+		JsonData bulletins = obj["0"];
 		eSubjectKind eSubjectKind = eSubjectKind.ON_UPDATE_BULLETIN_REPLY;
 		ArrayList arrayList = new ArrayList();
 		// Key "0" is passed on as it is, even when it is null.
-		arrayList.Add(jsonData);
+		arrayList.Add(bulletins);
 		base.SubjectNotify(eSubjectKind, arrayList);
 	}
 }
