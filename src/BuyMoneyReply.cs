@@ -29,16 +29,16 @@ public class BuyMoneyReply : NetReplyBase
 				Debug.LogWarning("BuyMoneyReply::OnNetReply Exception:" + ex);
 			}
 		}
-		int num = (int)obj["0"];
+		int receivedMoney = (int)obj["0"];
 		// The success type is stored on the shared Addmoney process before listeners are told, so
 		// handlers can read it.
-		ProcAddmoney regularProcCalss = MainBaseBehaviour.procMgr.GetRegularProcCalss<ProcAddmoney>(eProcID.Addmoney);
-		regularProcCalss.successType = (int)obj["1"];
+		ProcAddmoney procAddmoney = MainBaseBehaviour.procMgr.GetRegularProcCalss<ProcAddmoney>(eProcID.Addmoney);
+		procAddmoney.successType = (int)obj["1"];
 		// Overwrites the local purchase count with the server's value.
 		PlayerData.instance.buyMoneyCount = (int)obj["2"];
 		eSubjectKind eSubjectKind = eSubjectKind.ON_BUY_MONEY_REPLY;
 		ArrayList arrayList = new ArrayList();
-		arrayList.Add(num);
+		arrayList.Add(receivedMoney);
 		base.SubjectNotify(eSubjectKind, arrayList);
 	}
 }
