@@ -28,8 +28,8 @@ public class CheckAchievementInfoReply : NetReplyBase
 				Debug.LogWarning("CheckAchievementInfoReply::OnNetReply Exception:" + ex);
 			}
 		}
-		JsonData jsonData = obj["0"];
-		if (jsonData == null)
+		JsonData achievements = obj["0"];
+		if (achievements == null)
 		{
 			return;
 		}
@@ -37,25 +37,25 @@ public class CheckAchievementInfoReply : NetReplyBase
 		AchievementTable table = TableManager.GetTable<AchievementTable>();
 		// Entries are read by keys "0" to Count-1, and the row lookup goes through the table
 		// loaded just above.
-		for (int i = 0; i < jsonData.Count; i++)
+		for (int i = 0; i < achievements.Count; i++)
 		{
-			if (jsonData[i.ToString()] != null)
+			if (achievements[i.ToString()] != null)
 			{
 				Achievement achievement = new Achievement();
-				achievement.ID = (int)jsonData[i.ToString()]["0"];
-				achievement.progress = (int)jsonData[i.ToString()]["1"];
-				achievement.isCompleted = (int)jsonData[i.ToString()]["2"];
-				achievement.isReceiveReward = (int)jsonData[i.ToString()]["3"];
+				achievement.ID = (int)achievements[i.ToString()]["0"];
+				achievement.progress = (int)achievements[i.ToString()]["1"];
+				achievement.isCompleted = (int)achievements[i.ToString()]["2"];
+				achievement.isReceiveReward = (int)achievements[i.ToString()]["3"];
 				AchievementRow item = table.GetItem((uint)achievement.ID);
 				// Achievements with no table row, or above the player's level, are dropped without
 				// a warning.
 				if (item != null && item.levelon <= PlayerData.instance.level)
 				{
 					achievement.sequence = item.sequence;
-					JsonData jsonData2 = jsonData[i.ToString()]["4"];
-					for (int j = 0; j < jsonData2.Count; j++)
+					JsonData snData = achievements[i.ToString()]["4"];
+					for (int j = 0; j < snData.Count; j++)
 					{
-						achievement.SNList.Add((int)jsonData[i.ToString()]["4"][j.ToString()]);
+						achievement.SNList.Add((int)achievements[i.ToString()]["4"][j.ToString()]);
 					}
 					// Hidden achievements are logged and left out of the manager.
 					if (item.isHide != 1)
