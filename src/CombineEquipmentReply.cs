@@ -33,13 +33,13 @@ public class CombineEquipmentReply : NetReplyBase
 		{
 			// Keys are equipment IDs as strings and values are counts; a count of zero or less
 			// removes the entry.
-			foreach (string text in obj["1"].Keys)
+			foreach (string key in obj["1"].Keys)
 			{
-				int num = Convert.ToInt32(text);
-				PlayerData.instance.equipMgr.equipItemDic[num] = Convert.ToInt32(obj["1"][text].ToString());
-				if (PlayerData.instance.equipMgr.equipItemDic[num] <= 0)
+				int equipId = Convert.ToInt32(key);
+				PlayerData.instance.equipMgr.equipItemDic[equipId] = Convert.ToInt32(obj["1"][key].ToString());
+				if (PlayerData.instance.equipMgr.equipItemDic[equipId] <= 0)
 				{
-					PlayerData.instance.equipMgr.equipItemDic.Remove(num);
+					PlayerData.instance.equipMgr.equipItemDic.Remove(equipId);
 				}
 			}
 		}
