@@ -28,12 +28,12 @@ public class CompleteAreaReply : NetReplyBase
 				Debug.LogWarning("CompleteAreaReply::OnNetReply Exception:" + ex);
 			}
 		}
-		int num = (int)obj["0"];
-		int num2 = (int)obj["1"];
+		int subZone = (int)obj["0"];
+		int area = (int)obj["1"];
 		// Overwrites the current subzone and area with the server's values before listeners are
 		// told.
-		PlayerData.instance.subZoneMgr.currSubZone = num;
-		PlayerData.instance.subZoneMgr.currArea = num2;
+		PlayerData.instance.subZoneMgr.currSubZone = subZone;
+		PlayerData.instance.subZoneMgr.currArea = area;
 		eSubjectKind eSubjectKind = eSubjectKind.ON_COMPLETE_AREA_REPLY;
 		ArrayList arrayList = new ArrayList();
 		// Listeners receive the whole raw reply.
