@@ -24,11 +24,11 @@ public class GetPurchaseActivityReply : Mars.NetReplyBase
             catch (Exception ex) { UnityEngine.Debug.LogWarning("GetPurchaseActivityReply::OnNetReply Exception:" + ex); }
         }
         int id = Convert.ToInt32(obj["0"].ToString());
-        int num = Convert.ToInt32(obj["1"].ToString());
+        int purchaseNum = Convert.ToInt32(obj["1"].ToString());
         int expendId = Convert.ToInt32(obj["2"].ToString());
         int expendNum = Convert.ToInt32(obj["3"].ToString());
         PlayerData.instance.activityID = id;
-        PlayerData.instance.purchaseCount = num;
+        PlayerData.instance.purchaseCount = purchaseNum;
 
         PlayerData.instance.expendGoldActivityID = expendId;
         PlayerData.instance.expendCount = expendNum;
