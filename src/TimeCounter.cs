@@ -39,9 +39,9 @@ public class TimeCounter
 	/// </summary>
 	public static int getServerTimeLeft(int sverTime)
 	{
-		int num = sverTime - GameTime.instance.serverTime;
-		float num2 = GameTime.instance.clientTick + (float)num;
-		return (int)(num2 - Time.realtimeSinceStartup);
+		int serverSecondsLeft = sverTime - GameTime.instance.serverTime;
+		float targetClientTick = GameTime.instance.clientTick + (float)serverSecondsLeft;
+		return (int)(targetClientTick - Time.realtimeSinceStartup);
 	}
 
 	/// <summary>
