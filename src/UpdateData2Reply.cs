@@ -68,115 +68,115 @@ public class UpdateData2Reply : NetReplyBase
         }
     }
 
-    private void updateData2Item(int param, int param2)
+    private void updateData2Item(int itemID, int itemNum)
     {
-        var item = PlayerData.instance.itemMgr.GetItem(param);
+        var item = PlayerData.instance.itemMgr.GetItem(itemID);
         if (item == null)
         {
             UnityEngine.Debug.LogWarning("UpdateData2Reply::updateData2Item item is null");
             return;
         }
 
-        // The item count is moved to the absolute value param2 through add or remove by the
-        // difference. For example, holding 3 with param2 of 5 adds 2, and with param2 of 1 removes
+        // The item count is moved to the absolute value itemNum through add or remove by the
+        // difference. For example, holding 3 with itemNum of 5 adds 2, and with itemNum of 1 removes
         // 2.
-        if (param2 >= item.num)
+        if (itemNum >= item.num)
         {
-            PlayerData.instance.itemMgr.AddItem(param, param2 - item.num);
+            PlayerData.instance.itemMgr.AddItem(itemID, itemNum - item.num);
         }
         else
         {
-            PlayerData.instance.itemMgr.RemoveItem(param, item.num - param2);
+            PlayerData.instance.itemMgr.RemoveItem(itemID, item.num - itemNum);
         }
 
         var kind = (int)eSubjectKind.ON_UPDATE_ITEM_REPLY;
         ArrayList info = new ArrayList();
-        info.Add(param);
-        info.Add(param2);
+        info.Add(itemID);
+        info.Add(itemNum);
         SubjectNotify((eSubjectKind)kind, info);
     }
 
-    private void updateData2Ep(int param, int param2)
+    private void updateData2Ep(int ep, int lastUpdate)
     {
-        PlayerData.instance.ep = param;
-        PlayerData.instance.epLastUpdate = param2;
+        PlayerData.instance.ep = ep;
+        PlayerData.instance.epLastUpdate = lastUpdate;
     }
 
-    private void updateData2Bp(int param, int param2)
+    private void updateData2Bp(int bp, int lastUpdate)
     {
-        PlayerData.instance.bp = param;
-        PlayerData.instance.bpLastUpdate = param2;
+        PlayerData.instance.bp = bp;
+        PlayerData.instance.bpLastUpdate = lastUpdate;
     }
 
-    private void updateData2Ip(int param, int param2)
+    private void updateData2Ip(int ip, int lastUpdate)
     {
-        PlayerData.instance.ip = param;
-        PlayerData.instance.ipLastUpdate = param2;
+        PlayerData.instance.ip = ip;
+        PlayerData.instance.ipLastUpdate = lastUpdate;
     }
 
-    private void updateData2Ap(int param, int param2)
+    private void updateData2Ap(int ap, int lastUpdate)
     {
-        PlayerData.instance.ap = param;
-        PlayerData.instance.apLastUpdate = param2;
+        PlayerData.instance.ap = ap;
+        PlayerData.instance.apLastUpdate = lastUpdate;
     }
 
-    private void updateData2Cp(int param, int param2)
+    private void updateData2Cp(int cp, int lastUpdate)
     {
-        PlayerData.instance.cp = param;
-        PlayerData.instance.cpLastUpdate = param2;
+        PlayerData.instance.cp = cp;
+        PlayerData.instance.cpLastUpdate = lastUpdate;
     }
 
-    private void updateData2Zone(int param, int param2)
+    private void updateData2Zone(int zone, int subZone)
     {
-        PlayerData.instance.subZoneMgr.availableZone = param;
-        PlayerData.instance.subZoneMgr.availableSubZone = param2;
+        PlayerData.instance.subZoneMgr.availableZone = zone;
+        PlayerData.instance.subZoneMgr.availableSubZone = subZone;
 
         // The progress check runs after the availability fields are set, so it sees the new
         // sub-zone.
-        Main.Instance.zoneDataController.CheckSubZoneProgress((uint)param2);
+        Main.Instance.zoneDataController.CheckSubZoneProgress((uint)subZone);
     }
 
-    private void updateData2CardLimit(int param, int param2)
+    private void updateData2CardLimit(int cardLimit, int buyCount)
     {
-        PlayerData.instance.cardLimit = param;
-        PlayerData.instance.buyCardLimitCount = param2;
+        PlayerData.instance.cardLimit = cardLimit;
+        PlayerData.instance.buyCardLimitCount = buyCount;
     }
 
-    private void updateData2DeckLimit(int param, int param2)
+    private void updateData2DeckLimit(int deckLimit, int buyCount)
     {
-        PlayerData.instance.deckLimit = param;
-        PlayerData.instance.buyDeckLimitCount = param2;
+        PlayerData.instance.deckLimit = deckLimit;
+        PlayerData.instance.buyDeckLimitCount = buyCount;
     }
 
-    private void updateData2ItemLimit(int param, int param2)
+    private void updateData2ItemLimit(int itemLimit, int buyCount)
     {
-        PlayerData.instance.itemLimit = param;
-        PlayerData.instance.buyItemLimitCount = param2;
+        PlayerData.instance.itemLimit = itemLimit;
+        PlayerData.instance.buyItemLimitCount = buyCount;
     }
 
-    private void updateData2SkillLimit(int param, int param2)
+    private void updateData2SkillLimit(int skillLimit, int buyCount)
     {
-        PlayerData.instance.skillLimit = param;
-        PlayerData.instance.buySkillLimitCount = param2;
+        PlayerData.instance.skillLimit = skillLimit;
+        PlayerData.instance.buySkillLimitCount = buyCount;
     }
 
-    private void updateData2Point(int param, int param2)
+    private void updateData2Point(int pointType, int point)
     {
         // Point categories other than 4, 5, 6 and 9 change nothing but still fire the
         // notification.
-        switch (param)
+        switch (pointType)
         {
             case 4:
-                PlayerData.instance.point = param2;
+                PlayerData.instance.point = point;
                 break;
             case 5:
-                PlayerData.instance.bossMgr.point = param2;
+                PlayerData.instance.bossMgr.point = point;
                 break;
             case 6:
-                PlayerData.instance.pvpMgr.point = param2;
+                PlayerData.instance.pvpMgr.point = point;
                 break;
             case 9:
-                PlayerData.instance.arenaMgr.point = param2;
+                PlayerData.instance.arenaMgr.point = point;
                 break;
         }
 
@@ -202,13 +202,13 @@ public class UpdateData2Reply : NetReplyBase
         SubjectNotify((eSubjectKind)kind, info);
     }
 
-    private void updateData2Gold(int param1, int param2)
+    private void updateData2Gold(int gold, int purchaseDone)
     {
-        PlayerData.instance.gold = param1;
+        PlayerData.instance.gold = gold;
 
-        // A param2 of 1 marks a completed store purchase. The selected item is reported and then
+        // A purchaseDone of 1 marks a completed store purchase. The selected item is reported and then
         // cleared so the same purchase is not reported twice, and the waiting UI closes.
-        if (param2 == 1)
+        if (purchaseDone == 1)
         {
             PartyDef.sendPayment(PlayerData.instance.storeGoodsDataManager.selectedItemName,
                                  PlayerData.instance.storeGoodsDataManager.selectedItemPrice);
@@ -219,7 +219,7 @@ public class UpdateData2Reply : NetReplyBase
 
         var kind = (int)eSubjectKind.ON_UPDATE_GOLD_REPLY;
         ArrayList info = new ArrayList();
-        info.Add( param1 );
+        info.Add( gold );
 
         SubjectNotify( (eSubjectKind)kind, info );
     }
@@ -234,28 +234,28 @@ public class UpdateData2Reply : NetReplyBase
         SubjectNotify( (eSubjectKind)kind, info );
     }
 
-    private void updateData2Ranking(int param1, int param2)
+    private void updateData2Ranking(int rankingType, int myOrder)
     {
         // Only ranking categories 5, 6 and 9 are stored, and any other category is dropped.
-        switch (param1)
+        switch (rankingType)
         {
             case 5:
-                PlayerData.instance.rankingMgr.setMyOrder(param1, param2);
+                PlayerData.instance.rankingMgr.setMyOrder(rankingType, myOrder);
                 break;
             case 6:
-                PlayerData.instance.rankingMgr.setMyOrder(param1, param2);
+                PlayerData.instance.rankingMgr.setMyOrder(rankingType, myOrder);
                 break;
             case 9:
-                PlayerData.instance.rankingMgr.setMyOrder(param1, param2);
+                PlayerData.instance.rankingMgr.setMyOrder(rankingType, myOrder);
                 break;
         }
     }
 
-    private void updateData2RewardVideo(int param1, int param2)
+    private void updateData2RewardVideo(int freeCount, int nextTime)
     {
-        PlayerData.instance.adMgr.videoFreeCount = param1;
+        PlayerData.instance.adMgr.videoFreeCount = freeCount;
         // The server int is reinterpreted as uint, so a negative value wraps.
-        PlayerData.instance.adMgr.videoNextTime = (uint)param2;
+        PlayerData.instance.adMgr.videoNextTime = (uint)nextTime;
         SubjectNotify(eSubjectKind.ON_UPDATE_REWARD_VIDEO_REPLY);
     }
 }
