@@ -318,16 +318,16 @@ public class NetRequest
         {
             return;
         }
-        JsonData jsonData = new JsonData();
+        JsonData idTable = new JsonData();
         // List items become an object keyed "0", "1", ... in list order, not a JSON array. Three
         // IDs become {"0":a,"1":b,"2":c}.
         for (int i = 0; i < count; i++)
         {
-            jsonData[i.ToString()] = IDs[i];
+            idTable[i.ToString()] = IDs[i];
         }
-        JsonData jsonData2 = new JsonData();
-        jsonData2["0"] = jsonData;
-        MainBaseBehaviour.netMgr.sendData(eNetCmd.NC_INVITE_SOCIAL, jsonData2, false);
+        JsonData jsonData = new JsonData();
+        jsonData["0"] = idTable;
+        MainBaseBehaviour.netMgr.sendData(eNetCmd.NC_INVITE_SOCIAL, jsonData, false);
     }
 
     public void requestUseItem(int itemID, int count = 1)
@@ -406,15 +406,15 @@ public class NetRequest
         {
             return;
         }
-        JsonData jsonData = new JsonData();
+        JsonData cardUIDTable = new JsonData();
         for (int i = 0; i < count; i++)
         {
-            jsonData[i.ToString()] = exchangeCardUIDs[i];
+            cardUIDTable[i.ToString()] = exchangeCardUIDs[i];
         }
-        JsonData jsonData2 = new JsonData();
-        jsonData2["0"] = iType;
-        jsonData2["1"] = jsonData;
-        MainBaseBehaviour.netMgr.sendData(eNetCmd.NC_EXCHANGE_OMNI, jsonData2, false);
+        JsonData jsonData = new JsonData();
+        jsonData["0"] = iType;
+        jsonData["1"] = cardUIDTable;
+        MainBaseBehaviour.netMgr.sendData(eNetCmd.NC_EXCHANGE_OMNI, jsonData, false);
     }
 
     public void requestMailSend(string receiverPid, string title, string text)
@@ -442,16 +442,16 @@ public class NetRequest
         {
             return;
         }
-        JsonData jsonData = new JsonData();
+        JsonData cardUIDTable = new JsonData();
         for (int i = 0; i < count; i++)
         {
             // Each uint UID is widened to long through ulong so values above int.MaxValue stay
             // positive. For example, 3000000000 goes out as 3000000000, not as a negative int.
-            jsonData[i.ToString()] = (long)((ulong)sellCardUIDs[i]);
+            cardUIDTable[i.ToString()] = (long)((ulong)sellCardUIDs[i]);
         }
-        JsonData jsonData2 = new JsonData();
-        jsonData2["0"] = jsonData;
-        MainBaseBehaviour.netMgr.sendData(eNetCmd.NC_SELL_CARD, jsonData2, false);
+        JsonData jsonData = new JsonData();
+        jsonData["0"] = cardUIDTable;
+        MainBaseBehaviour.netMgr.sendData(eNetCmd.NC_SELL_CARD, jsonData, false);
     }
 
     public void requestAddCardExp(uint targetCardUID, List<uint> matCardUIDs)
@@ -466,15 +466,15 @@ public class NetRequest
         {
             return;
         }
-        JsonData jsonData = new JsonData();
+        JsonData matCardUIDTable = new JsonData();
         for (int i = 0; i < count; i++)
         {
-            jsonData[i.ToString()] = (long)((ulong)matCardUIDs[i]);
+            matCardUIDTable[i.ToString()] = (long)((ulong)matCardUIDs[i]);
         }
-        JsonData jsonData2 = new JsonData();
-        jsonData2["0"] = (long)((ulong)targetCardUID);
-        jsonData2["1"] = jsonData;
-        MainBaseBehaviour.netMgr.sendData(eNetCmd.NC_ADD_CARD_EXP, jsonData2, false);
+        JsonData jsonData = new JsonData();
+        jsonData["0"] = (long)((ulong)targetCardUID);
+        jsonData["1"] = matCardUIDTable;
+        MainBaseBehaviour.netMgr.sendData(eNetCmd.NC_ADD_CARD_EXP, jsonData, false);
     }
 
     public void requestAddCardSkillExp(int targetCardUID, bool isActive, int targetSkillIndex, int targetSkillLevel, int[] itemIDs, int[] itemCounts)
@@ -483,25 +483,25 @@ public class NetRequest
         {
             return;
         }
-        JsonData jsonData = new JsonData();
-        JsonData jsonData2 = new JsonData();
+        JsonData itemIDTable = new JsonData();
+        JsonData itemCountTable = new JsonData();
         // Exactly six slots are read from both arrays, so itemIDs and itemCounts must each hold at
         // least six entries or indexing throws. Entries past the sixth are never sent.
         for (int i = 0; i < 6; i++)
         {
-            jsonData[i.ToString()] = itemIDs[i];
-            jsonData2[i.ToString()] = itemCounts[i];
+            itemIDTable[i.ToString()] = itemIDs[i];
+            itemCountTable[i.ToString()] = itemCounts[i];
         }
-        JsonData jsonData3 = new JsonData();
-        jsonData3["0"] = targetCardUID;
+        JsonData jsonData = new JsonData();
+        jsonData["0"] = targetCardUID;
         // isActive is sent as a JSON boolean, while targetCardUID stays a plain int here, unlike
         // the uint UIDs used elsewhere.
-        jsonData3["1"] = isActive;
-        jsonData3["2"] = targetSkillIndex;
-        jsonData3["3"] = targetSkillLevel;
-        jsonData3["4"] = jsonData;
-        jsonData3["5"] = jsonData2;
-        MainBaseBehaviour.netMgr.sendData(eNetCmd.NC_ADD_CARD_SKILL_EXP, jsonData3, false);
+        jsonData["1"] = isActive;
+        jsonData["2"] = targetSkillIndex;
+        jsonData["3"] = targetSkillLevel;
+        jsonData["4"] = itemIDTable;
+        jsonData["5"] = itemCountTable;
+        MainBaseBehaviour.netMgr.sendData(eNetCmd.NC_ADD_CARD_SKILL_EXP, jsonData, false);
     }
 
     public void requestUpgradeCard(uint targetCardUID, uint matCardUID)
@@ -893,16 +893,16 @@ public class NetRequest
         {
             return;
         }
-        JsonData jsonData = new JsonData();
-        jsonData["0"] = (long)((ulong)pcbookdata.uintID);
+        JsonData bookEntry = new JsonData();
+        bookEntry["0"] = (long)((ulong)pcbookdata.uintID);
         // Both flags are sent as 0 or 1 ints inside the nested object. The card ID appears twice,
         // once at the top level and once inside the nested object.
-        jsonData["1"] = ((!pcbookdata.bIsNew) ? 0 : 1);
-        jsonData["2"] = ((!pcbookdata.bHasEvaluated) ? 0 : 1);
-        JsonData jsonData2 = new JsonData();
-        jsonData2["0"] = (long)((ulong)pcbookdata.uintID);
-        jsonData2["1"] = jsonData;
-        MainBaseBehaviour.netMgr.sendData(eNetCmd.NC_SET_PCBOOK, jsonData2, false);
+        bookEntry["1"] = ((!pcbookdata.bIsNew) ? 0 : 1);
+        bookEntry["2"] = ((!pcbookdata.bHasEvaluated) ? 0 : 1);
+        JsonData jsonData = new JsonData();
+        jsonData["0"] = (long)((ulong)pcbookdata.uintID);
+        jsonData["1"] = bookEntry;
+        MainBaseBehaviour.netMgr.sendData(eNetCmd.NC_SET_PCBOOK, jsonData, false);
     }
 
     public void requestSetPCBookGood(uint pcID)
@@ -1401,16 +1401,16 @@ public class NetRequest
     public void requestSetSacrifice(int designID, int pos, List<int> cardList)
     {
         JsonData jsonData = new JsonData();
-        JsonData jsonData2 = new JsonData();
+        JsonData cardTable = new JsonData();
         // Unlike the other list senders, an empty cardList is not rejected, so key "2" is sent as
         // an empty object. This method also skips the test-mode check.
         for (int i = 0; i < cardList.Count; i++)
         {
-            jsonData2[i.ToString()] = cardList[i];
+            cardTable[i.ToString()] = cardList[i];
         }
         jsonData["0"] = designID;
         jsonData["1"] = pos;
-        jsonData["2"] = jsonData2;
+        jsonData["2"] = cardTable;
         MainBaseBehaviour.netMgr.sendData(eNetCmd.NC_SET_SACRIFICE, jsonData, false);
     }
 
