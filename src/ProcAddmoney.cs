@@ -237,9 +237,9 @@ public class ProcAddmoney : ProcBase
 
 		public void initInfo(int curCount)
 		{
-			FormulaRow row1 = formulaTable.GetItem(415);
-			FormulaRow row2 = formulaTable.GetItem(416);
-			float num = 0;
+			FormulaRow coinRow = formulaTable.GetItem(415);
+			FormulaRow gemRow = formulaTable.GetItem(416);
+			float offeredCoins = 0;
 			float ptTemp = 0;
 			// The first exchange (count 0) hides the gem price and shows the free label instead.
 			if (curCount == 0)
@@ -253,14 +253,14 @@ public class ProcAddmoney : ProcBase
 				gemCtrl.SetActive(true);
 				ptTemp = System.Convert
 					.ToSingle(
-				          row2.param1 * System.Math.Pow(row2.param2, curCount - 1));
+				          gemRow.param1 * System.Math.Pow(gemRow.param2, curCount - 1));
 				gemLabel.text = "x " + ((int)ptTemp).ToString();
 			}
 			
 			// Coins offered grow linearly with player level: (param1 + level*param2) * param4,
 			// e.g. 100 + 5*20 = 200, times 1.5 = 300.
-			num = (float)(row1.param1 + (PlayerData.instance.level * row1.param2)) * (float)row1.param4;
-			helpLabel.text = string.Format(TableManager.GetString(88), num.ToString());
+			offeredCoins = (float)(coinRow.param1 + (PlayerData.instance.level * coinRow.param2)) * (float)coinRow.param4;
+			helpLabel.text = string.Format(TableManager.GetString(88), offeredCoins.ToString());
 			
 			if (gDefines.GameMode == gDefines.eGameMode.Develop)
 			{
