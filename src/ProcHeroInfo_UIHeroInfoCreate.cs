@@ -144,9 +144,9 @@ public partial class ProcHeroInfo : ProcBase
 				_activeLockSprite[l] = _panelTransform.Find("Right/Skill/Active/Skill/SkillIcon_0" + (l + 1) + "/Sprite_lock").GetComponent<UISprite>();
 				// Each skill slot has six colour sprites, so _activeColorSprite must be at least
 				// [3, 6].
-				for (int m = 0; m < 6; m++)
+				for (int colorIndex = 0; colorIndex < 6; colorIndex++)
 				{
-					_activeColorSprite[l, m] = _panelTransform.Find(string.Format("Right/Skill/Active/Skill/SkillIcon_0{0}/CenterGrid/Sprite_color_{1}", l + 1, m + 1)).GetComponent<UISprite>();
+					_activeColorSprite[l, colorIndex] = _panelTransform.Find(string.Format("Right/Skill/Active/Skill/SkillIcon_0{0}/CenterGrid/Sprite_color_{1}", l + 1, colorIndex + 1)).GetComponent<UISprite>();
 				}
 			}
 			// Only the first active slot carries the awakening marker, and the "no skill" sprite
@@ -166,9 +166,9 @@ public partial class ProcHeroInfo : ProcBase
 				_passiveLockSprite[n] = _panelTransform.Find("Right/Skill/Passive/Skill/SkillIcon_0" + (n + 1) + "/Sprite_lock").GetComponent<UISprite>();
 				// Same six-sprite layout as the active slots, so _passiveColorSprite must be at
 				// least [3, 6].
-				for (int num = 0; num < 6; num++)
+				for (int colorIndex = 0; colorIndex < 6; colorIndex++)
 				{
-					_passiveColorSprite[n, num] = _panelTransform.Find(string.Format("Right/Skill/Passive/Skill/SkillIcon_0{0}/CenterGrid/Sprite_color_{1}", n + 1, num + 1)).GetComponent<UISprite>();
+					_passiveColorSprite[n, colorIndex] = _panelTransform.Find(string.Format("Right/Skill/Passive/Skill/SkillIcon_0{0}/CenterGrid/Sprite_color_{1}", n + 1, colorIndex + 1)).GetComponent<UISprite>();
 				}
 			}
 			// As with active skills, only the first passive slot has an awakening marker.
