@@ -551,7 +551,7 @@ public partial class ProcInGame : ProcBase
 		Main.Instance.StartCoroutine(WaitLeaveSceneThenSwitchProc(backProc, parameterList));
 	}
 	
-	IEnumerator WaitLeaveSceneThenSwitchProc(eProcID procID, ArrayList arrayList)
+	IEnumerator WaitLeaveSceneThenSwitchProc(eProcID procID, ArrayList parameterList)
 	{
 		// The screen changes only after the scene manager stops reporting busy; switching while it
 		// is busy would start the next screen on top of the scene still being loaded.
@@ -562,7 +562,7 @@ public partial class ProcInGame : ProcBase
 			yield return 0;
 		}
 
-		MainBaseBehaviour.procMgr.switchToProc(procID, arrayList);
+		MainBaseBehaviour.procMgr.switchToProc(procID, parameterList);
 	}
 
 	/// <summary>
