@@ -1816,15 +1816,15 @@ public class ProcEquipment : ProcBase
 		/// </summary>
 		public void SetItemCount(List<uint> list)
 		{
-			int num = 0;
-			foreach (uint i in list)
+			int ownedCount = 0;
+			foreach (uint id in list)
 			{
-				if (_viewMode == ItemMode || PlayerData.instance.equipMgr.hasHero((int)i))
+				if (_viewMode == ItemMode || PlayerData.instance.equipMgr.hasHero((int)id))
 				{
-					num++;
+					ownedCount++;
 				}
 			}
-			_count.text = string.Format("{0}/{1}", num, _viewMode != HeroMode ? 999 : list.Count);
+			_count.text = string.Format("{0}/{1}", ownedCount, _viewMode != HeroMode ? 999 : list.Count);
         }
 	}
 
@@ -2311,32 +2311,32 @@ public class ProcEquipment : ProcBase
 		/// The count stays between 0 and the owned total. For example, owning 3 with the count at 3
 		/// and +1 keeps 3. When nothing is owned, the count is 0 and the sell button is disabled.
 		/// </summary>
-		private void SetSellNum(int num = 0)
+		private void SetSellNum(int step = 0)
 		{
-			bool flag = true;
+			bool canSell = true;
 			int total = PlayerData.instance.equipMgr.getEquipmentCount (_itemData.param1);	// Item id == Equip id
 
-			if (num == -2) 
+			if (step == -2) 
 			{	// MAX
 				_iSellCount = total;
-				flag = _iSellCount > 0 ? true : false;
+				canSell = _iSellCount > 0 ? true : false;
 			}
 			else if (total > 0 && 
-			         _iSellCount + num >= 0) 
+			         _iSellCount + step >= 0) 
 			{	// -1 or +1
-				_iSellCount = Mathf.Min (_iSellCount + num, total);
-				flag = _iSellCount > 0 ? true : false;
+				_iSellCount = Mathf.Min (_iSellCount + step, total);
+				canSell = _iSellCount > 0 ? true : false;
 			}
 			else 
 			{	// NO element
 				_iSellCount = 0;
-				flag = false;
+				canSell = false;
 			}
 
 			_sellNumLabel.text = _iSellCount.ToString();
 			// The payout is the unit price times the count. For example, 120 × 3 = 360.
 			_sellMoneyLabel.text = (_itemData.price*_iSellCount).ToString();
-			_confirmBtn.GetComponent<UIButton>().SetButton(flag);
+			_confirmBtn.GetComponent<UIButton>().SetButton(canSell);
 		}
 	}
 
