@@ -620,13 +620,13 @@ public class ProcPVP : ProcBase
             // A new System.Random per call is seeded from the clock, so two calls in quick
             // succession can produce the same draw.
             System.Random ran = new System.Random();
-            int num = PlayerData.instance.pvpMgr.getPVPPids().Count;
+            int pidCount = PlayerData.instance.pvpMgr.getPVPPids().Count;
 
             // Stops at three distinct indices or at the list size, so with fewer than three pids
             // the loop still ends; with zero pids it adds nothing.
-            while (_enemyNum.Count < 3 && _enemyNum.Count < num)
+            while (_enemyNum.Count < 3 && _enemyNum.Count < pidCount)
             {
-                int ranNum = ran.Next(0, num);
+                int ranNum = ran.Next(0, pidCount);
                 if (!_enemyNum.Contains(ranNum))
                 {
                     _enemyNum.Add(ranNum);
