@@ -531,7 +531,7 @@ public class ProcSecretShop : EldaTor.ProcBase
                                     tipString = itemNumberTransform.GetComponent<UILabel>().text;
                                 }
 
-                                string tempStr2 = string.Empty;
+                                string extraLine = string.Empty;
                                 // A single-item entry shows how many the player already owns, read
                                 // from heroes, equipment or the item bag by item type; a bundle
                                 // shows a fixed line instead.
@@ -539,22 +539,22 @@ public class ProcSecretShop : EldaTor.ProcBase
                                 {
                                     if (firstItem.type1 == 10)
                                     {
-                                        tempStr2 = string.Format("\r\n{0}", string.Format(TableManager.GetString((uint)635), PlayerData.instance.pcMgr.GetPCCount(firstItem.param1)));
+                                        extraLine = string.Format("\r\n{0}", string.Format(TableManager.GetString((uint)635), PlayerData.instance.pcMgr.GetPCCount(firstItem.param1)));
                                     }
                                     else if (firstItem.type1 == 29 || firstItem.type1 == 27 || firstItem.type1 == 28)
                                     {
-                                        tempStr2 = string.Format("\r\n{0}", string.Format(TableManager.GetString((uint)635), PlayerData.instance.equipMgr.getEquipmentCount(firstItem.param1)));
+                                        extraLine = string.Format("\r\n{0}", string.Format(TableManager.GetString((uint)635), PlayerData.instance.equipMgr.getEquipmentCount(firstItem.param1)));
                                     }
                                     else
                                     {
-                                        tempStr2 = string.Format("\r\n{0}", string.Format(TableManager.GetString((uint)635), PlayerData.instance.itemMgr.GetItemNum(firstItem.id)));
+                                        extraLine = string.Format("\r\n{0}", string.Format(TableManager.GetString((uint)635), PlayerData.instance.itemMgr.GetItemNum(firstItem.id)));
                                     }
                                 }
                                 else
                                 {
-                                    tempStr2 = string.Format("\r\n{0}", TableManager.GetString((uint)609));
+                                    extraLine = string.Format("\r\n{0}", TableManager.GetString((uint)609));
                                 }
-                                tipString += tempStr2;
+                                tipString += extraLine;
 
                                 EldaTor.MainBaseBehaviour.procMgr.showMsgBox2(string.Empty,
                                 tipString, confirmCountCallBack, cancelCallBack);
@@ -734,7 +734,7 @@ public class ProcSecretShop : EldaTor.ProcBase
                     string[] saryranditemstring = ToolsHelp.StringToStrArry(item.items, '_');
 
                     string[] saryranditem = null;
-                    int num = 0;
+                    int itemCount = 0;
 
                     if (saryranditemstring.Length == 1)
                     {
@@ -753,11 +753,11 @@ public class ProcSecretShop : EldaTor.ProcBase
                             starspritename = string.Format("star{0}", tabledata.iStarNumber);
 
                         }
-                        num = System.Convert.ToInt32(saryranditem[1]);
+                        itemCount = System.Convert.ToInt32(saryranditem[1]);
                         // A count of 1 shows no label; 5 shows "x5".
-                        if (num > 1)
+                        if (itemCount > 1)
                         {
-                            strnum = string.Format("x{0}", num.ToString());
+                            strnum = string.Format("x{0}", itemCount.ToString());
                         }
                     }
                     // The name and icon come from the first item in the list, also for bundles.
@@ -1711,8 +1711,8 @@ public class ProcSecretShop : EldaTor.ProcBase
                 string[] saryranditemstring = ToolsHelp.StringToStrArry(item.items, '_');
                 if (saryranditemstring.Length == 1)
                 {
-                    int num = System.Convert.ToInt32(ToolsHelp.StringToStrArry(saryranditemstring[0], ',')[1]);
-                    if (num > 1)
+                    int itemCount = System.Convert.ToInt32(ToolsHelp.StringToStrArry(saryranditemstring[0], ',')[1]);
+                    if (itemCount > 1)
                     {
                         strItemCredit = "x" + ToolsHelp.StringToStrArry(saryranditemstring[0], ',')[1];
                     }
