@@ -28,22 +28,20 @@ public class AllEventReply : NetReplyBase
 			}
 		}
 		// Key "0" holds a map of event entries; each entry's own key "0" is an event table ID.
-		JsonData jsonData = obj["0"];
-		if (jsonData == null)
+		JsonData entries = obj["0"];
+		if (entries == null)
 		{
 			return;
 		}
-		int num = 0;
 		EventRow banner = null;
 		// Entries that are null, or whose ID has no row in the event table, are skipped without
 		// error.
-		foreach (string key in jsonData.Keys)
+		foreach (string key in entries.Keys)
 		{
-			JsonData jsonData2 = jsonData[key];
-			if (!(jsonData2 == null))
+			JsonData entry = entries[key];
+			if (!(entry == null))
 			{
-				num = (int)jsonData2["0"];
-				banner = TableManager.GetItem<EventTable, EventRow>((uint)num);
+				banner = TableManager.GetItem<EventTable, EventRow>((uint)(int)entry["0"]);
 				if (banner != null)
 				{
 					// Event types not listed here are ignored. ADD_MONEY, ADD_EP, ADD_BP, BOX and
@@ -53,49 +51,49 @@ public class AllEventReply : NetReplyBase
 					case GameEventType.DEFAULT:
 					{
 						NormalPara normalPara = new NormalPara();
-						normalPara.ProcessNetReply(GameEventType.DEFAULT, jsonData2);
+						normalPara.ProcessNetReply(GameEventType.DEFAULT, entry);
 						break;
 					}
 					case GameEventType.INVITE_FRIEND:
 					{
 						InviteFriendPara inviteFriendPara = new InviteFriendPara();
-						inviteFriendPara.ProcessNetReply(GameEventType.INVITE_FRIEND, jsonData2);
+						inviteFriendPara.ProcessNetReply(GameEventType.INVITE_FRIEND, entry);
 						break;
 					}
 					case GameEventType.BUY_ITEM:
 					{
 						BuyItemPara buyItemPara = new BuyItemPara();
-						buyItemPara.ProcessNetReply(GameEventType.BUY_ITEM, jsonData2);
+						buyItemPara.ProcessNetReply(GameEventType.BUY_ITEM, entry);
 						break;
 					}
 					case GameEventType.ADD_MONEY:
 					{
 						AddSomethingPara addSomethingPara = new AddSomethingPara();
-						addSomethingPara.ProcessNetReply(GameEventType.ADD_MONEY, jsonData2);
+						addSomethingPara.ProcessNetReply(GameEventType.ADD_MONEY, entry);
 						break;
 					}
 					case GameEventType.ADD_EP:
 					{
-						AddSomethingPara addSomethingPara2 = new AddSomethingPara();
-						addSomethingPara2.ProcessNetReply(GameEventType.ADD_EP, jsonData2);
+						AddSomethingPara addSomethingPara = new AddSomethingPara();
+						addSomethingPara.ProcessNetReply(GameEventType.ADD_EP, entry);
 						break;
 					}
 					case GameEventType.ADD_BP:
 					{
-						AddSomethingPara addSomethingPara3 = new AddSomethingPara();
-						addSomethingPara3.ProcessNetReply(GameEventType.ADD_BP, jsonData2);
+						AddSomethingPara addSomethingPara = new AddSomethingPara();
+						addSomethingPara.ProcessNetReply(GameEventType.ADD_BP, entry);
 						break;
 					}
 					case GameEventType.BOX:
 					{
-						AddSomethingPara addSomethingPara4 = new AddSomethingPara();
-						addSomethingPara4.ProcessNetReply(GameEventType.BOX, jsonData2);
+						AddSomethingPara addSomethingPara = new AddSomethingPara();
+						addSomethingPara.ProcessNetReply(GameEventType.BOX, entry);
 						break;
 					}
 					case GameEventType.ADD_ITEM:
 					{
-						AddSomethingPara addSomethingPara5 = new AddSomethingPara();
-						addSomethingPara5.ProcessNetReply(GameEventType.ADD_ITEM, jsonData2);
+						AddSomethingPara addSomethingPara = new AddSomethingPara();
+						addSomethingPara.ProcessNetReply(GameEventType.ADD_ITEM, entry);
 						break;
 					}
 					}
