@@ -29,10 +29,9 @@ public class ApprovalGuildReply : NetReplyBase
 			}
 		}
 		// Listeners get the two flags read from indexes 0 and 1, in that order.
-		eSubjectKind eSubjectKind = eSubjectKind.ON_APPROVAL_GUILD_REPLY;
 		ArrayList arrayList = new ArrayList();
 		arrayList.Add(NetDataFunc.getBoolean(obj, 0));
 		arrayList.Add(NetDataFunc.getBoolean(obj, 1));
-		base.SubjectNotify(eSubjectKind, arrayList);
+		base.SubjectNotify(eSubjectKind.ON_APPROVAL_GUILD_REPLY, arrayList);
 	}
 }
