@@ -28,40 +28,40 @@ public class BossListReply : NetReplyBase
 				Debug.LogWarning("BossListReply::OnNetReply Exception:" + ex);
 			}
 		}
-		JsonData jsonData = obj["1"];
-		if (jsonData == null)
+		JsonData bosses = obj["1"];
+		if (bosses == null)
 		{
 			return;
 		}
 		// Starts with every known UID; each UID present in the reply is struck off, and whatever
 		// is left is removed below.
 		List<string> allUID = PlayerData.instance.bossMgr.getAllUID();
-		foreach (string key in jsonData.Keys)
+		foreach (string key in bosses.Keys)
 		{
-			// Same node as jsonData[key], looked up again from the root.
-			JsonData jsonData2 = obj["1"][key];
-			if (!(jsonData2 == null))
+			// Same node as bosses[key], looked up again from the root.
+			JsonData bossData = obj["1"][key];
+			if (!(bossData == null))
 			{
-				bool flag = false;
+				bool isNew = false;
 				Boss boss = PlayerData.instance.bossMgr.getBoss(key);
 				if (boss == null)
 				{
 					boss = new Boss();
-					flag = true;
+					isNew = true;
 				}
 				boss.bossUID = key;
-				boss.ownerPID = NetDataFunc.getString(jsonData2, 0);
-				boss.ownerNickname = NetDataFunc.getString(jsonData2, 1);
-				boss.bossID = NetDataFunc.getInt(jsonData2, 2);
-				boss.level = NetDataFunc.getInt(jsonData2, 3);
-				boss.remainHp = NetDataFunc.getInt(jsonData2, 4);
-				boss.validTime = NetDataFunc.getUint(jsonData2, 5);
-				boss.destroyTime = NetDataFunc.getUint(jsonData2, 6);
-				boss.createTime = NetDataFunc.getUint(jsonData2, 7);
-				boss.conquernum = NetDataFunc.getInt(jsonData2, 8);
+				boss.ownerPID = NetDataFunc.getString(bossData, 0);
+				boss.ownerNickname = NetDataFunc.getString(bossData, 1);
+				boss.bossID = NetDataFunc.getInt(bossData, 2);
+				boss.level = NetDataFunc.getInt(bossData, 3);
+				boss.remainHp = NetDataFunc.getInt(bossData, 4);
+				boss.validTime = NetDataFunc.getUint(bossData, 5);
+				boss.destroyTime = NetDataFunc.getUint(bossData, 6);
+				boss.createTime = NetDataFunc.getUint(bossData, 7);
+				boss.conquernum = NetDataFunc.getInt(bossData, 8);
 				// Existing bosses are updated in place and only new ones are added, so references
 				// held elsewhere stay valid.
-				if (flag)
+				if (isNew)
 				{
 					PlayerData.instance.bossMgr.addBoss(boss);
 				}
