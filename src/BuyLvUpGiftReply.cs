@@ -30,38 +30,33 @@ public class BuyLvUpGiftReply : NetReplyBase
 			}
 		}
 		// Parsed through ToString, so both numeric and string values are accepted.
-		int num = Convert.ToInt32(obj["0"].ToString());
-		JsonData jsonData = obj["1"];
-		JsonData jsonData2 = obj["2"];
+		int level = Convert.ToInt32(obj["0"].ToString());
+		JsonData itemIDs = obj["1"];
+		JsonData itemCounts = obj["2"];
 		// If either list is missing, no notification is sent at all.
-		if (jsonData == null)
+		if (itemIDs == null)
 		{
 			return;
 		}
-		if (jsonData2 == null)
+		if (itemCounts == null)
 		{
 			return;
 		}
-		int num2 = 0;
-		List<int> list = new List<int>();
+		List<int> itemIDList = new List<int>();
 		// Values are collected in key order; each one must be an int or the cast throws.
-		foreach (string key in jsonData.Keys)
+		foreach (string key in itemIDs.Keys)
 		{
-			num2 = (int)jsonData[key];
-			list.Add(num2);
+			itemIDList.Add((int)itemIDs[key]);
 		}
-		int num3 = 0;
-		List<int> list2 = new List<int>();
-		foreach (string key2 in jsonData2.Keys)
+		List<int> itemCountList = new List<int>();
+		foreach (string key in itemCounts.Keys)
 		{
-			num3 = (int)jsonData2[key2];
-			list2.Add(num3);
+			itemCountList.Add((int)itemCounts[key]);
 		}
-		eSubjectKind eSubjectKind = eSubjectKind.ON_BUYLVUPGIFT_REPLY;
 		ArrayList arrayList = new ArrayList();
-		arrayList.Add(num);
-		arrayList.Add(list);
-		arrayList.Add(list2);
-		base.SubjectNotify(eSubjectKind, arrayList);
+		arrayList.Add(level);
+		arrayList.Add(itemIDList);
+		arrayList.Add(itemCountList);
+		base.SubjectNotify(eSubjectKind.ON_BUYLVUPGIFT_REPLY, arrayList);
 	}
 }
