@@ -29,25 +29,24 @@ public class CardListReply : NetReplyBase
 				Debug.LogWarning("CardListReply::OnNetReply Exception:" + ex);
 			}
 		}
-		JsonData jsonData = obj["0"];
-		if (jsonData == null)
+		JsonData cardData = obj["0"];
+		if (cardData == null)
 		{
 			return;
 		}
 		// The reply replaces the whole card list, so the old cards are cleared before the new ones
 		// are added.
 		PlayerData.instance.pcMgr.ClearAllPC();
-		List<PC> list = PlayerData.instance.pcMgr.createPCsByData(jsonData);
-		for (int i = 0; i < list.Count; i++)
+		List<PC> pcList = PlayerData.instance.pcMgr.createPCsByData(cardData);
+		for (int i = 0; i < pcList.Count; i++)
 		{
-			PlayerData.instance.pcMgr.AddPC(list[i]);
+			PlayerData.instance.pcMgr.AddPC(pcList[i]);
 		}
 		// Sets bit 2 to mark the card list as loaded; other bits stay as they were.
 		DefConst.loadState |= 2u;
-		eSubjectKind eSubjectKind = eSubjectKind.ON_CARD_LIST_REPLY;
 		ArrayList arrayList = new ArrayList();
 		// Listeners receive the whole raw reply, not only the card data.
 		arrayList.Add(obj);
-		base.SubjectNotify(eSubjectKind, arrayList);
+		base.SubjectNotify(eSubjectKind.ON_CARD_LIST_REPLY, arrayList);
 	}
 }
