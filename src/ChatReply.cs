@@ -28,9 +28,9 @@ public class ChatReply : NetReplyBase
 				Debug.LogWarning("ChatReply::OnNetReply Exception:" + ex);
 			}
 		}
-		int num = Convert.ToInt32(obj["0"].ToString());
+		int code = Convert.ToInt32(obj["0"].ToString());
 		// Only code 2 carries chat messages; any other code is ignored.
-		if (num == 2)
+		if (code == 2)
 		{
 			this.LoadChatMessage(obj["message"]);
 		}
@@ -43,134 +43,126 @@ public class ChatReply : NetReplyBase
 		{
 			return;
 		}
-		int num = 0;
-		ArrayList arrayList = null;
-		ArrayList arrayList2 = null;
-		ArrayList arrayList3 = null;
+		int channelCount = 0;
+		ArrayList publicLines = null;
+		ArrayList guildLines = null;
+		ArrayList privateLines = null;
 		if (obj.ContainsKey("public") && obj["public"].Count > 0)
 		{
-			num++;
-			this.SettingPublicData(obj["public"], ref arrayList);
+			channelCount++;
+			this.SettingPublicData(obj["public"], ref publicLines);
 		}
 		if (obj.ContainsKey("guild") && obj["guild"].Count > 0)
 		{
-			num++;
-			this.SettingGuildData(obj["guild"], ref arrayList2);
+			channelCount++;
+			this.SettingGuildData(obj["guild"], ref guildLines);
 		}
 		if (obj.ContainsKey("private") && obj["private"].Count > 0)
 		{
-			num++;
-			this.SettingPrivateData(obj["private"], ref arrayList3);
+			channelCount++;
+			this.SettingPrivateData(obj["private"], ref privateLines);
 		}
 		// Only the presence of the "kicked" key matters; its value is never read.
-		string text = string.Empty;
+		string kickMarker = string.Empty;
 		if (obj.ContainsKey("kicked"))
 		{
-			text = "kicked";
+			kickMarker = "kicked";
 		}
 		// The first notification carries how many channels had messages, from 0 to 3. The second
 		// carries the three lists, each null if that channel was empty, plus the kick marker.
-		eSubjectKind eSubjectKind = eSubjectKind.ON_CHAT_HOME_REPLY;
-		ArrayList arrayList4 = new ArrayList();
-		arrayList4.Add(num);
-		base.SubjectNotify(eSubjectKind, arrayList4);
-		eSubjectKind = eSubjectKind.ON_CHAT_ROOM_REPLY;
-		arrayList4 = new ArrayList();
-		arrayList4.Add(arrayList);
-		arrayList4.Add(arrayList2);
-		arrayList4.Add(arrayList3);
-		arrayList4.Add(text);
-		base.SubjectNotify(eSubjectKind, arrayList4);
+		ArrayList notifyArgs = new ArrayList();
+		notifyArgs.Add(channelCount);
+		base.SubjectNotify(eSubjectKind.ON_CHAT_HOME_REPLY, notifyArgs);
+		notifyArgs = new ArrayList();
+		notifyArgs.Add(publicLines);
+		notifyArgs.Add(guildLines);
+		notifyArgs.Add(privateLines);
+		notifyArgs.Add(kickMarker);
+		base.SubjectNotify(eSubjectKind.ON_CHAT_ROOM_REPLY, notifyArgs);
 	}
 
 	public void SettingPublicData(JsonData obj, ref ArrayList mData)
 	{
 		int count = obj.Count;
 		// Throws if the "ChatTimeStamp" pref is missing or not a number.
-		int num = int.Parse(PlayerPrefs.GetString("ChatTimeStamp"));
-		int num2 = 0;
-		string text = string.Empty;
+		int newestTime = int.Parse(PlayerPrefs.GetString("ChatTimeStamp"));
+		int lineTime = 0;
 		mData = new ArrayList();
 		mData.Clear();
 		// Entries must be keyed "0" to Count-1; a gap makes the lookup null and the access below
 		// throws.
 		for (int i = 0; i < count; i++)
 		{
-			JsonData jsonData = obj[i.ToString()];
-			text = jsonData["time"] + "_" + jsonData["data"].ToString() + "_" + jsonData["msg"];
-			mData.Add(text);
-			num2 = int.Parse(jsonData["time"].ToString());
-			if (num2 > num)
+			JsonData message = obj[i.ToString()];
+			mData.Add(message["time"] + "_" + message["data"].ToString() + "_" + message["msg"]);
+			lineTime = int.Parse(message["time"].ToString());
+			if (lineTime > newestTime)
 			{
-				num = num2;
+				newestTime = lineTime;
 			}
 		}
 		// Ordinal string sort, so times with different digit counts do not order numerically: "9_"
 		// sorts after "10_".
 		mData.Sort();
 		// Stores one past the newest time seen, so the saved timestamp only ever increases.
-		PlayerPrefs.SetString("ChatTimeStamp", (num + 1).ToString());
+		PlayerPrefs.SetString("ChatTimeStamp", (newestTime + 1).ToString());
 	}
 
 	public void SettingGuildData(JsonData obj, ref ArrayList mData)
 	{
 		int count = obj.Count;
-		int num = int.Parse(PlayerPrefs.GetString("ChatTimeStamp"));
-		int num2 = 0;
-		string text = string.Empty;
+		int newestTime = int.Parse(PlayerPrefs.GetString("ChatTimeStamp"));
+		int lineTime = 0;
 		mData = new ArrayList();
 		mData.Clear();
 		for (int i = 0; i < count; i++)
 		{
-			JsonData jsonData = obj[i.ToString()];
-			text = jsonData["time"] + "_" + jsonData["data"].ToString() + "_" + jsonData["msg"];
-			mData.Add(text);
-			num2 = int.Parse(jsonData["time"].ToString());
-			if (num2 > num)
+			JsonData message = obj[i.ToString()];
+			mData.Add(message["time"] + "_" + message["data"].ToString() + "_" + message["msg"]);
+			lineTime = int.Parse(message["time"].ToString());
+			if (lineTime > newestTime)
 			{
-				num = num2;
+				newestTime = lineTime;
 			}
 		}
 		mData.Sort();
-		PlayerPrefs.SetString("ChatTimeStamp", (num + 1).ToString());
+		PlayerPrefs.SetString("ChatTimeStamp", (newestTime + 1).ToString());
 	}
 
 	public void SettingPrivateData(JsonData obj, ref ArrayList mData)
 	{
 		int count = obj.Count;
-		int num = int.Parse(PlayerPrefs.GetString("ChatTimeStamp"));
-		int num2 = 0;
-		string text = string.Empty;
+		int newestTime = int.Parse(PlayerPrefs.GetString("ChatTimeStamp"));
+		int lineTime = 0;
 		mData = new ArrayList();
 		mData.Clear();
 		for (int i = 0; i < count; i++)
 		{
-			JsonData jsonData = obj[i.ToString()];
-			// The data field must hold two parts split by ';', otherwise array[1] throws. Each
+			JsonData message = obj[i.ToString()];
+			// The data field must hold two parts split by ';', otherwise dataParts[1] throws. Each
 			// message becomes two records joined by ';'.
-			string[] array = jsonData["data"].ToString().Split(new char[] { ';' });
-			text = string.Concat(new object[]
+			string[] dataParts = message["data"].ToString().Split(new char[] { ';' });
+			mData.Add(string.Concat(new object[]
 			{
-				jsonData["time"],
+				message["time"],
 				"_",
-				array[0],
+				dataParts[0],
 				"_",
-				jsonData["msg"],
+				message["msg"],
 				";",
-				jsonData["time"],
+				message["time"],
 				"_",
-				array[1],
+				dataParts[1],
 				"_",
-				jsonData["msg"]
-			});
-			mData.Add(text);
-			num2 = int.Parse(jsonData["time"].ToString());
-			if (num2 > num)
+				message["msg"]
+			}));
+			lineTime = int.Parse(message["time"].ToString());
+			if (lineTime > newestTime)
 			{
-				num = num2;
+				newestTime = lineTime;
 			}
 		}
 		mData.Sort();
-		PlayerPrefs.SetString("ChatTimeStamp", (num + 1).ToString());
+		PlayerPrefs.SetString("ChatTimeStamp", (newestTime + 1).ToString());
 	}
 }
