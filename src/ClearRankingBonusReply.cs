@@ -30,13 +30,13 @@ public class ClearRankingBonusReply : NetReplyBase
 			}
 		}
 		int key = (int)obj["0"];
-		JsonData jsonData = obj["1"];
-		JsonData jsonData2 = obj["2"];
-		if (jsonData == null)
+		JsonData itemIDs = obj["1"];
+		JsonData itemCounts = obj["2"];
+		if (itemIDs == null)
 		{
 			return;
 		}
-		if (jsonData2 == null)
+		if (itemCounts == null)
 		{
 			return;
 		}
@@ -46,29 +46,24 @@ public class ClearRankingBonusReply : NetReplyBase
 		{
 			return;
 		}
-		int num = 0;
-		List<int> list = new List<int>();
-		foreach (string key2 in jsonData.Keys)
+		List<int> itemIDList = new List<int>();
+		foreach (string idKey in itemIDs.Keys)
 		{
-			num = (int)jsonData[key2];
-			list.Add(num);
+			itemIDList.Add((int)itemIDs[idKey]);
 		}
-		int num2 = 0;
-		List<int> list2 = new List<int>();
-		foreach (string key3 in jsonData2.Keys)
+		List<int> itemCountList = new List<int>();
+		foreach (string countKey in itemCounts.Keys)
 		{
-			num2 = (int)jsonData2[key3];
-			list2.Add(num2);
+			itemCountList.Add((int)itemCounts[countKey]);
 		}
 		// The ranking value is read before clearing, and listeners still get it from the object
 		// kept here.
 		PlayerData.instance.rankingMgr.clearRankingBonus(key);
-		eSubjectKind eSubjectKind = eSubjectKind.ON_CLEAR_RANKING_BONUS_REPLY;
 		ArrayList arrayList = new ArrayList();
 		arrayList.Add(key);
 		arrayList.Add(rankingBonus.ranking);
-		arrayList.Add(list);
-		arrayList.Add(list2);
-		base.SubjectNotify(eSubjectKind, arrayList);
+		arrayList.Add(itemIDList);
+		arrayList.Add(itemCountList);
+		base.SubjectNotify(eSubjectKind.ON_CLEAR_RANKING_BONUS_REPLY, arrayList);
 	}
 }
