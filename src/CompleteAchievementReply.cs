@@ -35,15 +35,14 @@ public class CompleteAchievementReply : NetReplyBase
 		}
 		// Casts the same node checked above; assumes the manager already has this achievement,
 		// otherwise the next line throws.
-		int num = (int)obj["0"];
-		Achievement achievement = PlayerData.instance.achievementMgr.GetAchievement(num);
+		int achievementID = (int)obj["0"];
+		Achievement achievement = PlayerData.instance.achievementMgr.GetAchievement(achievementID);
 		achievement.isCompleted = 1;
-		PlayerData.instance.achievementMgr.UpdateAchievement(num, achievement);
+		PlayerData.instance.achievementMgr.UpdateAchievement(achievementID, achievement);
 		// Reward state is recomputed after the completion flag is stored.
 		PlayerData.instance.achievementMgr.CheckRewardableState();
-		eSubjectKind eSubjectKind = eSubjectKind.ON_COMPLETE_ACHIEVEMENT_REPLY;
 		ArrayList arrayList = new ArrayList();
-		arrayList.Add(num);
-		base.SubjectNotify(eSubjectKind, arrayList);
+		arrayList.Add(achievementID);
+		base.SubjectNotify(eSubjectKind.ON_COMPLETE_ACHIEVEMENT_REPLY, arrayList);
 	}
 }
