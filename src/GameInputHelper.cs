@@ -15,11 +15,11 @@ public static class GameInputHelper {
     /// <summary>
     /// Unlike IsTouchDown, this also counts a stationary finger as down.
     /// </summary>
-    public static bool IsTouchDownTweak(int num = 0)
+    public static bool IsTouchDownTweak(int touchIndex = 0)
     {
-        if (Input.touchCount > num)
+        if (Input.touchCount > touchIndex)
         {
-            switch (Input.GetTouch(num).phase)
+            switch (Input.GetTouch(touchIndex).phase)
             {
                 case TouchPhase.Began:
                 case TouchPhase.Stationary:
@@ -34,12 +34,12 @@ public static class GameInputHelper {
     }
 
 	/// <summary>
-	/// Every check returns false when fewer than num+1 touches exist, so out-of-range indices are
+	/// Every check returns false when fewer than touchIndex+1 touches exist, so out-of-range indices are
 	/// harmless there.
 	/// </summary>
-	public static bool IsTouchDown(int num){
-		if (Input.touchCount > num) {
-			switch (Input.GetTouch(num).phase) {
+	public static bool IsTouchDown(int touchIndex){
+		if (Input.touchCount > touchIndex) {
+			switch (Input.GetTouch(touchIndex).phase) {
 			case TouchPhase.Began:
 				return true;
 				
@@ -54,9 +54,9 @@ public static class GameInputHelper {
 	/// <summary>
 	/// Moved and Stationary both count, so a finger held still keeps the drag alive.
 	/// </summary>
-	public static bool IsKeepingTouch(int num = 0){
-		if (Input.touchCount > num) {
-			switch (Input.GetTouch(num).phase) {
+	public static bool IsKeepingTouch(int touchIndex = 0){
+		if (Input.touchCount > touchIndex) {
+			switch (Input.GetTouch(touchIndex).phase) {
 			case TouchPhase.Stationary:
 			case TouchPhase.Moved:
 				return true;
@@ -69,9 +69,9 @@ public static class GameInputHelper {
 		return false;
 	}
 
-	public static bool IsTouchUp(int num = 0){
-		if (Input.touchCount > num) {
-			switch (Input.GetTouch(num).phase) {
+	public static bool IsTouchUp(int touchIndex = 0){
+		if (Input.touchCount > touchIndex) {
+			switch (Input.GetTouch(touchIndex).phase) {
 			case TouchPhase.Ended:
 				return true;
 				
@@ -84,9 +84,9 @@ public static class GameInputHelper {
 	}
 	
 	/// <summary>
-	/// No count check here; callers must make sure touch num exists.
+	/// No count check here; callers must make sure the touch at touchIndex exists.
 	/// </summary>
-	public static Vector3 GetScreenPosition(int num = 0){
-		return Input.GetTouch(num).position;
+	public static Vector3 GetScreenPosition(int touchIndex = 0){
+		return Input.GetTouch(touchIndex).position;
 	}
 }
