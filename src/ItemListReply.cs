@@ -45,7 +45,6 @@ public class ItemListReply : NetReplyBase
 		
 		JsonData item;
 		int itemID = 0;
-		int num = 0;
 		
 		foreach( string key in infos.Keys )
 		{
@@ -54,9 +53,8 @@ public class ItemListReply : NetReplyBase
 				continue;
 			// Keys must be numeric strings, or Convert throws partway through, after the clear.
 			itemID = Convert.ToInt32( key );
-			num = NetDataFunc.getInt( item, 0 );
 			
-			PlayerData.instance.itemMgr.AddItem( itemID, num );
+			PlayerData.instance.itemMgr.AddItem( itemID, NetDataFunc.getInt( item, 0 ) );
 		}
 		
 		PlayerData.instance.itemMgr.Sort();
