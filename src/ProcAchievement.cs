@@ -241,16 +241,16 @@ public class ProcAchievement : EldaTor.ProcBase
 			if (e.eventType == NguiEventType.onClick)
 			{
 				UnityEngine.GameObject fromGameObj = e.fromGameObj;
-				KeyDataScript component = fromGameObj.GetComponent<KeyDataScript>();
-				if (component != null)
+				KeyDataScript keyDataScript = fromGameObj.GetComponent<KeyDataScript>();
+				if (keyDataScript != null)
 				{
-					this.OnSelectItem(component.key, fromGameObj);
+					this.OnSelectItem(keyDataScript.key, fromGameObj);
 					return true;
 				}
 				// A clicked object that has no KeyDataScript on itself or any parent leaves
-				// component null, and reading key from it throws.
-				component = fromGameObj.GetComponentInParent<KeyDataScript>();
-				this._procAchievement.achienvementID = component.key;
+				// keyDataScript null, and reading key from it throws.
+				keyDataScript = fromGameObj.GetComponentInParent<KeyDataScript>();
+				this._procAchievement.achienvementID = keyDataScript.key;
 				this._procAchievement._uiAchievementAskSns.initInfo();
 				this._procAchievement._uiAchievementAskSns.visible = true;
 				return true;
@@ -313,39 +313,39 @@ public class ProcAchievement : EldaTor.ProcBase
 		public int sortList(ref List<Achievement> input)
 		{
 			int result = 0;
-			List<Achievement> list = new List<Achievement>();
-			List<Achievement> list2 = new List<Achievement>();
-			List<Achievement> list3 = new List<Achievement>();
+			List<Achievement> claimable = new List<Achievement>();
+			List<Achievement> unfinished = new List<Achievement>();
+			List<Achievement> claimed = new List<Achievement>();
 			for (int i = 0; i < input.Count; i++)
 			{
 				// Entries whose flags match none of the three combinations (for example claimed
 				// but not completed) fall into no group and are dropped from the list.
 				if (input[i].isReceiveReward == 0 && input[i].isCompleted == 1)
 				{
-					list.Add(input[i]);
+					claimable.Add(input[i]);
 					result++;
 					this._doneCount++;
 				}
 				else if (input[i].isReceiveReward == 0 && input[i].isCompleted == 0)
 				{
-					list2.Add(input[i]);
+					unfinished.Add(input[i]);
 				}
 				else if (input[i].isReceiveReward == 1 && input[i].isCompleted == 1)
 				{
-					list3.Add(input[i]);
+					claimed.Add(input[i]);
 					this._doneCount++;
 				}
 			}
-			list.Sort((Achievement x, Achievement y) => x.sequence.CompareTo(y.sequence));
-			list2.Sort((Achievement x, Achievement y) => x.sequence.CompareTo(y.sequence));
-			list3.Sort((Achievement x, Achievement y) => x.sequence.CompareTo(y.sequence));
+			claimable.Sort((Achievement x, Achievement y) => x.sequence.CompareTo(y.sequence));
+			unfinished.Sort((Achievement x, Achievement y) => x.sequence.CompareTo(y.sequence));
+			claimed.Sort((Achievement x, Achievement y) => x.sequence.CompareTo(y.sequence));
 			// The groups are inserted at index 0 in reverse order, so the last insert ends up
 			// first. With claimable {A}, unfinished {B,C} and claimed {D}, the result is A, B, C,
 			// D.
 			input.Clear();
-			input.InsertRange(0, list3);
-			input.InsertRange(0, list2);
-			input.InsertRange(0, list);
+			input.InsertRange(0, claimed);
+			input.InsertRange(0, unfinished);
+			input.InsertRange(0, claimable);
 			return result;
 		}
 
@@ -466,8 +466,7 @@ public class ProcAchievement : EldaTor.ProcBase
 				{
 					keyDataScript = gameObject.AddComponent<KeyDataScript>();
 				}
-				uint num = (uint)this._finalShowList[index].ID;
-				keyDataScript.key = (int)num;
+				keyDataScript.key = (int)(uint)this._finalShowList[index].ID;
 				this.proccessBtn(gameObject, this._finalShowList[index]);
 			}
 		}
@@ -515,10 +514,10 @@ public class ProcAchievement : EldaTor.ProcBase
 							}
 							else
 							{
-								ProcMsgBox.CB_messageBoxBtn value = new ProcMsgBox.CB_messageBoxBtn(this.postTimeLine);
+								ProcMsgBox.CB_messageBoxBtn onConfirm = new ProcMsgBox.CB_messageBoxBtn(this.postTimeLine);
 								System.Collections.ArrayList arrayList = new System.Collections.ArrayList();
 								arrayList.Add(achievement.ID);
-								EldaTor.MainBaseBehaviour.procMgr.showMsgBox3(string.Empty, TableManager.GetString(9359u), value, arrayList);
+								EldaTor.MainBaseBehaviour.procMgr.showMsgBox3(string.Empty, TableManager.GetString(9359u), onConfirm, arrayList);
 							}
 						}
 					}
@@ -570,7 +569,7 @@ public class ProcAchievement : EldaTor.ProcBase
 			AchievementRow item = this.achievementTable.GetItem((uint)achievement.ID);
 			// Progress is capped at the target, so the label and bar never go past full. With
 			// progress 12 and param1 10, this shows 10/10 and a value of 1.0.
-			int num = (achievement.progress <= item.param1) ? achievement.progress : item.param1;
+			int shownProgress = (achievement.progress <= item.param1) ? achievement.progress : item.param1;
 			transform.Find("Label_itemHelp").GetComponent<UILabel>().text = TableManager.getAhievementDescription((uint)item.id);
 			transform.Find("Label_itemName").GetComponent<UILabel>().text = TableManager.getAchievementName((uint)item.id);
 			transform.Find("Label_itemNum").GetComponent<UILabel>().text = "x" + item.rewardItemCount;
@@ -584,10 +583,10 @@ public class ProcAchievement : EldaTor.ProcBase
 			{
 				transform.Find("Label_ProgressNum").gameObject.SetActive(true);
 				transform.Find("Progress Bar").gameObject.SetActive(true);
-				transform.Find("Label_ProgressNum").GetComponent<UILabel>().text = num + "/" + item.param1;
+				transform.Find("Label_ProgressNum").GetComponent<UILabel>().text = shownProgress + "/" + item.param1;
 				// param1 is used as a divisor here; a zero target gives NaN or infinity from the
 				// float division.
-				transform.Find("Progress Bar").GetComponent<UISlider>().value = (float)num / (float)item.param1;
+				transform.Find("Progress Bar").GetComponent<UISlider>().value = (float)shownProgress / (float)item.param1;
 			}
 			if (achievement.isCompleted == 0)
 			{
@@ -605,10 +604,10 @@ public class ProcAchievement : EldaTor.ProcBase
 				transform.Find("Sprite_Complete").gameObject.SetActive(true);
 			}
 			IconLoader.Instance.loadIcon(TableManager.getItemIcon((uint)item.rewardItemID), listObj.transform.Find("Texture_icon").GetComponent<UITexture>());
-			ItemRow item2 = TableManager.GetItem<ItemTable, ItemRow>((uint)item.rewardItemID);
+			ItemRow rewardItem = TableManager.GetItem<ItemTable, ItemRow>((uint)item.rewardItemID);
 			// GetItem's result is used with no null check, so rewardItemID must exist in the item
 			// table.
-			transform.Find("Texture_icon/Puzzle").gameObject.SetActive(item2.IsChip(ItemRow.ItemFlag.PUZZLE));
+			transform.Find("Texture_icon/Puzzle").gameObject.SetActive(rewardItem.IsChip(ItemRow.ItemFlag.PUZZLE));
 			UnityEngine.Vector4 equipColorByItemID = PlayerData.instance.equipMgr.getEquipColorByItemID(item.rewardItemID);
 			transform.Find("Texture_icon/Sprite_itemframe").GetComponent<UISprite>().color = equipColorByItemID;
 			transform.Find("Texture_icon/Puzzle/Sprite (puzzle)").GetComponent<UISprite>().color = equipColorByItemID;
@@ -787,8 +786,7 @@ public class ProcAchievement : EldaTor.ProcBase
 
 	protected override void V_onNetReplySubjectNotify(Subject suject, eSubjectKind notifyKind, System.Collections.ArrayList args)
 	{
-		eSubjectKind eSubjectKind = notifyKind;
-		switch (eSubjectKind)
+		switch (notifyKind)
 		{
 		// The reward reply's args are read as item id, count and a flag, in that order, to open
 		// the reward window; its close callback then goes on to the share prompt.
