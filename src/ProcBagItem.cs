@@ -8,7 +8,7 @@ using UnityEngine;
 public class ProcBagItem : ProcBase
 {
     /// <summary>
-    /// Sentinel passed as num to the SetSellNum and SetExchangeNum counters, meaning "jump to the
+    /// Sentinel passed as step to the SetSellNum and SetExchangeNum counters, meaning "jump to the
     /// maximum" instead of adding a step. It must stay distinct from the -1/+1 steps and 0 (refresh
     /// only). UIBagItemInfo passes the same value as the literal -2.
     /// </summary>
@@ -586,8 +586,8 @@ public class ProcBagItem : ProcBase
         /// <summary>
         /// set sell item amount
         /// </summary>
-        /// <param name="num"></param>
-        private void SetSellNum(int num = 0)
+        /// <param name="step"></param>
+        private void SetSellNum(int step = 0)
         {
             bool isActive = true;
 
@@ -595,14 +595,14 @@ public class ProcBagItem : ProcBase
 
             // Max sells the whole stack. An empty stack leaves the count at 0 and disables the
             // button.
-            if (num == MAXCODE)
+            if (step == MAXCODE)
             {
                 _iSellCount = haveCount;
                 isActive = (_iSellCount > 0 ? true : false);
             }
-            else if (haveCount > 0 && (_iSellCount + num) >= 0)
+            else if (haveCount > 0 && (_iSellCount + step) >= 0)
             {
-                _iSellCount = Mathf.Min(_iSellCount + num, haveCount);
+                _iSellCount = Mathf.Min(_iSellCount + step, haveCount);
                 isActive = (_iSellCount > 0 ? true : false);
             }
             else
@@ -1302,8 +1302,8 @@ public class ProcBagItem : ProcBase
         /// set exchange item amount
         /// </summary>
         /// <param name="bUseOmni"></param>
-        /// <param name="num"></param>
-        private void SetExchangeNum(bool bUseOmni, int num = 0)
+        /// <param name="step"></param>
+        private void SetExchangeNum(bool bUseOmni, int step = 0)
         {
             bool isActive = true;
 
@@ -1315,13 +1315,13 @@ public class ProcBagItem : ProcBase
             // With MAXCODE, every owned wildcard is offered as available so the largest possible
             // count can be found first. The MAXCODE branch then trims that count back.
             int omniUsed = haveCountOmniPuzzle;
-            if (num != MAXCODE)
+            if (step != MAXCODE)
             {
                 // Wildcards needed for the proposed count, capped by the per-exchange allowance.
-                // Example: chipNum 10, maxomniperexchange 3, 25 chips owned, current count 1, num
+                // Example: chipNum 10, maxomniperexchange 3, 25 chips owned, current count 1, step
                 // +1 gives min(3*2, 20-25) = -5, which is clamped to 0 because the owned chips
                 // already cover two exchanges.
-                omniUsed = Mathf.Min(_exchangeData.maxomniperexchange * (_iExchangeCount + num), (_exchangeData.chipNum * (_iExchangeCount + num)) - PlayerData.instance.itemMgr.GetItemNum(_exchangeData.chipID));
+                omniUsed = Mathf.Min(_exchangeData.maxomniperexchange * (_iExchangeCount + step), (_exchangeData.chipNum * (_iExchangeCount + step)) - PlayerData.instance.itemMgr.GetItemNum(_exchangeData.chipID));
                 if (omniUsed < 0)
                 {
                     omniUsed = 0;
@@ -1335,7 +1335,7 @@ public class ProcBagItem : ProcBase
             // exchanges.
             int cardCount = chipUserHave / _exchangeData.chipNum;
 
-            if (num == MAXCODE)
+            if (step == MAXCODE)
             {
                 // Each exchange may take at most maxomniperexchange wildcards, so it needs at
                 // least chipNum minus that many real chips. Example: chipNum 10, allowance 3, 25
@@ -1356,9 +1356,9 @@ public class ProcBagItem : ProcBase
                 _iExchangeCount = cardCount;
                 isActive = (_iExchangeCount > 0 ? true : false);
             }
-            else if (cardCount > 0 && (_iExchangeCount + num) >= 0)
+            else if (cardCount > 0 && (_iExchangeCount + step) >= 0)
             {
-                _iExchangeCount = Mathf.Min(_iExchangeCount + num, cardCount);
+                _iExchangeCount = Mathf.Min(_iExchangeCount + step, cardCount);
                 // A step that would need more wildcards than are owned is taken back by one. This
                 // keeps count * chipNum within real chips plus owned wildcards.
                 if (_iExchangeCount * _exchangeData.chipNum - PlayerData.instance.itemMgr.GetItemNum(_exchangeData.chipID) > PlayerData.instance.itemMgr.GetItemNum(_exchangeData.omnichipID))
@@ -1412,21 +1412,21 @@ public class ProcBagItem : ProcBase
         /// <summary>
         /// set sell item amount
         /// </summary>
-        /// <param name="num"></param>
-        private void SetSellNum(int num = 0)
+        /// <param name="step"></param>
+        private void SetSellNum(int step = 0)
         {
             bool isActive = true;
 
             int haveCount = PlayerData.instance.itemMgr.GetItemNum(_itemData.id);
 
-            if (num == MAXCODE)
+            if (step == MAXCODE)
             {
                 _iSellCount = haveCount;
                 isActive = (_iSellCount > 0 ? true : false);
             }
-            else if (haveCount > 0 && (_iSellCount + num) >= 0)
+            else if (haveCount > 0 && (_iSellCount + step) >= 0)
             {
-                _iSellCount = Mathf.Min(_iSellCount + num, haveCount);
+                _iSellCount = Mathf.Min(_iSellCount + step, haveCount);
                 isActive = (_iSellCount > 0 ? true : false);
             }
             else
