@@ -1406,9 +1406,9 @@ public class ProcFriend : ProcBase
             }
 
 			//第2層
-			Vector4 c0 = PlayerData.instance.equipMgr.getEquipColorByItemID(itemData.id);
-			mainTra.Find ("frame").GetComponent<UISprite>().color = new Color(c0.x, c0.y, c0.z, c0.w);
-			mainTra.Find ("Puzzle/Sprite (puzzle)").GetComponent<UISprite>().color = new Color(c0.x, c0.y, c0.z, c0.w);
+			Vector4 equipColor = PlayerData.instance.equipMgr.getEquipColorByItemID(itemData.id);
+			mainTra.Find ("frame").GetComponent<UISprite>().color = new Color(equipColor.x, equipColor.y, equipColor.z, equipColor.w);
+			mainTra.Find ("Puzzle/Sprite (puzzle)").GetComponent<UISprite>().color = new Color(equipColor.x, equipColor.y, equipColor.z, equipColor.w);
 		}
 		
 		private void updateListData()
