@@ -446,28 +446,28 @@ public partial class ProcHeroInfo : ProcBase
             LevelTable levelTable = TableManager.GetTable<LevelTable>();
             // Experience is measured between the current level and the next one. The next level is
             // clamped to levelLimit.
-            LevelRow item = levelTable.GetItem((uint)(pc.level + 1));
-            LevelRow item2 = levelTable.GetItem((uint)pc.level);
+            LevelRow nextLevelRow = levelTable.GetItem((uint)(pc.level + 1));
+            LevelRow levelRow = levelTable.GetItem((uint)pc.level);
 
             if ((pc.level + 1) > pc.levelLimit)
             {
-                item = levelTable.GetItem((uint)pc.levelLimit);
+                nextLevelRow = levelTable.GetItem((uint)pc.levelLimit);
             }
 
-            // Example: with exp2 = 100, exp = 250 and pc.exp = 160, the slider shows 0.4 and the
+            // Example: with levelExp = 100, nextLevelExp = 250 and pc.exp = 160, the slider shows 0.4 and the
             // label shows 40.0%.
-            int exp = getExpByType(item, pc.chaData.expType);
-            int exp2 = getExpByType(item2, pc.chaData.expType);
+            int nextLevelExp = getExpByType(nextLevelRow, pc.chaData.expType);
+            int levelExp = getExpByType(levelRow, pc.chaData.expType);
 
             // The slider updates only when the current level row exists.
-            if (item2 != null)
+            if (levelRow != null)
             {
-                _expSlider.value = (float)(pc.exp - exp2) / (float)(exp - exp2);
+                _expSlider.value = (float)(pc.exp - levelExp) / (float)(nextLevelExp - levelExp);
             }
 
-            // Float division. When exp equals exp2, as at the level limit, the result is infinity
+            // Float division. When nextLevelExp equals levelExp, as at the level limit, the result is infinity
             // or NaN, and the label shows 0.0%.
-            float percentage = (pc.exp - exp2) * 100f / (exp - exp2);
+            float percentage = (pc.exp - levelExp) * 100f / (nextLevelExp - levelExp);
             _expSliderValue.text = (!float.IsInfinity(percentage) && !float.IsNaN(percentage))
                 ? percentage.ToString("F1") + "%" : "0.0%";
 
