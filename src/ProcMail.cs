@@ -310,7 +310,7 @@ public class ProcMail : ProcBase
             
             Dictionary<int, int> itemMap = new Dictionary<int, int>();
             ItemRow itemRow = null;
-            int item = ITEM_INCLUDE_ALL;
+            int includeType = ITEM_INCLUDE_ALL;
             int currCount = 0;
             
             // Ids with no item table row are skipped, and so are include types other than item,
@@ -319,10 +319,10 @@ public class ProcMail : ProcBase
             {
                 itemRow = TableManager.GetItem<ItemTable, ItemRow>((uint)itemIDList[i]);
                 if (itemRow == null) continue;
-                item = ItemManager.convertItemTypeToItemIncludeType((int)itemRow.type1);
+                includeType = ItemManager.convertItemTypeToItemIncludeType((int)itemRow.type1);
 
                 currCount = 0;
-                switch (item)
+                switch (includeType)
                 {
                     // Ordinary items add their real stack count, while equipment and PC entries
                     // count as one slot each whatever their num is.
@@ -339,13 +339,13 @@ public class ProcMail : ProcBase
                 
                 // Counts are summed per include type, so several attachments of the same type are
                 // checked against the limit as one total.
-                if (itemMap.ContainsKey(item))
+                if (itemMap.ContainsKey(includeType))
                 {
-                    itemMap[item] += currCount;
+                    itemMap[includeType] += currCount;
                 }
                 else
                 {
-                    itemMap.Add(item, currCount);
+                    itemMap.Add(includeType, currCount);
                 }
             }
 
