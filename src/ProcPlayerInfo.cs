@@ -984,11 +984,11 @@ public class ProcPlayerInfo : ProcBase
             {
                 _item3BtnObj.SetActive(false);
                 _buyBtnObj.SetActive(true);
-                MallRow row2 = TableManager.GetItem<MallTable, MallRow>((uint)_mallID);
+                MallRow mallRow = TableManager.GetItem<MallTable, MallRow>((uint)_mallID);
 
-                if (row2 != null)
+                if (mallRow != null)
                 {
-                    SetUILabel("MainFrame/Item_3/Btn_buy/Label_money", PlayerData.instance.mallMgr.getNowCost(row2.id).ToString());
+                    SetUILabel("MainFrame/Item_3/Btn_buy/Label_money", PlayerData.instance.mallMgr.getNowCost(mallRow.id).ToString());
                 }
                 else
                 {
