@@ -407,7 +407,7 @@ public class SceneChaMgr
     //获得军团中指定ForceID怪的数量
     public static int GetForceNum(CharacterLegion myLegion, int forceID)
     {
-        int num = 0;
+        int count = 0;
         CharacterLegion[] teamArray = GetFriendLegionArray(myLegion);
         for (int i = 0; i < teamArray.Length; i++)
         {
@@ -417,7 +417,7 @@ public class SceneChaMgr
                 {
                     if (playerChaList[n].CurAttri.ForceID == forceID)
                     {
-                        num++;
+                        count++;
                     }
                 }
             }
@@ -435,13 +435,13 @@ public class SceneChaMgr
 
                     if (npcDic[teamArray[i]][n].CurAttri.ForceID == forceID)
                     {
-                        num++;
+                        count++;
                     }
                 }
             }
         }
 
-        return num;
+        return count;
     }
     #endregion
 
