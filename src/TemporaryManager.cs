@@ -27,8 +27,8 @@ public class TemporaryManager
 		{
 			return;
 		}
-		Temporary temporary2 = GetTemporary(temporary.UID);
-		if (temporary2 != null)
+		Temporary existing = GetTemporary(temporary.UID);
+		if (existing != null)
 		{
 			UpdateTemporary(temporary.UID, temporary);
 		}
@@ -42,13 +42,13 @@ public class TemporaryManager
 	{
 		if (temporary != null)
 		{
-			Temporary temporary2 = GetTemporary(UID);
-			if (temporary2 != null)
+			Temporary existing = GetTemporary(UID);
+			if (existing != null)
 			{
-				temporary2.itemID = temporary.itemID;
-				temporary2.num = temporary.num;
-				temporary2.title = temporary.title;
-				temporary2.destroyTime = temporary.destroyTime;
+				existing.itemID = temporary.itemID;
+				existing.num = temporary.num;
+				existing.title = temporary.title;
+				existing.destroyTime = temporary.destroyTime;
 			}
 		}
 	}
