@@ -142,16 +142,15 @@ public class WarManager
 		ActivityRow item = TableManager.GetItem<ActivityTable, ActivityRow>((uint)nowWarID);
 		if (item != null)
 		{
-			string[] array = item.strParam1.Split(',');
-			int num = 0;
-			string[] array2 = array;
-			foreach (string value in array2)
+			string[] dailyWarIDs = item.strParam1.Split(',');
+			int position = 0;
+			foreach (string dailyWarID in dailyWarIDs)
 			{
-				if (Convert.ToInt32(value) == nowDailyWarID)
+				if (Convert.ToInt32(dailyWarID) == nowDailyWarID)
 				{
-					return num;
+					return position;
 				}
-				num++;
+				position++;
 			}
 		}
 		return result;
@@ -166,16 +165,15 @@ public class WarManager
 		ActivityRow item = TableManager.GetItem<ActivityTable, ActivityRow>((uint)nowWarID);
 		if (item != null)
 		{
-			string[] array = item.strParam1.Split(',');
-			int num = 0;
-			string[] array2 = array;
-			foreach (string value in array2)
+			string[] dailyWarIDs = item.strParam1.Split(',');
+			int position = 0;
+			foreach (string dailyWarID in dailyWarIDs)
 			{
-				if (num == index)
+				if (position == index)
 				{
-					return Convert.ToInt32(value);
+					return Convert.ToInt32(dailyWarID);
 				}
-				num++;
+				position++;
 			}
 		}
 		return 0;
@@ -186,15 +184,15 @@ public class WarManager
 	/// </summary>
 	public int getAllScoreByActivity(int subActivityID)
 	{
-		int num = 0;
+		int total = 0;
 		if (dailyScore.ContainsKey(subActivityID) && dailyScore[subActivityID].Count > 0)
 		{
 			foreach (int key in dailyScore[subActivityID].Keys)
 			{
-				num += dailyScore[subActivityID][key];
+				total += dailyScore[subActivityID][key];
 			}
 		}
-		return num;
+		return total;
 	}
 
 	/// <summary>
