@@ -7,7 +7,6 @@ using Mars;
 
 public class ProcPCBook : ProcBase {
     private GameObject objModel;
-    private List<Coroutine> _loadModelCos = new List<Coroutine>();
 
     protected override void V_Proc_Create()
     {
@@ -64,20 +63,8 @@ public class ProcPCBook : ProcBase {
     protected override void V_Proc_Destroy()
     {
         // Stops the model-loading waits before the model object they target is destroyed.
-        StopLoadModel();
+        StopRoutines();
         UnityEngine.Object.Destroy(objModel);
-    }
-
-    private void StopLoadModel()
-    {
-        foreach (Coroutine co in _loadModelCos)
-        {
-            if (co != null)
-            {
-                Main.Instance.StopCoroutine(co);
-            }
-        }
-        _loadModelCos.Clear();
     }
 
     protected override void V_onNetReplySubjectNotify(Subject suject, eSubjectKind notifyKind, System.Collections.ArrayList args) {
@@ -603,7 +590,7 @@ public class ProcPCBook : ProcBase {
                 // models.
                 _data = null;
                 SetEva();
-                (_proc as ProcPCBook).StopLoadModel();
+                _proc.StopRoutines();
             }
         }
 
@@ -623,7 +610,7 @@ public class ProcPCBook : ProcBase {
             _data = _mr;
             if (_mr != null) {
                 forceVisible = true;
-                (_proc as ProcPCBook)._loadModelCos.Add(Main.Instance.StartCoroutine(LoadModel(_mr)));
+                _proc.StartRoutine(LoadModel(_mr));
 
                 // Each newly selected hero starts at its own rankID.
                 LookAt(_mr.rankID, true);
@@ -632,7 +619,7 @@ public class ProcPCBook : ProcBase {
 
                 NetRequest.instance.requestGetPCBookEva(uID);
             } else {
-                (_proc as ProcPCBook)._loadModelCos.Add(Main.Instance.StartCoroutine(LoadModel(null)));
+                _proc.StartRoutine(LoadModel(null));
             }
         }
 

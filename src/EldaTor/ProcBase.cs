@@ -35,6 +35,8 @@ namespace EldaTor
 		private bool _bCreateFinish = false;
 		private bool _bDestroyed = false;
 		private bool _visible = false;
+		// Routines this proc started on Main through StartRoutine.
+		private List<IEnumerator> _routines = new List<IEnumerator>();
 
 		//============
 		public ArrayList parList
@@ -126,6 +128,23 @@ namespace EldaTor
 
 			_bCreateFinish = true;
 			V_Create_End();
+		}
+
+		/// Starts a routine on Main and keeps it, so that StopRoutines can end it; Main's coroutines
+		/// outlive the proc.
+		public void StartRoutine(IEnumerator routine)
+		{
+			_routines.Add(routine);
+			Main.Instance.StartCoroutine(routine);
+		}
+
+		public void StopRoutines()
+		{
+			foreach (IEnumerator routine in _routines)
+			{
+				Main.Instance.StopCoroutine(routine);
+			}
+			_routines.Clear();
 		}
 
 		public void Proc_Destroy()
