@@ -151,7 +151,7 @@ public class ProcBOSS : ProcBase
 	{
 		// Stops the boss-model coroutine, destroys the model object, and drops all registrations,
 		// so no callbacks reach windows that no longer exist.
-		Main.Instance.StopCoroutine("LoadBossModel");
+		StopRoutines();
 
 		UnityEngine.Object.Destroy(this.objBoss);
 
@@ -1967,7 +1967,7 @@ public class ProcBOSS : ProcBase
 
 				SetFightBtn(_bossUID, (bClickable == false));
 
-				Main.Instance.StartCoroutine(LoadBossModel(bossRow));
+				proc.StartRoutine(LoadBossModel(bossRow));
 			}
 			else
 			{
@@ -1981,7 +1981,7 @@ public class ProcBOSS : ProcBase
 
 				SetFightBtn(_bossUID, false);
 
-				Main.Instance.StartCoroutine(LoadBossModel(null));
+				proc.StartRoutine(LoadBossModel(null));
 			}
 		}
 

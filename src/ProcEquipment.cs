@@ -125,9 +125,9 @@ public class ProcEquipment : ProcBase
 		_uiBagEquipInfo = null;
 		_uiEquipRule = null;
 
-		// Stops the model loader by name. Destroying the shared model object after that removes
-		// every hero preview with it.
-		Main.Instance.StopCoroutine ("LoadModel");
+		// Stops the model loaders. Destroying the shared model object after that removes every hero
+		// preview with it.
+		StopRoutines();
 		UnityEngine.Object.Destroy (objModel);
 	}
 
@@ -1041,7 +1041,7 @@ public class ProcEquipment : ProcBase
 			{
 				// Hiding the window still runs LoadModel without a hero. That call only sets the
 				// model's visibility to match the now-hidden window.
-				Main.Instance.StartCoroutine(LoadModel());
+				_parentProc.StartRoutine(LoadModel());
 			}
 		}
 
@@ -1197,7 +1197,7 @@ public class ProcEquipment : ProcBase
                     _panelTransform.Find("Main/Toggle/Toggle_1").GetComponent<UIToggle>().value = true;
                 }
                 _showHint.SetActive(false);
-				Main.Instance.StartCoroutine(LoadModel( goodguyRow ));
+				_parentProc.StartRoutine(LoadModel( goodguyRow ));
 			}
             if(show)
                 refreshPage ();
