@@ -107,24 +107,15 @@ public class UIMgr {
 				// The bundle asset is named with the file name only, without the folder path.
 				GameObject go	= DLList[0].fetcher.assetBundle.Load(loadName, typeof(GameObject)) as GameObject;
 				
+				// A bundle without the panel still ends its window's creation, with no panel.
 				if(go == null){
 					Debug.LogError("go is null!");
-					DLList[0].fetcher.unload();
-					if(DLList[0].WndClass != null)
-					{
-						DLList[0].WndClass.DoCreate_End(null, DLList[0].hide);
-					}
-					DLList.RemoveAt(0);
-					if(DLList.Count <= 0)
-					{
-						Main.Instance.IkUnRegInvoke("UIDownloading");
-						IsLoadingBlock	= false;
-						UjUtils.MemFree(UjUtils.eMemFree.DownloadFinish);
-					}
-					return;
 				}
-				NguiRequest		= null;
-				PanelPool.Add(new Panel(go, DLList[0].WndClass));
+				else
+				{
+					NguiRequest		= null;
+					PanelPool.Add(new Panel(go, DLList[0].WndClass));
+				}
 				DLList[0].fetcher.unload();
 
 				if(DLList[0].WndClass != null)
