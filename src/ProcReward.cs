@@ -206,12 +206,17 @@ public class ProcReward : ProcBase
         {
             if (!isVisible)
             {
-                for (int i = 0; i < _listItem.Count; i++)
-                {
-                    UnityEngine.Object.Destroy(_listItem[i]);
-                }
-                _listItem.Clear();
+                DestroyItems();
             }
+        }
+
+        void DestroyItems()
+        {
+            for (int i = 0; i < _listItem.Count; i++)
+            {
+                UnityEngine.Object.Destroy(_listItem[i]);
+            }
+            _listItem.Clear();
         }
 
         protected override bool V_OnNguiWndEvent(aNguiEvent e)
@@ -254,11 +259,7 @@ public class ProcReward : ProcBase
         {
             _itemgb.SetActive(true);
 
-            for (int i = 0; i < _listItem.Count; i++)
-            {
-                UnityEngine.Object.Destroy(_listItem[i]);
-            }
-            _listItem.Clear();
+            DestroyItems();
 
             _listItem.AddRange(ToolsHelp.CloneGameObject(_itemgb, _procReward._annouceItemID.Length));
 
