@@ -6,6 +6,8 @@ namespace Game.Tests
 	{
 		const string Helper = "[{\"cmd\":256,\"data\":{\"0\":\"2002\",\"1\":{\"0\":\"Bo\",\"1\":7},\"2\":{\"0\":10000200,\"1\":5}}}]";
 		const string Explore = PlayRun.Center + "UIExplore(Clone)/";
+		// The enter answer of stage 101, whose one area holds no event, with the stage's reward (10 exp, 100 money, 2 of item 550).
+		const string EnterWithReward = "[{\"cmd\":151,\"data\":{\"0\":101,\"1\":0,\"2\":{\"0\":0}}},{\"cmd\":156,\"data\":{\"0\":0,\"1\":10,\"2\":100,\"3\":{\"0\":550},\"4\":{\"0\":2}}}]";
 
 		// The stage's one area holds no event (no monster wave can be described for the placeholder event prefab): the area ends
 		// at once, the completion request goes out and the result shows the reward the enter answer brought.
@@ -14,7 +16,7 @@ namespace Game.Tests
 		{
 			var run = new PlayRun();
 			run.Replies["101"] = ZoneTests.Player(30);
-			run.Replies["150"] = "[{\"cmd\":151,\"data\":{\"0\":101,\"1\":0,\"2\":{\"0\":0}}},{\"cmd\":156,\"data\":{\"0\":0,\"1\":10,\"2\":100,\"3\":{\"0\":550},\"4\":{\"0\":2}}}]";
+			run.Replies["150"] = EnterWithReward;
 			run.Replies["255"] = Helper;
 			run.Replies["157"] = "[{\"cmd\":158,\"data\":{\"0\":101,\"1\":1,\"2\":102}}]";
 			run.Run(ZoneTests.ToStage + ZoneTests.Enter + "wait 10\nscreen");
@@ -31,7 +33,7 @@ namespace Game.Tests
 		{
 			var run = new PlayRun();
 			run.Replies["101"] = ZoneTests.Player(30);
-			run.Replies["150"] = "[{\"cmd\":151,\"data\":{\"0\":101,\"1\":0,\"2\":{\"0\":0}}},{\"cmd\":156,\"data\":{\"0\":0,\"1\":10,\"2\":100,\"3\":{\"0\":550},\"4\":{\"0\":2}}}]";
+			run.Replies["150"] = EnterWithReward;
 			run.Replies["255"] = Helper;
 			run.Run(ZoneTests.ToStage + ZoneTests.Enter + "wait 10\nkey Escape\nwait 1\nkey Escape\nwait 5\nscreen");
 			Assert.Contains(run.Requests, r => r.StartsWith("{\"cmd\":157,"));
@@ -115,7 +117,7 @@ namespace Game.Tests
 		{
 			var run = new PlayRun();
 			run.Replies["101"] = ZoneTests.Player(30).Replace("\"1\":5,\"2\":120,", "\"1\":20,\"2\":19000,");
-			run.Replies["150"] = "[{\"cmd\":151,\"data\":{\"0\":101,\"1\":0,\"2\":{\"0\":0}}},{\"cmd\":156,\"data\":{\"0\":0,\"1\":10,\"2\":100,\"3\":{\"0\":550},\"4\":{\"0\":2}}}]";
+			run.Replies["150"] = EnterWithReward;
 			run.Replies["255"] = Helper;
 			run.Replies["157"] = "[{\"cmd\":158,\"data\":{\"0\":101,\"1\":1,\"2\":102}}]";
 			run.Run(ZoneTests.ToStage + ZoneTests.Enter + "wait 10\nscreen");
