@@ -7,6 +7,12 @@ namespace Game.Tests
 	{
 		const string List = PlayRun.Right + "SV_HeroList_All(Clone)/";
 		const string Sort = PlayRun.Right + "UITrain_Sort_two(Clone)/";
+		const string Menu = "click " + PlayRun.Right + "UI_Btn_TrainMenu(Clone)/MenuBtn\nwait 1\n";
+		const string Half = PlayRun.Right + "SV_HeroList_New(Clone)/";
+		// The first hero of the list opens its level-up, where the two heroes after it are picked as feed.
+		const string PickTwoFeeds = Heroes.ToList + "click " + List + "svi00\nwait 5\nclick " + PlayRun.Right + "UIHeroInfo(Clone)/Down/Button_Lvup\nwait 3\n"
+			+ "click " + Half + "svi01\nclick " + Half + "svi02\nwait 1\n";
+		const string Feed = "click " + PlayRun.Right + "UIEatHeroInfo(Clone)/Button_yes\nwait 1";
 
 		// 11: 1 star Lv5, 12: 2 stars Lv3, 13: 3 stars Lv1 (locked); 14: 1 star Lv1, 15: 1 star Lv2 as feed.
 		static readonly string Cards = Heroes.Card(11, 10000100, 5, 1000, 1001, 2001) + ", " + Heroes.Card(12, 10000200, 3, 300, 1002, 2002) + ", "
@@ -16,8 +22,7 @@ namespace Game.Tests
 		public void ListSortsByStarAndByLevel()
 		{
 			var run = Heroes.With(Cards);
-			run.Run(PlayRun.StartToHome + Heroes.ToList + "screen\nclick " + PlayRun.Right + "UI_Btn_TrainMenu(Clone)/MenuBtn\nwait 1\n"
-				+ "click " + Sort + "Sequence/Grid/Btn3_Level\nclick " + Sort + "Btn_check\nwait 1\nscreen");
+			run.Run(PlayRun.StartToHome + Heroes.ToList + "screen\n" + Menu + "click " + Sort + "Sequence/Grid/Btn3_Level\nclick " + Sort + "Btn_check\nwait 1\nscreen");
 
 			string byStar = run.Output.Substring(0, run.Output.IndexOf("---\n"));
 			Assert.Contains(List + "svi00/starBG [star3]", byStar);
@@ -29,9 +34,8 @@ namespace Game.Tests
 		public void StarFilterSetToNoneListsEveryHeroAgain()
 		{
 			var run = Heroes.With(Cards);
-			string menu = "click " + PlayRun.Right + "UI_Btn_TrainMenu(Clone)/MenuBtn\nwait 1\n";
-			run.Run(PlayRun.StartToHome + Heroes.ToList + menu + "click " + Sort + "Filter/Sort_star/Toggle_star1\nclick " + Sort + "Btn_check\nwait 1\nscreen\n"
-				+ menu + "click " + Sort + "Filter/Sort_star/Toggle_star_none\nclick " + Sort + "Btn_check\nwait 1\nscreen");
+			run.Run(PlayRun.StartToHome + Heroes.ToList + Menu + "click " + Sort + "Filter/Sort_star/Toggle_star1\nclick " + Sort + "Btn_check\nwait 1\nscreen\n"
+				+ Menu + "click " + Sort + "Filter/Sort_star/Toggle_star_none\nclick " + Sort + "Btn_check\nwait 1\nscreen");
 
 			string starOne = run.Output.Substring(0, run.Output.IndexOf("---\n"));
 			Assert.DoesNotContain(List + "svi01/levelLabel = ", starOne);
@@ -43,9 +47,7 @@ namespace Game.Tests
 		{
 			// Hero 12 (first by star) is fed with 14 and 15, listed after it.
 			var run = Heroes.With(Heroes.Card(12, 10000200, 3, 300, 1002, 2002) + ", " + Heroes.Card(14, 10000400, 1, 0, 1004, 2004) + ", " + Heroes.Card(15, 10000100, 2, 100, 1001, 2001));
-			string half = PlayRun.Right + "SV_HeroList_New(Clone)/";
-			run.Run(PlayRun.StartToHome + Heroes.ToList + "click " + List + "svi00\nwait 5\nclick " + PlayRun.Right + "UIHeroInfo(Clone)/Down/Button_Lvup\nwait 3\n"
-				+ "click " + half + "svi01\nclick " + half + "svi02\nwait 1\nscreen\nclick " + PlayRun.Right + "UIEatHeroInfo(Clone)/Button_yes\nwait 1");
+			run.Run(PlayRun.StartToHome + PickTwoFeeds + "screen\n" + Feed);
 
 			// 14 gives 100 + 10 a level, 15 gives 100 + 20: 230 exp and 230 money on 300 of 600 to Lv4.
 			Assert.Equal("2 / 20", run.Label("Eat/Chose/Label_Chose_Num"));
@@ -58,9 +60,7 @@ namespace Game.Tests
 		{
 			// Hero 13 is fed with 16 (3 stars) and then 14 (1 star), listed after it by star.
 			var run = Heroes.With(Heroes.Card(13, 10000300, 3, 300, 1003, 2003) + ", " + Heroes.Card(16, 10000300, 1, 0, 1003, 2003) + ", " + Heroes.Card(14, 10000400, 1, 0, 1004, 2004));
-			string half = PlayRun.Right + "SV_HeroList_New(Clone)/";
-			run.Run(PlayRun.StartToHome + Heroes.ToList + "click " + List + "svi00\nwait 5\nclick " + PlayRun.Right + "UIHeroInfo(Clone)/Down/Button_Lvup\nwait 3\n"
-				+ "click " + half + "svi01\nclick " + half + "svi02\nwait 1\nclick " + PlayRun.Right + "UIEatHeroInfo(Clone)/Button_yes\nwait 1\nscreen");
+			run.Run(PlayRun.StartToHome + PickTwoFeeds + Feed + "\nscreen");
 
 			Assert.Equal("This includes a rare hero. Continue?", run.Label("UI_MessageBox2(Clone)/UI/Main/Label_content"));
 			Assert.DoesNotContain(run.Requests, r => r.StartsWith("{\"cmd\":407,"));
