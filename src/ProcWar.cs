@@ -451,12 +451,12 @@ public class ProcWar : ProcBase
                 }
                 else if (e.fromGameObj.Equals(_leftRanking))
                 {
-                    // Outside war time a message box is shown that sends the player Home on close.
-                    // The code does not return afterwards, so the ranking request below is still
-                    // sent.
+                    // Outside war time a message box is shown that sends the player Home on close,
+                    // and no ranking is requested.
                     if (!PlayerData.instance.warMgr.isWarTime())
                     {
                         MainBaseBehaviour.procMgr.showMsgBox(string.Empty, TableManager.GetString(2625), _parentProc.doReturn);
+                        return true;
                     }
                     // Team 1 is the left button. The ranking manager is set up before the request,
                     // and the ranking reply then switches to the Ranking screen. The ranking
@@ -473,11 +473,11 @@ public class ProcWar : ProcBase
                 }
                 else if (e.fromGameObj.Equals(_rightRanking))
                 {
-                    // This is the same flow as the left button, with team 2. The message box
-                    // likewise does not stop the request.
+                    // This is the same flow as the left button, with team 2.
                     if (!PlayerData.instance.warMgr.isWarTime())
                     {
                         MainBaseBehaviour.procMgr.showMsgBox(string.Empty, TableManager.GetString(2625), _parentProc.doReturn);
+                        return true;
                     }
                     PlayerData.instance.rankingMgr.currType = (int)RankingType.WAR;
                     PlayerData.instance.rankingMgr.warTeamID = 2;
@@ -1082,6 +1082,9 @@ public class ProcWar : ProcBase
                 _enemyProperty[index][3].spriteName = "Property_" + PlayerData.instance.warMgr.getEnemyProperty();
                 index++;
             }
+            // A slot with no rival is hidden, so its fight button cannot be tapped.
+            for (int i = 0; i < _enemyFight.Count; i++)
+                _enemyFight[i].transform.parent.gameObject.SetActive(i < index);
         }
 
         /// <summary>
