@@ -111,7 +111,8 @@ public class ProcPVP : ProcBase
                 break;
             case eSubjectKind.ON_UPDATE_PVP_RIVAL_REPLY:
                 _uiPVPFight.SetPVPPidList();
-                if (_uiPVPFight.visible)
+                // A list of fewer than three is not redrawn, as the redraw would ask for a new one again.
+                if (_uiPVPFight.visible && PlayerData.instance.pvpMgr.getPVPPids().Count >= 3)
                     _uiPVPFight.updateEnemyInfo();
                 break;
             case eSubjectKind.ON_ENTER_PVP_REPLY:
@@ -703,7 +704,7 @@ public class ProcPVP : ProcBase
             else
             {
                 // With fewer than three opponents known, ask the server for a new rival list; the
-                // rival reply handler redraws this window when it is visible.
+                // rival reply handler redraws this window when it is visible and the list holds three.
                 NetRequest.instance.requestChangePVP();
                 return;
             }

@@ -58,6 +58,15 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void ARivalListOfTwoIsAskedForAgainOnlyOnce()
+		{
+			PlayRun run = new PlayRun();
+			run.Replies["752"] = Rivals.Replace(",\"2003\":{\"0\":\"Cid\",\"1\":9,\"3\":170,\"4\":10000300,\"5\":8}", "");
+			run.Run(PlayRun.StartToHome + WarPanel + "01_PVP\nwait 3\nclick " + PlayRun.Right + "UIPVP_Index(Clone)/Button_Join\nwait 3");
+			Assert.Single(run.Requests, r => r.StartsWith("{\"cmd\":752"));
+		}
+
+		[Fact]
 		public void WithoutTicketsTheChallengeIsRefused()
 		{
 			PlayRun run = new PlayRun();
