@@ -274,8 +274,8 @@ public partial class ProcGift : ProcBase
         if (_uiCrazyMoneyItemInfo != null)
         {
             _uiCrazyMoneyItemInfo.visible = visible;
-            _uiCrazyMoneyItemInfo.SetTitle(TableManager.GetString(604U));
             _uiCrazyMoneyItemInfo.SetItem(itemID, itemCount);
+            _uiCrazyMoneyItemInfo.SetTitle(TableManager.GetString(604U));
         }
     }
 
@@ -288,8 +288,8 @@ public partial class ProcGift : ProcBase
         if (_uiCrazyMoneyItemInfo != null)
         {
             _uiCrazyMoneyItemInfo.visible = visible;
-            _uiCrazyMoneyItemInfo.SetTitle(string.Format(TableManager.GetString(2119U), reqLv));
             _uiCrazyMoneyItemInfo.SetItem(itemID, itemCount);
+            _uiCrazyMoneyItemInfo.SetTitle(string.Format(TableManager.GetString(2119U), reqLv));
         }
     }
 
@@ -298,8 +298,8 @@ public partial class ProcGift : ProcBase
         if (_uiCrazyMoneyItemInfo != null)
         {
             _uiCrazyMoneyItemInfo.visible = visible;
-            _uiCrazyMoneyItemInfo.SetTitle(string.Format(TableManager.GetString(2123U), reqLv));
             _uiCrazyMoneyItemInfo.SetItem(itemID, itemCount);
+            _uiCrazyMoneyItemInfo.SetTitle(string.Format(TableManager.GetString(2123U), reqLv));
         }
     }
 

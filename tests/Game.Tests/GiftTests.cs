@@ -15,7 +15,8 @@ namespace Game.Tests
 			run.Run(PlayRun.StartToHome +
 				"click _GameEntry/2dGUIRoot/2dGUI_Camera/2dGUI_Anchor-Top/UICrazymoneyBtn(Clone)\nwait 1\nscreen\n" +
 				"click " + PlayRun.Right + "UIGiftToggle(Clone)/Grid/LevelUp\nwait 1\nscreen\n" +
-				"click " + PlayRun.Right + "UILevelPackageList(Clone)/SV/svi00\nwait 1\nscreen");
+				"click " + PlayRun.Right + "UILevelPackageList(Clone)/SV/svi00\nwait 1\nscreen\n" +
+				"click " + PlayRun.Right + "UILevelPackageList(Clone)/SV/svi01\nwait 1\nscreen");
 			string[] screens = run.Output.Split("--- screen\n");
 
 			Assert.Contains("UICrazymoneyList(Clone)/Main/Label_money = 500 diamonds", screens[1]);
@@ -27,6 +28,8 @@ namespace Game.Tests
 
 			Assert.Contains(run.Requests, r => r.StartsWith("{\"cmd\":1404,") && r.EndsWith("\"data\":{\"0\":1}}"));
 			Assert.Contains("rewardItem0/Label_Number = x2", screens[3]);
+			// A gift above the player's level shows what it holds under its own title.
+			Assert.Contains("UI_ShoppingHehp(Clone)/Main/Label_title = Lv 10 gift", screens[4]);
 		}
 
 		[Fact]
