@@ -86,12 +86,10 @@ public class HPBar : MonoBehaviour {
     }
 
     public void UpdateHp(float hpValue, bool isImmediateUpdate) {
-        // Zero or negative health leaves both sliders as they were; the local assignment has no
-        // effect after return.
+        // Zero or negative health shows as a sliver, near-empty.
         if (hpValue <= 0) 
         {
             hpValue = 0.01f;
-            return;
         }
         if (hpUISlider1.value != hpValue) {
             hpUISlider1.value = hpValue;
