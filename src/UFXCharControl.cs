@@ -141,9 +141,8 @@ public class UFXCharControl : MonoBehaviour
 			{
 				//rotate to the move direction
 				Vector3 xzMove = moveDirection;
-				// Zeroing x leaves only the z part, so the character turns only along z; a zero
-				// vector here makes LookRotation log a warning.
-				xzMove.x = 0;
+				// Only the x and z parts turn the character; a target straight above or below
+				// leaves a zero vector, and LookRotation logs a warning.
 				xzMove.y = 0;
 				transform.rotation = Quaternion.LookRotation(xzMove);
 			}
