@@ -233,9 +233,9 @@ public class GameFacade : MonoBehaviour {
         // With an invalid index or no ranger system, an empty name is returned; the ranger setting
         // takes priority over the normal one.
         string headName = string.Empty;
-        if (teamIndex < SceneChaMgr.PcNum)
+        if (teamIndex < SceneChaMgr.PcNum + SceneChaMgr.DeathPcNum)
         {
-            PCControl pc = SceneChaMgr.GetPC(teamIndex);
+            PCControl pc = GetPC(teamIndex);
             if (pc != null && pc.RangerSys != null)
             {
                 if (pc.RangerSys.RangerSetting != null)
@@ -254,9 +254,9 @@ public class GameFacade : MonoBehaviour {
 
     public ChaAtrribute getPCAtrribute(int teamIndex)
     {
-        if (teamIndex < SceneChaMgr.PcNum)
+        if (teamIndex < SceneChaMgr.PcNum + SceneChaMgr.DeathPcNum)
         {
-            PCControl pc = SceneChaMgr.GetPC(teamIndex);
+            PCControl pc = GetPC(teamIndex);
             if (pc != null && pc.RangerSys != null)
             {
                 if (pc.RangerSys.RangerSetting != null)
